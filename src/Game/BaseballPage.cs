@@ -1,0 +1,21 @@
+using GameFramework.debug.control;
+using GameFramework.debug.command;
+
+namespace Game
+{
+/// <summary>
+/// Debug object page titled "Ball".
+/// </summary>
+public class BaseballPage : ObjectPage
+{
+	public BaseballPage()
+		: base("Ball")
+	{
+	}
+
+	public override void Dispose()
+	{
+		base.Dispose();
+	}
+}
+}

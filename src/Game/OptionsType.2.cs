@@ -1,0 +1,12 @@
+namespace Game
+{
+    public enum OptionsType
+    {
+        /// <summary>
+        /// Count equals 2.
+        /// </summary>
+        MainMenuOptions,
+        PauseMenuOptions,
+        Count
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+namespace Game
+{
+    [RequireComponent(typeof(RunnerStateMachine))]
+    public class RunnerStateIdle : RunnerState
+    {
+        /// <summary>
+        /// Speed drops to zero so no movement carries over from running.
+        /// </summary>
+        public override bool In()
+        {
+            Runner.MovingSpeed = 0.0f;
+
+            Runner.SetRunningAnimationSpeed(0.0f);
+            Runner.StatusFlags.SetFlag(RunnerStatusFlags.RunnerStatusFlag.IsIdle );
+            Runner.StatusFlags.ClearFlag( RunnerStatusFlags.RunnerStatusFlag.LookingBackAtBall  );
+
+            return true;
+        }
+
+        public override bool Execute()
+        {
+            // Uses a non-short-circuit | so both transitions are tried each frame.
+            if (GetSM().ExecuteTransitions( (uint)RunnerStateMachine.eTransitions.Run ) | GetSM().ExecuteTransitions( (uint)RunnerStateMachine.eTransitions.ReturnToDugout ))
+            {
+                return true;
+            }
+
+            return base.Execute();
+        }
+
+        public override void Out()
+        {
+            Runner.StatusFlags.ClearFlag(RunnerStatusFlags.RunnerStatusFlag.IsIdle);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using GameFramework;
+using System;
+using UnityEngine;
+
+namespace Game
+{
+/// <summary>
+/// Serialized per-spectator set of stop-motion clips plus the gender used to pick its material.
+/// </summary>
+[Serializable]
+public class Spectator
+{
+    [SerializeField]
+    private StopMotionAnimation _cheer;
+
+    [SerializeField]
+    private StopMotionAnimation _cheerSit;
+
+    [SerializeField]
+    private StopMotionAnimation _sit;
+
+    [SerializeField]
+    private Gender _gender;
+
+    public StopMotionAnimation Cheer
+    {
+        get { return _cheer; }
+    }
+
+    public StopMotionAnimation CheerSit
+    {
+        get { return _cheerSit; }
+    }
+
+    public StopMotionAnimation Sit
+    {
+        get { return _sit; }
+    }
+
+    public Gender Gender
+    {
+        get { return _gender; }
+    }
+
+}
+}

@@ -1,0 +1,15 @@
+using GameFramework;
+
+namespace GameFramework
+{
+    public class UnlockableContentInfo : BaseUnlockableContentInfo
+    {
+        public int IndexInData;
+        
+        public UnlockableContentInfo(int index, bool alwaysUnlocked)
+            : base(alwaysUnlocked)
+        {
+            IndexInData = index;
+        }
+    }
+}

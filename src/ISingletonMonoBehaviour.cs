@@ -1,0 +1,7 @@
+/// <summary>
+/// No access modifier, so the interface is internal to its assembly.
+/// </summary>
+interface ISingletonMonoBehaviour
+{
+    bool isSingletonObject { get; }
+}
