@@ -20,7 +20,7 @@ using UI;
 
 namespace Game
 {
-	public class BallGameModel : ManagerSingleton<BallGameModel>, IStateSyncedObject
+	public partial class BallGameModel : ManagerSingleton<BallGameModel>, IStateSyncedObject
 	{
 		[RPC]
 		public void StartPlay()

@@ -311,15 +311,6 @@ namespace Game
         public event System.Action OnUnsetupCompleted = delegate { };
 
         /// <summary>
-        /// The bool says whether this change should count toward an out, which lets a strike change
-        /// the count without adding an out.
-        /// </summary>
-        public delegate void StrikeCountDelegate(eStrikeCountChange a_c, bool a_countStrikeTowardsOut, PitchData a_pitchData);
-        public delegate void OnBallPitched();
-        public delegate void OnBallThrown();
-
-        public delegate void CatchFailed(bool b, Fielder f);
-        /// <summary>
         /// -1 means no pitcher has been assigned this role yet. The save pitcher may stay at -1 for
         /// a whole game.
         /// </summary>
@@ -348,17 +339,6 @@ namespace Game
 
         private eDeadBallType _deadBallType = eDeadBallType.None;
 
-        /// <summary>
-        /// NotForfeit is first, so zero and default(eForfeitType) both mean no forfeit; moving it
-        /// changes the meaning of an unset value.
-        /// </summary>
-        public enum eForfeitType
-        {
-            NotForfeit,
-            ExitGame,
-            ExitHost,
-            LoseConnection
-        }
 
         /// <summary>
         /// Starts as a no-op lambda so the delegate can be invoked before anything is assigned.
@@ -377,16 +357,6 @@ namespace Game
 
         private OfficialScorer _officialScorer;
 
-        public delegate void ThrowBall(eDefensePosition a_whoShouldBeFielding, eThrowLocation a_throwTarget, eThrowType a_type);
-        public delegate void OffenseEvent(eOffenseEvent a_event, Runner a_runner, uint a_id);
-        public delegate void CutsceneEvent(eCutsceneEvent a_event, float a_amountOfTimeToWait, bool a_waitForEndOfCutscene);
-        public delegate void OnHomeRunSequence();
-
-        /// <summary>
-        /// a_arrivalTime is the expected arrival of the throw at the receiver, handed to listeners
-        /// when the throw is attempted rather than when it lands.
-        /// </summary>
-        public delegate void BallThrownAttempt(Fielder a_thrower, Fielder a_intendedReceiver, eThrowType a_throwType, bool a_isPickOff, float a_arrivalTime);
 
         private GameInProgress _gameInProgress;
         private bool _gameInProgressForceEndPlay = false;
