@@ -1,5 +1,5 @@
-using System; using System.Collections; using System.Collections.Generic; using UnityEngine; using GameFramework; using GameDataEditor; using GameFramework.debug;
-using GameFramework.Localization; using GameFramework.UI.CYVERADialogs; using System.Linq;namespace Game{public partial class BallGameModel : ManagerSingleton<BallGameModel>,IStateSyncedObject {
+using System; using System.Collections; using System.Collections.Generic; using UnityEngine; using GameFramework; using GameFramework.debug;
+using System.Linq;namespace Game{public partial class BallGameModel : ManagerSingleton<BallGameModel>,IStateSyncedObject {
 public bool IsCreating {get;private set;}
 public bool IsDestroying {get;private set;}
 public bool IsRestoringInProgressGame {get;private set;}
@@ -108,7 +108,7 @@ return;
 GameInProgress gameInProgress = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress;
 ISeason season = gameInProgress.ActiveSeason;
 if(season != null){
-if(season.SeasonKind == eSeasonKind.Regular){
+if(season.SeasonKind == eSeasonKind.RegularSeason){
 Season reg_Season = (Season)season;
 if(homeTeam.IsAllStar() == true){
 fieldLogos.ActivateLogo(FieldLogos.LogoType.ALL_STAR_GAME);
@@ -269,7 +269,7 @@ void OnApplicationPause(bool pauseStatus)
 {
 // Autosave only applies in modes that keep a game in progress. The constrained pause happens in
 // every active state.
-if(pauseStatus && State != eBallGameState.Inactive && State != eBallGameState.Destruction)
+if(pauseStatus && State != eBallGameState.Uninitialized && State != eBallGameState.Destruction)
 {
 if(GlobalData.GameSetup.GameMode == eGameMode.Exhibition ||
 GlobalData.GameSetup.GameMode == eGameMode.Franchise ||
@@ -489,12 +489,12 @@ private void OnTrcDonePlayReset(Device device)
 TrcComponent.onTrcDone -= OnTrcDonePlayReset;
 ManagerSingleton<SimulationManager>.Instance.SetPause(false);
 // The play reset is skipped once the game is over, being unset up, or after a multiplayer abort.
-if(!IsMultiplayerAborted && !InUnsetup && GameOverType == eGameOverType.None){OnPlayReset(SetupNewHalfInning,SetupNewBatter);}
+if(!IsMultiplayerAborted && !InUnsetup && GameOverType == eGameOverType.GameIsNotOver){OnPlayReset(SetupNewHalfInning,SetupNewBatter);}
 }
 private void SendRestoreInProgressGame()
 {
 ManagerSingleton<SimulationManager>.Instance.SetPause(false);
-if(!IsMultiplayerAborted && !InUnsetup && GameOverType == eGameOverType.None){OnRestoreInProgressGame();}
+if(!IsMultiplayerAborted && !InUnsetup && GameOverType == eGameOverType.GameIsNotOver){OnRestoreInProgressGame();}
 }
 public IEnumerator ResetAnimationsThenEverythingElse(bool isRestoringInProgressGame)
 {
@@ -544,7 +544,7 @@ DisplayFoulText();
 }
 public void RecordFoulBall()
 {
-CurrentAtBat.ApplyPlayResult(WasBallBunted ? PlayResult.BuntFoul : PlayResult.Foul);
+CurrentAtBat.ApplyPlayResult(WasBallBunted ? PlayResult.Strike : PlayResult.Foul);
 
 // A foul can end the at-bat as a strikeout, so the out is recorded here.
 if (CurrentAtBat.Result == AtBat.AtBatResult.StrikeOut) {
@@ -553,10 +553,10 @@ RecordOut(CurrentBatter, eOutType.StrikeOut);
 }
 public void DisplayFoulText()
 {
-// The plain Foul change is used only for a non-bunted foul when Strikes + 1 equals 3. Example:
-// Strikes = 2 and not bunted gives Foul; Strikes = 1 gives BuntFoul.
+// A foul leaves the count unchanged (None) only for a non-bunted foul when Strikes + 1 equals 3.
+// Example: Strikes = 2 and not bunted gives None; Strikes = 1 gives Strike.
 eStrikeCountChange changeType = WasBallBunted || (CurrentAtBat.Strikes + 1) != 3
-? eStrikeCountChange.BuntFoul : eStrikeCountChange.Foul;
+? eStrikeCountChange.Strike : eStrikeCountChange.None;
 DispatchStrikeCountChanged(changeType, true, Baseball.PitchData);
 }
 public void DispatchBallFellInPlay()

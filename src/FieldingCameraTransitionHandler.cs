@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 
 [RequireComponent(typeof(Camera))]
 public class FieldingCameraTransitionHandler : MonoBehaviour

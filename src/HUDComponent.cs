@@ -261,15 +261,15 @@ independantMenuView.StopRankedTimer();
 _disconnected=true;
 if(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode==eGameMode.Friendly){
 // A friendly game that already ended normally is marked as disconnected between game over and the
-// newspaper. The status then leaves NoData and no in-game disconnection popup appears.
-if(ManagerSingleton<BallGameModel>.Instance.GameOverType!=BallGameModel.eGameOverType.Ongoing&&ManagerSingleton<BallGameModel>.Instance.GameOverType!=BallGameModel.eGameOverType.ForfeitEnding){
+// newspaper. The status then leaves None and no in-game disconnection popup appears.
+if(ManagerSingleton<BallGameModel>.Instance.GameOverType!=BallGameModel.eGameOverType.GameIsNotOver&&ManagerSingleton<BallGameModel>.Instance.GameOverType!=BallGameModel.eGameOverType.ForfeitEnding){
 GlobalData.DisconnectionStatus=GlobalData.eDisconnectionStatus.BetweenGameOverAndNewsPaper;
 }
-if(GlobalData.DisconnectionStatus==GlobalData.eDisconnectionStatus.NoData){
+if(GlobalData.DisconnectionStatus==GlobalData.eDisconnectionStatus.None){
 DisplayPopUp(PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionInGame,Device.Invalid);
 }
 }else if(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode==eGameMode.Ranked){
-if(GlobalData.DisconnectionStatus==GlobalData.eDisconnectionStatus.NoData){
+if(GlobalData.DisconnectionStatus==GlobalData.eDisconnectionStatus.None){
 if(!ManagerSingleton<BallGameModel>.Instance.IsGameOver){
 // The popup wording depends on whether the main user is still signed in: if so, the opponent lost
 // the session; if not, the user did.
@@ -435,7 +435,7 @@ ManagerSingleton<BallGameModel>.Instance.CurrentBatter.BatterController.OnSetSta
 /// signed in.
 /// </summary>
 protected void HandleForfeit(){
-if(ManagerSingleton<BallGameModel>.Instance.GameOverType==BallGameModel.eGameOverType.Ongoing){
+if(ManagerSingleton<BallGameModel>.Instance.GameOverType==BallGameModel.eGameOverType.GameIsNotOver){
 ManagerSingleton<BallGameModel>.Instance.ForceForfeit(BallGameModel.eForfeitType.Disconnected,!Core.IsUserSignedIn((uint)ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device));
 }
 }
@@ -947,7 +947,7 @@ UILocalization.LocalizedMessage awayMessage=UILocalization.LocalizedMessage.None
 UILocalization.LocalizedMessage homeMessage=UILocalization.LocalizedMessage.None;
 // The forfeiting side is the opposite of the winner.
 TeamSide forfeitTeamSide=(winningSide==TeamSide.Away)?TeamSide.Home:TeamSide.Away;
-if(forfeitType==BallGameModel.eForfeitType.OpponentForfeit){
+if(forfeitType==BallGameModel.eForfeitType.ExceedAutomaticPitchLimit){
 // Each side's text is picked by comparing the winner with the current offense or defense side.
 awayMessage=(winningSide==ManagerSingleton<BallGameModel>.Instance.GetOffenseSide())?UILocalization.LocalizedMessage.OpponentForfeitWin:UILocalization.LocalizedMessage.OpponentForfeitLoss;
 homeMessage=(winningSide==ManagerSingleton<BallGameModel>.Instance.GetDefenseSide())?UILocalization.LocalizedMessage.OpponentForfeitWin:UILocalization.LocalizedMessage.OpponentForfeitLoss;
@@ -1074,12 +1074,12 @@ _recentStrikeout=false;
 }
 void OnPitcherTimerFinished(){
 // Hides only while focused. Focus rebuilds this timer, so the panel still hides later.
-if(FocusStatus==FocusStatus.InFocus){
+if(FocusStatus==GFContextFocusStatus.eFocused){
 UIScreenFactory.HUDMenuViewInstance.SetCurrentPitcherInformationsVisibility(false);
 }
 }
 void OnPitcherCalloutTimerFinished(){
-if(FocusStatus==FocusStatus.InFocus){
+if(FocusStatus==GFContextFocusStatus.eFocused){
 UIScreenFactory.HUDMenuViewInstance.SetCurrentPitcherCalloutVisibility(false);
 UIScreenFactory.HUDMenuViewInstance.SetFirstBaseRunnerCalloutVisibility(false);
 UIScreenFactory.HUDMenuViewInstance.SetSecondBaseRunnerCalloutVisibility(false);

@@ -4,9 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameFramework.debug;
 using GameFramework.debug.control;
-using GameFramework.debug.control.attribute;
-using GameFramework.debug.control.menus;
-using GameFramework.debug.control.objects;
 
 using Game;
 
@@ -14,9 +11,7 @@ using Game.Networking;
 
 using Game.Threading;
 using GameFramework;
-using GameFramework.Task;
 
-using GameFramework.debug.control.codegen;
 
 using debug = GameFramework.debug;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 
 /// <summary>
 /// Base behaviour that caches the transform and wraps Unity messages in virtual hooks. The update

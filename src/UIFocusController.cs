@@ -10,7 +10,7 @@ using Game;
 /// </summary>
 public class UIFocusController : MonoBehaviour {
 
-  const Game.UISound.SoundEvent kDefaultHighlightSound = Game.UISound.SoundEvent.Play_UI_Highlight_A;
+  const Game.UISound.SoundEvent kDefaultHighlightSound = Game.UISound.SoundEvent.eGeneric;
   const Device DefaultDevice = Device.UnityInputDevice1;
   const float _kTriggerThreshold = 0.3f;
 
@@ -354,7 +354,7 @@ public class UIFocusController : MonoBehaviour {
   /// <summary>
   /// The sound settings apply to all devices, not only to this one.
   /// </summary>
-  public void SetFocusGroup(List<List<GameObject>> mapNav, Device device, UINavigation.eLoopType loopType = UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.Play_UI_Highlight_A, bool syncSound = true) {
+  public void SetFocusGroup(List<List<GameObject>> mapNav, Device device, UINavigation.eLoopType loopType = UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.eGeneric, bool syncSound = true) {
     UINavigation nav = new UINavigation(mapNav, loopType);
     _navGroup [device] = nav;
     _highlightSound = soundNav;
@@ -364,7 +364,7 @@ public class UIFocusController : MonoBehaviour {
   /// <summary>
   /// Does not pass syncSound, so it always resets it to true.
   /// </summary>
-  public void SetFocusGroup(List<List<GameObject>> mapNav, UINavigation.eLoopType loopType = UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.Play_UI_Highlight_A) {
+  public void SetFocusGroup(List<List<GameObject>> mapNav, UINavigation.eLoopType loopType = UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.eGeneric) {
     SetFocusGroup(mapNav, Device.UnityInputDevice1, loopType, soundNav);
   }
 

@@ -1,4 +1,3 @@
-using GameFramework.Localization;
 using GameFramework.Profile;
 using GameFramework.SaveGame;
 using System.Runtime.Serialization;

@@ -1,6 +1,5 @@
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.Logging;
 using UnityEngine;
 
 namespace Game

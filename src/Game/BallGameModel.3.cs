@@ -3,11 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using GameFramework;
-using GameFramework.GameStructure;
-using GameFramework.GameStructure.Console;
 using GameFramework.debug;
-using CYVERA.Gameplay;
-using CYVERA.Gameplay.ManualControl;
 
 namespace Game
 {

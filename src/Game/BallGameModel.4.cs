@@ -1,5 +1,4 @@
 using GameFramework.debug;
-using MIVANOR.Context;
 using MIVANOR.Debugging;
 using System;
 using System.Collections;
@@ -161,7 +160,7 @@ namespace Game
             // pitch past the limit, not on the one that reaches it.
             if (gameSetup.GetUserAutomaticPitchNumber(playingUser) > RankConstants.AutomaticPitchLimit)
             {
-                TriggerForfeit((int)GetDefenseSide(), (int)eForfeitType.ReachedLimitOfAutomaticPitch);
+                TriggerForfeit((int)GetDefenseSide(), (int)eForfeitType.ExceedAutomaticPitchLimit);
             }
         }
 
@@ -899,7 +898,7 @@ namespace Game
                 var battingPracticeOutMode = ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeOutMode;
                 switch (battingPracticeOutMode)
                 {
-                    case MIVANOR.Context.eBattingPracticeOutMode.DefaultOutMode:
+                    case eBattingPracticeOutMode.DefaultOutMode:
                     {
                         // In default batting practice, the count never reaches 3, so the half
                         // inning does not end. Other modes pin Outs to the mode's integer value.
@@ -1052,7 +1051,7 @@ namespace Game
         {
             // During destruction, nothing is reset. During the outro, fielding mode is left as it
             // is.
-            if (State != eBallGameState.DestructionFromProfile && State != eBallGameState.Destruction)
+            if (State != eBallGameState.Destruction && State != eBallGameState.Destruction)
             {
                 SetupNewHalfInning = false;
                 if (State != eBallGameState.Outro)

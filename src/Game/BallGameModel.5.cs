@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GameFramework.debug;
-using GameFramework.UI;
-using GameFramework.Extensions;
-using GameFramework.Extensions.RosterGenerate;
-using GameFramework.Extensions.Utility;
 
 using Game.Data;
 using Game.Data.ScriptableObjects;
@@ -188,7 +184,7 @@ namespace Game
 
 			eGameOverType gameOverType = GetGameOverType();
 			// play ending sequence if homerun
-			if (Baseball.IsHomeRun && gameOverType == eGameOverType.None)
+			if (Baseball.IsHomeRun && gameOverType == eGameOverType.GameIsNotOver)
 			{
 				// The null check keeps the OnLogic handler from being subscribed twice while a
 				// sequence is still running.
@@ -237,7 +233,7 @@ namespace Game
 		public void FinallyEndGame()
 		{
 			eGameOverType gameOverType = GetGameOverType();
-			if (gameOverType != eGameOverType.None)
+			if (gameOverType != eGameOverType.GameIsNotOver)
 			{
 				EndGame(gameOverType);
 			}
@@ -281,7 +277,7 @@ namespace Game
 			}
 
 			eGameOverType gameOverType = GetGameOverType();
-			if (gameOverType != eGameOverType.None)
+			if (gameOverType != eGameOverType.GameIsNotOver)
 			{
 				EndGame();
 				return;

@@ -1,7 +1,5 @@
-using Achievements;
 using System.IO;
 using UnityEngine;
-using TouchScript.Gestures;
 using GameFramework;
 using Game.SaveGame;
 using Game.Leaderboard;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using GameFramework;
-using Network;
 using Messages;
 using GameFramework.debug;
 
@@ -324,7 +323,7 @@ namespace Game
         /// <summary>
         /// Stays None until a throw target is picked. Readers must handle None.
         /// </summary>
-        private eThrowLocation _throwTargetLocation = eThrowLocation.None;
+        private eThrowLocation _throwTargetLocation = eThrowLocation.ke_None;
 
         private int _currentHomeRunTotal = 0;
 

@@ -246,7 +246,7 @@ namespace Game
 
 						// teamSide is the winning side. MustWin.No needs the opponent to win, and
 						// Any accepts either result.
-						if(_achievementMustWin == AchievementData.PlayGameCondition.MustWin.Any
+						if(_achievementMustWin == AchievementData.PlayGameCondition.MustWin.DoesNotMatter
                             || (_achievementMustWin == AchievementData.PlayGameCondition.MustWin.Yes && teamSide == _teamSide)
 							|| (_achievementMustWin == AchievementData.PlayGameCondition.MustWin.No && teamSide != _teamSide))
 						{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using GameFramework.debug;
 
 namespace Game
 {

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using UnityEngine;
+using GameFramework;
 
 namespace Game
 {

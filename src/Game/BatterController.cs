@@ -1,7 +1,6 @@
 using System;
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.Logging;
 using Game;
 using UnityEngine;
 

@@ -108,7 +108,7 @@ public class BatterStrategy : IDisposable {
         // Pre-calculate the bat's angular velocity in rad/s.
         _angularVelocity = ManagerSingleton<BallGameModel>.Instance.SwingContext.SwingCoverageAngle * Mathf.Deg2Rad / (ManagerSingleton<BallGameModel>.Instance.SwingContext.SwingAnimEndDelay - ManagerSingleton<BallGameModel>.Instance.SwingContext.SwingAnimStartDelay);
 
-        float positioningOffsetStandardDeviation = ManagerSingleton<BallGameModel>.Instance.DifficultyConstants.GetCurrentDifficultyData(ManagerSingleton<BallGameModel>.Instance.AIDifficulty, eTeamControl.AI).PositioningOffsetStandardDeviation;
+        float positioningOffsetStandardDeviation = ManagerSingleton<BallGameModel>.Instance.DifficultyConstants.GetCurrentDifficultyData(ManagerSingleton<BallGameModel>.Instance.AIDifficulty, eTeamControl.CPU).PositioningOffsetStandardDeviation;
         // This is a uniform draw within plus or minus the value. Despite the name, it is not
         // normally distributed.
         _sweetSpotDifficultOffset = UnityEngine.Random.Range(-positioningOffsetStandardDeviation, positioningOffsetStandardDeviation);
@@ -162,7 +162,7 @@ public class BatterStrategy : IDisposable {
                 {
                     // This relies on the batting practice swing state values lining up with
                     // eSwingDecision values for the cast.
-                    if (ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPractice && ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeAISwingState != default(BallGameModel.eSwingState))
+                    if (ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPractice && ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeAISwingState != default(eBattingPracticeAISwingDecision))
                         SwingDecision = (eSwingDecision)ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeAISwingState;
                     else
                         SwingDecision = GetSwingDecision(baseball);

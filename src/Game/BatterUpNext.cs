@@ -1,5 +1,4 @@
 using UnityEngine;
-using GFDataBuilder;
 using System;
 namespace Game
 {

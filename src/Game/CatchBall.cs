@@ -418,7 +418,7 @@ namespace Game
 		protected void CheckCatchFailed(float deltaTime)
 		{
 			// Failed Catch
-			if (!triggerCatch && !_failedCatch && _catchInfo.ThrowType == eThrowType.k_Default)
+			if (!triggerCatch && !_failedCatch && _catchInfo.ThrowType == eThrowType.None)
 			{
 				float currentTime = ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime;
 				Vector3 ballPosition = ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory.GetPosition(currentTime);

@@ -3,14 +3,10 @@ using System.Collections;
 
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.Task;
-using GameFramework.GameUI;
-using GameFlowLib;
+using static GameFramework.Task;
 using GFAsyncLib;
-using RBI.Framework;
 using GFContextLib;
 
-using UI.Glue;
 
 namespace Game
 {
@@ -108,9 +104,9 @@ namespace Game
             {
                 _hasDisconnected = true;
                 // Only an unexpected drop shows a popup. A drop this side started itself
-                // (ClosedByHost or ClosedByGuest) is just reset, because DelayDisconnection
+                // (RequestedByHost or RequestedByGuest) is just reset, because DelayDisconnection
                 // already moves to the front end.
-                if (ManagerSingleton<GlobalData>.Instance.DisconnectionStatus == GlobalData.eDisconnectionStatus.Normal)
+                if (ManagerSingleton<GlobalData>.Instance.DisconnectionStatus == GlobalData.eDisconnectionStatus.None)
                 {
                     HandleDisconnection();
                 }
@@ -206,7 +202,7 @@ namespace Game
                 case PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionTeamSelect:
                     if (popupData.Type == PopupButtonData.eButtonType.Choice1)
                     {
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFrontEndContext, 0, device);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device);
                     }
                     break;
                 case PopupTransitionMap.ePopupTransition.AdvanceFromChoosePitcher:
@@ -237,7 +233,7 @@ namespace Game
 
                             ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
                             UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eGameplayLoadingContext, 0, device);
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0, device);
                         }
                             break;
                         // Change Lineup
@@ -247,20 +243,20 @@ namespace Game
                             switch (_prevContext)
                             {
                                 case GameFlowContextMgr.ContextUid.eSeasonModeContext:
-                                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eTeamSelectPopupFromSeasonContext, 0, device);
+                                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonChoosePitcherToModifyLineupContext, 0, device);
                                     break;
                                 case GameFlowContextMgr.ContextUid.eExhibitionModeContext:
                                     ContextMgr.RequestContextTransition(
-                                       (uint)GameFlowContextMgr.ContextUid.eTeamSelectPopupFromExhibitionContext, 0, device);
+                                       (uint)GameFlowContextMgr.ContextUid.eExhibitionModifyLineupContext, 0, device);
                                     break;
                                 case GameFlowContextMgr.ContextUid.eStandAlonePostSeasonModeContext:
                                     ContextMgr.RequestContextTransition(
-                                       (uint)GameFlowContextMgr.ContextUid.eTeamSelectPopupFromPostSeasonContext, 0, device);
+                                       (uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonChoosePitcherToModifyLineupContext, 0, device);
                                     break;
                                 case GameFlowContextMgr.ContextUid.eNewFranchiseModeContext:
                                 case GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext:
                                     ContextMgr.RequestContextTransition(
-                                       (uint)GameFlowContextMgr.ContextUid.eTeamSelectPopupFromFranchiseContext, 0, device);
+                                       (uint)GameFlowContextMgr.ContextUid.eFranchiseChoosePitcherToModifyLineupContext, 0, device);
                                     break;
                             }
                             break;
@@ -279,9 +275,9 @@ namespace Game
             // Waits one frame so the session-terminated RPC can go out before the connection is
             // destroyed.
             yield return 0;
-            GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.ClosedByHost : GlobalData.eDisconnectionStatus.ClosedByGuest;
+            GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
             StopFriendlyConnection(disconnectionStatus);
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFrontEndContext, 0, device);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device);
         }
 
         void StopFriendlyConnection(GlobalData.eDisconnectionStatus status)
@@ -318,7 +314,7 @@ namespace Game
                                 PopupTransitionMap.ePopupTransition.GuestQuitFriendlySession :
                                 PopupTransitionMap.ePopupTransition.QuitRankedSession;
                             var newTransition =
-                                ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.PopupFlowUID.ePopup, (uint)transition, Context.UserData);
+                                ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transition, Context.UserData);
                             (Context as ChoosePitcherContext).PopupUserFeedbackComponent.RunTransition(newTransition, transition);
                         }
                         else
@@ -369,7 +365,7 @@ namespace Game
                                 // Offline games show the Play Ball, Change Lineup or Cancel popup,
                                 // which OnPopupFeedback handles.
                                 PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.AdvanceFromChoosePitcher;
-                                var newTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.PopupFlowUID.ePopup, (uint)transition, null);
+                                var newTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transition, null);
                                 (Context as ChoosePitcherContext).PopupUserFeedbackComponent.RunTransition(newTransition, transition);
                             }
                         }
@@ -381,23 +377,23 @@ namespace Game
                             break;
                         }
                     case UIEventID.eOnlineRostersSynced:
-                        // Only friendly and ranked matches move to an options shop after the sync;
+                        // Only friendly and ranked matches move on to the game setup after the sync;
                         // any other mode stays on this screen.
                         if (_prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext)
                         {
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eOptionsShopFriendlyPopupContext, 0, device);
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0, device);
                         }
                         else if (_prevContext == GameFlowContextMgr.ContextUid.eRankedModeContext)
                         {
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eOptionsShopRankedPopupContext, 0, device);
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0, device);
                         }
                         break;
                     case UIEventID.eOnlineWarningPopup:
                         {
                             PopupTransitionMap.ePopupTransition transition =
                             (_prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext) ?
-                            PopupTransitionMap.ePopupTransition.FriendlyWaitingPopup : PopupTransitionMap.ePopupTransition.RankedWaitingPopup;
-                            var newTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.PopupFlowUID.ePopup, (uint)transition, null);
+                            PopupTransitionMap.ePopupTransition.FriendlySessionQuittedByGuest : PopupTransitionMap.ePopupTransition.RankedSessionQuittedByOpponent;
+                            var newTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transition, null);
                             (Context as ChoosePitcherContext).PopupUserFeedbackComponent.RunTransition(newTransition, transition);
                         }
                         break;

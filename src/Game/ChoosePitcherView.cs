@@ -105,7 +105,7 @@ namespace Game
 				_menuVariables.OnGenericInput(input, device);
 				if (_menuVariables.ReadyToAdvance)
 				{
-                    debug.Log.Network("OnGenericInput->OnContinueSelected()");
+                    GameFramework.debug.Log.Network("OnGenericInput->OnContinueSelected()");
 					OnContinueSelected(null);
 				}
 			}
@@ -188,14 +188,14 @@ namespace Game
 
 			if(_menuVariables.ReadyToAdvance)
 			{
-                debug.Log.Network("OnRankedTimerElapsed->OnContinueSelected()");
+                GameFramework.debug.Log.Network("OnRankedTimerElapsed->OnContinueSelected()");
 				OnContinueSelected(null);
 			}
         }
 
         public void OnRankedTimerFinished()
         {
-            debug.Log.Network("OnRankedTimerFinished");
+            GameFramework.debug.Log.Network("OnRankedTimerFinished");
             // close the attribute bubble, if displayed.
             DispatchEvent(UIEventID.eClosePopups, this);
  
@@ -205,7 +205,7 @@ namespace Game
 
             if (_menuVariables.ReadyToAdvance)
             {
-                debug.Log.Network("OnRankedTimerFinished->OnContinueSelected()");
+                GameFramework.debug.Log.Network("OnRankedTimerFinished->OnContinueSelected()");
                 OnContinueSelected(null);
             }
         }
@@ -237,7 +237,7 @@ namespace Game
 			_menuVariables.OnlineOpponentItemSelected(forceDefault);
 			if (_menuVariables.ReadyToAdvance)
 			{
-				debug.Log.Network("OnlineOpponentItemSelected->OnContinueSelected()");
+				GameFramework.debug.Log.Network("OnlineOpponentItemSelected->OnContinueSelected()");
 				OnContinueSelected(null);
 			}
 		}

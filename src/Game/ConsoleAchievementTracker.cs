@@ -141,7 +141,7 @@ namespace Game
 
 			if (isValid)
 			{
-				isValid = (achievement.SecondPlayer == AchievementData.SecondPlayer.Both)
+				isValid = (achievement.SecondPlayer == AchievementData.SecondPlayer.Any)
 					//One of both must be AI, meaning not Human (AI includes online Ranked for XBO purpose)
 					|| ((achievement.SecondPlayer == AchievementData.SecondPlayer.AIOrOnlineRanked && (aiMode || gameMode == eGameMode.Ranked)))
 					//Two people playing locally, meaning not Ai and not online Ranked
@@ -152,7 +152,7 @@ namespace Game
 			if (isValid && achievement.Type == AchievementData.AchievementType.PlayAGame)
 			{
 				// A specific roster size must equal the current roster size, compared as a number.
-				isValid = achievement.GameCondition.TargetRosterSize == AchievementData.PlayGameCondition.RosterSize.Any || (((int)achievement.GameCondition.TargetRosterSize) == ManagerSingleton<GlobalData>.Instance.RosterSize);
+				isValid = achievement.GameCondition.TargetRosterSize == AchievementData.PlayGameCondition.RosterSize.DoesNotMatter || (((int)achievement.GameCondition.TargetRosterSize) == ManagerSingleton<GlobalData>.Instance.RosterSize);
 			}
 
 			return isValid;

@@ -1,10 +1,8 @@
 using UnityEngine;
 
 using GameFramework;
-using GameFlowLib;
 using GFAsyncLib;
 
-using UI.Glue;
 
 using GameFramework.debug;
 using GameFramework.debug.control;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using GFAsyncLib;
 using GFContextLib;
-using GameFramework.Task;
 
 namespace Game
 {

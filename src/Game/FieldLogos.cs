@@ -1,6 +1,4 @@
 using UnityEngine;
-using syterio.simulation.media;
-using GameFramework.Scenarios;
 
 namespace Game
 {

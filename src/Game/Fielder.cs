@@ -481,7 +481,7 @@ namespace Game
             get
             {
                 //catcher's animation state callback is unreliable and if we can throw now we should
-                return (StateThrowBallStatus == null || StateThrowBallStatus.CurrentStateStatus == eStateStatus.Unknown || StateThrowBallStatus.CurrentStateStatus == eStateStatus.Exiting || StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.Finished);
+                return (StateThrowBallStatus == null || StateThrowBallStatus.CurrentStateStatus == eStateStatus.None || StateThrowBallStatus.CurrentStateStatus == eStateStatus.Exiting || StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.Finished);
             }
         }
         
@@ -489,7 +489,7 @@ namespace Game
         {
             get
             {
-                return (StateCatchBallStatus == null || StateCatchBallStatus.CurrentStateStatus == eStateStatus.Unknown || StateCatchBallStatus.CurrentStateStatus == eStateStatus.Exiting || (StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.Finished || StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.None));
+                return (StateCatchBallStatus == null || StateCatchBallStatus.CurrentStateStatus == eStateStatus.None || StateCatchBallStatus.CurrentStateStatus == eStateStatus.Exiting || (StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.Finished || StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.None));
             }
         }
 

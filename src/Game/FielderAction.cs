@@ -41,7 +41,7 @@ namespace Game
 		{
 			// Only real bases get a target. Any location after third base leaves ActionTarget
 			// unset.
-			if (baseToMove <= eThrowLocation.Location_ThirdBase)
+			if (baseToMove <= eThrowLocation.ke_ThirdBase)
 			{
 				if (fielder.HasBall)
 				{

@@ -119,8 +119,8 @@ namespace Game
 		/// </summary>
 		protected virtual void UpdateBase()
 		{
-			// Walks every real base, stopping before ke_Null.
-			for(eBaseType baseType = eBaseType.ke_FirstBase; baseType < eBaseType.ke_Null; baseType++)
+			// Walks every real base, stopping before ke_Count.
+			for(eBaseType baseType = eBaseType.ke_FirstBase; baseType < eBaseType.ke_Count; baseType++)
 			{
 				bool isTouchingBase = Fielder.GetIsTouchingBase(baseType);
 				// Acts only when this fielder newly touches a base. Staying on the same base does

@@ -31,7 +31,7 @@ namespace Game
 	        _fielder.AnimationEventDispatcher.OnThrowSwitchHandsAnimEvent += OnThrowSwitchHands;
 
 	        ManagerSingleton<BallGameModel>.Instance.OnBallHit += OnBallHit;
-	        Vector3 homePlateFieldingPos = ManagerSingleton<BallGameModel>.Instance.Bases[(int)eBaseType.ke_BattingArea].FieldingPosition;
+	        Vector3 homePlateFieldingPos = ManagerSingleton<BallGameModel>.Instance.Bases[(int)eBaseType.ke_HomePlate].FieldingPosition;
 	        _fielder.FaceDirection_XZ(homePlateFieldingPos - _fielder.GetPosition());
 	        _fielder.PlayAnim(DefAnimHelper.AnimType.Pitch);
 

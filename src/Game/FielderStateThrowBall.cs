@@ -63,7 +63,7 @@ namespace Game
          if (_fielder.StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.Finished ||
              _fielder.CurrentAction == null || _fielder.CurrentAction.ActionType != eActionType.ThrowBall)
          {
-            if (GetSM().ExecuteTransitions((uint)eFielderMecanimStates.LocomotionState))
+            if (GetSM().ExecuteTransitions(GameFramework.UtilsHelper.GetBitMask<FielderStateFlags>(FielderStateFlags.Locomotion)))
             {
                return true;
             }

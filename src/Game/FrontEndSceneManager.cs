@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameFramework;
 using System;
-using Spine;
 
 namespace Game
 {

@@ -286,7 +286,7 @@ namespace Game
         /// Only the name and batting labels are recolored. Pitcher stat labels keep their colors.
         /// Disabled players are always gray, whatever color is passed in.
         /// </summary>
-        public void SetSelected(Color newColor, bool showHighlight)
+        public void SetSelected(Color newColor, bool showHighlight = false)
         {
             if (Data != null)
             {

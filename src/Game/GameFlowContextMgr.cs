@@ -221,7 +221,7 @@ namespace Game
 			case ContextUid.eStandAlonePostSeasonModeContext:
 				return new TeamSelectContext(AsyncTaskMgr, UILayerName, UIScreenID.eTeamSelection, ContextUid.eStandAlonePostSeasonModeContext);
 			case ContextUid.eOptionsContext:
-				return new OptionsContext(AsyncTaskMgr, UILayerName, UIScreenID.eOptions, Services.Options.OptionsType.MainMenuOptions);
+				return new OptionsContext(AsyncTaskMgr, UILayerName, UIScreenID.eOptions, OptionsType.MainMenuOptions);
 			case ContextUid.eHomeRunSequenceContext:
 				return new HomeRunSequenceContext(AsyncTaskMgr, UILayerName, UIScreenID.eHomeRunSequence);
 			// Uses the pause menu layer instead of UILayerName, so the game-ready screen sits on

@@ -6,11 +6,6 @@ using UnityEngine;
 
 using GFContextLib;
 using GFAsyncLib;
-using GFLinkActorLib;
-using GFTelemetryLib;
-using GF;
-using GF.RS15.Balls;
-using TeleMgr;
 using GameFramework;
 
 namespace Game
@@ -166,7 +161,7 @@ namespace Game
         {
             // Ranked games get their own quit request popup; every other mode uses the standard
             // one.
-            PopupTransitionMap.ePopupTransition id = ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Ranked ? PopupTransitionMap.ePopupTransition.QuitGameRankedRequest : PopupTransitionMap.ePopupTransition.QuitGameRequest;
+            PopupTransitionMap.ePopupTransition id = ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Ranked ? PopupTransitionMap.ePopupTransition.PauserQuitRankedSession : PopupTransitionMap.ePopupTransition.QuitGame;
             DisplayPopup(id);
         }
 

@@ -11,6 +11,17 @@ namespace Game
         /// </summary>
         private const int _kNightGameHourThreshold = 18;
 
+        /// <summary>
+        /// dateString is "M/dd" and timeString "H:mm"; Date is set once CurrentYear is.
+        /// </summary>
+        public GameSchedule(eTeam homeTeam, eTeam awayTeam, string dateString, string timeString)
+        {
+            _homeTeam = homeTeam;
+            _awayTeam = awayTeam;
+            _dateString = dateString;
+            _timeString = timeString;
+        }
+
         [SerializeField]
         private eTeam _homeTeam;
         public eTeam HomeTeam

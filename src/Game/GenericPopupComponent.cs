@@ -5,8 +5,6 @@ using UnityEngine;
 
 using GFContextLib;
 using GFAsyncLib;
-using GF;
-using GF.RS15.Context;
 
 namespace Game
 {

@@ -1,4 +1,3 @@
-using GFDataBuilder;
 using UnityEngine;
 using System;
 namespace Game

@@ -1,4 +1,3 @@
-using GameFramework.Core.Input;
 
 namespace Game
 {

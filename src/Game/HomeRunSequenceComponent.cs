@@ -1,7 +1,6 @@
 #define AT_HOME
 using GFAsyncLib;
 using GFContextLib;
-using GFDataBuilder;
 namespace Game
 {
 	public class HomeRunSequenceComponent : MultiplayerGlobalDataListenerComponent

@@ -24,7 +24,7 @@ namespace Game
             {
                 ContextMgr.RequestContextEnd();
                 ManagerSingleton<SimulationManager>.Instance.SetPause(true);
-                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePauseMenuContext, (uint)0, null, true);
+                ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.ePauseMenuContext, (uint)0, null, true);
             }
         }
     }

@@ -1,7 +1,6 @@
 using GameFramework;
 using Game.SaveGame;
 using Operation = GameFramework.SaveGame.Operation;
-using GFDataBuilder;
 namespace Game
 {
 	public class IndependantMenuView : UnityEngine.MonoBehaviour
@@ -246,7 +245,7 @@ namespace Game
 			}
 		}
 
-		public void SetRankedTimer(int second, bool warningActive)
+		public void SetRankedTimer(int second, bool warningActive = true)
 		{
 			// Red only when warnings are on and 30 seconds or fewer remain.
 			string color = (second <= kWarningRemainingPauseTime && warningActive == true) ? kWarningTimerColor : kNormalTimerColor;

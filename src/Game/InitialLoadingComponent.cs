@@ -1,6 +1,6 @@
 using System;
 using GameFramework;
-using GameFramework.GlobalStorage;
+using static GameFramework.GlobalStorage;
 using GFAsyncLib;
 using GFContextLib;
 using UnityEngine;
@@ -91,7 +91,7 @@ namespace Game
                     outTask = _runnableTask;
                     break;
                 case EnterTasks.eTransition:
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStartMenu);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStartMenuContext);
                     outTask = AsyncTaskMgr.DoneInstance;
                     break;
                 default:
@@ -128,8 +128,8 @@ namespace Game
                 }
             }
 
-            // The adapter is stepped only while Running, so a finished step is not executed again.
-            if (_runnableTask != null && _runnableTask.TaskStatus == Task.Status.Running)
+            // The adapter is stepped only while still ready (unfinished), so a finished step is not executed again.
+            if (_runnableTask != null && _runnableTask.TaskStatus == GFAsyncTask.Status.eReady)
             {
                 _runnableTask.Execute(deltaTime);
             }

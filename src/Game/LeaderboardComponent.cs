@@ -14,6 +14,8 @@ namespace Game
 	/// </summary>
 	public class LeaderboardComponent : MultiplayerManagerCallbackListenerComponent
 	{
+		public LeaderboardComponent() : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenEntered) { }
+
 		public LeaderboardView.eFilterType FilterType 
 		{
 			get { return _filterType; }
@@ -124,10 +126,10 @@ namespace Game
 				_signInRequested = true;
                 Core.MessageBox(UILocalization.kSignedOut_Title, UILocalization.kSignedOut_NoLeaderboards);
 
-				// From the career map the back stack cannot be used, so the transition goes
-				// straight to Home.
-				if(ContextMgr.PreviousContextUid == (int)SpringContextMgr.ContextUid.eCareerMap)
-					ContextMgr.RequestContextTransition ((uint)MainMenuContextMgr.ContextUid.eHome, 0, UIScreenFactory.LeaderboardViewInstance.PrimaryDevice, true);
+				// From the season hub the back stack cannot be used, so the transition goes
+				// straight to the top menu.
+				if(ContextMgr.PreviousContextUid == (int)GameFlowContextMgr.ContextUid.eSeasonHubContext)
+					ContextMgr.RequestContextTransition ((uint)GameFlowContextMgr.ContextUid.eXblaMainMenuContext, 0, UIScreenFactory.LeaderboardViewInstance.PrimaryDevice, true);
 				else
 					ContextMgr.RequestContextBackTransition(0, 0, UIScreenFactory.LeaderboardViewInstance.PrimaryDevice);
 				return;

@@ -630,18 +630,18 @@ namespace Game
 
         /// <summary>
         /// Steps forward through positions, skipping relief pitcher, outfielder and bench; past
-        /// RGCF it wraps to StartingPitcher.
+        /// BenchPlayer it wraps to StartingPitcher.
         /// </summary>
         public void GetNextPosition()
         {
             _currPosition += 1;
-            // Count is never reached going forward, because values past RGCF wrap to
+            // Count is never reached going forward, because values past BenchPlayer wrap to
             // StartingPitcher; "all" is reached only by stepping backward.
             while (_currPosition == eRBITeamPosition.ReliefPitcher || _currPosition == eRBITeamPosition.OutFielder || _currPosition == eRBITeamPosition.BenchPlayer)
             {
                 _currPosition += 1;
             }
-            if ((int)_currPosition > (int)eRBITeamPosition.RGCF)
+            if ((int)_currPosition > (int)eRBITeamPosition.BenchPlayer)
             {
                 _currPosition = eRBITeamPosition.StartingPitcher;
             }

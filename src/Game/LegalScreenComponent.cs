@@ -82,7 +82,7 @@ namespace Game
 
         private void OnLegalScreenFinished()
         {
-            ContextMgr.RequestContextTransition((uint) GameFlowContextMgr.ContextUid.eInitialLoading);
+            ContextMgr.RequestContextTransition((uint) GameFlowContextMgr.ContextUid.eInitialLoadingContext);
         }
     }
 }

@@ -414,7 +414,7 @@ namespace Game
 		private void HandleQuitClick(GameFramework.Device fromDevice)
 		{
             // In ranked mode, quitting counts as a forfeit, so that mode gets its own popup.
-            PopupTransitionMap.ePopupTransition popupType = (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Ranked) ? PopupTransitionMap.ePopupTransition.RankedQuitForfeit : PopupTransitionMap.ePopupTransition.Quit;
+            PopupTransitionMap.ePopupTransition popupType = (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Ranked) ? PopupTransitionMap.ePopupTransition.PauserQuitRankedSession : PopupTransitionMap.ePopupTransition.QuitGame;
             DisplayPopup( popupType );
 		}
 		

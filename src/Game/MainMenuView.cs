@@ -5,11 +5,7 @@ using System.Linq;
 using UnityEngine;
 
 using GameFramework;
-using GameFramework.Network;
 using GameFramework.debug;
-using GameFramework.Preferences;
-using UI.FrontEnd;
-using Network2;
 using Math = System.Math;
 
 namespace Game
@@ -99,7 +95,7 @@ namespace Game
 
 		    // The 2D intro only starts here if the stadium is idle or its doors are already open.
 		    // Otherwise On3dSceneAnimationFinished starts it when DoorsOpen finishes.
-		    if (ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState(FrontEndSceneManager.eAnimationControllerType.Stadium) == FrontEndSceneManager.eAnimationList.NoAnimations
+		    if (ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState(FrontEndSceneManager.eAnimationControllerType.Stadium) == FrontEndSceneManager.eAnimationList.None
 		        || ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState(FrontEndSceneManager.eAnimationControllerType.Stadium) == FrontEndSceneManager.eAnimationList.DoorsOpen)
 		    {
 		        this.PlayScreenAnimation(MainMenuVariables.eAnimationControllerType.Menu2D, MainMenuVariables.eAnimationList.Intro);

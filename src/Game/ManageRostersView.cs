@@ -402,7 +402,7 @@ namespace Game
             teamInfos = teamInfos.OrderBy(team => team.Name).ToList();
 
             // Exhibition games can change roster sizes
-            if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Exhibition || ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Error)
+            if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Exhibition || ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.None)
             {
                 _rosterSize = (int)eRosterSizes.Size_25;
             }
@@ -2562,7 +2562,7 @@ namespace Game
                         activeRoster = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActivePostseason.ActiveRoster;
                     }
 
-                    activeRoster.TeamList = rosterType == eRosterType.Stock ? ManagerSingleton<SimulationDataManager>.Instance.RBITeamList.RBITeams : ManagerSingleton<SimulationDataManager>.Instance.RBITeamListUpdated.RBITeams;
+                    activeRoster.TeamList = rosterType == eRosterType.Original ? ManagerSingleton<SimulationDataManager>.Instance.RBITeamList.RBITeams : ManagerSingleton<SimulationDataManager>.Instance.RBITeamListUpdated.RBITeams;
 
                     ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
                 }

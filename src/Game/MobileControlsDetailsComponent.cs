@@ -62,9 +62,9 @@ namespace Game
 					}
 					else 
 					{
-						ContextMgr.RequestContextBackTransition(createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE,
-	                                                            prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE,
-	                                                            userData:device);
+						ContextMgr.RequestContextBackTransition(0,
+	                                                            0,
+	                                                            device);
 					}
 					break;
 				}

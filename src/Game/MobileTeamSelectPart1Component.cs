@@ -17,6 +17,8 @@ namespace Game
 	/// </summary>
 	public class MobileTeamSelectPart1Component : GFContextComponent
 	{
+		public MobileTeamSelectPart1Component() : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenEntered) { }
+
 		protected const int _minInning = 1;
 		protected const int _maxInning = 9;
 		protected const int kInningCountOnTrialGame = 3;
@@ -99,7 +101,7 @@ namespace Game
 				UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
 				// Progress is saved before moving on to the franchise popup.
 				GlobalData.Session.MainUser.SaveGameProgressData();
-				ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eSeasonFranchisePopupContext, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: PlayersDataReady[0].Device, stackCurrent: true);
+				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, PlayersDataReady[0].Device, true);
 			}
 		}
 		
@@ -119,7 +121,7 @@ namespace Game
 				}
 				case UIEventID.eNavBack:
 				{
-					ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFrontEndMenuContext, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: ((UIScreenView)obj).PrimaryDevice, stackCurrent: true);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, ((UIScreenView)obj).PrimaryDevice, true);
 					break;
 				}
 				case UIEventID.eItemSelection:
@@ -169,7 +171,7 @@ namespace Game
 								_gameSetup.GameMode = eGameMode.Exhibition;
 
 								UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
-								ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eMobileTeamSelectPart2Context, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: new object[] { PlayersDataReady[0].Device, _prevContext }, stackCurrent: true);
+								ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMobileTeamSelectionPart2, 0, new object[] { PlayersDataReady[0].Device, _prevContext }, true);
 							}
 							break;
 						}
@@ -182,7 +184,7 @@ namespace Game
 							GlobalData.Session.MainUser.GameProgress.StandalonePostseason.Setup(PlayersDataReady[0].TeamData.Team, ManagerSingleton<GlobalData>.Instance.RosterSize, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.RosterType);
 				
 							UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
-                            ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eStandAlonePostSeasonFranchisePopupContext, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: UIScreenFactory.MobileTeamSelectionPart1ViewInstance.PrimaryDevice, stackCurrent: true);
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonBracketsContext, 0, UIScreenFactory.MobileTeamSelectionPart1ViewInstance.PrimaryDevice, true);
 							break;
 						}
 					}
@@ -203,7 +205,7 @@ namespace Game
 		
 			// When returning from the second step, both players' earlier teams are restored;
 			// control ends on Player1.
-			if (ContextMgr.PreviousContextUid == GameFlowContextMgr.ContextUid.eMobileTeamSelectPart2Context)
+			if (ContextMgr.PreviousContextUid == (uint)GameFlowContextMgr.ContextUid.eMobileTeamSelectionPart2)
 			{
 				UIScreenFactory.MobileTeamSelectionPart1ViewInstance.SetControlledUser(PlayingUser.Player1);
 				UIScreenFactory.MobileTeamSelectionPart1ViewInstance.SetTeamSelection(PlayingUser.Player1, _gameSetup.GetTeamFromPlayingUser(PlayingUser.Player1));
@@ -213,7 +215,7 @@ namespace Game
 
 				UIScreenFactory.MobileTeamSelectionPart1ViewInstance.SetControlledUser(PlayingUser.Player1);
 			}
-			else if (ContextMgr.PreviousContextUid == GameFlowContextMgr.ContextUid.eStandAlonePostSeasonFranchisePopupContext)
+			else if (ContextMgr.PreviousContextUid == (uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonBracketsContext)
 			{
 				UIScreenFactory.MobileTeamSelectionPart1ViewInstance.SetControlledUser(PlayingUser.Player1);
 				UIScreenFactory.MobileTeamSelectionPart1ViewInstance.SetTeamSelection(PlayingUser.Player1, GlobalData.Session.MainUser.GameProgress.StandalonePostseason.CurrentUserTeam);

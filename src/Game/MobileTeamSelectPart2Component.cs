@@ -3,9 +3,6 @@ namespace Game {
 	using GFContextLib;
 	using GFAsyncLib;
 	using GameFramework;
-	using EventData;
-	using EA4;
-	using CYVERA.SAL.Simulation.Gameplay;
 
 	/// <summary>
 	/// Second selection step: game length for exhibition, season length otherwise, and uniforms
@@ -104,9 +101,9 @@ namespace Game {
 					break;
 				}
 				case UIEventID.eNavBack: {
-					ContextMgr.RequestContextBackTransition(createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE,
-						prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE,
-						userData: ((UIScreenView)obj).PrimaryDevice);
+					ContextMgr.RequestContextBackTransition(0,
+						0,
+						((UIScreenView)obj).PrimaryDevice);
 					break;
 				}
 				case UIEventID.eNavContinue:
@@ -139,7 +136,7 @@ namespace Game {
 								gameSetup.GameMode = eGameMode.Exhibition;
 								
 								UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
-								ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eTeamSelectPart3Context, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: Context.UserData, stackCurrent: true);
+								ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0, Context.UserData, true);
 							}
 								break;
 						}

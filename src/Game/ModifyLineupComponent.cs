@@ -1,9 +1,7 @@
 namespace Game
 {
-	using CYVERA.SmartEngine;
 
 	using GameFramework;
-	using GameFramework.Localization;
 	using GFContextLib;
 	using GFAsyncLib;
 
@@ -58,7 +56,7 @@ namespace Game
 
 				// If a disconnection status is already set, this client started the disconnect, so
 				// the status is only reset and no popup is shown.
-				if (ManagerSingleton<GlobalData>.Instance.DisconnectionStatus == GlobalData.eDisconnectionStatus.NONE)
+				if (ManagerSingleton<GlobalData>.Instance.DisconnectionStatus == GlobalData.eDisconnectionStatus.None)
 				{
 					HandleDisconnection();
 				}
@@ -135,7 +133,7 @@ namespace Game
 				{
 					if (popupData.Type == PopupButtonData.eButtonType.Confirm)
 					{
-						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFrontEndMenuContext, createState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData : device, stackCurrent : true);
+						ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device, true);
 					}
 				}
 				break;
@@ -149,9 +147,9 @@ namespace Game
 			// Waits one frame so the RPC above can be sent before the connection is destroyed.
 			yield return 0;
 
-			GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.HOST : GlobalData.eDisconnectionStatus.GUEST;
+			GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
 			StopFriendlyConnection(disconnectionStatus);
-			ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFrontEndMenuContext, createState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData : device, stackCurrent : true);
+			ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device, true);
 		}
 
 		private void StopFriendlyConnection(GlobalData.eDisconnectionStatus status)
@@ -182,9 +180,9 @@ namespace Game
 				{
 					if (MultiplayerManager.IsOnlineGame)
 					{	
-						PopupTransitionMap.ePopupTransition transition = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ?	PopupTransitionMap.ePopupTransition.QuitFriendlySession : PopupTransitionMap.ePopupTransition.QuitRankedSession;
+						PopupTransitionMap.ePopupTransition transition = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ?	PopupTransitionMap.ePopupTransition.GuestQuitFriendlySession : PopupTransitionMap.ePopupTransition.QuitRankedSession;
 						
-						GFContextMgr.ContextTransition t = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(GameFlowContextMgr.ContextUid.ePopupTransitionContext, createState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState : (uint)transition, userData : Context.UserData, stackCurrent : true);
+						GFContextMgr.ContextTransition t = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transition, Context.UserData, true);
 						((ModifyLineupContext)Context).PopupUserFeedbackComponent.RunTransition(t, transition);
 					}
 					else
@@ -198,24 +196,24 @@ namespace Game
 							case GameFlowContextMgr.ContextUid.eSeasonModeContext:
 							case GameFlowContextMgr.ContextUid.eSeasonChoosePitcherContext:
 							{
-								ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eSeasonChoosePitcherContext, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: device, stackCurrent: true);
+								ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonChoosePitcherContext, 0, device, true);
 								break;
 							}
 							case GameFlowContextMgr.ContextUid.eStandAlonePostSeasonChoosePitcherContext:
 							case GameFlowContextMgr.ContextUid.eStandAlonePostSeasonModeContext:
 							{
-								ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eStandAlonePostSeasonChoosePitcherContext, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: device, stackCurrent: true);
+								ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonChoosePitcherContext, 0, device, true);
 								break;
 							}
 							case GameFlowContextMgr.ContextUid.eNewFranchiseModeContext:
 							case GameFlowContextMgr.ContextUid.eFranchiseChoosePitcherContext:
 							{
-								ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseChoosePitcherContext, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: device, stackCurrent: true);
+								ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseChoosePitcherContext, 0, device, true);
 								break;
 							}
 							case GameFlowContextMgr.ContextUid.eExhibitionModeContext:
 							{
-								ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eExhibitionChoosePitcherContext, createState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState: eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData: device, stackCurrent: true);
+								ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eExhibitionChoosePitcherContext, 0, device, true);
 								break;
 							}
 							default:
@@ -240,14 +238,14 @@ namespace Game
 					ManagerSingleton<GlobalData>.Instance.GameSetup.InitLineup();
 					UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
 				
-					ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eTeamSelectPart3Context, createState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, userData : device, stackCurrent : true);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0, device, true);
 					break;
 				}
 				case UIEventID.eOnlineWarningPopup:
 				{
-					PopupTransitionMap.ePopupTransition transition = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ? PopupTransitionMap.ePopupTransition.QuitFriendlySessionWarning : PopupTransitionMap.ePopupTransition.QuitRankedSessionWarning;
+					PopupTransitionMap.ePopupTransition transition = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ? PopupTransitionMap.ePopupTransition.FriendlySessionQuittedByGuest : PopupTransitionMap.ePopupTransition.RankedSessionQuittedByOpponent;
 					
-					GFContextMgr.ContextTransition t = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(GameFlowContextMgr.ContextUid.ePopupTransitionContext, createState : eSTATE_TRANSITION.eSTATE_TRANSITION_NONE, prepareState : (uint)transition, userData : null, stackCurrent : true);
+					GFContextMgr.ContextTransition t = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transition, null, true);
 					((ModifyLineupContext)Context).PopupUserFeedbackComponent.RunTransition(t, transition);
 					break;
 				}

@@ -127,7 +127,7 @@ namespace Game {
                 if (UIScreenFactory.MainMenuViewInstance != null && UIScreenFactory.MainMenuViewInstance.TransitionToRosterListScreen) {
                     ManagerSingleton<GlobalData>.Instance.GameSetup.DefaultToDownloadRoster = true;
                     ContextMgr.RequestContextTransition(
-                        (uint)MenuContext.RosterDownload,
+                        (uint)GameFlowContextMgr.ContextUid.eManageRosterlistNewFranchiseModeContext,
                         0,
                         this.GetDevice(),
                         true );
@@ -135,7 +135,7 @@ namespace Game {
                 else if (UIScreenFactory.XblaMainMenuViewInstance != null && UIScreenFactory.XblaMainMenuViewInstance.TransitionToRosterListScreen) {
                     ManagerSingleton<GlobalData>.Instance.GameSetup.DefaultToDownloadRoster = true;
                     ContextMgr.RequestContextTransition(
-                        (uint)MenuContext.RosterDownload,
+                        (uint)GameFlowContextMgr.ContextUid.eManageRosterListLoadDeleteContext,
                         0,
                         this.GetDevice(),
                         true );
@@ -176,7 +176,7 @@ namespace Game {
         protected virtual void DeconnectionForNoServices() {
             // back to main menu
             ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                    (uint)GameFlowContext.MainMenu,
+                    (uint)GameFlowContextMgr.ContextUid.eMainMenuContext,
                     0,
                     GetDevice(),
                     true
@@ -259,7 +259,7 @@ namespace Game {
             bool bNoInternet = false;
             
             // pop up if no active popup exists
-            if (ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)PopupFlowContext.NoPopup) {
+            if (ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)GFContextMgr.ContextUid.Invalid) {
                 // simply close the current pop up
                 ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextEnd();
             } else {
@@ -278,7 +278,7 @@ namespace Game {
             {
                 // back to main menu
                 ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                        (uint)GameFlowContext.MainMenu,
+                        (uint)GameFlowContextMgr.ContextUid.eMainMenuContext,
                         0,
                         GetDevice(),
                         true
@@ -312,7 +312,7 @@ namespace Game {
             if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Demo) {
                 // exit running Race - not really a diconnection
                 ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                    (uint)GameFlowContext.MainMenu,
+                    (uint)GameFlowContextMgr.ContextUid.eMainMenuContext,
                     0,
                     GetDevice(),
                     true
@@ -321,7 +321,7 @@ namespace Game {
             else {
                 // go to multiplayer lobby
                 ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                    (uint)GameFlowContext.MultiplayerLobby,
+                    (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext,
                     0,
                     GetDevice(),
                     true
@@ -333,7 +333,7 @@ namespace Game {
             if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Demo) {
                 // exit running Race - not really a diconnection
                 ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                    (uint)GameFlowContext.MainMenu,
+                    (uint)GameFlowContextMgr.ContextUid.eMainMenuContext,
                     0,
                     GetDevice(),
                     true
@@ -382,7 +382,7 @@ namespace Game {
                     ManagerSingleton<SimulationManager>.Instance.SetPause(true);
                     // exit running Race - not really a diconnection
                     ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                        (uint)GameFlowContext.MainMenu,
+                        (uint)GameFlowContextMgr.ContextUid.eMainMenuContext,
                         0,
                         GameFramework.Device.Invalid,
                         true
@@ -407,14 +407,14 @@ namespace Game {
         }
 
         /// <summary>
-        /// An Invalid transition is ignored, and an Invalid device means the component's own
+        /// A None transition is ignored, and an Invalid device means the component's own
         /// device.
         /// </summary>
         protected void DisplayPopUp(PopupTransitionMap.ePopupTransition transition, GameFramework.Device device = GameFramework.Device.Invalid) {
-            if (transition != PopupTransitionMap.ePopupTransition.Invalid) {
+            if (transition != PopupTransitionMap.ePopupTransition.None) {
                 GameFramework.Device eDevice = (device == GameFramework.Device.Invalid) ? GetDevice() : device;
                 GFContextMgr.ContextTransition transInfo = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                    (uint)GlobalContexts.PopupFlow.DisplayPopup,
+                    (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                     (uint)transition,
                     eDevice,
                     true);

@@ -85,7 +85,7 @@ namespace Game {
 
             // leave main menu
             ContextMgr.RequestContextTransition(
-                (uint)GlobalContexts.GameFlow.MultiplayerLobby,
+                (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext,
                 0,
                 GetDevice(),
                 true

@@ -43,25 +43,25 @@ public class NetworkInput : MonoBehaviour, IStateSyncedObject {
 	/// Until this runs, Update samples nothing.
 	/// </summary>
 	[RPC] public void SetInputNamesForNetworkUser(int deviceId) {
-		debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - Setting input for device: " + (GameFramework.Device)deviceId);
+		GameFramework.debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - Setting input for device: " + (GameFramework.Device)deviceId);
 		
 		_inputAxis = new Dictionary<string, float>(_axisNames.Length);
 		for(int index = 0; index < _axisNames.Length; ++index) {
 			_axisNames[index] = InputUtils.GetInputName(_axisInputNames[index], deviceId);
-			debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - Currently adding: " + _axisNames[index] + " To the axis list");
+			GameFramework.debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - Currently adding: " + _axisNames[index] + " To the axis list");
 			_inputAxis.Add(_axisNames[index], 0);
 		}
 		
 		_inputButtons = new Dictionary<string, Button>(_buttonsNames.Length);
 		for(int index = 0; index < _buttonsNames.Length; ++index) {
 			_buttonsNames[index] = InputUtils.GetInputName(_buttonsInputNames[index], deviceId);
-			debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - Currently adding: " + _buttonsNames[index] + " To the button list");
+			GameFramework.debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - Currently adding: " + _buttonsNames[index] + " To the button list");
 			_inputButtons.Add(_buttonsNames[index], new Button());	
 		}
 		
 		// deviceId indexes _inputSuffixes, so it must be between 0 and 7 or this line throws.
 		_localDeviceSuffix = _inputSuffixes[deviceId];
-		debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - The new local suffix is: " + _localDeviceSuffix);
+		GameFramework.debug.Log.Network( "NetworkInput.SetInputNamesForNetworkUser - The new local suffix is: " + _localDeviceSuffix);
 		_isSynced = true;
 	}
 	
@@ -110,7 +110,7 @@ public class NetworkInput : MonoBehaviour, IStateSyncedObject {
 		}
 		
 		if(_newAxisError) {
-			debug.Log.Network( "ERROR(NetworkInput): Axis: " + axisName + " is not registered in the dictionary");
+			GameFramework.debug.Log.Network( "ERROR(NetworkInput): Axis: " + axisName + " is not registered in the dictionary");
 			_newAxisError = false;
 		}
 		
@@ -128,7 +128,7 @@ public class NetworkInput : MonoBehaviour, IStateSyncedObject {
 		}
 		
 		if(_newButtonError) {
-			debug.Log.Network( "ERROR(NetworkInput): Button: " + buttonName + " is not registered in the dictionary");
+			GameFramework.debug.Log.Network( "ERROR(NetworkInput): Button: " + buttonName + " is not registered in the dictionary");
 			_newButtonError = false;
 		}
 		

@@ -43,7 +43,7 @@ namespace Game
                 // Prompts are cleared before the request to go to the News context.
                 case UIEventID.eNavContinue:
                     UIScreenFactory.NewsPaperViewInstance.RemoveAllPrompts();
-                    ContextMgr.RequestContextTransition((uint)MenuContext.News, 0, UIScreenFactory.NewsPaperViewInstance.PrimaryDevice, true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eNewsPaperContext, 0, UIScreenFactory.NewsPaperViewInstance.PrimaryDevice, true);
                     break;
             }
         }

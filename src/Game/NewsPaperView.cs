@@ -172,7 +172,7 @@ namespace Game
                     // still in progress, no user series, a Division Series not yet started, a Wild
                     // Card series with one game or fewer played, or a user who did not qualify.
                     // They all get the plain win or loss wording.
-                    if ((flag || franchisePostseason.GetUserSeries() == null || (franchisePostseason.GetUserSeries().Level == ePostseasonLevel.DivisionSeries && franchisePostseason.GetUserSeries().GamesPlayed == 0) || (franchisePostseason.GetUserSeries().Level == ePostseasonLevel.WildCard && franchisePostseason.GetUserSeries().GamesPlayed <= 1)) || (!franchisePostseason.IsUserQualified))
+                    if ((flag || franchisePostseason.GetUserSeries() == null || (franchisePostseason.GetUserSeries().Level == ePostseasonLevel.DivisionSeries && franchisePostseason.GetUserSeries().GamesPlayed == 0) || (franchisePostseason.GetUserSeries().Level == ePostseasonLevel.WildCardSeries && franchisePostseason.GetUserSeries().GamesPlayed <= 1)) || (!franchisePostseason.IsUserQualified))
                     {
                         // NEWSPAPER SCREEN TEXT
 
@@ -198,7 +198,7 @@ namespace Game
                             }
                             else
                             {
-                                _menuVariables.NewsSubTitle.text = String.Format(UILocalization.kNewsPaperAllStarGameLossSubTitle, winningTeam.GetLeague() == eLeague.AmericanLeague ? UILocalization.kSeasonStandingAmericanDivisionPrefix : UILocalization.kSeasonStandingNationalDivisionPrefix);
+                                _menuVariables.NewsSubTitle.text = String.Format(UILocalization.kNewsPaperAllStarGameLossSubTitle, winningTeam.GetLeague() == eLeague.American ? UILocalization.kSeasonStandingAmericanDivisionPrefix : UILocalization.kSeasonStandingNationalDivisionPrefix);
                             }
                         }
                     }
@@ -215,7 +215,7 @@ namespace Game
                         // Series.
                         if (ePostseasonLevel == ePostseasonLevel.DivisionSeries)
                         {
-                            if (leagueAlt == eLeague.AmericanLeague)
+                            if (leagueAlt == eLeague.American)
                             {
                                 text = UILocalization.kNewsPaperALDS;
                             }
@@ -226,7 +226,7 @@ namespace Game
                         }
                         else if (ePostseasonLevel == ePostseasonLevel.ChampionshipSeries)
                         {
-                            if (leagueAlt == eLeague.AmericanLeague)
+                            if (leagueAlt == eLeague.American)
                             {
                                 text = UILocalization.kNewsPaperALCS;
                             }
@@ -245,8 +245,8 @@ namespace Game
                         // the home-field team, the winner is the Home side; when the user lost to
                         // the other team, the winner is also the Home side.
                         bool flag2 = (userHasWon && winningTeam == franchisePostseason.GetUserSeries().HomeFieldAdvantageTeam) || (!userHasWon && winningTeam == franchisePostseason.GetUserSeries().OtherTeam);
-                        ePostseasonSeriesSide winningSide = (flag2 ? ePostseasonSeriesSide.Home : ePostseasonSeriesSide.Away);
-                        ePostseasonSeriesSide losingSide = (flag2 ? ePostseasonSeriesSide.Away : ePostseasonSeriesSide.Home);
+                        ePostseasonSeriesSide winningSide = (flag2 ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam);
+                        ePostseasonSeriesSide losingSide = (flag2 ? ePostseasonSeriesSide.OtherTeam : ePostseasonSeriesSide.HomeFieldAdvantageTeam);
                         int wins = franchisePostseason.GetUserSeries().GetWins(winningSide);
                         int wins2 = franchisePostseason.GetUserSeries().GetWins(losingSide);
                         // The levels are equal only when the series is still in progress, meaning
@@ -424,7 +424,7 @@ namespace Game
                             _menuVariables.NewsTitle.text = String.Format(UILocalization.kNewsPaperPlayerWinnerFormat, winningTeamNewspaperName);
                             // Reaching here means the user advanced, so the headline always uses
                             // the winner wording.
-                            if (ePostseasonLevel == ePostseasonLevel.Normal)
+                            if (ePostseasonLevel == ePostseasonLevel.WildCardSeries)
                             {
                                 _menuVariables.NewsSubTitle.text = String.Format(UILocalization.kNewsPaperAILoserFormat, losingTeamNewspaperName);
                             }

@@ -211,7 +211,7 @@ namespace Game
             },
 			new CommonButtonData
             {
-                Uid = (int)eResolutionModeAttribute.Windowed,
+                Uid = (int)eWindowMode.Windowed,
                 Label = UILocalization.kWindowModeWindowed
             }
         };
@@ -391,7 +391,7 @@ namespace Game
 		{
 			var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition
 				(
-					(uint)PopupFlowComponent.ePopupFlowComponent.Popup,
+					(uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 					(uint)popupType,
 					ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device,
 					true
@@ -606,11 +606,11 @@ namespace Game
 		{
 			// Uid is the sort position, matching the index GetSortIndexFromTeam returns for the
 			// saved team.
-			_favoriteTeamStepperData = new CommonButtonData[eTeamExtension.TeamCountNoAllStar];
+			_favoriteTeamStepperData = new CommonButtonData[(int)eTeam.NormalTeamCount];
 			System.Collections.Generic.List<eTeam> sortedTeamList = new System.Collections.Generic.List<eTeam>();
 			sortedTeamList = eTeamExtension.GetAllTeamsOrderedExceptAllStars();
 
-			for (int iTeam = 0; iTeam < eTeamExtension.TeamCountNoAllStar; ++iTeam)
+			for (int iTeam = 0; iTeam < (int)eTeam.NormalTeamCount; ++iTeam)
 			{
 				CommonButtonData buttonData = new CommonButtonData();
 				buttonData.Uid = iTeam;

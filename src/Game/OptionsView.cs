@@ -365,8 +365,8 @@ namespace Game
             // vertical navigation moves between options in the order added here.
             _optionsNav = new List<List<GameObject>>();
             // The favourite team stepper, reset onboarding and roster buttons appear only in the
-            // standard state.
-            if (state == OptionsType.eOptionsTypeStandard)
+            // main menu options.
+            if (state == OptionsType.MainMenuOptions)
             {
                 _optionsNav.Add(new List<GameObject> { _menuVariables.FavoriteTeamStepper.gameObject });
             }
@@ -374,20 +374,20 @@ namespace Game
             _optionsNav.Add(new List<GameObject> { _menuVariables.FieldingControlTypeStepper.gameObject });
             _optionsNav.Add(new List<GameObject> { _menuVariables.FieldingControlSchemeStepper.gameObject });
 
-            // Outside the standard state, the control scheme button and fly-ball indicator are
+            // Outside the main menu options, the control scheme button and fly-ball indicator are
             // left out of Friendly and Ranked modes, while CPU difficulty is left out only of
             // Ranked.
-            if (state == OptionsType.eOptionsTypeStandard || (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Friendly && ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked))
+            if (state == OptionsType.MainMenuOptions || (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Friendly && ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked))
             {
                 _optionsNav.Add(new List<GameObject> { _menuVariables.ViewControlSchemesButton.gameObject });
             }
 
-            if (state == OptionsType.eOptionsTypeStandard || (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Friendly && ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked))
+            if (state == OptionsType.MainMenuOptions || (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Friendly && ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked))
             {
                 _optionsNav.Add(new List<GameObject> { _menuVariables.FlyBallIndicatorStepper.gameObject });
             }
 
-            if (state == OptionsType.eOptionsTypeStandard || ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked)
+            if (state == OptionsType.MainMenuOptions || ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked)
             {
                 _optionsNav.Add(new List<GameObject> { _menuVariables.CpuDifficultyStepper.gameObject });
             }
@@ -396,7 +396,7 @@ namespace Game
             _optionsNav.Add(new List<GameObject> { _menuVariables.SfxVolume.gameObject });
             _optionsNav.Add(new List<GameObject> { _menuVariables.VoiceVolume.gameObject });
 
-            if (state == OptionsType.eOptionsTypeStandard)
+            if (state == OptionsType.MainMenuOptions)
             {
                 _optionsNav.Add(new List<GameObject> { _menuVariables.ResetOnboardingButton });
                 _optionsNav.Add(new List<GameObject> { _menuVariables.CheckDownloadableRostersButton });
@@ -443,7 +443,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Returns null for any id without a case, including Max, so callers then fail on the
+        /// Returns null for any id without a case, including CountEnd, so callers then fail on the
         /// returned stepper.
         /// </summary>
         private UITextStepper GetStepper(OptionsComponent.eOptionStepper stepperId)
@@ -475,9 +475,9 @@ namespace Game
 
         public void RegisterOnSliderValueChanged(OptionsComponent.eOptionSlider sliderId, UISettingSlider.ValueChanged onValueChanged, UISettingSlider.ValueChangeFinish onValueChangeFinish)
         {
-            // Ids at or past Max are ignored on registration, but the unregister methods have no
+            // Ids at or past CountEnd are ignored on registration, but the unregister methods have no
             // such check.
-            if (sliderId < OptionsComponent.eOptionSlider.Max)
+            if (sliderId < OptionsComponent.eOptionSlider.CountEnd)
             {
                 GetSlider(sliderId).OnValueChanged += onValueChanged;
                 GetSlider(sliderId).OnValueChangeFinish += onValueChangeFinish;
@@ -490,7 +490,7 @@ namespace Game
         /// </summary>
         public void RegisterOnSliderValueChangedMobile(OptionsComponent.eOptionSlider sliderId, UISettingSlider.ValueChanged onValueChanged, UIProgressBar.OnDragFinished onValueChangeFinish)
         {
-            if (sliderId < OptionsComponent.eOptionSlider.Max)
+            if (sliderId < OptionsComponent.eOptionSlider.CountEnd)
             {
                 GetSlider(sliderId).OnValueChanged += onValueChanged;
                 GetSlider(sliderId).Slider.onDragFinished += onValueChangeFinish;
@@ -499,7 +499,7 @@ namespace Game
 
         public void RegisterOnStepperValueChanged(OptionsComponent.eOptionStepper stepperId, UIStepper.ValueChanged onValueChanged)
         {
-            if (stepperId < OptionsComponent.eOptionStepper.Max)
+            if (stepperId < OptionsComponent.eOptionStepper.CountEnd)
             {
                 UITextStepper stepper = GetStepper(stepperId);
                 stepper.OnValueChanged += onValueChanged;

@@ -91,7 +91,7 @@ namespace Game
 
             // The ranked timer starts only when the pause menu is entered from outside its own
             // flow, so returning from a substitution screen does not restart it.
-            if (GameSetup.GameMode == eGameMode.Ranked && ContextMgr.PreviousContextUid == (uint)GameFlowContextMgr.ContextUid.Invalid)
+            if (GameSetup.GameMode == eGameMode.Ranked && ContextMgr.PreviousContextUid == (uint)GameFlowContextMgr.ContextUid.eNoContext)
             {
                 StartRankedTimer();
             }
@@ -118,7 +118,7 @@ namespace Game
 
                 // Mirrors the start in Enter: the timer stops only when leaving the pause flow
                 // entirely, not when moving to a sub-screen of it.
-                if (GameSetup.GameMode == eGameMode.Ranked && ContextMgr.NextContextUid == (uint)GameFlowContextMgr.ContextUid.Invalid)
+                if (GameSetup.GameMode == eGameMode.Ranked && ContextMgr.NextContextUid == (uint)GameFlowContextMgr.ContextUid.eNoContext)
                 {
                     StopRankedTimer();
                 }
@@ -162,7 +162,7 @@ namespace Game
 						if (UIScreenFactory.PauseMenuViewInstance.TransitionToControllerScreen)
 					{
 						object userData = Context.UserData;
-						ContextMgr.RequestContextTransition((uint)OptionsFlowContextMgr.ContextUid.Config, (uint)OptionsFlowContextMgr.ContextUid.Invalid, userData);
+						ContextMgr.RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.eControlsInGameContext, (uint)GFContextMgr.ContextUid.Invalid, userData);
 					}
 					_optionsPopupState = eOptionsPopupState.Count;
 				break;
@@ -210,7 +210,7 @@ namespace Game
             object returnData = ManagerSingleton<GlobalData>.Instance.GameSetup.IsMultiplayer ? ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device : Context.UserData;
 
             GFContextMgr.ContextTransition trans = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                    (uint)PopupFlowContextMgr.ContextUid.ConfirmationPopup, (uint)popupType, returnData);
+                    (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupType, returnData);
 
             ((MenuContext)Context).PopupUserFeedbackComponent.RunTransition(trans, popupType);
         }
@@ -225,7 +225,7 @@ namespace Game
             {
                 case PopupTransitionMap.ePopupTransition.QuitGame:
                 case PopupTransitionMap.ePopupTransition.PauserQuitRankedSession:
-                    if (popupData.Type == PopupButtonData.PopupButtonType.Confirmation)
+                    if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                     {
                         ClosePauseMenu();
                         BallGameModel.Instance.GameOverType = BallGameModel.eGameOverType.QuitGame;
@@ -275,7 +275,7 @@ namespace Game
                                     delegate
                                     {
                                         ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                                            (uint)GameFlowContextMgr.ContextUid.TravelTeamSelection,
+                                            (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext,
                                             (uint)GFContextMgr.ContextUid.Invalid,
                                             ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
                                     });
@@ -298,7 +298,7 @@ namespace Game
                     break;
 
                 case PopupTransitionMap.ePopupTransition.SaveAndQuitGame:
-                    if (popupData.Type == PopupButtonData.PopupButtonType.Confirmation)
+                    if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                     {
                         ClosePauseMenu();
                         // Save and quit caches the game in progress before saving, so it can be
@@ -336,7 +336,7 @@ namespace Game
                                     // In ranked, save and quit goes straight to the results screen
                                     // for the quitting device.
                                     ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                                        (uint)GameFlowContextMgr.ContextUid.RankedResults,
+                                        (uint)GameFlowContextMgr.ContextUid.ePostGameStatsContext,
                                         (uint)GFContextMgr.ContextUid.Invalid,
                                         device);
                                 }
@@ -386,7 +386,7 @@ namespace Game
                     delegate
                     {
                         ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                            (uint)GameFlowContextMgr.ContextUid.TravelTeamSelection,
+                            (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext,
                             (uint)GFContextMgr.ContextUid.Invalid,
                             ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
                     });
@@ -468,7 +468,7 @@ namespace Game
         private void OpenPlayerSubstitutionMenu(GameFramework.Device device, bool pitcherSelection)
         {
             // A remote pitcher selection opens the defense screen; anything else opens offense.
-            PauseMenuFlowContextMgr.ContextUid nextContext = pitcherSelection ? PauseMenuFlowContextMgr.ContextUid.Defense : PauseMenuFlowContextMgr.ContextUid.Offense;
+            PauseMenuFlowContextMgr.ContextUid nextContext = pitcherSelection ? PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext : PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext;
 
             ContextMgr.RequestContextTransition((uint)nextContext, (uint)GFContextMgr.ContextUid.Invalid, new object[] { device, null });
         }
@@ -546,7 +546,7 @@ namespace Game
             PopupTransitionMap.ePopupTransition popup = PopupTransitionMap.ePopupTransition.SaveAndQuitGame;
             // Uses the selecting device as return data directly, unlike DisplayPopup.
             GFContextMgr.ContextTransition trans = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                    (uint)PopupFlowContextMgr.ContextUid.ConfirmationPopup, (uint)popup, device);
+                    (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popup, device);
             ((PauseMenuContext)Context).PopupUserFeedbackComponent.RunTransition(trans, popup);
         }
 
@@ -559,7 +559,7 @@ namespace Game
             ManagerSingleton<PromptsManager>.Instance.Hide(delegate()
             {
                 ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                    (uint)PopupFlowContextMgr.ContextUid.OptionsPopup, (uint)GFContextMgr.ContextUid.Invalid, fromDevice);
+                    (uint)PopupFlowContextMgr.ContextUid.ePauseOptionsPopupContext, (uint)GFContextMgr.ContextUid.Invalid, fromDevice);
             });
         }
 
@@ -572,7 +572,7 @@ namespace Game
                 UIScreenFactory.PauseMenuViewInstance.OnUIScreenViewEvent -= new UIScreenView.UIScreenViewEvent(OnUICallback);
                 // The defending user goes to defense substitutions, everyone else to offense.
                 PauseMenuFlowContextMgr.ContextUid nextContext = (fromDevice == GameSetup.GetUserDefense().Device) ?
-                    PauseMenuFlowContextMgr.ContextUid.Defense : PauseMenuFlowContextMgr.ContextUid.Offense;
+                    PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext : PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext;
 
                 ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition(
                     (uint)nextContext, (uint)GFContextMgr.ContextUid.Invalid, new object[] { fromDevice, null });
@@ -671,8 +671,8 @@ namespace Game
                 int focusIndex = 0;
                 switch ((PauseMenuFlowContextMgr.ContextUid)ContextMgr.PreviousContextUid)
                 {
-                    case PauseMenuFlowContextMgr.ContextUid.Defense:
-                    case PauseMenuFlowContextMgr.ContextUid.Offense:
+                    case PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext:
+                    case PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext:
                         focusIndex = GetButtonId(buttons, eOptionsList.Substitution);
                         break;
                 }

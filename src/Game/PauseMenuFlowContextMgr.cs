@@ -44,10 +44,10 @@ namespace Game
 			// Pitcher and batter selection share one context class. They differ only in the
 			// substitution type passed.
 			case ContextUid.ePitcherSelectContext:
-				return new PlayerSubstitutionContext(AsyncTaskMgr, _uILayerName, UIScreenID.ePlayerSubstitution, Services.UI.Modals.PlayerSubtitutionView.PlayerSubtitutionType.Pitcher);
+				return new PlayerSubstitutionContext(AsyncTaskMgr, _uILayerName, UIScreenID.ePlayerSubstitution, PlayerSubtitutionType.Pitcher);
 
 			case ContextUid.eBatterSelectContext:
-				return new PlayerSubstitutionContext(AsyncTaskMgr, _uILayerName, UIScreenID.ePlayerSubstitution, Services.UI.Modals.PlayerSubtitutionView.PlayerSubtitutionType.Batter);
+				return new PlayerSubstitutionContext(AsyncTaskMgr, _uILayerName, UIScreenID.ePlayerSubstitution, PlayerSubtitutionType.Batter);
 
 			// The full-substitution uids differ only in the uid passed. One is opened from the
 			// pause menu and the other from the quick pitcher select, so each passes the screen it

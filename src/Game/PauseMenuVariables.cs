@@ -1,4 +1,3 @@
-using GameFramework.UIStateSystem;
 using UnityEngine;
 using System;
 

@@ -1,4 +1,3 @@
-using GameFramework.UIStateSystem;
 using System;
 using UnityEngine;
 using System.Collections.Generic;

@@ -411,9 +411,9 @@ namespace Game
                             userLevel = ePostseasonLevel.WorldSeries;
                         }
                         
-                        // This compares by enum order. Levels at or past LeaugeChamps read playoff
+                        // This compares by enum order. Levels at or past ChampionshipSeries read playoff
                         // stats, and earlier levels read the regular season.
-                        if (userLevel >= ePostseasonLevel.LeaugeChamps)
+                        if (userLevel >= ePostseasonLevel.ChampionshipSeries)
                         {
                             record = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(_playerTeam).GetPlayerStatsRecord(_playerData.Id);
                         }
@@ -443,9 +443,9 @@ namespace Game
                     {
                         standaloneUserLevel = ePostseasonLevel.WorldSeries;
                     }
-                    // Below LeaugeChamps the record stays null, so the card falls back to the
+                    // Below ChampionshipSeries the record stays null, so the card falls back to the
                     // player's stored stats.
-                    if (standaloneUserLevel >= ePostseasonLevel.LeaugeChamps)
+                    if (standaloneUserLevel >= ePostseasonLevel.ChampionshipSeries)
                     {
                         record = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(_playerTeam).GetPlayerStatsRecord(_playerData.Id);
                     } 

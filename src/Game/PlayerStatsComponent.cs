@@ -61,7 +61,7 @@ namespace Game
                 if (_directionalInputPressed)
                 {
                     // UserData is expected to hold the device as an int-castable value.
-                    if (InputUtils.GetInputQuadrant((int)Context.UserData) == InputUtils.InputQuadrant.eCenter)
+                    if (InputUtils.GetInputQuadrant((int)Context.UserData) == InputUtils.eInputQuadrant.None)
                     {
                         _directionalInputPressed = false;
                     }

@@ -1,5 +1,4 @@
 using GameFramework;
-using GameFramework.UIStateSystem;
 using System;
 using UnityEngine;
 

@@ -318,7 +318,7 @@ namespace Game
 
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
-            GFContextMgr.ContextTransition popup = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.PopupContext
+            GFContextMgr.ContextTransition popup = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext
                                                                     , (uint)popupType, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
             (Context as MenuContext).PopupUserFeedbackComponent.RunTransition(popup, popupType);
         }
@@ -329,14 +329,14 @@ namespace Game
             {
                 case PopupTransitionMap.ePopupTransition.QuitGame:
                 case PopupTransitionMap.ePopupTransition.PauserQuitRankedSession:
-                    // Only the right-hand (confirm) button acts; any other button simply dismisses
+                    // Only the positive (confirm) answer acts; any other button simply dismisses
                     // the quit prompt.
-                    if (popupData.Type == PopupButtonData.ePopupButtonType.eRight) // Right means yes we want to quit "Are you sure ?"
+                    if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer) // Yes: we want to quit "Are you sure ?"
                     {
                         // End friendly game if quit during in game;
                         if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Friendly)
                         {
-                            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.MainMenu
+                            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext
                                                                                                         , (uint)0, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 
                             // The opponent is told only when this side is not the observer device
@@ -358,7 +358,7 @@ namespace Game
                                 // context transition are issued first.
                                 ManagerSingleton<GlobalData>.Instance.StartCoroutine(DelayDisconnection(device));
 
-                                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.RankedString, (uint)0, device);
+                                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePostGameStatsContext, (uint)0, device);
                             }
                         }
 
@@ -378,7 +378,7 @@ namespace Game
                     // is forced to end, and the flow returns to the main menu.
                     _independantMenuView.SetRankedTimerVisibility(false);
                     ManagerSingleton<BootManager>.Instance.ForceContextEnd();
-                    ContextMgr.RequestContextTransition((uint)MenuContextMgr.ContextUid.MainMenu, 0, device);
+                    ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device);
                     break;
 
                 case PopupTransitionMap.ePopupTransition.RankedSessionQuittedByOpponent:
@@ -397,7 +397,7 @@ namespace Game
         private void ClosePopup()
         {
             // If we were displaying a popup, close it;
-            if (ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)PopupFlowContextMgr.ContextUid.InvalidContext)
+            if (ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)GFContextMgr.ContextUid.Invalid)
             {
                 ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextEnd();
             }
@@ -1034,7 +1034,7 @@ namespace Game
 
             for (int i = 0; i < pitchers.Count; ++i)
             {
-                if (pitchers[i].NaturalPosition == ePosition.ePosition_P)
+                if (pitchers[i].NaturalPosition == eRBITeamPosition.StartingPitcher)
                 {
                     startingPitchers.Add(pitchers[i]);
                 }

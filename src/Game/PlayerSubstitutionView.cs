@@ -3,8 +3,6 @@ using UnityEngine;
 using GameFramework;
 using System;
 using System.Collections.Generic;
-using CYVERA.NextGen.DataModel;
-using CYVERA.NextGen.Types;
 
 namespace Game
 {

@@ -4,9 +4,9 @@ namespace Game
 	{
 		public static bool IsValid(this PlayerSubtitutionType type)
 		{
-			// Relies on the enum values from None to ReplaceFromDugout forming one contiguous
+			// Relies on the enum values from Pitcher to DoublePitcher forming one contiguous
 			// range.
-			return type >= PlayerSubtitutionType.None && type <= PlayerSubtitutionType.ReplaceFromDugout;
+			return type >= PlayerSubtitutionType.Pitcher && type <= PlayerSubtitutionType.DoublePitcher;
 		}
 	}
 }

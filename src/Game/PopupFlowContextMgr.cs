@@ -44,10 +44,10 @@ namespace Game
 			// The general and pause options popups share OptionsContext and the eOptions screen.
 			// They differ only in the options type passed.
 			case ContextUid.eGeneralOptionsPopupContext:
-				return new OptionsContext(AsyncTaskMgr, _uILayerName, UIScreenID.eOptions, Services.Options.OptionsType.MainMenuOptions);
+				return new OptionsContext(AsyncTaskMgr, _uILayerName, UIScreenID.eOptions, OptionsType.MainMenuOptions);
 
 			case ContextUid.ePauseOptionsPopupContext:
-				return new OptionsContext(AsyncTaskMgr, _uILayerName, UIScreenID.eOptions, Services.Options.OptionsType.PauseMenuOptions);
+				return new OptionsContext(AsyncTaskMgr, _uILayerName, UIScreenID.eOptions, OptionsType.PauseMenuOptions);
 
             // This builds the same home run sequence screen as GameFlowContextMgr, but on the
             // popup layer.

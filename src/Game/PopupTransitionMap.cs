@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CielaSpike;
 using GameFramework;
 using System;
 using Game.EventData;

@@ -3,7 +3,6 @@ using GFContextLib;
 using GameFramework;
 using GameFramework.SaveGame;
 using UnityEngine;
-using UI;
 
 namespace Game
 {
@@ -40,7 +39,7 @@ namespace Game
 				// No popup when the game already ended by disconnect forfeit or the disconnect
 				// came between game over and the newspaper.
 				if (ManagerSingleton<BallGameModel>.Instance.ForfeitType != BallGameModel.eForfeitType.Disconnected 
-					&& ManagerSingleton<GlobalData>.Instance.DisconnectionStatus != global::GlobalData.eDisconnectionStatus.BetweenGameOverAndNewsPaper)
+					&& ManagerSingleton<GlobalData>.Instance.DisconnectionStatus != GlobalData.eDisconnectionStatus.BetweenGameOverAndNewsPaper)
 				{
 					DisplayPopup(PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionNewsPaper);
 				}
@@ -91,7 +90,7 @@ namespace Game
 		protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
 		{
 			GFContextMgr.ContextTransition popup = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-				PopupFlowContextMgr.ContextUid.ePopupContext, (uint)popupType, Context.UserData);
+				PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupType, Context.UserData);
 			((MenuContext)Context).PopupUserFeedbackComponent.RunTransition(popup, popupType);
 		}
 		
@@ -149,7 +148,7 @@ namespace Game
 					else
 					{
 						// Show demo screen if the user is in trial mode
-						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eTrialModeDemoContext, device: device);
+						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eUpsellScreenInGameContext, device: device);
 					}
 					break;
 				case eGameMode.Franchise:
@@ -160,12 +159,12 @@ namespace Game
 					ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
 					if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
 					{
-						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonResultContext,
+						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonStandingContext,
 						                                    device: device);
 					}
 					else
 					{
-						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonHub,
+						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eSeasonHubContext,
 						                                    device: device);
 					}
 					break;
@@ -173,13 +172,13 @@ namespace Game
 					ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.SimToNextGame();
 					ResetAutosave();
 					ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
-					ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.ePostseasonContext,
+					ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eStandAlonePostSeasonBracketsContext,
 														device: device);
 					break;
 				case eGameMode.Ranked:
-				    // Ranked returns to the multiplayer menu only while the user is still signed
-				    // in.
-				    GameFlowContextMgr.ContextUid targetContext = Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.eMultiplayerMainMenuContext : GameFlowContextMgr.ContextUid.eMainMenuContext;
+				    // Ranked returns to the mode menu (where online play is) whether or not the
+				    // user is still signed in.
+				    GameFlowContextMgr.ContextUid targetContext = Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.eMainMenuContext : GameFlowContextMgr.ContextUid.eMainMenuContext;
 					ContextMgr.RequestContextTransition(targetContext, device: device);
 					break;
 				case eGameMode.Friendly:
@@ -233,7 +232,7 @@ namespace Game
 
 		void OnExitTimerFinished()
 		{
-			ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eDesktopMenuContext);
+			ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eMainMenuContext);
 		}
 		
 		protected override Device GetDevice()

@@ -75,11 +75,11 @@ namespace Game
 			// events removed when the popup opened.
 			if (transitionId == PopupTransitionMap.ePopupTransition.FullSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.Choice1)
 			{
-				ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseMenuContext, device: device);
+				ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eMainMenuContext, device: device);
 			}
 			else if (transitionId == PopupTransitionMap.ePopupTransition.PostSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.Choice1)
 			{
-				ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eExhibitionInProgressContext, device: device);
+				ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eMainMenuContext, device: device);
 			}
 			else
 			{
@@ -127,7 +127,7 @@ namespace Game
 					// Events are detached first so a second back press cannot queue another
 					// transition.
 					UIScreenFactory.PostSeasonViewInstance.OnUIScreenViewEvent -= OnUICallback;
-					ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonHub, device: device);
+					ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eSeasonHubContext, device: device);
 					break;
 			}
 		}

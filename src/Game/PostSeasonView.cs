@@ -189,8 +189,8 @@ namespace Game
 					_menuVariables.WSTeamName2.text = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(NLTeamId).Abbreviation.ToUpper();
 
 
-					_menuVariables.WSTeamScore1.text = WS.GetWins(alTeamIsFirst ? ePostseasonSeriesSide.Home : ePostseasonSeriesSide.Visitor).ToString();
-					_menuVariables.WSTeamScore2.text = WS.GetWins(alTeamIsFirst ? ePostseasonSeriesSide.Visitor : ePostseasonSeriesSide.Home).ToString();
+					_menuVariables.WSTeamScore1.text = WS.GetWins(alTeamIsFirst ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam).ToString();
+					_menuVariables.WSTeamScore2.text = WS.GetWins(alTeamIsFirst ? ePostseasonSeriesSide.OtherTeam : ePostseasonSeriesSide.HomeFieldAdvantageTeam).ToString();
 				}
 				else
 				{
@@ -261,7 +261,7 @@ namespace Game
 			{
 				// Wins are shown only once a game of the series has been played; the side is
 				// chosen from home-field advantage.
-				FillGOWithTeamData(team1GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team1), matchUpData.GetWins((matchUpData.HomeFieldAdvantageTeam == team1) ? ePostseasonSeriesSide.Home : ePostseasonSeriesSide.Visitor));
+				FillGOWithTeamData(team1GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team1), matchUpData.GetWins((matchUpData.HomeFieldAdvantageTeam == team1) ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
 			}
 			else
 			{
@@ -270,7 +270,7 @@ namespace Game
 
 			if (team2 != eTeam.None)
 			{
-				FillGOWithTeamData(team2GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team2), matchUpData.GetWins((matchUpData.HomeFieldAdvantageTeam == team2) ? ePostseasonSeriesSide.Home : ePostseasonSeriesSide.Visitor));
+				FillGOWithTeamData(team2GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team2), matchUpData.GetWins((matchUpData.HomeFieldAdvantageTeam == team2) ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
 			}
 			else
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace Game
@@ -603,7 +602,7 @@ namespace Game
 			for (eLeague league = eLeague.American; league < eLeague.Count; ++league)
 			{
 				List<eTeam> nonWinningTeams = new List<eTeam>();
-				for (eDivision division = eDivision.East; division < eDivision.Count; ++division)
+				for (eDivision division = eDivision.East; division < eDivision.NormalDivisionCount; ++division)
 				{
 					List<eTeam> divisionTeams = league.GetDivisionTeams(division);
 					if (userTeam.GetDivision() == division && userTeam.GetLeague() == league)

@@ -63,9 +63,9 @@ namespace Game
                 case TeamSide.Home:
                     // gameNumber is zero-based and must be below the series length, or the index
                     // throws.
-                    return homeGames[gameNumber] ? ePostseasonSeriesSide.Home : ePostseasonSeriesSide.Away;
+                    return homeGames[gameNumber] ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam;
                 case TeamSide.Away:
-                    return homeGames[gameNumber] ? ePostseasonSeriesSide.Away : ePostseasonSeriesSide.Home;
+                    return homeGames[gameNumber] ? ePostseasonSeriesSide.OtherTeam : ePostseasonSeriesSide.HomeFieldAdvantageTeam;
                 default:
                     return ePostseasonSeriesSide.None;
             }

@@ -1,6 +1,5 @@
 using System;
 
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace Game

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventDelegate = EventDelegate;
 using Time = UnityEngine.Time;
 
 namespace Game

@@ -48,7 +48,7 @@ namespace Game
 		private void Show()
 		{
 			_popupFeedbackComponent.onTransitionCompleted += OnPopupFeedback;
-			GFContextLib.GFContextMgr.ContextTransition contextTransitionData = _ownerContext.ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)ContextID.FRONTEND, (uint)eFrontEndContextState.RATE_MY_APP_POPUP, _ownerContext.UserData, true);
+			GFContextLib.GFContextMgr.ContextTransition contextTransitionData = _ownerContext.ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)eFrontEndContextState.RATE_MY_APP_POPUP, _ownerContext.UserData, true);
 			_popupFeedbackComponent.RunTransition(contextTransitionData, PopupTransitionMap.ePopupTransition.RateMyApp);
 		}
 
@@ -66,7 +66,7 @@ namespace Game
 			{
 				BallGameModel.eGameOverType gameOverType = lastGameSave.GetGameOverType();
 
-				wasPlayed = (gameOverType != BallGameModel.eGameOverType.Forfeit && gameOverType != BallGameModel.eGameOverType.QuitGame);
+				wasPlayed = (gameOverType != BallGameModel.eGameOverType.ForfeitEnding && gameOverType != BallGameModel.eGameOverType.QuitGame);
 			}
 			
 			if (wasPlayed)

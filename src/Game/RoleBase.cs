@@ -28,7 +28,7 @@ namespace Game
 				
 				// PreviousActionType becomes ActionNone whenever the old action was stopped above,
 				// so it keeps the previous type only when the same action is set again.
-				PreviousActionType = (_currentAction == null) ? eActionType.ActionNone : _currentAction.ActionType;
+				PreviousActionType = (_currentAction == null) ? eActionType.Undefined : _currentAction.ActionType;
 				
 				_currentAction = value;
 

@@ -2,13 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameFramework;
-using GameFramework.Localization;
-using GameFramework.Core;
-using GameFramework.Core.Controllers;
-using GameFramework.Core.MecanimAnimation;
-using GameFramework.Core.MecanimAnimation.AnimParams;
-using GameFramework.Simulation;
-using GameFramework.Phys;
 using UnityEngine;
 using System.Linq;
 using System.IO;
@@ -2152,7 +2145,7 @@ namespace Game
 				return;
 			}
 
-			if (outType == eOutType.Strikeout)
+			if (outType == eOutType.StrikeOut)
 			{
 				// On a strikeout the out is only recorded when the throw goes to the base this
 				// runner is forced to.
@@ -2552,6 +2545,11 @@ namespace Game
 			WaitingForCatch,
             ChangingDirection,
             SwingToRun,
+            LookForBall,
+            LookingAtBall,
+            LookingBackAtBall,
+            BatSwing,
+            InSlidingCorrection,
 		}
 
 		public enum eActiveState

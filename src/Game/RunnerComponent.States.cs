@@ -71,7 +71,7 @@ namespace Game
         else if (ManagerSingleton<BallGameModel>.Instance.CurrentAtBat.Result == AtBat.AtBatResult.Walk)
         {
           // LookForBall stays set for the whole walk and is cleared only in Out.
-          Runner.StatusFlags.SetFlag(RunnerComponent.eStateFlags.LookForBall);
+          Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.LookForBall);
           _casualLocomotionTarget = Runner.NextBase.transform.position;
           Runner.PlayAnim(OffAnimHelper.AnimType.Walk);
           Runner.SetRunningAnimationSpeedDirect(0.4f);
@@ -103,12 +103,12 @@ namespace Game
         }
         else if (Runner.IsBunting)
         {
-          Runner.StatusFlags.SetFlag(RunnerComponent.eStateFlags.Swinging);
+          Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.Swinging);
           Runner.SetRunningAnimationSpeedDirect(1.0f);
         }
         else if (!Runner.IsSwingToRun)
         {
-          Runner.StatusFlags.SetFlag(RunnerComponent.eStateFlags.Swinging);
+          Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.Swinging);
           Runner.PlayAnim(OffAnimHelper.AnimType.SwingToRun);
           Runner.SetRunningAnimationSpeedDirect(1.0f);
           if (ManagerSingleton<BallGameModel>.Instance.CurrentAtBat.BattingRightHanded)
@@ -191,7 +191,7 @@ namespace Game
             _casualLocomotionTarget = Runner.NextBase.transform.position;
             _casualLocomotionSpeedSet = false;
 
-            Runner.StatusFlags.SetFlag(RunnerComponent.eStateFlags.Swinging);
+            Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.Swinging);
             Runner.PlayAnim(OffAnimHelper.AnimType.SwingToRun);
             Runner.SetRunningAnimationSpeedDirect(1.0f);
             if (ManagerSingleton<BallGameModel>.Instance.CurrentAtBat.BattingRightHanded)
@@ -325,7 +325,7 @@ namespace Game
             StopDirectionChange();
           }
 
-          Runner.StatusFlags.ClearFlag(RunnerComponent.eStateFlags.ChangingDirection);
+          Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.ChangingDirection);
           Runner.SetRunningAnimationSpeed(0.0f);
         }
       }
@@ -336,7 +336,7 @@ namespace Game
     //----------------------------------------------------
     public override void Out()
     {
-      Runner.StatusFlags.ClearFlag(RunnerComponent.eStateFlags.LookForBall);
+      Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.LookForBall);
       _playingChangeDirectionAnim = false;
       Runner.CanChangeDirection = true;
       Runner.SetRunningAnimationSpeed(0.0f);
@@ -413,7 +413,7 @@ namespace Game
     //----------------------------------------------------
     void StopRootMotionControlled()
     {
-      Runner.StatusFlags.ClearFlag(RunnerComponent.eStateFlags.Swinging);
+      Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.Swinging);
       _noDoubterHRAnim = false;
       _hitByPitchAnim = false;
       _overrunContinue = false;
@@ -472,7 +472,7 @@ namespace Game
     //----------------------------------------------------
     void StopDirectionChange()
     {
-      Runner.StatusFlags.ClearFlag(RunnerComponent.eStateFlags.ChangingDirection);
+      Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.ChangingDirection);
       _playingChangeDirectionAnim = false;
 
       Runner.RemainingTimeToChangeDirection = 0.0f;
@@ -518,7 +518,7 @@ namespace Game
       Runner.EnableBat(true);
 
       User offenseUser = ManagerSingleton<GlobalData>.Instance.GameSetup.GetUserOffense();
-      AiDifficulty offenseUserDifficulty = offenseUser.Options.CpuDifficulty;
+      eAiDifficulty offenseUserDifficulty = offenseUser.Options.CpuDifficulty;
       bool offenseIsAi = (offenseUser.Device == GameFramework.Device.Ai);
       // Batting difficulty comes from the offense user's CPU difficulty, treated differently when
       // that user is AI.
@@ -552,7 +552,7 @@ namespace Game
       // The simulation must be built before this call; both branches above create it.
       _batSimulation.InitializeSwing();
 
-      Runner.StatusFlags.SetFlag(RunnerComponent.eStateFlags.BatSwing);
+      Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.BatSwing);
 
       // Subscribed here and removed in Out and OnDestroy, so every entry needs a matching exit or
       // the handler runs twice.
@@ -625,7 +625,7 @@ namespace Game
     {
       ManagerSingleton<SimulationManager>.Instance.OnBatLogic -= BatLogic;
 
-      Runner.StatusFlags.ClearFlag(RunnerComponent.eStateFlags.BatSwing);
+      Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.BatSwing);
 
       Runner.Mecanim.SetFloat(OffAnimHelper.BuntAngleHash, 0.0f);
 

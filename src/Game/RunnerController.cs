@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using GameFramework;
-using GameFramework.GameStateMachine;
-using GameFramework.GameStateMachine.BallGame;
 
 using BaseRunning;
 

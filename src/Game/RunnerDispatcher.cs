@@ -627,7 +627,7 @@ namespace Game
                 {
                     bool baseOpen = IsBaseOpen(runner, runner.NextBase.BaseType);
                     bool shouldRun = false;
-                    if (runner.RunningMode == eRunningMode.ke_Standard && baseOpen)
+                    if (runner.RunningMode == Runner.eRunningMode.NextBase && baseOpen)
                     {
                         float timeToTargetBase = ManagerSingleton<BallGameModel>.Instance.GetTimeForBallToArriveAtBase(runner.NextBase.BaseType);
                         float runnerLead = runner.GetRunnerLeadAtBase(runner.NextBase, false, timeToTargetBase);

@@ -66,7 +66,7 @@ namespace Game
 
                     Runner.Mecanim.SetInt(OffAnimHelper.SlideTypeHash, f <= 0.5f ? 0 : 1);
 
-                    Runner.StatusFlags.SetFlag(RunnerStatusFlags.RunnerStatusFlag.InSlidingCorrection);
+                    Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.InSlidingCorrection);
                     // Must match the SlideTypeHash choice above: f of 0.5 or less gives type 0 and
                     // true.
                     Runner.ApproachBaseSetTransforms(f <= 0.5f ? true : false);
@@ -134,7 +134,7 @@ namespace Game
             {
                 // Once the animator heads into running, sliding correction ends and the state
                 // hands over to idle.
-                Runner.StatusFlags.ClearFlag(RunnerStatusFlags.RunnerStatusFlag.InSlidingCorrection);
+                Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.InSlidingCorrection);
                 Runner.StateApproachBaseStatus.CurrentAnimationStatus = eAnimationStatus.Finished;
                 if (GetSM().ChangeState(typeof(RunnerStateIdle)))
                     return true;
@@ -152,7 +152,7 @@ namespace Game
             Runner.Mecanim.applyRootMotion = false;
             _canExit = true;
             _blendTime = 0;
-            Runner.StatusFlags.ClearFlag(RunnerStatusFlags.RunnerStatusFlag.InSlidingCorrection);
+            Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.InSlidingCorrection);
             Runner.AnimationEventDispatcher.OnTouchBaseAnimEvent -= OnTouchBase;            
 
             if (Runner.IsVeering)

@@ -12,8 +12,8 @@ namespace Game
             Runner.MovingSpeed = 0.0f;
 
             Runner.SetRunningAnimationSpeed(0.0f);
-            Runner.StatusFlags.SetFlag(RunnerStatusFlags.RunnerStatusFlag.IsIdle );
-            Runner.StatusFlags.ClearFlag( RunnerStatusFlags.RunnerStatusFlag.LookingBackAtBall  );
+            Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.Idle );
+            Runner.StatusFlags.ClearFlag( (uint)Runner.eStatusFlags.LookingBackAtBall  );
 
             return true;
         }
@@ -31,7 +31,7 @@ namespace Game
 
         public override void Out()
         {
-            Runner.StatusFlags.ClearFlag(RunnerStatusFlags.RunnerStatusFlag.IsIdle);
+            Runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.Idle);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Game
         {
             Runner.SetRunningAnimationSpeed(0f);
 
-            Runner.StatusFlags.SetFlag(RunnerStatusFlags.RunnerStatusFlag.LookingAtBall);
+            Runner.StatusFlags.SetFlag((uint)Runner.eStatusFlags.LookingAtBall);
             Runner.IsLookingAtBall = true;
 
             // Arriving at a new base first plays the at-base idle; staying at the same base

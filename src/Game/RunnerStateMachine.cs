@@ -150,7 +150,7 @@ namespace Game
         {
             // Avoiding waits for the scheduled start time, so a dodge set up early only plays once
             // the simulation clock reaches it.
-            return _runner.AvoidPitchType != AvoidPitchType.None && ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime >= _runner.AvoidPitchStartTime;
+            return _runner.AvoidPitchType != Runner.eAvoidPitchType.None && ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime >= _runner.AvoidPitchStartTime;
         }
 
         public bool CheckAndExecuteTransition_AvoidPitch()

@@ -66,7 +66,7 @@ namespace Game
                 Runner.MovingSpeed = Runner.WalkSpeed;
                 Runner.SetRunningAnimationSpeed(Runner.MovingSpeed);
             }
-            else if (Runner.ReturnToDugoutReason == eReturnToDugoutReason.Out)
+            else if (Runner.ReturnToDugoutReason == Character.eReturnToDugoutReason.Out)
             {
                 Runner.PlayAnim(OffAnimHelper.AnimType.RunnerOut);
 

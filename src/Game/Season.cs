@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
-using GameFramework.Localization;
 using UnityEngine;
 using UI.FrontEnd;
 
@@ -878,17 +877,17 @@ namespace Game
         {
             // Indexed [league, slot]: each division winner goes in its division's slot and the two
             // wild cards fill WildCard1 and WildCard2.
-            postseasonSlotWinners = new eTeam[(int)eLeague.COUNT, (int)ePostseasonSlot.COUNT];
-            teamsWinPercentages = new float[(int)eLeague.COUNT, (int)ePostseasonSlot.COUNT];
+            postseasonSlotWinners = new eTeam[(int)eLeague.Count, (int)ePostseasonSlot.Count];
+            teamsWinPercentages = new float[(int)eLeague.Count, (int)ePostseasonSlot.Count];
 
-            for (eLeague i = eLeague.American; i < eLeague.COUNT; i++)
+            for (eLeague i = eLeague.American; i < eLeague.Count; i++)
             {
                 List<List<KeyValuePair<eTeam, WinLossRecord>>> sortedDivisions;
                 List<KeyValuePair<eTeam, WinLossRecord>> sortedWildCardTeams;
 
                 GetLeagueRankings(i, out sortedDivisions, out sortedWildCardTeams);
 
-                for (eDivision j = eDivision.East; j < eDivision.COUNT; j++)
+                for (eDivision j = eDivision.East; j < eDivision.NormalDivisionCount; j++)
                 {
                     ePostseasonSlot slot = j.GetPostseasonSlot();
                     // Index 0 of a sorted division is the leader, which takes the division's slot.
@@ -917,7 +916,7 @@ namespace Game
             WinLossRecord wildCardRunnerUpRecord = sortedWildCardTeams[2].Value;
 
             List<List<StandingsEntry>> result = new List<List<StandingsEntry>>();
-            for (eDivision i = eDivision.East; i < eDivision.COUNT; i++)
+            for (eDivision i = eDivision.East; i < eDivision.NormalDivisionCount; i++)
             {
                 result.Add(GenerateDivisionStandings(sortedDivisions[(int)i], worstWildCardLeaderRecord, wildCardRunnerUpRecord));
             }
@@ -930,7 +929,7 @@ namespace Game
             sortedWildCardTeams = new List<KeyValuePair<eTeam, WinLossRecord>>();
             sortedDivisions = new List<List<KeyValuePair<eTeam, WinLossRecord>>>();
 
-            for (eDivision i = eDivision.East; i < eDivision.COUNT; i++)
+            for (eDivision i = eDivision.East; i < eDivision.NormalDivisionCount; i++)
             {
                 List<KeyValuePair<eTeam, WinLossRecord>> sortedDivision = GetSortedDivision(league, i);
                 sortedDivisions.Add(sortedDivision);

@@ -201,12 +201,12 @@ namespace Game
 							// attaches them again when the user cancels.
 							UIScreenFactory.SeasonHubViewInstance.OnUIScreenViewEvent -= OnUICallback;
 							PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.NotQualifiedForPostSeason;
-							GFContextMgr.ContextTransition popup = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(PopupFlowContextMgr.ContextUid.ePopupContext, (uint)transitionId, device);
+							GFContextMgr.ContextTransition popup = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, device);
 							((SeasonHubContext)Context).PopupUserFeedbackComponent.RunTransition(popup, transitionId);
 						}
 						else
 						{
-							ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonResultContext, device: device);
+							ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonStandingContext, device: device);
 						}
 						break;
 					}
@@ -220,7 +220,7 @@ namespace Game
 						franchise.CurrentSeason.SimToFirstUserGame();
 						franchise.GameInProgress.IsDataValid = false;
 						ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
-						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonHub, device: device);
+						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eSeasonHubContext, device: device);
 						break;
 					}
 
@@ -234,7 +234,7 @@ namespace Game
 					{
 						UIScreenFactory.SeasonHubViewInstance.OnUIScreenViewEvent -= OnUICallback;
 						PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.GameInProgress;
-						GFContextMgr.ContextTransition popup = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(PopupFlowContextMgr.ContextUid.ePopupContext, (uint)transitionId, device);
+						GFContextMgr.ContextTransition popup = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, device);
 						((SeasonHubContext)Context).PopupUserFeedbackComponent.RunTransition(popup, transitionId);
 						isFinished = false;
 					}
@@ -258,11 +258,11 @@ namespace Game
 					case PopupButtonData.eButtonType.Choice1:
 						PrepareGame(true);
 						UIScreenFactory.SeasonHubViewInstance.GoingIntoGame = true;
-						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eTeamMatchUpContext, device: device);
+						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eInGameSetupContext, device: device);
 						break;
 					case PopupButtonData.eButtonType.Choice2:
 						PrepareGame(false);
-						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eBuildTeamRoster, device: device);
+						ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext, device: device);
 						break;
 					case PopupButtonData.eButtonType.Choice3:
 						UIScreenFactory.SeasonHubViewInstance.OnUIScreenViewEvent += OnUICallback;
@@ -274,7 +274,7 @@ namespace Game
 			else if(transitionId == PopupTransitionMap.ePopupTransition.NotQualifiedForPostSeason)
 			{
 				// A non-qualified user sees the season result whatever button was pressed.
-				ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonResultContext, device: device);
+				ContextMgr.RequestContextTransition(GameFlowContextMgr.ContextUid.eFranchiseSeasonStandingContext, device: device);
 			}
 		}
 

@@ -198,12 +198,12 @@ namespace Game
 		}
 		
 		/// <summary>
-		/// Schedules with no game or a postseason in progress show the next-game widgets and notify
+		/// A season or a postseason in progress show the next-game widgets and notify
 		/// observers; other states show the team logo group.
 		/// </summary>
 		public void UpdateChildren(SeasonHubView.eScreenState screenState)
 		{
-			if (screenState == SeasonHubView.eScreenState.NoGames || screenState == SeasonHubView.eScreenState.InPostSeason)
+			if (screenState == SeasonHubView.eScreenState.InSeason || screenState == SeasonHubView.eScreenState.InPostSeason)
 			{
 				_teamLogoGroup.SetActive(false);
 				foreach (GameObject go in _nextGameObjects)

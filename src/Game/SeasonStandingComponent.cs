@@ -1,11 +1,8 @@
 using UnityEngine;
-using GameFramework.GameStructure;
 using GFContextLib;
 using GFAsyncLib;
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.StringUtilties;
-using GameFramework.AudioSystem;
 
 namespace Game
 {

@@ -5,6 +5,7 @@ using Game.SaveGame;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using GameFramework;
 
 namespace Game
 {

@@ -1,4 +1,3 @@
-using GameFramework.Core;
 using GameFramework.debug;
 using GFAsyncLib;
 using GFContextLib;

@@ -3,8 +3,6 @@ using GameFramework.debug;
 using GameFramework.debug.control;
 using System;
 using System.Collections.Generic;
-using GameFramework.UI;
-using GameFramework.StringUtilties;
 
 namespace Game
 {

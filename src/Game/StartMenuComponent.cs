@@ -395,7 +395,7 @@ namespace Game
             mv.RequestSavingIcon(false);
             // When the loaded save has no game in progress or no popup is given, the curtain is
             // lifted and the start button comes back.
-            if (autosaveObj.HasGameInProgress && (continuePoppup != PopupTransitionMap.ePopupTransition.Invalid))
+            if (autosaveObj.HasGameInProgress && (continuePoppup != PopupTransitionMap.ePopupTransition.None))
             {
                 ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = autosaveObj.GameMode;
                 GFContextLib.GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(1, (uint) continuePoppup, this._mainDevice, true);

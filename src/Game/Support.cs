@@ -37,7 +37,7 @@ namespace Game
                 if (fenceEvent != null && ball.Trajectory.EndTime > fenceEvent.Time)
                 {
                     Vector3 fencePosition = ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory.GetPosition(fenceEvent.Time);
-                    float distanceToOtherFielder = GameFramework.Vector3Ext.DistanceTo(fencePosition, _fielderToSupport.Catch.CatchPosition);
+                    float distanceToOtherFielder = Vector3Ext.DistanceTo(fencePosition, _fielderToSupport.Catch.CatchPosition);
 
                     // Near the fence on a ball not yet grounded, backing up would go past the
                     // fence, so the supporter's own catch position is kept.

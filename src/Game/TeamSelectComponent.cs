@@ -4,12 +4,10 @@ namespace Game
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using BaseballGame.eStats;
     using Game.EventData;
     using GameFramework;
     using GameFramework.debug;
     using GameFramework.debug.control;
-    using GameFramework.EventDelegateLib;
     using GFAsyncLib;
     using GFContextLib;
     using UnityEngine;
@@ -217,7 +215,7 @@ namespace Game
                     // Disconnect First
                     _disconnected = true;
                     // By design, we reuse the popUp for waiting for an online game in Friendly Game
-                    DisplayPopup(Core.IsUserSignedIn((uint)UIScreenFactory.TeamSelectionViewInstance.PrimaryDevice, checkMultiplayer: true) ? PopupTransitionMap.ePopupTransition.Connecting : PopupTransitionMap.ePopupTransition.NeedAccesToOnlineService);
+                    DisplayPopup(Core.IsUserSignedIn((uint)UIScreenFactory.TeamSelectionViewInstance.PrimaryDevice, checkMultiplayer: true) ? PopupTransitionMap.ePopupTransition.HostConnectionFailed : PopupTransitionMap.ePopupTransition.NeedAccesToOnlineService);
                 }
 
                 if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode.IsOnline() && !_disconnected)
@@ -296,7 +294,7 @@ namespace Game
             // again, as OnPopupFeedback does for Cancel and NegativeAnswer.
             UIScreenFactory.TeamSelectionViewInstance.OnUIScreenViewEvent -= OnUICallback;
             
-            GFContextMgr.ContextTransition contextTransition =  ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)popupType, Context.UserData, true);
+            GFContextMgr.ContextTransition contextTransition =  ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupType, Context.UserData, true);
             (Context as TeamSelectContext).PopupUserFeedbackComponent.RunTransition(contextTransition, popupType);
         }
 
@@ -304,7 +302,7 @@ namespace Game
         {
             ManagerSingleton<PromptsManager>.Instance.Hide(delegate()
             {
-                ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eRulesOptions, 0, device, true);
+                ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGameOptionsPopupContext, 0, device, true);
             });
         }
         
@@ -509,7 +507,7 @@ namespace Game
 
             // The disconnection status records who started the disconnection, so the Run check
             // treats it as deliberate and shows no popup.
-            var status = isHost ? GlobalData.eDisconnectionStatus.Host : GlobalData.eDisconnectionStatus.Guest;
+            var status = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
             StopFriendlyConnection(status);
             
             UIScreenFactory.TeamSelectionViewInstance.BothPlayersReady = true;
@@ -761,7 +759,7 @@ namespace Game
                         // This branch only runs for the exhibition context, so the ranked and
                         // friendly results of this ternary are never picked here. Exhibition
                         // always maps to VersusCPU.
-                        ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = _prevContext == GameFlowContextMgr.ContextUid.eExhibitionModeContext ? eGameMode.VersusCPU : _prevContext == GameFlowContextMgr.ContextUid.eRankedModeContext ? eGameMode.Ranked : eGameMode.Friendly;
+                        ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = _prevContext == GameFlowContextMgr.ContextUid.eExhibitionModeContext ? eGameMode.Exhibition : _prevContext == GameFlowContextMgr.ContextUid.eRankedModeContext ? eGameMode.Ranked : eGameMode.Friendly;
                         GFLog.UI("Inning Num: " + ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings);
                         GFLog.UI("Game Mode: " + ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode);
 

@@ -1905,7 +1905,7 @@ namespace Game
 
 		public void _DisplayPopupFriendlySessionTerminated( bool terminatedByHost )
 		{
-			PopupTransitionMap.ePopupTransition transition = terminatedByHost ? PopupTransitionMap.ePopupTransition.eOnlineWarning_FriendlySessionTerminatedByHost : PopupTransitionMap.ePopupTransition.eOnlineWarning_FriendlySessionTerminatedByOpponent;
+			PopupTransitionMap.ePopupTransition transition = terminatedByHost ? PopupTransitionMap.ePopupTransition.FriendlySessionClosedByHost : PopupTransitionMap.ePopupTransition.FriendlySessionQuittedByGuest;
 			DispatchEvent( UIEventID.eOnlineWarningPopup, transition );
 			this.MenuVariables.RightGlyphContext.SetMultiplayerGlyphsInactive();
 			if( MultiplayerManager.IsConnected )

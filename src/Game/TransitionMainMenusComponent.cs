@@ -76,7 +76,7 @@ public class TransitionMainMenusComponent : GFContextLib.GFContextComponent {
 		base.Leave(aActionTask);
 		GFAsyncLib.GFAsyncTask retVal = AsyncTaskMgr.FailedInstance;
 		if(Context.IsLeavingTagGroup(kMainMenusTagGroup)) {
-			ContextSystem.GetContextMgr<LoadingFlowContextMgr>().RequestContextTransition((uint)LoadingFlowContextMgr.ContextUid.eInGameContext, 0, null, true);
+			ContextSystem.GetContextMgr<LoadingFlowContextMgr>().RequestContextTransition((uint)LoadingFlowContextMgr.ContextUid.eInGameLoadingContext, 0, null, true);
 
 			SetPresence();
 			ManagerSingleton<AudioScripts>.Instance.MusicMenus.Stop();

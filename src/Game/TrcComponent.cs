@@ -20,7 +20,7 @@ public class TrcComponent : GFContextLib.GFContextComponent  {
 
     public static bool IsActive() {
         uint activeContext = ManagerSingleton<BootManager>.Instance.GameContextSystem.GetContextMgr<TrcFlowContextMgr>().CurrentContextUid;
-        return activeContext == (uint)TrcFlowContextMgr.ContextUid.eTrcTitleScreenContext;
+        return activeContext == (uint)TrcFlowContextMgr.ContextUid.eTrcContext;
     }
 
     protected override GFAsyncLib.GFAsyncTask Enter(uint aActionTask) {

@@ -242,7 +242,7 @@ namespace Game
 						if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
 						{
 							ePostseasonLevel series = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetUserSeries().Level;
-							if (series >= ePostseasonLevel.Second)
+							if (series >= ePostseasonLevel.DivisionSeries)
 							{
 								record = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(teamId6).GetPlayerStatsRecord(playerId);
 							}
@@ -288,7 +288,7 @@ namespace Game
 						}
 						
 						ePostseasonLevel series1 = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetUserSeries().Level;
-						if (series1 >= ePostseasonLevel.Second)
+						if (series1 >= ePostseasonLevel.DivisionSeries)
 						{
 							postseasonRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(teamId).GetPlayerStatsRecord(playerId);
 						}
@@ -365,7 +365,7 @@ namespace Game
 					if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
 					{
 						ePostseasonLevel series = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetUserSeries().Level;
-						if (series >= ePostseasonLevel.Second)
+						if (series >= ePostseasonLevel.DivisionSeries)
 						{
 							record = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(teamId6).GetPlayerStatsRecord(playerId);
 						}
@@ -408,7 +408,7 @@ namespace Game
 					PlayerStats postseasonRecord  = null;
 					
 					ePostseasonLevel series1 = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetUserSeries().Level;
-					if (series1 >= ePostseasonLevel.Second)
+					if (series1 >= ePostseasonLevel.DivisionSeries)
 					{
 						postseasonRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(team).GetPlayerStatsRecord(playerId);
 					}
@@ -451,15 +451,15 @@ namespace Game
 					// second slot.
 					_pitcherStatsLabel.text = UILabelExtensions.ToUpperAndBold(string.Format(UILocalization.kPitcherStatsFormat,
 					                                                                         eraNum,
-					                                                                         Data.Data.NaturalPosition == eBaseballPosition.SP ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv,
-					                                                                  		 Data.Data.NaturalPosition == eBaseballPosition.SP ? soNum : savesNum));
+					                                                                         Data.Data.NaturalPosition == eRBITeamPosition.StartingPitcher ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv,
+					                                                                  		 Data.Data.NaturalPosition == eRBITeamPosition.StartingPitcher ? soNum : savesNum));
 				}
 
 				
 				if (_pitcherStamina != null)
 				{
 					// Stamina is shown only for pitchers who have not been used yet.
-					if (Data.State == ePlayerSubstitutionState.NotUsed)
+					if (Data.State == PlayerSubstitutionData.ePlayerState.Available)
 					{
 						_pitcherStamina.gameObject.SetActive(true);
 
@@ -529,7 +529,7 @@ namespace Game
 		{
 			// A used player hides both stat labels and shows the used status panel; both labels
 			// are touched whatever the player's role, so both must be assigned.
-			if (Data.State != ePlayerSubstitutionState.NotUsed)
+			if (Data.State != PlayerSubstitutionData.ePlayerState.Available)
 			{				
 				_batterStatsLabel.gameObject.SetActive(false);
 				_playerStatusPanel.SetActive(true);				
@@ -548,7 +548,7 @@ namespace Game
 
 			UIObjectAlpha alphaObject = _alphaObjects.GetComponent<UIObjectAlpha>();
 			// Used players are dimmed to 0.6 alpha, unused ones shown at full alpha.
-			alphaObject.Alpha = (Data.State == ePlayerSubstitutionState.NotUsed) ? _kFullAlpha : _kLowAlpha;
+			alphaObject.Alpha = (Data.State == PlayerSubstitutionData.ePlayerState.Available) ? _kFullAlpha : _kLowAlpha;
 		}			
 
 

@@ -31,7 +31,7 @@ namespace Game {
 		/// <summary>
 		/// syncSound is passed through unchanged; a type outside the four cases plays nothing.
 		/// </summary>
-		public static void Play(SoundType soundType, SoundEvent soundEvent, bool syncSound = true) {
+		public static void Play(SoundType soundType, SoundEvent soundEvent = SoundEvent.eGeneric, bool syncSound = true) {
 			switch (soundType) {
 			case SoundType.eSelect:
 				ManagerSingleton<AudioScripts>.Instance.UiSelectSound.Play(soundEvent, syncSound);

@@ -81,7 +81,7 @@ namespace Game
 					byte[] buffer = result.Data;
 					int length = result.Length;
 					int savedVersionFileChecksum = BitConverter.ToInt32( buffer, 0 );
-					int computedVersionFileChecksum = Hash.Jenkins96.ComputeHash( buffer, 4, length - 4 );
+					int computedVersionFileChecksum = GameFramework.Hash.Jenkins96.ComputeHash( buffer, 4, length - 4 );
 					
 					if( computedVersionFileChecksum == savedVersionFileChecksum ) // version file validated
 					{

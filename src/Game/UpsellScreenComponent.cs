@@ -1,5 +1,4 @@
 using GameFramework;
-using GameFramework.XBOXOne;
 using UnityEngine;
 
 namespace Game {
@@ -111,7 +110,7 @@ public class UpsellScreenComponent : MultiplayerManagerCallbackListenerComponent
 					_shouldReactivateLogoCamera = true;
 				}
 
-				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuReadyContext, 0, device);
+				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eXblaMainMenuContext, 0, device);
 				_task = null;
 				break;
 			case UIEventID.eNavContinue:

@@ -60,7 +60,7 @@ namespace Game
             }
             else
             {
-                GameFramework.User fieldingUser = ManagerSingleton<GlobalData>.Instance.Session.FindUser((GameFramework.Device)_deviceNumber);
+                User fieldingUser = ManagerSingleton<GlobalData>.Instance.Session.FindUser((GameFramework.Device)_deviceNumber);
                 _controlScheme = fieldingUser.Options.FieldingControlScheme;
             }
 

@@ -1,4 +1,3 @@
-using InControl;
 using GameFramework;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using GameFramework;
-using GameFramework.GameStateMachine;
 
 namespace Game
 {

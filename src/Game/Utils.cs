@@ -2,14 +2,8 @@ using System.Runtime.Serialization;
 
 using GFContextLib;
 using GameFramework;
-using GameFramework.HardwareCommunication.Base;
-using GameFramework.Multiplayer;
 using GameFramework.Profile;
-using GameFramework.Target;
-using GameFramework.Thread;
 
-using Data;
-using Data.EnumParser;
 using System.Collections.Generic;
 using System;
 using System.Net;
@@ -18,7 +12,6 @@ using System.Net.Sockets;
 using UnityEngine;
 
 
-using Xen.Camera;
 
 namespace Game
 {

@@ -36,7 +36,7 @@ namespace Game
 					}
 
 					int savedChecksum = BitConverter.ToInt32( receivedRosterArchive.Buffer, fileInfo.Offset );
-					int computedChecksum = Hash.Jenkins96.ComputeHash( receivedRosterArchive.Buffer, fileInfo.Offset + 4, fileInfo.Length );
+					int computedChecksum = GameFramework.Hash.Jenkins96.ComputeHash( receivedRosterArchive.Buffer, fileInfo.Offset + 4, fileInfo.Length );
 					if( savedChecksum != computedChecksum )
 					{
 						DispatchResult( false, null );

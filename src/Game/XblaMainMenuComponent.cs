@@ -6,8 +6,6 @@ using GFContextLib;
 using UnityEngine;
 using GameFramework;
 using GameFramework.VideoPlayer;
-using GameFramework.GameSetup;
-using GFLocalizationLib;
 using Game.EventData;
 
 namespace Game
@@ -184,7 +182,7 @@ namespace Game
         protected void DisplayPopup( PopupTransitionMap.ePopupTransition popupType )
         {
             // Reads MainUser.Device, so a main user must exist before any popup is shown.
-            GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eUserFeedbackContext, (uint)popupType, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device, true);
+            GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupType, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device, true);
             (Context as XblaMainMenuContext).PopupUserFeedbackComponent.RunTransition(popupTransition, popupType);
         }
 
@@ -255,11 +253,11 @@ namespace Game
             switch (_optionsPopupState)
             {
                 case eOptionsPopupState.Triggered :
-                    if(ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)PopupFlowContextMgr.ContextUid.eInvalid)
+                    if(ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)GFContextMgr.ContextUid.Invalid)
                         _optionsPopupState = eOptionsPopupState.Open;
                 break;
                 case eOptionsPopupState.Open :
-                    if(ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == (uint)PopupFlowContextMgr.ContextUid.eInvalid)
+                    if(ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == (uint)GFContextMgr.ContextUid.Invalid)
                         _optionsPopupState = eOptionsPopupState.Closed;
                 break;
                 case eOptionsPopupState.Closed:
@@ -298,7 +296,7 @@ namespace Game
             if( ManagerSingleton<GlobalData>.Instance.IsVideoPlaying)
             {
                 _videoPlayer.Stop();
-                while( (uint)FocusStatus != (uint)Focus.eFocusStatus.eFocusStatus_Invalid )
+                while( (uint)FocusStatus != (uint)GameFramework.Focus.eFocusStatus.eFocusStatus_Invalid )
                 {
                     yield return 0;
                 }
@@ -375,13 +373,13 @@ namespace Game
                         {
                             case XblaMainMenuComponent.eSection.Play:
                                 _leavingScreen = true;
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRosterSelectContext, (uint)0, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, (uint)0, device, true);
                                 break;
                             case XblaMainMenuComponent.eSection.ManageRosters:
                                 // Roster management runs with no game mode selected.
                                 ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = eGameMode.None;
                                 _leavingScreen = true;
-                                ContextMgr.RequestContextTransition((uint)MenuFlowContextMgr.ContextUid.eManageRostersMenuContext, (uint)0, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageGlobalRostersContext, (uint)0, device, true);
                                 break;
                             case XblaMainMenuComponent.eSection.Achievements:
                                 break;
@@ -391,7 +389,7 @@ namespace Game
                                 if (Singleton<GameContentAcessibilityManager>.Instance.IsTrialMode)
                                 {
                                     _leavingScreen = true;
-                                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eTrialModeUpgradeContext, (uint)0, device, true);
+                                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eUpsellScreenContext, (uint)0, device, true);
                                 }
                                 else
                                 {
@@ -437,7 +435,7 @@ namespace Game
                     // callback.
                     ManagerSingleton<PromptsManager>.Instance.Hide(delegate
                     {
-                        ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint) PopupFlowContextMgr.ContextUid.eDisplaySettingsContext, (uint) 0, (Device) obj, true);
+                        ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint) PopupFlowContextMgr.ContextUid.eGeneralOptionsPopupContext, (uint) 0, (Device) obj, true);
                         UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eOpen);
                     });
                     break;
@@ -455,7 +453,7 @@ namespace Game
         {
             // The app quits when the back-quit popup returns Cancel, so Cancel is the confirm
             // choice in that popup.
-            if( transitionId == PopupTransitionMap.ePopupTransition.MobileBackQuit && popupData.Type == PopupButtonData.eType.Cancel)
+            if( transitionId == PopupTransitionMap.ePopupTransition.MobileBackQuit && popupData.Type == PopupButtonData.eButtonType.Cancel)
             {
                 Application.Quit();
             }
@@ -547,7 +545,7 @@ namespace Game
             LoadingIcon loadingIcon = mv.SavingIcon.GetComponentInChildren<LoadingIcon>();
             loadingIcon.ShowLoadingLabel = true;
 
-            RosterUpdateTask t = new RosterUpdateTask(this, showAdditional: true);
+            RosterUpdateTask t = new RosterUpdateTask(this, requireUserPermission: true);
 
             GameFramework.Task.Status s = GameFramework.Task.Status.Running;
 

@@ -88,7 +88,7 @@ namespace Game
             }
         }
 
-        public static int GetSortIndexFromTeam(eTeam team)
+        public static int GetSortIndexFromTeam(this eTeam team)
         {
             InitDictionaries();
             // The bound is the number of normal teams, so all-star and None give -1; for example,
@@ -135,7 +135,7 @@ namespace Game
 
         public static eTeam CorrespondingAllStar(this eTeam team)
         {
-            return ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).League == eLeague.AL ? eTeam.AL_AllStar : eTeam.NL_AllStar;
+            return ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).League == eLeague.American ? eTeam.AL_AllStar : eTeam.NL_AllStar;
         }
 
         /// <summary>

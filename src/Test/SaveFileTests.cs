@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using GameFramework;
-using GameFramework.Target;
 using GameFramework.Profile;
 using GameFramework.SaveGame;
 

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 
 using GameFramework;
-using GameFramework.Target;
 using GameFramework.Profile;
 using GameFramework.SaveGame;
 

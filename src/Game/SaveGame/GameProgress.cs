@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Runtime.Serialization;
 using GameFramework;
-using UI;
 
 namespace Game.SaveGame
 {

@@ -1,7 +1,6 @@
 using GameFramework;
 using GameFramework.debug;
 using GameFramework.debug.control;
-using GameFramework.debug.command;
 using UnityEngine;
 
 namespace Game.debug

@@ -1,5 +1,4 @@
 using GameFramework.debug.control;
-using GameFramework.debug.command;
 
 namespace Game.debug
 {

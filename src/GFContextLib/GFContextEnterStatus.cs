@@ -1,0 +1,10 @@
+namespace GFContextLib
+{
+    public enum GFContextEnterStatus
+    {
+        eLeft,
+        eEntering,
+        eEntered,
+        eLeaving
+    }
+}

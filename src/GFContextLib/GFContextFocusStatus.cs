@@ -1,0 +1,10 @@
+namespace GFContextLib
+{
+    public enum GFContextFocusStatus
+    {
+        eUnfocused,
+        eFocusing,
+        eFocused,
+        eUnfocusing
+    }
+}

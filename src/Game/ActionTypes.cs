@@ -1,0 +1,10 @@
+namespace Game
+{
+    public enum ActionTypes
+    {
+        MoveTo,
+        Cover,
+        Cutoff,
+        Support
+    }
+}

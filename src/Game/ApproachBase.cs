@@ -1,0 +1,77 @@
+namespace Game
+{
+    /// <summary>
+    /// The runner's arrival at a base: the approach animation (stride, stretch or slide) carries
+    /// him onto the bag; once he is on it, or the animation is done, the target counts as
+    /// reached and the runner's OnTargetReached settles him on the base.
+    /// </summary>
+    public class ApproachBase : RunnerAction
+    {
+        private const float kOnBaseDistance = 0.1f;
+
+        private readonly Base _approachingBase;
+        private bool _targetReached;
+
+        public ApproachBase(Runner runner, Base approachingBase, bool pickoff)
+            : base(runner, ManagerSingleton<BallGameModel>.Instance.PlayLocation, runner.RunnerController, null)
+        {
+            _approachingBase = approachingBase;
+            IsPickoff = pickoff;
+
+            ActionTarget = approachingBase.RunnerPosition.ToVector2XZ();
+            runner.StateApproachBaseStatus.Reset();
+
+            // Removed in Stop, like the other runner actions.
+            OnTargetReached += Runner.OnTargetReached;
+        }
+
+        /// <summary>
+        /// The runner is diving back to a base on a pick-off throw.
+        /// </summary>
+        public bool IsPickoff { get; private set; }
+
+        public Base ApproachingBase
+        {
+            get { return _approachingBase; }
+        }
+
+        public override eActionType ActionType
+        {
+            get { return eActionType.ApproachBase; }
+        }
+
+        public override void Stop()
+        {
+            base.Stop();
+
+            OnTargetReached -= Runner.OnTargetReached;
+        }
+
+        protected override void ExecuteAI_Impl(float deltaTime)
+        {
+            CheckOnBase();
+        }
+
+        protected override void ExecuteUser_Impl(float deltaTime)
+        {
+            CheckOnBase();
+        }
+
+        private void CheckOnBase()
+        {
+            if (_targetReached)
+            {
+                return;
+            }
+
+            bool onBase = (Runner.GetXZPosition() - ActionTarget).magnitude <= kOnBaseDistance;
+            bool approachDone = Runner.StateApproachBaseStatus.CurrentAnimationStatus == eAnimationStatus.Finished;
+
+            if (onBase || approachDone)
+            {
+                _targetReached = true;
+                DispatchTargetReached();
+            }
+        }
+    }
+}

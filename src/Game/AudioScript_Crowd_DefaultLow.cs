@@ -1,0 +1,13 @@
+namespace Game
+{
+    /// <summary>
+    /// Crowd bed loop, played at once (not through the crowd queue).
+    /// </summary>
+    public class AudioScript_Crowd_DefaultLow : AudioScriptSoundBase
+    {
+        public AudioScript_Crowd_DefaultLow()
+        {
+            _audioID = "sfx_crowd_bed_low";
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+    public class AudioScript_UI_AchievementReached : AudioScriptUIBase
+    {
+        public AudioScript_UI_AchievementReached()
+        {
+            _audioID = "ui_achievementreached";
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Game.Imp
+{
+    public enum eBundleStatus
+    {
+        Requested,
+        Loaded,
+        PendingDeletion
+    }
+}

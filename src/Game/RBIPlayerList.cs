@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+namespace Game
+{
+    /// <summary>
+    /// Every player of one roster type (original or current), by id.
+    /// </summary>
+    public class RBIPlayerList : PlayerListStats
+    {
+        public void AddPlayer(PlayerData player)
+        {
+            _players[player.Id] = player;
+        }
+
+        public bool Contains(int playerId)
+        {
+            return _players.ContainsKey(playerId);
+        }
+
+        public IEnumerable<PlayerData> Players
+        {
+            get { return _players.Values; }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Game
+{
+    /// <summary>
+    /// Onboarding categories; the entries come from the onboarding data asset.
+    /// </summary>
+    public enum eControlSchemes
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game
+{
+    public enum eFrontEndContextState : uint
+    {
+        RATE_MY_APP_POPUP
+    }
+}

@@ -1,0 +1,12 @@
+namespace Game
+{
+    public enum eOutType
+    {
+        None = -1,
+        StrikeOut,
+        FlyOut,
+        InfieldFlyOut,
+        ForceOut,
+        TagOut
+    }
+}

@@ -1,0 +1,9 @@
+namespace Game
+{
+    public enum ePitchSide
+    {
+        Favorite,
+        Opposite,
+        Glove
+    }
+}

@@ -1,0 +1,9 @@
+namespace Game
+{
+    public enum ePlatforms
+    {
+        PC,
+        PS4,
+        XboxOne
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game
+{
+    public enum eRosterSizes
+    {
+        Size_16,
+        Size_25
+    }
+}

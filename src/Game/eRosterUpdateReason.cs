@@ -1,0 +1,10 @@
+namespace Game
+{
+    public enum eRosterUpdateReason
+    {
+        NoLocalRoster,
+        CorruptedLocalRoster,
+        InvalidLocalRosterFormat,
+        CheckForNewRoster
+    }
+}

@@ -1,0 +1,13 @@
+namespace Game
+{
+    public enum eRosterUpdateResult
+    {
+        None,
+        NoUpdateNeeded,
+        RosterUpdated,
+        IncompatibleRoster,
+        UserRefusedUpdate,
+        DownloadCancelled,
+        Error
+    }
+}

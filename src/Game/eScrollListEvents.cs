@@ -1,0 +1,12 @@
+namespace Game
+{
+    public enum eScrollListEvents
+    {
+        ItemFocused,
+        ItemUnfocused,
+        ItemSelected,
+        ScrollingNext,
+        ScrollingPrev,
+        Index
+    }
+}

@@ -1,0 +1,9 @@
+namespace Game
+{
+    public enum eTeamSelectSide
+    {
+        Left,
+        Right,
+        Count
+    }
+}

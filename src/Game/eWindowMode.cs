@@ -1,0 +1,8 @@
+namespace Game
+{
+    public enum eWindowMode
+    {
+        Fullscreen,
+        Windowed
+    }
+}

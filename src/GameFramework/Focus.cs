@@ -1,0 +1,10 @@
+namespace GameFramework
+{
+    public static class Focus
+    {
+        public enum eFocusStatus
+        {
+            eFocusStatus_Invalid,
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameFramework
+{
+    /// <summary>
+    /// Something that can be hidden when out of view.
+    /// </summary>
+    public interface ICullable
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameFramework
+{
+    public enum SurfaceType
+    {
+        None,
+        Dirt,
+        Grass,
+        Redslag,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameFramework.debug.control
+{
+    public enum ParentalControlCategory
+    {
+        eOnlineFriendsList,
+    }
+}

@@ -1,0 +1,372 @@
+// Plain stand-in for the Unity engine API (UnityEngine): Animator (Mecanim), legacy Animation and AnimationCurve.
+// No pose is computed: an Animator keeps its parameters and the state last played on each layer.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+        public float frameRate { get; set; } = 30f;
+        public WrapMode wrapMode { get; set; }
+    }
+
+    public struct AnimationInfo
+    {
+        public AnimationClip clip { get; set; }
+        public float weight { get; set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string _name;
+        internal int _fullPathHash;
+        internal int _shortNameHash;
+        internal float _startTime;
+        internal float _speed;
+        internal bool _loop;
+
+        public int nameHash { get { return _fullPathHash; } }
+        public int fullPathHash { get { return _fullPathHash; } }
+        public int shortNameHash { get { return _shortNameHash; } }
+        public int tagHash { get { return 0; } }
+        public float length { get { return 1f; } }
+        public bool loop { get { return _loop; } }
+        public float speed { get { return _speed; } }
+
+        /// <summary>Seconds in the state over its length (1 s), advancing with Time.time and the animator's speed.</summary>
+        public float normalizedTime { get { return _name == null && _fullPathHash == 0 ? 0f : (Time.time - _startTime) * _speed / length; } }
+
+        /// <summary>Matches the state name alone or as "Layer.State".</summary>
+        public bool IsName(string name)
+        {
+            int h = Animator.StringToHash(name);
+            return h == _fullPathHash || h == _shortNameHash;
+        }
+
+        public bool IsTag(string tag) { return false; }
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        private Dictionary<int, object> _parameters = new Dictionary<int, object>();
+        private Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
+        private Dictionary<int, AnimatorStateInfo> _states = new Dictionary<int, AnimatorStateInfo>();
+        private float _speed = 1f;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public bool applyRootMotion { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
+        public AnimatorUpdateMode updateMode { get; set; }
+        public bool isHuman { get { return false; } }
+        public int layerCount { get { return Math.Max(1, _layerWeights.Count); } }
+        public Vector3 lookAtPosition { get; private set; }
+        public float lookAtWeight { get; private set; }
+
+        public float speed
+        {
+            get { return _speed; }
+            set { _speed = value; }
+        }
+
+        /// <summary>CRC-32 of the name, as the engine hashes state and parameter names.</summary>
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in Encoding.UTF8.GetBytes(name ?? string.Empty))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        private T Get<T>(int id, T fallback)
+        {
+            object v;
+            return _parameters.TryGetValue(id, out v) && v is T ? (T)v : fallback;
+        }
+
+        public void SetFloat(string name, float value) { _parameters[StringToHash(name)] = value; }
+        public void SetFloat(int id, float value) { _parameters[id] = value; }
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
+        public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
+        public float GetFloat(string name) { return Get(StringToHash(name), 0f); }
+        public float GetFloat(int id) { return Get(id, 0f); }
+        public void SetBool(string name, bool value) { _parameters[StringToHash(name)] = value; }
+        public void SetBool(int id, bool value) { _parameters[id] = value; }
+        public bool GetBool(string name) { return Get(StringToHash(name), false); }
+        public bool GetBool(int id) { return Get(id, false); }
+        public void SetInteger(string name, int value) { _parameters[StringToHash(name)] = value; }
+        public void SetInteger(int id, int value) { _parameters[id] = value; }
+        public int GetInteger(string name) { return Get(StringToHash(name), 0); }
+        public int GetInteger(int id) { return Get(id, 0); }
+        public void SetTrigger(string name) { _parameters[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { _parameters[id] = true; }
+        public void ResetTrigger(string name) { _parameters[StringToHash(name)] = false; }
+        public void ResetTrigger(int id) { _parameters[id] = false; }
+
+        public void SetLayerWeight(int layerIndex, float weight) { _layerWeights[layerIndex] = weight; }
+        public float GetLayerWeight(int layerIndex)
+        {
+            float w;
+            return _layerWeights.TryGetValue(layerIndex, out w) ? w : (layerIndex == 0 ? 1f : 0f);
+        }
+        public string GetLayerName(int layerIndex) { return layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex; }
+
+        public void SetLookAtPosition(Vector3 lookAtPosition) { this.lookAtPosition = lookAtPosition; }
+        public void SetLookAtWeight(float weight) { lookAtWeight = weight; }
+        public void SetLookAtWeight(float weight, float bodyWeight) { lookAtWeight = weight; }
+        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight) { lookAtWeight = weight; }
+        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight) { lookAtWeight = weight; }
+        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) { lookAtWeight = weight; }
+
+        private void Enter(string stateName, int hash, int layer, float normalizedTime)
+        {
+            if (layer < 0) layer = 0;
+            AnimatorStateInfo info = new AnimatorStateInfo();
+            info._name = stateName;
+            info._speed = _speed;
+            if (stateName != null)
+            {
+                string shortName = stateName;
+                int dot = stateName.LastIndexOf('.');
+                if (dot >= 0) shortName = stateName.Substring(dot + 1);
+                info._shortNameHash = StringToHash(shortName);
+                info._fullPathHash = dot >= 0 ? StringToHash(stateName) : StringToHash(GetLayerName(layer) + "." + shortName);
+            }
+            else
+            {
+                info._shortNameHash = hash;
+                info._fullPathHash = hash;
+            }
+            float start = float.IsInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime;
+            info._startTime = Time.time - (info._speed != 0f ? start / info._speed : 0f);
+            _states[layer] = info;
+        }
+
+        public void Play(string stateName) { Enter(stateName, 0, 0, 0f); }
+        public void Play(string stateName, int layer) { Enter(stateName, 0, layer, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName, 0, layer, normalizedTime); }
+        public void Play(int stateNameHash) { Enter(null, stateNameHash, 0, 0f); }
+        public void Play(int stateNameHash, int layer) { Enter(null, stateNameHash, layer, 0f); }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { Enter(null, stateNameHash, layer, normalizedTime); }
+        public void CrossFade(string stateName, float transitionDuration) { Enter(stateName, 0, 0, 0f); }
+        public void CrossFade(string stateName, float transitionDuration, int layer) { Enter(stateName, 0, layer, 0f); }
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Enter(stateName, 0, layer, normalizedTime); }
+        public void CrossFade(int stateNameHash, float transitionDuration) { Enter(null, stateNameHash, 0, 0f); }
+        public void CrossFade(int stateNameHash, float transitionDuration, int layer) { Enter(null, stateNameHash, layer, 0f); }
+        public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime) { Enter(null, stateNameHash, layer, normalizedTime); }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            AnimatorStateInfo info;
+            return _states.TryGetValue(layerIndex, out info) ? info : new AnimatorStateInfo { _speed = _speed };
+        }
+
+        /// <summary>Transitions finish at once, so there is never a next state.</summary>
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+        public bool IsInTransition(int layerIndex) { return false; }
+
+        public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex)
+        {
+            AnimatorStateInfo info = GetCurrentAnimatorStateInfo(layerIndex);
+            if (info._name == null && info._fullPathHash == 0) return new AnimationInfo[0];
+            return new[] { new AnimationInfo { clip = new AnimationClip { name = info._name ?? info._fullPathHash.ToString() }, weight = 1f } };
+        }
+
+        public AnimationInfo[] GetNextAnimationClipState(int layerIndex) { return new AnimationInfo[0]; }
+
+        public void Rebind() { _states.Clear(); }
+        public void Update(float deltaTime) { }
+
+        internal override void OnCloned(Component original)
+        {
+            _parameters = new Dictionary<int, object>(_parameters);
+            _layerWeights = new Dictionary<int, float>(_layerWeights);
+            _states = new Dictionary<int, AnimatorStateInfo>(_states);
+        }
+
+        internal static void ResetAll() { }
+    }
+
+    public sealed class AnimationState
+    {
+        internal AnimationState(string name) { this.name = name; }
+
+        public string name { get; private set; }
+        public bool enabled { get; set; }
+        public float weight { get; set; }
+        public float speed { get; set; } = 1f;
+        public float time { get; set; }
+        public float length { get; set; } = 1f;
+        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+        public WrapMode wrapMode { get; set; }
+        public int layer { get; set; }
+        public AnimationClip clip { get; set; }
+    }
+
+    /// <summary>Legacy animation: Play/Stop/CrossFade switch the playing state by name.</summary>
+    public sealed class Animation : Behaviour, IEnumerable
+    {
+        private Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+        private string _playing;
+
+        public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public WrapMode wrapMode { get; set; }
+        public bool isPlaying { get { return _playing != null; } }
+
+        public AnimationState this[string name] { get { return State(name); } }
+
+        private AnimationState State(string name)
+        {
+            AnimationState s;
+            if (!_states.TryGetValue(name, out s))
+            {
+                s = new AnimationState(name);
+                _states[name] = s;
+            }
+            return s;
+        }
+
+        public bool Play() { return Play(clip != null ? clip.name : "default"); }
+        public bool Play(string animation)
+        {
+            if (_playing != null && _playing != animation) State(_playing).enabled = false;
+            _playing = animation;
+            AnimationState s = State(animation);
+            s.enabled = true;
+            s.weight = 1f;
+            s.time = 0f;
+            return true;
+        }
+        public bool Play(string animation, PlayMode mode) { return Play(animation); }
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
+        public bool IsPlaying(string name) { return _playing == name; }
+
+        public void Stop()
+        {
+            foreach (AnimationState s in _states.Values) s.enabled = false;
+            _playing = null;
+        }
+
+        public void Stop(string name)
+        {
+            State(name).enabled = false;
+            if (_playing == name) _playing = null;
+        }
+
+        public void AddClip(AnimationClip clip, string newName) { State(newName).clip = clip; }
+        public void Sample() { }
+
+        public IEnumerator GetEnumerator() { return new List<AnimationState>(_states.Values).GetEnumerator(); }
+
+        internal override void OnCloned(Component original)
+        {
+            _states = new Dictionary<string, AnimationState>();
+        }
+    }
+
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+    }
+
+    /// <summary>Hermite curve through its keys (clamped outside them).</summary>
+    [Serializable]
+    public sealed class AnimationCurve
+    {
+        private Keyframe[] _keys;
+
+        public AnimationCurve() { _keys = new Keyframe[0]; }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])_keys.Clone(); }
+            set
+            {
+                _keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+                Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public int length { get { return _keys.Length; } }
+        public Keyframe this[int index] { get { return _keys[index]; } }
+        public WrapMode preWrapMode { get; set; }
+        public WrapMode postWrapMode { get; set; }
+
+        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
+        public int AddKey(Keyframe key)
+        {
+            List<Keyframe> list = new List<Keyframe>(_keys);
+            list.Add(key);
+            keys = list.ToArray();
+            return Array.FindIndex(_keys, k => k.time == key.time);
+        }
+
+        public float Evaluate(float time)
+        {
+            if (_keys.Length == 0) return 0f;
+            if (_keys.Length == 1 || time <= _keys[0].time) return _keys[0].value;
+            Keyframe last = _keys[_keys.Length - 1];
+            if (time >= last.time) return last.value;
+            int i = 1;
+            while (_keys[i].time < time) i++;
+            Keyframe k0 = _keys[i - 1], k1 = _keys[i];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f) return k1.value;
+            float t = (time - k0.time) / dt;
+            float m0 = k0.outTangent * dt, m1 = k1.inTangent * dt;
+            if (float.IsInfinity(m0) || float.IsInfinity(m1)) return k0.value;
+            float t2 = t * t, t3 = t2 * t;
+            return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * m1;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public string stringParameter { get; set; }
+        public float floatParameter { get; set; }
+        public int intParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
+        public float time { get; set; }
+        public AnimationState animationState { get; set; }
+    }
+}

@@ -1,0 +1,398 @@
+// Plain stand-in for the Unity engine API (UnityEngine): colliders, rigidbodies and physics queries. There is no
+// simulation; Raycast and CheckCapsule answer from the colliders present.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+    }
+
+    public class Collider : Component
+    {
+        private bool _enabled = true;
+
+        public bool enabled { get { return _enabled; } set { _enabled = value; } }
+        public bool isTrigger { get; set; }
+        public PhysicMaterial material { get; set; }
+        public PhysicMaterial sharedMaterial { get; set; }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+        /// <summary>World-space axis-aligned bounds.</summary>
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        /// <summary>First hit along the ray within maxDistance.</summary>
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            return RaycastShape(ray, maxDistance, out hitInfo);
+        }
+
+        internal virtual bool RaycastShape(Ray ray, float maxDistance, out RaycastHit hit)
+        {
+            hit = new RaycastHit();
+            float d;
+            if (!bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
+            hit.point = ray.GetPoint(d);
+            hit.distance = d;
+            hit.normal = -ray.direction;
+            hit.collider = this;
+            return true;
+        }
+
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            Bounds b = bounds;
+            Vector3 lo = b.min, hi = b.max;
+            return new Vector3(Mathf.Clamp(position.x, lo.x, hi.x), Mathf.Clamp(position.y, lo.y, hi.y), Mathf.Clamp(position.z, lo.z, hi.z));
+        }
+    }
+
+    public sealed class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 size { get; set; } = Vector3.one;
+
+        public override Bounds bounds { get { return Physics.WorldBounds(transform, center, size); } }
+
+        /// <summary>Ray against the oriented box, worked out in the box's local space.</summary>
+        internal override bool RaycastShape(Ray ray, float maxDistance, out RaycastHit hit)
+        {
+            hit = new RaycastHit();
+            Transform t = transform;
+            Vector3 localOrigin = t.InverseTransformPoint(ray.origin);
+            Vector3 localFar = t.InverseTransformPoint(ray.GetPoint(1f));
+            Vector3 localDir = localFar - localOrigin;
+            Bounds local = new Bounds(center, size);
+            float tHit;
+            if (!IntersectSegmentless(local, localOrigin, localDir, out tHit)) return false;
+            Vector3 world = ray.GetPoint(tHit);
+            float dist = Vector3.Distance(ray.origin, world);
+            if (dist > maxDistance) return false;
+            hit.point = world;
+            hit.distance = dist;
+            hit.collider = this;
+            Vector3 lp = localOrigin + localDir * tHit - center;
+            Vector3 half = size * 0.5f;
+            Vector3 n = Vector3.zero;
+            float best = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float gap = Mathf.Abs(Mathf.Abs(lp[i]) - Mathf.Abs(half[i]));
+                if (gap < best)
+                {
+                    best = gap;
+                    n = Vector3.zero;
+                    n[i] = lp[i] >= 0f ? 1f : -1f;
+                }
+            }
+            hit.normal = t.TransformDirection(n).normalized;
+            return true;
+        }
+
+        /// <summary>Slab test with an unnormalised direction: t is in units of that direction.</summary>
+        private static bool IntersectSegmentless(Bounds b, Vector3 o, Vector3 d, out float t)
+        {
+            t = 0f;
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+            Vector3 lo = b.min, hi = b.max;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1E-12f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
+                    continue;
+                }
+                float t1 = (lo[i] - o[i]) / d[i];
+                float t2 = (hi[i] - o[i]) / d[i];
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+                tmin = Mathf.Max(tmin, t1);
+                tmax = Mathf.Min(tmax, t2);
+                if (tmin > tmax) return false;
+            }
+            if (tmax < 0f) return false;
+            t = tmin > 0f ? tmin : 0f;
+            return true;
+        }
+    }
+
+    public sealed class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public float radius { get; set; } = 0.5f;
+
+        internal float WorldRadius
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+            }
+        }
+
+        public override Bounds bounds
+        {
+            get { float r = WorldRadius; return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f); }
+        }
+
+        internal override bool RaycastShape(Ray ray, float maxDistance, out RaycastHit hit)
+        {
+            hit = new RaycastHit();
+            Vector3 c = transform.TransformPoint(center);
+            float r = WorldRadius;
+            Vector3 oc = ray.origin - c;
+            float b = Vector3.Dot(oc, ray.direction);
+            float cc = oc.sqrMagnitude - r * r;
+            float disc = b * b - cc;
+            if (disc < 0f) return false;
+            float s = Mathf.Sqrt(disc);
+            float d = -b - s;
+            if (d < 0f) d = -b + s;
+            if (d < 0f || d > maxDistance) return false;
+            if (cc <= 0f) d = 0f;
+            hit.point = ray.GetPoint(d);
+            hit.distance = d;
+            hit.normal = (hit.point - c).normalized;
+            hit.collider = this;
+            return true;
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public int direction { get; set; } = 1;
+
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
+                size[direction] = Mathf.Max(height, radius * 2f);
+                return Physics.WorldBounds(transform, center, size);
+            }
+        }
+    }
+
+    public sealed class CharacterController : CapsuleCollider
+    {
+        public bool isGrounded { get; private set; }
+        public Vector3 velocity { get; private set; }
+        public float slopeLimit { get; set; } = 45f;
+        public float stepOffset { get; set; } = 0.3f;
+
+        /// <summary>Moves by the given motion (no collision response).</summary>
+        public CollisionFlags Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+            return CollisionFlags.None;
+        }
+
+        public bool SimpleMove(Vector3 speed)
+        {
+            Move(speed * Time.deltaTime);
+            return false;
+        }
+    }
+
+    public sealed class PhysicMaterial : Object
+    {
+        public float bounciness { get; set; }
+        public float dynamicFriction { get; set; } = 0.6f;
+        public float staticFriction { get; set; } = 0.6f;
+    }
+
+    public sealed class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public bool detectCollisions { get; set; } = true;
+        public RigidbodyConstraints constraints { get; set; }
+        public bool isSleeping { get; private set; }
+
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            velocity += VelocityChange(force, mode);
+            isSleeping = false;
+        }
+        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+            angularVelocity += VelocityChange(torque, mode);
+            isSleeping = false;
+        }
+
+        private Vector3 VelocityChange(Vector3 v, ForceMode mode)
+        {
+            float m = mass > 0f ? mass : 1f;
+            switch (mode)
+            {
+                case ForceMode.Impulse: return v / m;
+                case ForceMode.VelocityChange: return v;
+                case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
+                default: return v * Time.fixedDeltaTime / m;
+            }
+        }
+
+        public void MovePosition(Vector3 position) { transform.position = position; }
+        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+
+        public void Sleep()
+        {
+            isSleeping = true;
+            velocity = Vector3.zero;
+            angularVelocity = Vector3.zero;
+        }
+
+        public void WakeUp() { isSleeping = false; }
+        public bool IsSleeping() { return isSleeping; }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public Collider thisCollider { get; set; }
+        public Collider otherCollider { get; set; }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; set; }
+        public Vector3 relativeVelocity { get; set; }
+        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+    }
+
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = -1;
+
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+        internal static Bounds WorldBounds(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 half = size * 0.5f;
+            Bounds b = new Bounds(t.TransformPoint(center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
+                b.Encapsulate(t.TransformPoint(center + corner));
+            }
+            return b;
+        }
+
+        private static List<Collider> Colliders(int layerMask)
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (Object o in Engine.FindObjects(typeof(Collider)))
+            {
+                Collider c = (Collider)o;
+                if (c.enabled && !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0) list.Add(c);
+            }
+            return list;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            bool found = false;
+            foreach (Collider c in Colliders(layerMask))
+            {
+                RaycastHit h;
+                if (c.RaycastShape(ray, maxDistance, out h) && (!found || h.distance < hitInfo.distance))
+                {
+                    hitInfo = h;
+                    found = true;
+                }
+            }
+            return found;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray, out h, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Collider c in Colliders(layerMask))
+            {
+                RaycastHit h;
+                if (c.RaycastShape(ray, maxDistance, out h)) hits.Add(h);
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
+
+        /// <summary>True when a collider's bounds come within radius of the segment start-end.</summary>
+        public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layermask)
+        {
+            foreach (Collider c in Colliders(layermask))
+            {
+                if (SegmentToBoundsDistance(start, end, c.bounds) <= radius) return true;
+            }
+            return false;
+        }
+        public static bool CheckCapsule(Vector3 start, Vector3 end, float radius) { return CheckCapsule(start, end, radius, DefaultRaycastLayers); }
+
+        public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return CheckCapsule(position, position, radius, layerMask); }
+        public static bool CheckSphere(Vector3 position, float radius) { return CheckCapsule(position, position, radius, DefaultRaycastLayers); }
+
+        private static float SegmentToBoundsDistance(Vector3 a, Vector3 b, Bounds bounds)
+        {
+            // Distance from a point to the box is convex along the segment: ternary search for the minimum.
+            float lo = 0f, hi = 1f;
+            for (int i = 0; i < 40; i++)
+            {
+                float m1 = lo + (hi - lo) / 3f, m2 = hi - (hi - lo) / 3f;
+                if (PointToBounds(Vector3.Lerp(a, b, m1), bounds) < PointToBounds(Vector3.Lerp(a, b, m2), bounds)) hi = m2;
+                else lo = m1;
+            }
+            return PointToBounds(Vector3.Lerp(a, b, (lo + hi) * 0.5f), bounds);
+        }
+
+        private static float PointToBounds(Vector3 p, Bounds b)
+        {
+            Vector3 lo = b.min, hi = b.max;
+            Vector3 q = new Vector3(Mathf.Clamp(p.x, lo.x, hi.x), Mathf.Clamp(p.y, lo.y, hi.y), Mathf.Clamp(p.z, lo.z, hi.z));
+            return Vector3.Distance(p, q);
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+    }
+}
