@@ -105,7 +105,7 @@ if(fieldLogos == null){
 Debug.Log ("field logo cannot be found for BallGameModel");	
 return;
 }
-GameInProgress gameInProgress = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress;
+SaveGame.GameProgress gameInProgress = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress;
 ISeason season = gameInProgress.ActiveSeason;
 if(season != null){
 if(season.SeasonKind == eSeasonKind.RegularSeason){
@@ -421,7 +421,7 @@ ManagerSingleton<TeamAssets>.Instance.DeleteTeamAssets();
 }
 public void ToggleOptimizations()
 {_useOptimizations = !_useOptimizations;}
-private void HandleObjectsDestruction(bool gameEnd, bool newHalfInning)
+private void HandleObjectsDestruction(bool gameEnd = false, bool newHalfInning = false)
 {
 // Cleanup the inactive Runners---those at Bases are actually Active Runners
 List<Runner> objects = RunnerCollection.InactiveRunners.List();

@@ -142,7 +142,7 @@ OnPitchSpeedTimerFinished();
 // Each event line gets a fresh hide timer on focus, so messages left visible while unfocused are
 // cleared kGameEventDelay after the HUD returns. The copy keeps each delegate bound to its own
 // line and not to the final loop value.
-for(GameEventLine currentLine=GameEventLine.eEventLine0;currentLine<GameEventLine.eEventCount;++currentLine){
+for(GameEventLine currentLine=GameEventLine.eEventLine0;currentLine<GameEventLine.Count;++currentLine){
 GameEventLine currentLineCopy=currentLine;
 _gameEventTasks[(int)currentLineCopy]=new TaskSequence(new Task[]{new TimerTask(kGameEventDelay,true),new DelegateTask(delegate{
 OnGameEventTimerFinished(currentLineCopy);

@@ -9,7 +9,6 @@ using Game;
 
 using Game.Networking;
 
-using Game.Threading;
 using GameFramework;
 
 
@@ -232,7 +231,7 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
 	/// by RPC_Barrier_OnPeerIsReady), so the new barrier starts peer-ready. Any unfinished local
 	/// barrier with the same id is replaced, and its callback never fires.
 	/// </summary>
-	public static void NewBarrier(BarrierId id, Action<object> onComplete, object onCompleteData)
+	public static void NewBarrier(BarrierId id, Action<object> onComplete, object onCompleteData = null)
 	{
 		Dictionary<BarrierId, Barrier> barriers = Instance._barriers;
 

@@ -80,9 +80,8 @@ public class ResourceStreamer : ManagerSingleton< ResourceStreamer >
                 }
                 else
                 {
-                    // This passes the asset dictionary as a key, so the asset paths stay in
-                    // _loadedAssets.
-                    _loadedAssets.Remove( bundleInfo.Assets );
+                    // Forgets every asset path of the bundle.
+                    foreach( string assetPath in bundleInfo.Assets.Keys ) _loadedAssets.Remove( assetPath );
                     bundleInfo.AssetBundle.Unload( true );
                     _loadedBundles.Remove( bundleName );
                     bundleInfo.SendOnUnloadEvent( ReleaseBundleResult.Succeeded );

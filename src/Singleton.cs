@@ -17,4 +17,9 @@ public class Singleton<T> where T : class
             return _instance;
         }
     }
+
+    public static bool IsValid()
+    {
+        return _instance != null;
+    }
 }

@@ -54,7 +54,7 @@ namespace Game
         /// </summary>
         public bool Started { get; protected set; }
 
-        public bool IsStopped
+        protected bool IsStopped
         {
             get { return _isStopped; }
         }

@@ -9,30 +9,16 @@ namespace Game
     {
         private const float kOnBaseDistance = 0.1f;
 
-        private readonly Base _approachingBase;
         private bool _targetReached;
 
         public ApproachBase(Runner runner, Base approachingBase, bool pickoff)
             : base(runner, ManagerSingleton<BallGameModel>.Instance.PlayLocation, runner.RunnerController, null)
         {
-            _approachingBase = approachingBase;
-            IsPickoff = pickoff;
-
             ActionTarget = approachingBase.RunnerPosition.ToVector2XZ();
             runner.StateApproachBaseStatus.Reset();
 
             // Removed in Stop, like the other runner actions.
             OnTargetReached += Runner.OnTargetReached;
-        }
-
-        /// <summary>
-        /// The runner is diving back to a base on a pick-off throw.
-        /// </summary>
-        public bool IsPickoff { get; private set; }
-
-        public Base ApproachingBase
-        {
-            get { return _approachingBase; }
         }
 
         public override eActionType ActionType

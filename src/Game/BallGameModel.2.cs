@@ -1,14 +1,9 @@
-using Common;
-using Controllers.Middleman;
 using GameFramework;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using UI.Common.Screens;
-using UI.Ingame.Screens;
-using UI.Screens;
 using UnityEngine;
 
 namespace Game

@@ -1,10 +1,8 @@
 using GameFramework.debug;
-using MIVANOR.Debugging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnitySSD;
 
 namespace Game
 {
@@ -98,7 +96,7 @@ namespace Game
                 rightVecOfPitchLine.Normalize();
                 ballToHome.Normalize();
                 float landingSideRaw = Vector2.Dot(rightVecOfPitchLine, ballToHome);
-                FieldSide landingSide = landingSideRaw > 0 ? FieldSide.RightField : FieldSide.LeftField;
+                FieldSide landingSide = landingSideRaw > 0 ? FieldSide.Right : FieldSide.Left;
                 Baseball.LandingSide = landingSide;
                 OnBallHit(hitType, BestCatcher.Catch, BestCatcher.DefensivePosition);
             }
@@ -164,7 +162,7 @@ namespace Game
             }
         }
 
-        public void ForceForfeit(eForfeitType forfeitType, bool otherIsWinner)
+        public void ForceForfeit(eForfeitType forfeitType, bool otherIsWinner = false)
         {
             // The losing side is inverted relative to the non-observer branch. Here the team that
             // forfeits is sent, while the other branch passes the winner's side.

@@ -4,15 +4,7 @@ using UnityEngine;
 
 using GameFramework.debug;
 
-using Game.Data;
-using Game.Data.ScriptableObjects;
-using Game.Data.ScriptableObjects.Pools;
-using Game.Data.Types;
-using Game.Football;
-using Game.Swipe;
-using Game.Audio;
 using GameFramework;
-using UI;
 
 namespace Game
 {

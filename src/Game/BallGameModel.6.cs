@@ -3,7 +3,6 @@ using UnityEngine;
 using GameFramework;
 using Game.SaveGame;
 using Game.Leaderboard;
-using Game.Anna;
 
 using Debug = GameFramework.debug.Log;
 using GameFramework.debug;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using GameFramework;
-using Messages;
 using GameFramework.debug;
 
 namespace Game

@@ -2,7 +2,7 @@ namespace Game
 {
     /// <summary>
     /// A play is live: it starts the play on entry and, once the model says the play can end,
-    /// ends it and reports PlayCompleted.
+    /// ends it (scoring, next batter) and reports PlayCompleted.
     /// </summary>
     public class BallGameStatePlay : BallGameState
     {
@@ -42,7 +42,16 @@ namespace Game
             if (!_isEndingPlay && Model.CheckPlayEnd())
             {
                 _isEndingPlay = true;
-                Model.EndPlay(OnPlayEnded);
+
+                // Observers get the outcome of the play from the server's RPCs.
+                if (Model.IsNetworkObserver)
+                {
+                    OnPlayEnded();
+                }
+                else
+                {
+                    Model.EndPlay(OnPlayEnded);
+                }
             }
 
             return returnValue;

@@ -113,7 +113,7 @@ namespace Game
             else if (discriminant >= 0.0f)
             {
                 // tan θ = (v² - √disc) / (g·d) is the flatter of the two arcs.
-                angle = Mathf.Atan((speedSquared - Mathf.Sqrt(discriminant)) / (g * distance));
+                angle = Mathf.Atan2(speedSquared - Mathf.Sqrt(discriminant), g * distance);
             }
             else
             {

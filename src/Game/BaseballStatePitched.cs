@@ -214,11 +214,11 @@ namespace Game
 					Ray ray = new Ray( ballPreviousPosition, ballDirection );
 					RaycastHit raycastHit;
 					// do raycast
-					if ( Physics.Raycast( ray, out raycastHit, 10.0f, 1 << LayerMask.NameToLayer( Layers.HitByPitch ) ) )
+					if ( Physics.Raycast( ray, out raycastHit, 10.0f, 1 << LayerMask.NameToLayer( Layers.kHitByPitch ) ) )
 					{
 						_batter.HitByPitch( ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime + ballTimeAfterCollisionStart );
 					}
-					else if ( Physics.Raycast( ray, out raycastHit, 10.0f, 1 << LayerMask.NameToLayer( Layers.AvoidPitch ) ) )
+					else if ( Physics.Raycast( ray, out raycastHit, 10.0f, 1 << LayerMask.NameToLayer( Layers.kAvoidPitch ) ) )
 					{
 						// hit zone below or above -> right, avoid left
 						Vector2 hit2d = ( raycastHit.point - ballPosition ).ToVector2XZ();
@@ -229,7 +229,7 @@ namespace Game
 						{
 							zoneRight = !zoneRight;
 						}
-						Runner.eAvoidPitchType avoidPitchType = zoneRight ? Runner.eAvoidPitchType.BatterAvoidZoneRight : Runner.eAvoidPitchType.BatterAvoidZoneLeft;
+						Runner.eAvoidPitchType avoidPitchType = zoneRight ? Runner.eAvoidPitchType.Behind : Runner.eAvoidPitchType.Front;
 						_batter.AvoidPitch( ballTimeAfterCollisionStart, avoidPitchType );
 					}
 

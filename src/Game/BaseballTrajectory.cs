@@ -1038,7 +1038,7 @@ namespace Game
             }
         }
 		
-        public void DebugDraw(uint resolution)
+        public void DebugDraw(uint resolution = 20)
         {
             for (int i = 0; i < _subTrajectories.Count; ++i)
             {

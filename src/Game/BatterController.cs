@@ -154,7 +154,7 @@ namespace Game
 
         private void OnBallDead(eDeadBallType deadBallType)
         {
-            if (deadBallType == eDeadBallType.Ke_Foul)
+            if (deadBallType == eDeadBallType.Foul)
             {
                 IsFoulBall = true;
             }

@@ -210,7 +210,7 @@ namespace Game
         /// Transitions other than Bat to Fielding or Fielding to Bat always switch immediately, and
         /// asking for the current mode does nothing.
         /// </summary>
-        public void ChangeMode(CameraMode mode, float forceDelay) {
+        public void ChangeMode(CameraMode mode, float forceDelay = -1f) {
             // Only host changes/modifies the camera.
             if (IsNetworkObserver && MultiplayerManager.IsConnected) {
                 return;

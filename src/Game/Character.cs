@@ -4,10 +4,7 @@ using System.IO;
 using UnityEngine;
 using Random    = UnityEngine.Random;
 
-using Game.App;
-using Game.UI;
 
-using MultiplayerManager = Game.Network.MultiplayerManager;
 
 
 namespace Game {

@@ -38,9 +38,20 @@ namespace Game
             return Application.systemLanguage;
         }
 
-        public static bool IsUserSignedIn(uint user, bool online)
+        public static bool IsUserSignedIn(uint user, bool checkMultiplayer = true)
         {
             return GamePlatformServicesManager.Instance.IsLogged || GamePlatformServicesManager.Instance.IsPlayerAuthenticated;
+        }
+
+        public enum ePermissionID
+        {
+            runOnlineMultiplayer,
+            viewOnlineLeaderboards
+        }
+
+        public enum eParentalControlFeatures
+        {
+            Multiplayer
         }
 
         public static bool IsRestrictedByParentalControl(int minimalAgeRequirement)

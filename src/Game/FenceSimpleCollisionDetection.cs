@@ -12,11 +12,6 @@ namespace Game
     {
         private readonly List<LineSegment> _segments = new List<LineSegment>();
 
-        public List<LineSegment> Segments
-        {
-            get { return _segments; }
-        }
-
         /// <summary>
         /// Builds the wall segments from the boxes of this object and its children.
         /// </summary>

@@ -17,7 +17,7 @@ namespace Game
 			Vector3 direction3D = direction.ToVector3XZ();
 			// Only colliders on the Fence layer count; the cast is flat along the given direction
 			// at the start height.
-			bool hitSomething = Physics.Raycast( new Ray( startPosition, direction3D ), out hit, distance, 1 << LayerMask.NameToLayer( Layers.Fence ) );
+			bool hitSomething = Physics.Raycast( new Ray( startPosition, direction3D ), out hit, distance, 1 << LayerMask.NameToLayer( Layers.kFence ) );
 			return hitSomething;
 		}
 	}

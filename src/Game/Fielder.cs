@@ -382,7 +382,7 @@ namespace Game
             }
         }
 
-        public float GetFieldingSpeed(bool isCatchBackup)
+        public float GetFieldingSpeed(bool isCatchBackup = false)
         {
             // Fielding speed combines the player attribute, a global factor and the AI difficulty
             // factor. Human users get an extra factor on backup catches.
@@ -471,6 +471,11 @@ namespace Game
                 return currentState != null && currentState.IsPitching;
             }
         }
+
+        /// <summary>
+        /// While the pitcher runs through his pitch, the animation status he is in; null otherwise.
+        /// </summary>
+        public eAnimationStatus? PitcherRunupStatus { get { return IsPitching ? StateCatchBallStatus.CurrentAnimationStatus : (eAnimationStatus?)null; } }
 
         public bool IsCurrentActionThrowBall { get { return CurrentAction != null && CurrentAction.ActionType == eActionType.ThrowBall; } }
         
@@ -2086,7 +2091,7 @@ namespace Game
             base.OnCameraModeChanged(mode);
             
             UpdateHeadPiece(mode);
-            if (mode == CameraMode.FieldingView)
+            if (mode == CameraMode.Fielding)
             {
                 SetShaderOnBodyMaterials(ManagerSingleton<PlayerFactory>.Instance.FieldingViewShader);
             }

@@ -279,7 +279,7 @@ namespace Game
         /// length or an IndexOutOfRangeException is thrown. Chasing uses one value for every speed,
         /// and unknown types give 0.
         /// </summary>
-        public float GetCatchAnimationDelay(eCatchType catchType, int runSpeed)
+        public float GetCatchAnimationDelay(eCatchType catchType, int runSpeed = 0)
         {
             switch (catchType)
             {

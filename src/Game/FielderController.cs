@@ -312,7 +312,7 @@ namespace Game
 			{
 				foreach(OutOpportunity outOpportunity in outOpportunities)
 				{
-					if(outOpportunity.OutType != eOutType.None && outOpportunity.TargetBase.BaseType == eBaseType.ke_HomePlate)
+					if(outOpportunity.OutType != OutOpportunity.eOutType.None && outOpportunity.TargetBase.BaseType == eBaseType.ke_HomePlate)
 					{
 						ManagerSingleton<BallGameModel>.Instance.WasFieldersChoice = true;
 						break;
@@ -514,8 +514,8 @@ namespace Game
 		{
 			User defense = ManagerSingleton<GlobalData>.Instance.GameSetup.GetUserDefense();
 			
-			// Natural fielding combined with natural mobile controls is treated as assisted fielding.
-			if(defense.Options.FieldingControlType == eFielderControlType.Natural &&
+			// Manual fielding combined with natural mobile controls is treated as assisted fielding.
+			if(defense.Options.FieldingControlType == eFielderControlType.Manual &&
 				defense.Options.MobileControlType == eMobileControlType.Natural)
 			{
 				return eFielderControlType.Assisted;

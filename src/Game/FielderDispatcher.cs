@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using GameFramework;
-using Game.InGameUI;
 
 namespace Game
 {

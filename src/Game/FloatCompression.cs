@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Game
 {
     /// <summary>
-    /// Packs floats in [-max, max] into shorts or bytes for the network stream, and back.
+    /// Packs floats in [-max, max] into shorts or signed bytes for the network stream, and back.
     /// </summary>
     public static class FloatCompression
     {
@@ -18,16 +18,16 @@ namespace Game
         }
 
         /// <summary>
-        /// -max maps to 0, 0 to 127, max to 254.
+        /// -max maps to -127, max to 127.
         /// </summary>
-        public static byte FloatToByte(float value, float max)
+        public static sbyte FloatToByte(float value, float max)
         {
-            return (byte)Mathf.RoundToInt((Mathf.Clamp(value / max, -1.0f, 1.0f) + 1.0f) * 127.0f);
+            return (sbyte)Mathf.RoundToInt(Mathf.Clamp(value / max, -1.0f, 1.0f) * sbyte.MaxValue);
         }
 
-        public static float ByteToFloat(byte value, float max)
+        public static float ByteToFloat(sbyte value, float max)
         {
-            return (value / 127.0f - 1.0f) * max;
+            return (value / (float)sbyte.MaxValue) * max;
         }
     }
 }

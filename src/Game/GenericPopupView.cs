@@ -101,7 +101,7 @@ namespace Game
                 && _menuVariables.AnimationController.Length > 0
                 && _menuVariables.AnimationController[0] != null)
             {
-                PlayAnimation(_menuVariables.AnimationController[0], (int)Utils.eAnimationOperation.In);
+                PlayAnimation(_menuVariables.AnimationController[0], (int)GenericPopupVariables.eAnimationList.Intro);
             }
             else
             {
@@ -124,7 +124,7 @@ namespace Game
                 && _menuVariables.AnimationController.Length > 0
                 && _menuVariables.AnimationController[0] != null)
             {
-                PlayAnimation(_menuVariables.AnimationController[0], (int)Utils.eAnimationOperation.Out);
+                PlayAnimation(_menuVariables.AnimationController[0], (int)GenericPopupVariables.eAnimationList.Outro);
             }
             else
             {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace Game
@@ -453,7 +452,8 @@ namespace Game
                 _usedPitchers.Add(entry);
             }
 
-            _bullpen.RemoveAll(p => !teamData.Bullpen.Contains(p.PlayerId));
+            List<int> bullpen = teamData.Bullpen;
+            _bullpen.RemoveAll(p => !bullpen.Contains(p.PlayerId));
         }
 
         private static BatterEntry NewBatter(PlayerData player)

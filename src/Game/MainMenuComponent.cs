@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms.GameCenter;
 using System.Collections;
 using System.Collections.Generic;
 using GameFramework.debug.control;

@@ -1,6 +1,5 @@
 namespace Game
 {
-	using UnityEngine;
 	
 	using System.Collections.Generic;
 
@@ -8,7 +7,6 @@ namespace Game
 	using GFAsyncLib;
 	using GameFramework;
 	using EventData;
-	using EA4;
 	using Game;
 
 	/// <summary>

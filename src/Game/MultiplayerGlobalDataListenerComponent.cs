@@ -362,7 +362,7 @@ namespace Game {
             else if (!Core.IsVersionUpdated()) {
                 ManagerSingleton<MultiplayerManager>.Instance.ClearInviteUserIndex();
             }
-            else if (Core.IsRestrictedByParentalControl((uint)Core.eParentalControlFeatures.Multiplayer)) {
+            else if (Core.IsRestrictedByParentalControl((int)Core.eParentalControlFeatures.Multiplayer)) {
                 DisplayPopUp(PopupTransitionMap.ePopupTransition.ParentalControlEnabled);
                 ManagerSingleton<MultiplayerManager>.Instance.ClearInviteUserIndex();
             }

@@ -19,7 +19,6 @@ namespace Game
         private readonly int[] _currentPitchersInitialLead = new int[2];
         private readonly int[] _currentPitchersInitialBaserunnerCount = new int[2];
         private readonly int[] _currentPitcherIds = new int[] { kNoPitcher, kNoPitcher };
-        private int _savingPitcherId = kNoPitcher;
 
         // The batter of the play being scored and whether an error was made on it.
         private Runner _batterRunner;
@@ -228,13 +227,13 @@ namespace Game
         }
 
         /// <summary>
-        /// Sets the pitchers of record (also how a client receives the server's choice).
+        /// Sets the pitchers of record for the win and the loss (also how a client receives the
+        /// server's choice); the save is credited in OnGameOver.
         /// </summary>
         public void ChangeWinningPitcher(TeamSide winningSide, LineupCard.PitcherEntry winning, LineupCard.PitcherEntry losing, LineupCard.PitcherEntry saving)
         {
             WinningPitcherId = winning != null ? winning.PlayerData.Id : kNoPitcher;
             LosingPitcherId = losing != null ? losing.PlayerData.Id : kNoPitcher;
-            _savingPitcherId = saving != null ? saving.PlayerData.Id : kNoPitcher;
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace Game
                 {
                     OnBackSelected(device);
                 }
-                else if (_isForfeitAllowed && input == UIFocusController.GenericInputs.A && isDown && !IsPauser) // pause on opponent's screen
+                else if (_isForfeitAllowed && input == UIFocusController.GenericInputs.Select && isDown && !IsPauser) // pause on opponent's screen
                 {
                     DispatchEvent(UIEventID.eForfeitRankedMatch, device);
                 }

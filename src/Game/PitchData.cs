@@ -201,7 +201,7 @@ namespace Game
 		private static bool CheckBallDrop(  PitchSpeedType speedType, PitchingStats pitchingStats, float attrPenalty )
 		{
 			// only a fastball can drop
-			if ( speedType == PitchSpeedType.Fastball)
+			if ( speedType == PitchSpeedType.Fast)
             {
                 float ChanceToSink = BallGameModel.Instance.AttributeContext.GetSinkChance(pitchingStats.Sink + pitchingStats.Sink * attrPenalty);
 

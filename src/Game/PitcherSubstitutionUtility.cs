@@ -261,7 +261,7 @@ namespace Game
 			if(isSimulation == false)
 			{
 				TeamSide defSide = ManagerSingleton<BallGameModel>.Instance.GetDefenseSide();
-				Lineup currentLineup = ManagerSingleton<BallGameModel>.Instance.GetOffenseLineup();
+				LineupCard currentLineup = ManagerSingleton<BallGameModel>.Instance.GetOffenseLineup();
 				eHandedness offenseHandedness = currentLineup.GetCurrentBatterEntry(ManagerSingleton<BallGameModel>.Instance.GetTeamBatterIndex(defSide.OtherSide())).PlayerData.BatSide;
 				float aggregate = (((pitcherData.PitchingStats.SpeedDiff * simSettings.PitcherSpeedDiffAggregatePercent) + (pitcherData.PitchingStats.Curve * simSettings.PitcherCurveAggregatePercent) + (pitcherData.PitchingStats.Sink * simSettings.PitcherSinkAggregatePercent) + (pitcherData.PitchingStats.GetPitchAverageSpeed(PitchSpeedType.Fast) * simSettings.PitcherFastAggregatePercent)));
 				// Stamina comes from the game setup's defensive team stats, not from the teamStats

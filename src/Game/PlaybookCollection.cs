@@ -13,11 +13,6 @@ namespace Game
         [SerializeField]
         private List<PlaybookPlay> _plays = new List<PlaybookPlay>();
 
-        public List<PlaybookPlay> Plays
-        {
-            get { return _plays; }
-        }
-
         /// <summary>
         /// The play for a ball fielded at playLocation with these runners on base, landing on
         /// this side of the field; null when the playbook has none.

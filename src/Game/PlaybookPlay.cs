@@ -25,21 +25,6 @@ namespace Game
         [SerializeField]
         private List<PlaybookFielder> _fielders = new List<PlaybookFielder>();
 
-        public PlayLocation PlayLocation
-        {
-            get { return _playLocation; }
-        }
-
-        public RunnersOnBase RunnersOnBase
-        {
-            get { return _runnersOnBase; }
-        }
-
-        public FieldSide LandingSide
-        {
-            get { return _landingSide; }
-        }
-
         public List<PlaybookFielder> Fielders
         {
             get { return _fielders; }

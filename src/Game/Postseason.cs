@@ -60,7 +60,7 @@ namespace Game
 		public Postseason(eSeasonKind seasonKind)
 		{
 			_seasonKind = (int)seasonKind;
-			_worldSeries = new PostseasonSeries(eLeague.None, ePostseasonLevel.WorldSeries);
+			_worldSeries = new PostseasonSeries(eLeague.None, ePostseasonLevel.WorldSeries, 0);
 			// Thirty entries indexed by team, not by postseason slot.
 			_teamsWinPercentages = new float[_kPostseasonTeamCount * 3];
 			_wildCardTeams = new List<eTeam>();

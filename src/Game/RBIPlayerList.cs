@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Game
 {
     /// <summary>
@@ -10,16 +8,6 @@ namespace Game
         public void AddPlayer(PlayerData player)
         {
             _players[player.Id] = player;
-        }
-
-        public bool Contains(int playerId)
-        {
-            return _players.ContainsKey(playerId);
-        }
-
-        public IEnumerable<PlayerData> Players
-        {
-            get { return _players.Values; }
         }
     }
 }

@@ -23,5 +23,13 @@ namespace Game
         {
             SaveDate = saveDate;
         }
+
+        /// <summary>
+        /// A plain entry (not the active roster) named by the text, such as "Create new".
+        /// </summary>
+        public static implicit operator RosterData(string rosterName)
+        {
+            return new RosterData(rosterName, false);
+        }
     }
 }

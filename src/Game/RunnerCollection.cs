@@ -1,72 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using GameFramework;
 
 namespace Game
 {
     /// <summary>
-    /// Every runner object of the game, with views by active state. Active runners are kept in
+    /// Every runner object of the game, with views by active state. Active runners are listed in
     /// running order: the lead runner first, the batter-runner last.
     /// </summary>
     public class RunnerCollection : IDisposable, IEnumerable<Runner>
     {
-        /// <summary>
-        /// A read-only view of some of the runners, built when asked for.
-        /// </summary>
-        public class RunnerList : IEnumerable<Runner>
-        {
-            private readonly List<Runner> _runners;
-
-            public RunnerList(List<Runner> runners)
-            {
-                _runners = runners;
-            }
-
-            public int Count
-            {
-                get { return _runners.Count; }
-            }
-
-            public Runner this[int index]
-            {
-                get { return _runners[index]; }
-            }
-
-            /// <summary>
-            /// The first runner, or null when there is none.
-            /// </summary>
-            public Runner First()
-            {
-                return _runners.Count > 0 ? _runners[0] : null;
-            }
-
-            /// <summary>
-            /// The last runner, or null when there is none.
-            /// </summary>
-            public Runner Last()
-            {
-                return _runners.Count > 0 ? _runners[_runners.Count - 1] : null;
-            }
-
-            /// <summary>
-            /// A copy of the runners, safe to walk while runners change state.
-            /// </summary>
-            public List<Runner> List()
-            {
-                return new List<Runner>(_runners);
-            }
-
-            public IEnumerator<Runner> GetEnumerator()
-            {
-                return _runners.GetEnumerator();
-            }
-
-            IEnumerator IEnumerable.GetEnumerator()
-            {
-                return GetEnumerator();
-            }
-        }
-
         private IExecute _executor;
         private readonly List<Runner> _runners = new List<Runner>();
 
@@ -80,47 +24,38 @@ namespace Game
             get { return _runners; }
         }
 
-        public RunnerList ActiveRunners
+        /// <summary>
+        /// The runners on the field, lead runner first (live view).
+        /// </summary>
+        public ListExtension.Filter<Runner> ActiveRunners
         {
-            get
-            {
-                List<Runner> active = _runners.FindAll(r => r.ActiveState == Runner.eActiveState.Active);
-                SortInRunningOrder(active);
-                return new RunnerList(active);
-            }
+            get { return new ListExtension.Filter<Runner>(InRunningOrder(false), r => r.ActiveState == Runner.eActiveState.Active); }
         }
 
-        public RunnerList ActiveRunnersReverse
+        /// <summary>
+        /// The runners on the field, batter-runner first (live view).
+        /// </summary>
+        public ListExtension.Filter<Runner> ActiveRunnersReverse
         {
-            get
-            {
-                List<Runner> active = ActiveRunners.List();
-                active.Reverse();
-                return new RunnerList(active);
-            }
+            get { return new ListExtension.Filter<Runner>(InRunningOrder(true), r => r.ActiveState == Runner.eActiveState.Active); }
         }
 
-        public RunnerList ActiveRunnersWithoutBatter
+        public ListExtension.Filter<Runner> ActiveRunnersWithoutBatter
         {
-            get
-            {
-                List<Runner> active = ActiveRunners.List();
-                active.RemoveAll(r => r.IsBatter);
-                return new RunnerList(active);
-            }
+            get { return new ListExtension.Filter<Runner>(InRunningOrder(false), r => r.ActiveState == Runner.eActiveState.Active && !r.IsBatter); }
         }
 
-        public RunnerList InactiveRunners
+        public ListExtension.Filter<Runner> InactiveRunners
         {
             get { return WithState(Runner.eActiveState.Inactive); }
         }
 
-        public RunnerList BattedInRunners
+        public ListExtension.Filter<Runner> BattedInRunners
         {
             get { return WithState(Runner.eActiveState.BattedIn); }
         }
 
-        public RunnerList RetiredRunners
+        public ListExtension.Filter<Runner> RetiredRunners
         {
             get { return WithState(Runner.eActiveState.Retired); }
         }
@@ -210,9 +145,27 @@ namespace Game
             _executor = null;
         }
 
-        private RunnerList WithState(Runner.eActiveState state)
+        private ListExtension.Filter<Runner> WithState(Runner.eActiveState state)
         {
-            return new RunnerList(_runners.FindAll(r => r.ActiveState == state));
+            return new ListExtension.Filter<Runner>(_runners, r => r.ActiveState == state);
+        }
+
+        /// <summary>
+        /// A sorted copy of the runners, taken each time it is walked.
+        /// </summary>
+        private IEnumerable<Runner> InRunningOrder(bool reverse)
+        {
+            List<Runner> runners = new List<Runner>(_runners);
+            SortInRunningOrder(runners);
+            if (reverse)
+            {
+                runners.Reverse();
+            }
+
+            foreach (Runner runner in runners)
+            {
+                yield return runner;
+            }
         }
 
         private void SortInRunningOrder(List<Runner> runners)

@@ -583,7 +583,7 @@ namespace Game
       else
       {
         // No batting state left means the swing is over, so the batter is sent back to the plate.
-        if (Runner.BattingState == BattingState.Nothing)
+        if (Runner.BattingState == BattingState.Idle)
         {
           Runner.CurrentAction = new UpToBat(Runner, eDefensePosition.ke_None, Runner.RunnerController);
         }

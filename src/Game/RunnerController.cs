@@ -2,7 +2,6 @@ using UnityEngine;
 
 using GameFramework;
 
-using BaseRunning;
 
 namespace Game
 {

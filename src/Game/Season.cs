@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
 using UnityEngine;
-using UI.FrontEnd;
 
 namespace Game
 {

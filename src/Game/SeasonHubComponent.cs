@@ -68,8 +68,8 @@ namespace Game
 				if (_screenState != SeasonHubView.eScreenState.PostSeasonFinished && _screenState != SeasonHubView.eScreenState.SeasonFinished)
 				{
 					ISeason activeSeason = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
-					rosterBundleLoadingTask = new RosterBundleLoadTask(activeSeason.HomeTeam.GetTeamRosterAssetBundle());
-					rosterBundleLoadingTask.AddBundle(activeSeason.AwayTeam.GetTeamRosterAssetBundle());
+					rosterBundleLoadingTask = new RosterBundleLoadTask(GameFramework.BundleUtils.GetTeamRosterAssetBundle(activeSeason.HomeTeam));
+					rosterBundleLoadingTask.AddBundle(GameFramework.BundleUtils.GetTeamRosterAssetBundle(activeSeason.AwayTeam));
 				}
 				else 
 				{
@@ -149,7 +149,7 @@ namespace Game
 
 			// _screenState was set by the first load, so a game is prepared only when the hub
 			// shows one to play.
-			if (_screenState == SeasonHubView.eScreenState.NextGame || _screenState == SeasonHubView.eScreenState.InPostSeason)
+			if (_screenState == SeasonHubView.eScreenState.InSeason || _screenState == SeasonHubView.eScreenState.InPostSeason)
 				PrepareGame(false);
 
 			UIScreenFactory.SeasonHubViewInstance.RedrawView();

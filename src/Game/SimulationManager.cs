@@ -28,11 +28,6 @@ namespace Game
                 _local = new System.Random();
             }
 
-            public void Seed(int globalSeed)
-            {
-                _global = new System.Random(globalSeed);
-            }
-
             public float NextGlobalFloat()
             {
                 return (float)_global.NextDouble();

@@ -7,8 +7,10 @@ namespace Game
     /// <summary>
     /// Runs one State at a time among the State components of its object. Each state lists the
     /// transition ids (single bits) tried while it is current; a subclass tests and performs a
-    /// transition in CheckAndExecuteTransition. The machine starts itself in Start, entering the
-    /// start state (the one set with SetStartState, else the first state given transitions).
+    /// transition in CheckAndExecuteTransition. The start state is the one set with SetStartState,
+    /// else the first state given transitions. A started machine (StartStateMachine, or Start
+    /// when the object starts) enters it at its first Execute, so every state and its owner are
+    /// awake by then; RestartStateMachine and Reset enter it at once.
     /// </summary>
     public abstract class StateMachine : MonoBehaviour
     {
@@ -19,16 +21,12 @@ namespace Game
         private Type _startState;
         private bool _isRunning;
         private bool _isInitialized;
+        private bool _enterStartStateOnExecute;
 
         /// <summary>
         /// The time step of the update being executed.
         /// </summary>
         public float DeltaTime { get; private set; }
-
-        public bool IsRunning
-        {
-            get { return _isRunning; }
-        }
 
         protected virtual void Awake()
         {
@@ -98,7 +96,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Enters the start state; does nothing when the machine already runs.
+        /// Runs the machine; the start state is entered at the next Execute. Does nothing when the
+        /// machine already runs.
         /// </summary>
         public void StartStateMachine()
         {
@@ -110,11 +109,7 @@ namespace Game
             }
 
             _isRunning = true;
-
-            if (_startState != null)
-            {
-                ChangeState(_startState);
-            }
+            _enterStartStateOnExecute = true;
         }
 
         /// <summary>
@@ -125,6 +120,7 @@ namespace Game
             State current = _currentState;
             _currentState = null;
             _isRunning = false;
+            _enterStartStateOnExecute = false;
 
             if (current != null)
             {
@@ -132,10 +128,19 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Leaves the current state and enters the start state at once.
+        /// </summary>
         public void RestartStateMachine()
         {
             StopStateMachine();
-            StartStateMachine();
+            Initialize();
+            _isRunning = true;
+
+            if (_startState != null)
+            {
+                ChangeState(_startState);
+            }
         }
 
         /// <summary>
@@ -152,6 +157,15 @@ namespace Game
         public virtual void Execute(float deltaTime)
         {
             DeltaTime = deltaTime;
+
+            if (_enterStartStateOnExecute)
+            {
+                _enterStartStateOnExecute = false;
+                if (_currentState == null && _startState != null)
+                {
+                    ChangeState(_startState);
+                }
+            }
 
             if (_isRunning && _currentState != null)
             {
@@ -205,8 +219,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Leaves the current state and enters the state of the given type; false when the object
-        /// holds no such state.
+        /// Leaves the current state and enters the state of the given type.
         /// </summary>
         public bool ChangeState(Type stateType)
         {
@@ -215,7 +228,13 @@ namespace Game
             State next;
             if (stateType == null || !_states.TryGetValue(stateType, out next))
             {
-                next = stateType != null ? GetComponent(stateType) as State : null;
+                if (stateType == null || !typeof(State).IsAssignableFrom(stateType))
+                {
+                    return false;
+                }
+
+                // A state the object was built without is added on first use.
+                next = GetComponent(stateType) as State ?? gameObject.AddComponent(stateType) as State;
                 if (next == null)
                 {
                     return false;

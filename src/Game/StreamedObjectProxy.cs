@@ -62,7 +62,7 @@ namespace Game
         {
             // A callback arriving after Unload sees IsRequested false and is ignored, so the
             // listener never hears of a released bundle.
-            if (this.IsRequested && result == RequestBundleResult.Loaded)
+            if (this.IsRequested && result == RequestBundleResult.Succeeded)
             {
                 this.IsLoaded = true;
                 this._onObjectLoaded(this);

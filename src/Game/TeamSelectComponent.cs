@@ -1199,7 +1199,7 @@ namespace Game
                 {
                     ManagerSingleton<MultiplayerManager>.Instance.ClearInviteUserIndex();
                 }
-                else if (Core.IsRestrictedByParentalControl(ParentalControlCategory.eOnlineFriendsList))
+                else if (Core.IsRestrictedByParentalControl((int)ParentalControlCategory.eOnlineFriendsList))
                 {
                     DisplayPopUp(PopupTransitionMap.ePopupTransition.ParentalControlEnabled, GameFramework.Device.Invalid);
                     ManagerSingleton<MultiplayerManager>.Instance.ClearInviteUserIndex();

@@ -13,5 +13,10 @@ namespace Game
         public TeamSelectionData()
         {
         }
+
+        public TeamSelectionData(PlayingUser playingUser)
+        {
+            PlayingUser = playingUser;
+        }
     }
 }

@@ -147,6 +147,11 @@ namespace Game
 			get { return _menuVariables; }
 		}
 
+		/// <summary>
+		/// Set by the team selection component once it has filled the screen.
+		/// </summary>
+		public bool IsInitialized { get; set; }
+
 		public bool OutroAnimFinished {
 			get {return _outroAnimFinished;}
 		}

@@ -12,6 +12,16 @@ namespace Game
         private UIFocusController _focusController;
         private readonly List<UIScreenView> _views = new List<UIScreenView>();
 
+        /// <summary>
+        /// The focus controller is made with the manager, so that it has started before the first
+        /// screen uses it.
+        /// </summary>
+        protected override void Init()
+        {
+            base.Init();
+            _focusController = FocusController;
+        }
+
         public UIFocusController FocusController
         {
             get

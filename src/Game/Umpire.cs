@@ -138,7 +138,7 @@ namespace Game
 
         private void UpdateAvoid()
         {
-            if (ManagerSingleton<CameraManager>.Instance.CurrentMode != CameraMode.Field)
+            if (ManagerSingleton<CameraManager>.Instance.CurrentMode != CameraMode.Fielding)
             {
                 // Field camera is the one being affected.
                 return;

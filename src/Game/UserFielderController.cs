@@ -66,7 +66,7 @@ namespace Game
 
             // SinglePress uses one button whose location comes from the stick; the other scheme
             // maps one button per base.
-            if(_controlScheme == eFielderControlScheme.SinglePress)
+            if(_controlScheme == eFielderControlScheme.Classic)
             {
                 _throwControlScheme.Add(new ThrowControl(InputUtils.GetInputName(InputUtils.eInput.Fielding_Throw, _deviceNumber), eThrowLocation.ke_None));
             }

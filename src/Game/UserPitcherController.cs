@@ -52,9 +52,9 @@ namespace Game
 			{
 				_controlScheme = ManagerSingleton<GlobalData>.Instance.Session.FindUser((GameFramework.Device)_deviceNumber).Options.FieldingControlScheme;
 			}		
-			// Destination-base scheme uses one pick-off button and reads the target base from the
+			// The classic scheme uses one pick-off button and reads the target base from the
 			// stick; the other scheme maps one button to each of first, second and third base.
-			if (_controlScheme == eFielderControlScheme.ke_PressButtonOnDestinationBase)
+			if (_controlScheme == eFielderControlScheme.Classic)
 			{				
 				_pickoffControlScheme.Add( new ThrowControl(InputUtils.GetInputName( InputUtils.eInput.Pitching_PickOff, _deviceNumber ), eThrowLocation.ke_None ) );
 			}
@@ -185,9 +185,9 @@ namespace Game
 			
 			if (buttonDown != null)
 			{
-				// In the destination-base scheme the button only triggers the throw; the base
+				// In the classic scheme the button only triggers the throw; the base
 				// comes from the stick direction.
-				if (_controlScheme == eFielderControlScheme.ke_PressButtonOnDestinationBase)
+				if (_controlScheme == eFielderControlScheme.Classic)
 				{
 					throwLoc = InputUtils.GetTargetBaseFromQuandrant( _deviceNumber, false, false );
 				}

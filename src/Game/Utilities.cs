@@ -55,7 +55,7 @@ namespace Game
         /// <summary>
         /// Puts the object and its children on the named layer.
         /// </summary>
-        public static void SetRenderLayer(Transform root, string layerName)
+        public static void SetRenderLayer(this Transform root, string layerName)
         {
             int layer = LayerMask.NameToLayer(layerName);
             CallOnChildren<Transform>(root, t => t.gameObject.layer = layer);

@@ -23,7 +23,7 @@ namespace Game
 			Archive receivedRosterArchive;
 			Archive.ErrorCode result = Archive.Create( _roster, 0, _rosterLength, out receivedRosterArchive ); // create the roster from the downloaded buffer
 
-			if( result == Archive.ErrorCode.eNone ) // test succeeded
+			if( result == Archive.ErrorCode.Success ) // test succeeded
 			{
 				for( int i = 0; i < receivedRosterArchive.FileCount; ++i ) // check file integrity
 				{

@@ -108,11 +108,11 @@ namespace Game
                 CurrentBaseTarget = _finalBaseTarget;
                 // Uses the final target's previous value for the next lookup, so CurrentBaseTarget
                 // takes that value first and the final base moves one step on.
-                _finalBaseTarget = Runner.Bases[baseTargetLimit];
+                _finalBaseTarget = Runner.Bases[(int)baseTargetLimit];
                 ActionTarget = _finalBaseTarget.RunnerPosition.ToVector2XZ();
 
                 //Make sure the runner is still veering to the proper base
-                Runner.TargetBase = Runner.Bases[limit];
+                Runner.TargetBase = Runner.Bases[(int)limit];
                 Runner.VeerTargetBase = _finalBaseTarget;
             }
         }

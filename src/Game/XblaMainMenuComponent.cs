@@ -131,7 +131,7 @@ namespace Game
                 ManagerSingleton<GlobalData>.Instance.GameSetup.RosterDownloadCompletePoupupString = UILocalization.kRosterUpdateResultChooseActive;
                 // The roster download is skipped when parental controls restrict online
                 // multiplayer.
-                if (!Core.IsRestrictedByParentalControl((uint)Core.ePermissionID.runOnlineMultiplayer))
+                if (!Core.IsRestrictedByParentalControl((int)Core.ePermissionID.runOnlineMultiplayer))
                 {
                     UIScreenFactory.XblaMainMenuViewInstance.PrepForTransitionToRosterListScreen();
                     // Runs on the GlobalData object rather than this component, so the coroutine
@@ -416,7 +416,7 @@ namespace Game
                             return;
                         }
 
-                        if (Core.IsRestrictedByParentalControl((uint)Core.ePermissionID.viewOnlineLeaderboards))
+                        if (Core.IsRestrictedByParentalControl((int)Core.ePermissionID.viewOnlineLeaderboards))
                         {
                             Core.MessageBox(UILocalization.kOnlineDisabledTitle, UILocalization.kOnlineDisabledParentalControls);
                             UIScreenFactory.XblaMainMenuViewInstance.TransferingToLeaderboards = false;

@@ -70,7 +70,7 @@ namespace Game
 
             // The intro plays here only if the stadium is idle; otherwise it waits for the stadium
             // DoorsOpen callback.
-            if(ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState(FrontEndSceneManager.eAnimationControllerType.Stadium) == FrontEndSceneManager.eAnimationList.Initial)
+            if(ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState(FrontEndSceneManager.eAnimationControllerType.Stadium) == FrontEndSceneManager.eAnimationList.None)
             {
                 PlayScreenAnimation(XblaMainMenuVariables.eAnimationControllerType.XBLAMainMenu2D, XblaMainMenuVariables.eAnimationList.Intro);
             }

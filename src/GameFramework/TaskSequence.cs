@@ -22,7 +22,7 @@ namespace GameFramework
         /// Without deferChildStart every listed task starts with the sequence; with it each task
         /// starts only when its turn comes.
         /// </summary>
-        public TaskSequence(List<Task> tasks, bool deferChildStart)
+        public TaskSequence(List<Task> tasks, bool deferChildStart = false)
         {
             _tasks = tasks;
             _deferChildStart = deferChildStart;

@@ -113,4 +113,11 @@ public class AudioObject : MonoBehaviour
         AudioController.Forget(this);
         Destroy(gameObject);
     }
+
+    /// <summary>A sound whose object goes (with its scene) stops.</summary>
+    protected void OnDestroy()
+    {
+        _playing = false;
+        AudioController.Forget(this);
+    }
 }

@@ -7,6 +7,8 @@ public class UILabel : UIWidget
     [SerializeField] protected string mText = "";
     [SerializeField] protected Object mFont;
     [SerializeField] protected NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
+    [SerializeField] protected int mFontSize = 16;
+    [SerializeField] protected int mSpacingX = 0;
 
     /// <summary>The text shown; null is kept as an empty string.</summary>
     public string text
@@ -26,5 +28,18 @@ public class UILabel : UIWidget
     {
         get { return mAlignment; }
         set { mAlignment = value; }
+    }
+
+    public int fontSize
+    {
+        get { return mFontSize; }
+        set { mFontSize = value; }
+    }
+
+    /// <summary>Extra space between characters.</summary>
+    public int spacingX
+    {
+        get { return mSpacingX; }
+        set { mSpacingX = value; }
     }
 }

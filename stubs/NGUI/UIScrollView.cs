@@ -16,6 +16,9 @@ public class UIScrollView : MonoBehaviour
 
     public Movement movement = Movement.Horizontal;
 
+    /// <summary>Called when the user starts dragging the content.</summary>
+    public OnDragNotification onDragStarted;
+
     /// <summary>Called when the content comes to rest after a drag.</summary>
     public OnDragNotification onStoppedMoving;
 
@@ -47,6 +50,12 @@ public class UIScrollView : MonoBehaviour
             co.y -= relative.y;
             panel.clipOffset = co;
         }
+    }
+
+    /// <summary>Stops the content springing into place; in the stand-in it never springs (centring
+    /// moves at once).</summary>
+    public void DisableSpring()
+    {
     }
 
     /// <summary>Scrolls back to where the content started.</summary>

@@ -4,8 +4,9 @@ using UnityEngine;
 
 public class UISprite : UIWidget
 {
-    UIAtlas mAtlas;
+    [SerializeField] UIAtlas mAtlas;
     [SerializeField] string mSpriteName;
+    [SerializeField] float mFillAmount = 1f;
 
     public UIAtlas atlas
     {
@@ -17,6 +18,13 @@ public class UISprite : UIWidget
     {
         get { return mSpriteName; }
         set { mSpriteName = value; }
+    }
+
+    /// <summary>How much of a filled sprite shows, from 0 to 1.</summary>
+    public float fillAmount
+    {
+        get { return mFillAmount; }
+        set { mFillAmount = Mathf.Clamp01(value); }
     }
 
     /// <summary>Takes the size of the sprite in its atlas; a sprite the atlas lacks keeps its size.</summary>

@@ -9,14 +9,11 @@ namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
     public sealed class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
-        public WrapMode wrapMode { get; set; }
     }
 
     public struct AnimationInfo
@@ -32,14 +29,10 @@ namespace UnityEngine
         internal int _shortNameHash;
         internal float _startTime;
         internal float _speed;
-        internal bool _loop;
 
         public int nameHash { get { return _fullPathHash; } }
-        public int fullPathHash { get { return _fullPathHash; } }
-        public int shortNameHash { get { return _shortNameHash; } }
         public int tagHash { get { return 0; } }
         public float length { get { return 1f; } }
-        public bool loop { get { return _loop; } }
         public float speed { get { return _speed; } }
 
         /// <summary>Seconds in the state over its length (1 s), advancing with Time.time and the animator's speed.</summary>
@@ -52,7 +45,6 @@ namespace UnityEngine
             return h == _fullPathHash || h == _shortNameHash;
         }
 
-        public bool IsTag(string tag) { return false; }
     }
 
     public sealed class Animator : Behaviour
@@ -65,9 +57,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
-        public bool isHuman { get { return false; } }
-        public int layerCount { get { return Math.Max(1, _layerWeights.Count); } }
         public Vector3 lookAtPosition { get; private set; }
         public float lookAtWeight { get; private set; }
 
@@ -174,7 +163,6 @@ namespace UnityEngine
 
         /// <summary>Transitions finish at once, so there is never a next state.</summary>
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public bool IsInTransition(int layerIndex) { return false; }
 
         public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex)
         {
@@ -183,10 +171,7 @@ namespace UnityEngine
             return new[] { new AnimationInfo { clip = new AnimationClip { name = info._name ?? info._fullPathHash.ToString() }, weight = 1f } };
         }
 
-        public AnimationInfo[] GetNextAnimationClipState(int layerIndex) { return new AnimationInfo[0]; }
 
-        public void Rebind() { _states.Clear(); }
-        public void Update(float deltaTime) { }
 
         internal override void OnCloned(Component original)
         {
@@ -194,88 +179,25 @@ namespace UnityEngine
             _layerWeights = new Dictionary<int, float>(_layerWeights);
             _states = new Dictionary<int, AnimatorStateInfo>(_states);
         }
-
-        internal static void ResetAll() { }
     }
 
-    public sealed class AnimationState
+    /// <summary>Legacy animation: Play/Stop switch the playing clip by name.</summary>
+    public sealed class Animation : Behaviour
     {
-        internal AnimationState(string name) { this.name = name; }
-
-        public string name { get; private set; }
-        public bool enabled { get; set; }
-        public float weight { get; set; }
-        public float speed { get; set; } = 1f;
-        public float time { get; set; }
-        public float length { get; set; } = 1f;
-        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-        public WrapMode wrapMode { get; set; }
-        public int layer { get; set; }
-        public AnimationClip clip { get; set; }
-    }
-
-    /// <summary>Legacy animation: Play/Stop/CrossFade switch the playing state by name.</summary>
-    public sealed class Animation : Behaviour, IEnumerable
-    {
-        private Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
         private string _playing;
 
-        public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying { get { return _playing != null; } }
 
-        public AnimationState this[string name] { get { return State(name); } }
-
-        private AnimationState State(string name)
-        {
-            AnimationState s;
-            if (!_states.TryGetValue(name, out s))
-            {
-                s = new AnimationState(name);
-                _states[name] = s;
-            }
-            return s;
-        }
-
-        public bool Play() { return Play(clip != null ? clip.name : "default"); }
+        public bool Play() { return Play("default"); }
         public bool Play(string animation)
         {
-            if (_playing != null && _playing != animation) State(_playing).enabled = false;
             _playing = animation;
-            AnimationState s = State(animation);
-            s.enabled = true;
-            s.weight = 1f;
-            s.time = 0f;
             return true;
         }
-        public bool Play(string animation, PlayMode mode) { return Play(animation); }
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
+
         public bool IsPlaying(string name) { return _playing == name; }
-
-        public void Stop()
-        {
-            foreach (AnimationState s in _states.Values) s.enabled = false;
-            _playing = null;
-        }
-
-        public void Stop(string name)
-        {
-            State(name).enabled = false;
-            if (_playing == name) _playing = null;
-        }
-
-        public void AddClip(AnimationClip clip, string newName) { State(newName).clip = clip; }
-        public void Sample() { }
-
-        public IEnumerator GetEnumerator() { return new List<AnimationState>(_states.Values).GetEnumerator(); }
-
-        internal override void OnCloned(Component original)
-        {
-            _states = new Dictionary<string, AnimationState>();
-        }
+        public void Stop() { _playing = null; }
+        public void Stop(string name) { if (_playing == name) _playing = null; }
     }
 
     public struct Keyframe
@@ -315,19 +237,7 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return _keys.Length; } }
-        public Keyframe this[int index] { get { return _keys[index]; } }
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
 
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-        public int AddKey(Keyframe key)
-        {
-            List<Keyframe> list = new List<Keyframe>(_keys);
-            list.Add(key);
-            keys = list.ToArray();
-            return Array.FindIndex(_keys, k => k.time == key.time);
-        }
 
         public float Evaluate(float time)
         {
@@ -363,10 +273,6 @@ namespace UnityEngine
     {
         public string functionName { get; set; }
         public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
         public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
-        public float time { get; set; }
-        public AnimationState animationState { get; set; }
     }
 }

@@ -7,6 +7,8 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject _gameObject;
+        /// <summary>0 for a component the game added; 1 and more for a blank placeholder standing in for a reference.</summary>
+        internal int _placeholderDepth;
 
         internal virtual void Attach(GameObject owner) { _gameObject = owner; }
 
@@ -35,13 +37,11 @@ namespace UnityEngine
             set { _gameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return _gameObject.tag == tag; }
 
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
 
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
@@ -65,7 +65,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessageUpwards(methodName, value, options); }
         public void BroadcastMessage(string methodName) { _gameObject.BroadcastMessage(methodName); }
         public void BroadcastMessage(string methodName, object parameter) { _gameObject.BroadcastMessage(methodName, parameter); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, options); }
@@ -87,6 +86,5 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; } }
     }
 }

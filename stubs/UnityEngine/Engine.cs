@@ -115,9 +115,9 @@ namespace UnityEngine
             Random.InitState(0);
             Application.Reset();
             Resources.Reset();
+            Placeholders.Reset();
             PlayerPrefs.Reset();
             Network.Reset();
-            Animator.ResetAll();
             LayerMask.Reset();
         }
 
@@ -205,6 +205,7 @@ namespace UnityEngine
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
+            c._placeholderDepth = placeholderDepth;
             AttachComponent(go, c);
             Placeholders.Fill(c, placeholderDepth);
             if (c is MonoBehaviour && go.activeInHierarchy) Activate((MonoBehaviour)c);
@@ -458,6 +459,7 @@ namespace UnityEngine
                     Finish(co);
                     return;
                 }
+                if (co._done) return;
                 if (!moved)
                 {
                     co._stack.Pop();
@@ -699,7 +701,14 @@ namespace UnityEngine
                 Application.SetLoadedLevel(load.Name, _sceneOrder.IndexOf(load.Name));
                 Time.LevelLoaded();
             }
-            _scenes[load.Name]();
+            try
+            {
+                _scenes[load.Name]();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             load.Operation.Complete();
             SendToAll("OnLevelWasLoaded", _sceneOrder.IndexOf(load.Name));
         }

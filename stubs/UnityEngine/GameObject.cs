@@ -74,13 +74,11 @@ namespace UnityEngine
             set { SetActive(value); }
         }
 
-        public bool CompareTag(string tag) { return _tag == tag; }
 
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -202,18 +200,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = _transform; t != null; t = t.parent)
-            {
-                received |= Engine.SendMessageTo(t.gameObject, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
 
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
@@ -293,9 +279,6 @@ namespace UnityEngine
             {
                 case PrimitiveType.Sphere:
                     go.AddComponent<SphereCollider>();
-                    break;
-                case PrimitiveType.Capsule:
-                    go.AddComponent<CapsuleCollider>();
                     break;
                 case PrimitiveType.Plane:
                     go.AddComponent<BoxCollider>().size = new Vector3(10f, 0f, 10f);

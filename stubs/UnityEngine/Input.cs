@@ -7,9 +7,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -86,7 +83,6 @@ namespace UnityEngine
             float v;
             return _axes.TryGetValue(axisName, out v) ? v : 0f;
         }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
         public static bool GetKey(KeyCode key)
         {
@@ -119,10 +115,5 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
-        public static int touchCount { get { return _touches.Length; } }
-        public static Touch GetTouch(int index) { return _touches[index]; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool _startCalled;
         internal bool _onEnableCalled;
 
-        public bool useGUILayout { get; set; }
 
         internal override void ResetForClone()
         {
@@ -34,7 +33,6 @@ namespace UnityEngine
             }
             return Engine.StartCoroutine(this, routine, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName, null, null); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine, null); }
@@ -114,7 +112,6 @@ namespace UnityEngine
         public bool isDone { get { return _isDone; } }
         public float progress { get { return _isDone ? 1f : 0f; } }
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
 
         internal void Complete()
         {

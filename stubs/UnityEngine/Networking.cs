@@ -13,9 +13,6 @@ namespace UnityEngine
 
         public string ipAddress { get { return _index == 0 ? "127.0.0.1" : string.Empty; } }
         public int port { get { return 0; } }
-        public string guid { get { return _index.ToString(); } }
-        public string externalIP { get { return ipAddress; } }
-        public int externalPort { get { return 0; } }
 
         public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a._index == b._index; }
         public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a._index != b._index; }
@@ -54,7 +51,6 @@ namespace UnityEngine
         public BitStream() { isWriting = true; }
 
         public bool isWriting { get; set; }
-        public bool isReading { get { return !isWriting; } }
 
         private void Serialize<T>(ref T value)
         {
@@ -79,7 +75,6 @@ namespace UnityEngine
         public NetworkViewID viewID { get; set; }
         public int group { get; set; }
         public Component observed { get; set; }
-        public NetworkStateSynchronization stateSynchronization { get; set; } = NetworkStateSynchronization.ReliableDeltaCompressed;
         public bool isMine { get { return true; } }
         public NetworkPlayer owner { get { return Network.player; } }
 
@@ -142,15 +137,20 @@ namespace UnityEngine
         public static NetworkPlayer player { get { return new NetworkPlayer(); } }
         public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
         public static double time { get { return Time.realtimeSinceStartup; } }
-        public static bool isMessageQueueRunning { get; set; } = true;
-        public static int sendRate { get; set; } = 15;
-        public static float minimumAllocatableViewIDs { get; set; } = 100;
 
         public static NetworkViewID AllocateViewID() { return new NetworkViewID { _id = _nextViewId++ }; }
 
+        /// <summary>A local copy; its scripts get OnNetworkInstantiate as on the instantiating peer.</summary>
         public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
         {
-            return Object.Instantiate(prefab, position, rotation);
+            Object copy = Object.Instantiate(prefab, position, rotation);
+            GameObject go = copy as GameObject ?? ((Component)copy).gameObject;
+            NetworkMessageInfo info = new NetworkMessageInfo { timestamp = time, sender = player, networkView = go.GetComponent<NetworkView>() };
+            foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+            {
+                Engine.SendMessageTo(t.gameObject, "OnNetworkInstantiate", info);
+            }
+            return copy;
         }
 
         public static void Destroy(GameObject gameObject) { Object.Destroy(gameObject); }
@@ -167,8 +167,6 @@ namespace UnityEngine
         public static void RemoveRPCs(NetworkPlayer playerToRemove) { }
         public static void RemoveRPCs(NetworkPlayer playerToRemove, int group) { }
         public static void RemoveRPCs(NetworkViewID viewID) { }
-        public static void RemoveRPCsInGroup(int group) { }
-        public static void DestroyPlayerObjects(NetworkPlayer playerID) { }
 
         public static void SetSendingEnabled(int group, bool enabled)
         {
@@ -176,12 +174,9 @@ namespace UnityEngine
             else _disabledGroups.Add(group);
         }
 
-        public static void SetReceivingEnabled(NetworkPlayer player, int group, bool enabled) { }
-        public static void SetLevelPrefix(int prefix) { }
 
         public static void Disconnect() { }
         public static void Disconnect(int timeout) { }
-        public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) { }
 
         internal static void Reset()
         {

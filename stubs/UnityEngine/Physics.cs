@@ -21,18 +21,12 @@ namespace UnityEngine
 
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get; set; }
-        public PhysicMaterial sharedMaterial { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         /// <summary>World-space axis-aligned bounds.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         /// <summary>First hit along the ray within maxDistance.</summary>
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return RaycastShape(ray, maxDistance, out hitInfo);
-        }
 
         internal virtual bool RaycastShape(Ray ray, float maxDistance, out RaycastHit hit)
         {
@@ -46,12 +40,6 @@ namespace UnityEngine
             return true;
         }
 
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            Bounds b = bounds;
-            Vector3 lo = b.min, hi = b.max;
-            return new Vector3(Mathf.Clamp(position.x, lo.x, hi.x), Mathf.Clamp(position.y, lo.y, hi.y), Mathf.Clamp(position.z, lo.z, hi.z));
-        }
     }
 
     public sealed class BoxCollider : Collider
@@ -184,103 +172,55 @@ namespace UnityEngine
 
     public sealed class CharacterController : CapsuleCollider
     {
-        public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
 
         /// <summary>Moves by the given motion (no collision response).</summary>
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.None;
         }
 
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(speed * Time.deltaTime);
-            return false;
-        }
     }
 
-    public sealed class PhysicMaterial : Object
-    {
-        public float bounciness { get; set; }
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
-    }
 
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
-        public bool isSleeping { get; private set; }
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             velocity += VelocityChange(force, mode);
-            isSleeping = false;
         }
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             angularVelocity += VelocityChange(torque, mode);
-            isSleeping = false;
         }
 
         private Vector3 VelocityChange(Vector3 v, ForceMode mode)
         {
             float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Impulse: return v / m;
-                case ForceMode.VelocityChange: return v;
-                case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-                default: return v * Time.fixedDeltaTime / m;
-            }
+            return mode == ForceMode.Impulse ? v / m : v * Time.fixedDeltaTime / m;
         }
 
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
         public void Sleep()
         {
-            isSleeping = true;
             velocity = Vector3.zero;
             angularVelocity = Vector3.zero;
         }
 
-        public void WakeUp() { isSleeping = false; }
-        public bool IsSleeping() { return isSleeping; }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
-    }
 
     public class Collision
     {
         public Collider collider { get; set; }
-        public Vector3 relativeVelocity { get; set; }
-        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
     }
 
@@ -288,7 +228,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -343,19 +282,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
-        {
-            List<RaycastHit> hits = new List<RaycastHit>();
-            foreach (Collider c in Colliders(layerMask))
-            {
-                RaycastHit h;
-                if (c.RaycastShape(ray, maxDistance, out h)) hits.Add(h);
-            }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-            return hits.ToArray();
-        }
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 
         /// <summary>True when a collider's bounds come within radius of the segment start-end.</summary>
         public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layermask)
@@ -368,8 +294,6 @@ namespace UnityEngine
         }
         public static bool CheckCapsule(Vector3 start, Vector3 end, float radius) { return CheckCapsule(start, end, radius, DefaultRaycastLayers); }
 
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return CheckCapsule(position, position, radius, layerMask); }
-        public static bool CheckSphere(Vector3 position, float radius) { return CheckCapsule(position, position, radius, DefaultRaycastLayers); }
 
         private static float SegmentToBoundsDistance(Vector3 a, Vector3 b, Bounds bounds)
         {
@@ -391,8 +315,5 @@ namespace UnityEngine
             return Vector3.Distance(p, q);
         }
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
     }
 }

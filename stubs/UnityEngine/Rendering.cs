@@ -12,14 +12,8 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public bool hdr { get; set; }
-        public DepthTextureMode depthTextureMode { get; set; }
 
         public Rect pixelRect
         {
@@ -41,7 +35,7 @@ namespace UnityEngine
                 foreach (Object o in Engine.FindObjects(typeof(Camera)))
                 {
                     Camera c = (Camera)o;
-                    if (c.enabled && c.CompareTag("MainCamera")) return c;
+                    if (c.enabled && c.tag == "MainCamera") return c;
                 }
                 return null;
             }
@@ -62,13 +56,11 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         public void Render() { }
 
         private void HalfExtents(float distance, out float halfWidth, out float halfHeight)
         {
-            halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
+            halfHeight = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
             halfWidth = halfHeight * aspect;
         }
 
@@ -107,11 +99,6 @@ namespace UnityEngine
 
         public Ray ViewportPointToRay(Vector3 position)
         {
-            if (orthographic)
-            {
-                Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-                return new Ray(origin, transform.forward);
-            }
             Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
             return new Ray(transform.position, far - transform.position);
         }
@@ -125,7 +112,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, object> _globals = new Dictionary<string, object>();
 
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
-        public int maximumLOD { get; set; } = int.MaxValue;
         public bool isSupported { get { return true; } }
 
         public static Shader Find(string name)
@@ -142,7 +128,6 @@ namespace UnityEngine
         public static void SetGlobalColor(string propertyName, Color color) { _globals[propertyName] = color; }
         public static void SetGlobalFloat(string propertyName, float value) { _globals[propertyName] = value; }
         public static void SetGlobalVector(string propertyName, Vector4 vec) { _globals[propertyName] = vec; }
-        public static void SetGlobalTexture(string propertyName, Texture tex) { _globals[propertyName] = tex; }
     }
 
     public class Material : Object
@@ -172,9 +157,7 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public int passCount { get { return 1; } }
+        public Vector2 mainTextureOffset { get { return Get("_MainTex#offset", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
 
         private T Get<T>(string key, T fallback)
         {
@@ -192,17 +175,10 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value) { _properties[propertyName] = value; }
         public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
         public void SetInt(string propertyName, int value) { _properties[propertyName] = (float)value; }
-        public void SetVector(string propertyName, Vector4 vector) { _properties[propertyName] = vector; }
-        public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
         public void SetTexture(string propertyName, Texture texture) { _properties[propertyName] = texture; }
         public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
         public void SetTextureOffset(string propertyName, Vector2 offset) { _properties[propertyName + "#offset"] = offset; }
-        public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "#offset", Vector2.zero); }
-        public void SetTextureScale(string propertyName, Vector2 scale) { _properties[propertyName + "#scale"] = scale; }
-        public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "#scale", Vector2.one); }
         public bool SetPass(int pass) { return true; }
-
-        public void CopyPropertiesFromMaterial(Material mat) { _properties = new Dictionary<string, object>(mat._properties); }
 
         /// <summary>Blends the colours and floats of two materials into this one.</summary>
         public void Lerp(Material start, Material end, float t)
@@ -231,13 +207,10 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public float mipMapBias { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
     }
 
     public class Texture2D : Texture
     {
-        private Color[] _pixels;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
@@ -246,51 +219,16 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
             this.format = format;
-            _pixels = new Color[Math.Max(0, width * height)];
         }
 
         internal Texture2D() : this(0, 0) { }
 
         public TextureFormat format { get; private set; }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (width == 0 || height == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return _pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            _pixels[y * width + x] = color;
-        }
-
-        public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
-        public void SetPixels(Color[] colors) { if (colors != null && colors.Length == _pixels.Length) _pixels = (Color[])colors.Clone(); }
-
-        /// <summary>Nothing is rendered, so the read area is the camera's clear colour (transparent).</summary>
-        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, false); }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            for (int y = 0; y < (int)source.height; y++)
-            {
-                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.clear);
-            }
-        }
-
+        /// <summary>Nothing is rendered, so there is nothing to read.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-
-        public bool Resize(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-            _pixels = new Color[width * height];
-            return true;
-        }
     }
 
     public class RenderTexture : Texture
@@ -307,35 +245,16 @@ namespace UnityEngine
         public bool Create() { return true; }
         public void Release() { }
         public bool IsCreated() { return true; }
-
-        public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public int[] triangles { get; set; } = new int[0];
-        public int vertexCount { get { return vertices.Length; } }
         public Bounds bounds { get; set; }
         private string[] _blendShapeNames = new string[0];
 
         public int blendShapeCount { get { return _blendShapeNames.Length; } }
         public string GetBlendShapeName(int shapeIndex) { return _blendShapeNames[shapeIndex]; }
-
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            Bounds b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { }
     }
 
     public sealed class MeshFilter : Component
@@ -362,10 +281,6 @@ namespace UnityEngine
         private bool _instanced;
 
         public bool enabled { get; set; } = true;
-        public bool castShadows { get; set; } = true;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public int lightmapIndex { get; set; } = -1;
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         public Bounds bounds
@@ -441,27 +356,15 @@ namespace UnityEngine
         private readonly Dictionary<int, float> _blendShapeWeights = new Dictionary<int, float>();
 
         public Mesh sharedMesh { get; set; }
-        public bool updateWhenOffscreen { get; set; }
 
         public void SetBlendShapeWeight(int index, float value) { _blendShapeWeights[index] = value; }
-
-        public float GetBlendShapeWeight(int index)
-        {
-            float v;
-            return _blendShapeWeights.TryGetValue(index, out v) ? v : 0f;
-        }
     }
 
     public sealed class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
         public LightShadows shadows { get; set; }
-        public float shadowStrength { get; set; } = 1f;
-        public int cullingMask { get; set; } = -1;
     }
 
     public sealed class LensFlare : Behaviour
@@ -472,9 +375,11 @@ namespace UnityEngine
 
     public sealed class LODGroup : Component
     {
+        /// <summary>The level of detail forced on the group (-1: chosen by distance).</summary>
+        public int forcedLOD { get; private set; } = -1;
+
+        public void ForceLOD(int index) { forcedLOD = index; }
         public bool enabled { get; set; } = true;
-        public int lodCount { get { return 0; } }
-        public void ForceLOD(int index) { }
     }
 
     public sealed class ParticleSystem : Component
@@ -482,54 +387,32 @@ namespace UnityEngine
         private bool _playing;
 
         public bool isPlaying { get { return _playing; } }
-        public bool isStopped { get { return !_playing; } }
-        public bool loop { get; set; } = true;
-        public float playbackSpeed { get; set; } = 1f;
-        public bool enableEmission { get; set; } = true;
         public void Play() { _playing = true; }
-        public void Play(bool withChildren) { _playing = true; }
         public void Stop() { _playing = false; }
-        public void Stop(bool withChildren) { _playing = false; }
-        public void Pause() { _playing = false; }
-        public void Clear() { }
-        public void Emit(int count) { }
     }
 
     public sealed class Font : Object
     {
-        public Material material { get; set; }
-        public bool dynamic { get { return true; } }
     }
 
     public sealed class Sprite : Object
     {
-        public Rect rect { get; set; }
-        public Texture2D texture { get; set; }
     }
 
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
     }
 
     /// <summary>Immediate-mode drawing: nothing is drawn.</summary>
     public static class GL
     {
-        public const int TRIANGLES = 4;
-        public const int TRIANGLE_STRIP = 5;
-        public const int QUADS = 7;
         public const int LINES = 1;
 
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Vertex3(float x, float y, float z) { }
-        public static void Vertex(Vector3 v) { }
         public static void Color(Color c) { }
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
     }
 }

@@ -114,21 +114,6 @@ namespace UnityEngine
         }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
-        public static Object[] LoadAll(string path, Type type)
-        {
-            List<Object> list = new List<Object>();
-            string dir = Path.Combine(Folder, path);
-            if ((type == typeof(TextAsset) || type == typeof(Object)) && Directory.Exists(dir))
-            {
-                string[] files = Directory.GetFiles(dir);
-                Array.Sort(files, StringComparer.Ordinal);
-                foreach (string f in files)
-                {
-                    list.Add(Load(path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(f), typeof(TextAsset)));
-                }
-            }
-            return list.ToArray();
-        }
 
         public static void UnloadAsset(Object assetToUnload)
         {
@@ -169,12 +154,7 @@ namespace UnityEngine
             return new AssetBundle(path);
         }
 
-        public Object mainAsset { get { return Load(name); } }
 
-        public bool Contains(string name)
-        {
-            return Directory.Exists(_path) && AssetStore.FindFile(_path, name) != null;
-        }
 
         public Object Load(string name) { return Load(name, typeof(Object)); }
 
@@ -188,10 +168,7 @@ namespace UnityEngine
             return asset;
         }
 
-        public Object LoadAsset(string name) { return Load(name, typeof(Object)); }
-        public Object LoadAsset(string name, Type type) { return Load(name, type); }
-        public T LoadAsset<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
-
+        /// <summary>A folder bundle: a text asset per file. A file bundle: one text asset, the file's content.</summary>
         public Object[] LoadAll()
         {
             List<Object> list = new List<Object>();
@@ -201,8 +178,17 @@ namespace UnityEngine
                 Array.Sort(files, StringComparer.Ordinal);
                 foreach (string f in files) list.Add(Load(Path.GetFileNameWithoutExtension(f), typeof(TextAsset)));
             }
+            else if (File.Exists(_path))
+            {
+                list.Add(new TextAsset(name, File.ReadAllBytes(_path)));
+            }
             return list.ToArray();
         }
+
+        public Object LoadAsset(string name) { return Load(name, typeof(Object)); }
+        public Object LoadAsset(string name, Type type) { return Load(name, type); }
+        public T LoadAsset<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
+
 
         public void Unload(bool unloadAllLoadedObjects)
         {
@@ -250,7 +236,8 @@ namespace UnityEngine
                     if (!response.IsSuccessStatusCode) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
                     return body;
                 }
-                string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
+                string path = LocalPath(url);
+                if (Directory.Exists(path)) return new byte[0];
                 return File.ReadAllBytes(path);
             }
             catch (Exception e)
@@ -263,11 +250,23 @@ namespace UnityEngine
         public string url { get { return _url; } }
         public bool isDone { get { return _task.IsCompleted; } }
         public float progress { get { return _task.IsCompleted ? 1f : 0f; } }
-        public float uploadProgress { get { return _task.IsCompleted ? 1f : 0f; } }
         public string error { get { return _task.IsCompleted ? _error : null; } }
         public byte[] bytes { get { return _task.IsCompleted ? _task.Result : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public AssetBundle assetBundle { get { return null; } }
+        /// <summary>For a file or folder URL, the bundle at that path (null for http or when absent).</summary>
+        public AssetBundle assetBundle
+        {
+            get
+            {
+                if (_url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || _url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)) return null;
+                return AssetBundle.LoadFromFile(LocalPath(_url));
+            }
+        }
+
+        private static string LocalPath(string url)
+        {
+            return url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
+        }
 
         public void Dispose() { }
     }

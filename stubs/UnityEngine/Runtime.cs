@@ -21,15 +21,12 @@ namespace UnityEngine
 
         public static float time { get { return _time; } }
         public static float deltaTime { get { return FrameStep * _timeScale; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledTime { get { return _unscaledTime; } }
         public static float unscaledDeltaTime { get { return FrameStep; } }
         public static float fixedTime { get { return _time; } }
         public static float fixedDeltaTime { get { return _fixedDeltaTime; } set { _fixedDeltaTime = value; } }
         public static float realtimeSinceStartup { get { return _unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return _time - _levelLoadTime; } }
         public static int frameCount { get { return _frameCount; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float timeScale
         {
@@ -115,17 +112,7 @@ namespace UnityEngine
 
         public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float a = Range(0f, 2f * Mathf.PI);
-                float r = Mathf.Sqrt(value);
-                return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
-            }
-        }
 
-        public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
     }
 
     /// <summary>Log lines go to standard error, one line each, with a prefix.</summary>
@@ -141,13 +128,10 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("[Log]", message); }
         public static void Log(object message, Object context) { Write("[Log]", message); }
-        public static void LogFormat(string format, params object[] args) { Write("[Log]", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("[Warning]", message); }
         public static void LogWarning(object message, Object context) { Write("[Warning]", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("[Warning]", string.Format(format, args)); }
         public static void LogError(object message) { Write("[Error]", message); }
         public static void LogError(object message, Object context) { Write("[Error]", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("[Error]", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("[Exception]", exception); }
         public static void LogException(Exception exception, Object context) { Write("[Exception]", exception); }
 
@@ -155,9 +139,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void Break() { }
     }
 
@@ -172,11 +153,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return _platform; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static string unityVersion { get { return "4.6.0"; } }
 
         public static NetworkReachability internetReachability
         {
@@ -208,8 +185,6 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
         public static string loadedLevelName { get { return _loadedLevelName; } }
-        public static int loadedLevel { get { return _loadedLevel; } }
-        public static int levelCount { get { return Engine.SceneOrder.Count; } }
         public static bool isLoadingLevel { get { return Engine.IsLoading; } }
 
         public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
@@ -239,7 +214,7 @@ namespace UnityEngine
         // ---- driver API (not part of the engine's own surface): the start and tests read and set these.
 
         /// <summary>True once the game called Quit.</summary>
-        public static bool QuitRequested { get { return _quitRequested; } }
+        public static bool isQuitting { get { return _quitRequested; } }
 
         /// <summary>Every URL the game asked to open, in order.</summary>
         public static IList<string> OpenedUrls { get { return _openedUrls.AsReadOnly(); } }
@@ -325,8 +300,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
@@ -372,8 +345,6 @@ namespace UnityEngine
         public static int height { get { return _height; } }
         public static bool fullScreen { get; set; }
         public static bool showCursor { get; set; } = true;
-        public static float dpi { get { return 96f; } }
-        public static int sleepTimeout { get; set; }
 
         public static Resolution currentResolution
         {
@@ -427,25 +398,7 @@ namespace UnityEngine
             return layer;
         }
 
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> kv in _layers)
-            {
-                if (kv.Value == layer) return kv.Key;
-            }
-            return string.Empty;
-        }
 
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
-        }
     }
 
     public static class QualitySettings
@@ -453,20 +406,18 @@ namespace UnityEngine
         public static float shadowDistance { get; set; } = 150f;
         public static int shadowCascades { get; set; } = 1;
         public static int antiAliasing { get; set; }
-        public static int vSyncCount { get; set; } = 1;
-        public static int GetQualityLevel() { return 0; }
-        public static void SetQualityLevel(int index) { }
+        private static int _level = 3;
+
+
+        /// <summary>The engine's default quality levels, lowest first.</summary>
+        public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { _level = Mathf.Clamp(index, 0, names.Length - 1); }
     }
 
     public static class RenderSettings
     {
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static bool fog { get; set; }
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-        public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
     }
 
     public sealed class LightmapData
@@ -488,10 +439,7 @@ namespace UnityEngine
 
     public static class AudioSettings
     {
-        private static readonly System.Diagnostics.Stopwatch _clock = System.Diagnostics.Stopwatch.StartNew();
-
-        /// <summary>The audio clock in seconds (real time since start).</summary>
-        public static double dspTime { get { return _clock.Elapsed.TotalSeconds; } }
-        public static int outputSampleRate { get; set; } = 44100;
+        /// <summary>The audio clock in seconds: runs with the frames, unscaled.</summary>
+        public static double dspTime { get { return Time.realtimeSinceStartup; } }
     }
 }

@@ -71,11 +71,20 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Blank placeholders for unset serialized references (what a scene or prefab would have set).</summary>
+    /// <summary>
+    /// Blank placeholders for unset serialized references (what a scene or prefab would have set). A reference
+    /// to a scene object gets a new child object; a field named like a prefab ("...Prefab...") gets a blank
+    /// prefab instead: a template outside the scene (no Awake, no Update) that Instantiate copies.
+    /// </summary>
     internal static class Placeholders
     {
-        /// <summary>Placeholders themselves get no placeholders (one level deep).</summary>
+        /// <summary>Placeholders themselves get no placeholders (one level deep); prefab templates are filled.</summary>
         private const int MaxDepth = 1;
+
+        /// <summary>One blank prefab per component type, like one asset referenced from many places.</summary>
+        private static readonly Dictionary<Type, GameObject> _prefabs = new Dictionary<Type, GameObject>();
+
+        internal static void Reset() { _prefabs.Clear(); }
 
         internal static void Fill(Component c, int depth)
         {
@@ -88,12 +97,9 @@ namespace UnityEngine
                 {
                     if ((Object)value != null) continue;
                     if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) continue;
-                    GameObject holder = new GameObject(f.Name);
-                    holder.transform.SetParent(c.transform, false);
-                    object placeholder;
-                    if (ft == typeof(GameObject)) placeholder = holder;
-                    else if (ft == typeof(Transform)) placeholder = holder.transform;
-                    else placeholder = Engine.AddComponent(holder, ft, depth + 1);
+                    object placeholder = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0
+                        ? Prefab(f.Name, ft)
+                        : SceneObject(c, f.Name, ft, depth);
                     f.SetValue(c, placeholder);
                     continue;
                 }
@@ -103,6 +109,30 @@ namespace UnityEngine
                     f.SetValue(c, ft.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft));
                 }
             }
+        }
+
+        private static object SceneObject(Component owner, string name, Type type, int depth)
+        {
+            GameObject holder = new GameObject(name);
+            holder.transform.SetParent(owner.transform, false);
+            if (type == typeof(GameObject)) return holder;
+            if (type == typeof(Transform)) return holder.transform;
+            return Engine.AddComponent(holder, type, depth + 1);
+        }
+
+        private static object Prefab(string name, Type type)
+        {
+            if (type == typeof(GameObject)) return new GameObject(name, true);
+            GameObject template;
+            if (_prefabs.TryGetValue(type, out template) && template != null)
+            {
+                // Null while that prefab is still being made (a prefab that refers to its own kind).
+                return type == typeof(Transform) ? (object)template.transform : template.GetComponent(type);
+            }
+            template = new GameObject(name, true);
+            _prefabs[type] = template;
+            if (type == typeof(Transform)) return template.transform;
+            return Engine.AddComponent(template, type, 0);
         }
     }
 
@@ -182,7 +212,7 @@ namespace UnityEngine
             }
             foreach (KeyValuePair<Component, Component> p in pairs)
             {
-                Placeholders.Fill(p.Value, 0);
+                Placeholders.Fill(p.Value, p.Value._placeholderDepth);
             }
             if (active) copy.SetActive(true);
             return copy;
@@ -211,6 +241,7 @@ namespace UnityEngine
                 Component cc = (Component)NewInstanceLike(c);
                 cc._destroyed = false;
                 cc.ResetForClone();
+                cc._placeholderDepth = c._placeholderDepth;
                 map[c] = cc;
                 pairs.Add(new KeyValuePair<Component, Component>(c, cc));
             }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Game
+{
+    /// <summary>
+    /// Tuning asset a catching fielder holds for its catch errors.
+    /// </summary>
+    public class CatchErrorConstants : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,170 @@
+// The start: does the engine's part for the game. It registers what each scene that the game loads
+// holds (the game's own classes; scenes and prefabs are engine data, not shipped), loads the first
+// scene, runs frames, feeds typed controller input and prints what the screen shows.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Game;
+using UnityEngine;
+
+static class Program
+{
+    // What the UI scenes hold: the layers screens are parented under, by tag.
+    static readonly string[] UILayers = { "UIBackgroundLayer", "UIMenuLayer0", "UIMenuLayer1", "UIPopupLayer", "UIPauseMenuLayer", "UITRCLayer", "UIIndependantMenuLayer", "UIIndependantMenu" };
+
+    const int SettleFrames = 600;
+
+    static string _lastScreen = "";
+
+    static int Main(string[] args)
+    {
+        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        RegisterScenes();
+        Application.LoadLevel("DeviceCheck");
+        Settle();
+        string line;
+        while ((line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                continue;
+            }
+            if (line == "quit")
+            {
+                break;
+            }
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words[0] == "wait")
+            {
+                RunAndPrint(words.Length > 1 ? int.Parse(words[1]) : 30);
+                continue;
+            }
+            if (!Press(words[0]))
+            {
+                Console.WriteLine("? unknown button '" + words[0] + "'; buttons: " + string.Join(" ", ButtonNames()));
+                continue;
+            }
+            Settle();
+            if (Application.isQuitting)
+            {
+                break;
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// The typed names: the UI inputs of the game's controller mapping without their "UI_" prefix
+    /// (Select, Back, Start, Up, Down, ...), or any other input name of the mapping.
+    /// </summary>
+    static IEnumerable<string> ButtonNames()
+    {
+        return Enum.GetNames(typeof(InputUtils.eInput)).Select(n => n.StartsWith("UI_") ? n.Substring(3) : n);
+    }
+
+    static bool Press(string name)
+    {
+        InputUtils.eInput button;
+        if (!Enum.TryParse("UI_" + name, true, out button) && !Enum.TryParse(name, true, out button))
+        {
+            return false;
+        }
+        // Held for two frames, as a short press from the controller, through the game's input layer.
+        string inputName = InputUtils.GetInputName(button, (int)GameFramework.Device.UnityInputDevice1);
+        for (int i = 0; i < 2; i++)
+        {
+            InputManagerAbstractionLayer.Instance.AddInput(inputName);
+            Engine.RunFrame();
+        }
+        return true;
+    }
+
+    /// <summary>Runs frames until the screen has not changed for a second, or SettleFrames pass.</summary>
+    static void Settle()
+    {
+        int still = 0;
+        for (int i = 0; i < SettleFrames && still < 30 && !Application.isQuitting; i++)
+        {
+            Engine.RunFrame();
+            still = PrintScreen() ? 0 : still + 1;
+        }
+    }
+
+    static void RunAndPrint(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Engine.RunFrame();
+            PrintScreen();
+        }
+    }
+
+    /// <summary>Prints the current context and the active labels' text when they changed.</summary>
+    static bool PrintScreen()
+    {
+        var labels = UnityEngine.Object.FindObjectsOfType<UILabel>()
+            .Where(l => l.enabled && l.gameObject.activeInHierarchy && !string.IsNullOrEmpty(l.text))
+            .Select(l => "  " + l.text.Replace("\n", " / "));
+        string screen = "[" + CurrentContexts() + "]\n" + string.Join("\n", labels);
+        if (screen == _lastScreen)
+        {
+            return false;
+        }
+        _lastScreen = screen;
+        Console.WriteLine("---- " + screen);
+        return true;
+    }
+
+    static string CurrentContexts()
+    {
+        if (!ManagerSingleton<BootManager>.IsValid || ManagerSingleton<BootManager>.Instance.GameContextSystem == null)
+        {
+            return Application.loadedLevelName;
+        }
+        var system = ManagerSingleton<BootManager>.Instance.GameContextSystem;
+        var names = new List<string>();
+        Add(names, system.GetContextMgr<GameFlowContextMgr>(), typeof(GameFlowContextMgr.ContextUid));
+        Add(names, system.GetContextMgr<LoadingFlowContextMgr>(), typeof(LoadingFlowContextMgr.ContextUid));
+        Add(names, system.GetContextMgr<PauseMenuFlowContextMgr>(), typeof(PauseMenuFlowContextMgr.ContextUid));
+        Add(names, system.GetContextMgr<PopupFlowContextMgr>(), typeof(PopupFlowContextMgr.ContextUid));
+        return string.Join(" + ", names);
+    }
+
+    static void Add(List<string> names, GFContextLib.GFContextMgr mgr, Type uids)
+    {
+        if (mgr != null && mgr.CurrentContextUid != 0)
+        {
+            names.Add(Enum.GetName(uids, mgr.CurrentContextUid) ?? mgr.CurrentContextUid.ToString());
+        }
+    }
+
+    static void RegisterScenes()
+    {
+        Engine.RegisterScene("DeviceCheck", () => new GameObject("DeviceCheck").AddComponent<DeviceCheck>());
+        Engine.RegisterScene("Bootstrap", () =>
+        {
+            Scene.Data(new GameObject("GlobalData").AddComponent<GlobalData>());
+            new GameObject("BootManager").AddComponent<BootManager>();
+            foreach (string layer in UILayers)
+            {
+                GameObject layerObject = new GameObject(layer);
+                layerObject.tag = layer;
+                UnityEngine.Object.DontDestroyOnLoad(layerObject);
+            }
+        });
+        Engine.RegisterScene("PersistentAssets", () =>
+        {
+            GameObject initializer = new GameObject("BootstrapInitialization");
+            initializer.tag = "BootstrapInitialization";
+            initializer.AddComponent<SceneInitialization>();
+            Scene.Prefabs();
+        });
+        Engine.RegisterScene("MainMenu_RBI15", () =>
+        {
+            GameObject stadium = new GameObject("MainMenusStadium");
+            stadium.tag = "MainMenusStadium";
+        });
+    }
+}

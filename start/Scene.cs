@@ -1,0 +1,82 @@
+// The start's part of the scenes' data: the data assets that a scene object's serialized fields
+// hold, and the UI prefabs of the persistent assets scene.
+using System;
+using System.IO;
+using System.Reflection;
+using Game;
+using UnityEngine;
+
+static class Scene
+{
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>
+    /// Gives each unset serialized data asset (ScriptableObject) of the component a new instance
+    /// whose fields are read from Resources/Scenes/TypeName.txt ("field = value" lines), if there is one.
+    /// </summary>
+    public static void Data(Component component)
+    {
+        foreach (FieldInfo field in component.GetType().GetFields(Fields))
+        {
+            if (typeof(ScriptableObject).IsAssignableFrom(field.FieldType) && field.GetValue(component) == null
+                && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+            {
+                ScriptableObject asset = ScriptableObject.CreateInstance(field.FieldType);
+                Fill(asset, Path.Combine(AppContext.BaseDirectory, "Resources", "Scenes", field.FieldType.Name + ".txt"));
+                field.SetValue(component, asset);
+            }
+        }
+    }
+
+    static void Fill(object target, string file)
+    {
+        if (!File.Exists(file))
+        {
+            return;
+        }
+        foreach (string line in File.ReadAllLines(file))
+        {
+            int eq = line.IndexOf('=');
+            if (eq < 0 || line.TrimStart().StartsWith("#"))
+            {
+                continue;
+            }
+            FieldInfo field = target.GetType().GetField(line.Substring(0, eq).Trim(), Fields);
+            string value = line.Substring(eq + 1).Trim();
+            Type type = field.FieldType;
+            field.SetValue(target, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    /// <summary>
+    /// The UI prefabs the screen factory finds by tag ("UI" + prefab name): blank templates that
+    /// hold the screen's variables component (XPrefab holds XVariables).
+    /// </summary>
+    public static void Prefabs()
+    {
+        string[] names = { "Loading", "StartMenu", "MainMenu", "TeamSelection", "HUD", "HomeRunSequence", "PauseMenu", "Options",
+            "PlayerSubstitution", "Calendar", "SeasonStanding", "SeasonHub", "Leaderboard", "Controls", "Credits", "GenericPopup",
+            "Trc", "NewsPaper", "PostSeason", "XblaMainMenu", "LegalScreen", "UpSell", "ModifyLineup", "PlayerStats",
+            "LeagueLeaders", "ChoosePitcher", "ManageRosters", "GameOptions", "ManageRosterList", "GameReady", "PostGameStats" };
+        foreach (string name in names)
+        {
+            Prefab(name + "Prefab", (name == "UpSell" ? "UpsellScreen" : name) + "Variables");
+        }
+        // FullSubstitutions is registered under its plain name.
+        Prefab("FullSubstitutions", "FullSubstitutionsVariables");
+    }
+
+    static void Prefab(string name, string variablesName)
+    {
+        GameObject prefab = new GameObject(name);
+        prefab.SetActive(false);
+        prefab.tag = "UI" + name;
+        Type variables = typeof(GlobalData).Assembly.GetType("Game." + variablesName);
+        if (variables != null)
+        {
+            prefab.AddComponent(variables);
+        }
+        UnityEngine.Object.DontDestroyOnLoad(prefab);
+        ManagerSingleton<PrefabCollection>.Instance.Add(prefab);
+    }
+}
