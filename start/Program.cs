@@ -13,7 +13,7 @@ static class Program
     // What the UI scenes hold: the layers screens are parented under, by tag.
     static readonly string[] UILayers = { "UIBackgroundLayer", "UIMenuLayer0", "UIMenuLayer1", "UIPopupLayer", "UIPauseMenuLayer", "UITRCLayer", "UIIndependantMenuLayer", "UIIndependantMenu" };
 
-    const int SettleFrames = 600;
+    const int SettleFrames = 3000;
 
     static string _lastScreen = "";
 
@@ -81,11 +81,11 @@ static class Program
         return true;
     }
 
-    /// <summary>Runs frames until the screen has not changed for a second, or SettleFrames pass.</summary>
+    /// <summary>Runs frames until the screen has not changed for five seconds, or SettleFrames pass.</summary>
     static void Settle()
     {
         int still = 0;
-        for (int i = 0; i < SettleFrames && still < 30 && !Application.isQuitting; i++)
+        for (int i = 0; i < SettleFrames && still < 150 && !Application.isQuitting; i++)
         {
             Engine.RunFrame();
             still = PrintScreen() ? 0 : still + 1;
@@ -119,7 +119,7 @@ static class Program
 
     static string CurrentContexts()
     {
-        if (!ManagerSingleton<BootManager>.IsValid || ManagerSingleton<BootManager>.Instance.GameContextSystem == null)
+        if (!ManagerSingleton<BootManager>.IsValid() || ManagerSingleton<BootManager>.Instance.GameContextSystem == null)
         {
             return Application.loadedLevelName;
         }
@@ -147,6 +147,7 @@ static class Program
         {
             Scene.Data(new GameObject("GlobalData").AddComponent<GlobalData>());
             new GameObject("BootManager").AddComponent<BootManager>();
+            Scene.Prefabs();
             foreach (string layer in UILayers)
             {
                 GameObject layerObject = new GameObject(layer);
@@ -159,7 +160,6 @@ static class Program
             GameObject initializer = new GameObject("BootstrapInitialization");
             initializer.tag = "BootstrapInitialization";
             initializer.AddComponent<SceneInitialization>();
-            Scene.Prefabs();
         });
         Engine.RegisterScene("MainMenu_RBI15", () =>
         {

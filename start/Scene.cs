@@ -68,15 +68,14 @@ static class Scene
 
     static void Prefab(string name, string variablesName)
     {
-        GameObject prefab = new GameObject(name);
-        prefab.SetActive(false);
+        // A blank prefab of the stand-in (no such asset is shipped), holding what the code reads from it.
+        GameObject prefab = Resources.Load<GameObject>("UI/" + name);
         prefab.tag = "UI" + name;
         Type variables = typeof(GlobalData).Assembly.GetType("Game." + variablesName);
         if (variables != null)
         {
             prefab.AddComponent(variables);
         }
-        UnityEngine.Object.DontDestroyOnLoad(prefab);
         ManagerSingleton<PrefabCollection>.Instance.Add(prefab);
     }
 }

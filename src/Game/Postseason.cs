@@ -479,9 +479,10 @@ namespace Game
 		private void InitStats(eRosterType rosterType)
 		{
 			RosterType = rosterType;
-			// Stats are set up for every team, not just the ones that qualified. RosterSize must
-			// already be set, which the second Setup does only after this call.
-			for (eTeam i = eTeam.Arizona; i < eTeam.Count; ++i)
+			// Stats are set up for every club (not the All-Star teams, which have no slot), not just
+			// the ones that qualified. RosterSize must already be set, which the second Setup does
+			// only after this call.
+			for (eTeam i = eTeam.Arizona; i < eTeam.NormalTeamCount; ++i)
 			{
 				RBITeam team = ManagerSingleton<SimulationDataManager>.Instance.GetRBITeam(i, RosterType);
 				RBITeam.RosterData rosterData = team.GetRosterData(true, eHandedness.Right, RosterSize);

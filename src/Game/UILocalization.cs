@@ -2,7 +2,7 @@ namespace Game
 {
     /// <summary>
     /// The screens' texts. Each kXxx member gives the text of the language key "Xxx" in the loaded
-    /// language (Localization.Get); the English texts ship in Resources/Assets/Texts/Android/English.txt.
+    /// language (Localization.Get); the English texts ship in the language bundle StreamingAssets/Bundles/Android/Language/English.unity3d.
     /// Texts named ...Format are string.Format patterns.
     /// </summary>
     public static class UILocalization

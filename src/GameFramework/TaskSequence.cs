@@ -11,18 +11,19 @@ namespace GameFramework
         protected List<Task> _tasks;
 
         private bool _deferChildStart;
+
         private int _current;
 
         public TaskSequence(params Task[] tasks)
-            : this(new List<Task>(tasks), false)
+            : this(new List<Task>(tasks))
         {
         }
 
         /// <summary>
-        /// Without deferChildStart every listed task starts with the sequence; with it each task
-        /// starts only when its turn comes.
+        /// With deferChildStart each task starts only when its turn comes (on its first Execute);
+        /// without it every listed task starts with the sequence.
         /// </summary>
-        public TaskSequence(List<Task> tasks, bool deferChildStart = false)
+        public TaskSequence(List<Task> tasks, bool deferChildStart = true)
         {
             _tasks = tasks;
             _deferChildStart = deferChildStart;

@@ -204,12 +204,35 @@ namespace UnityEngine
                     if (t != null && go.GetComponent(t) == null && !t.IsAbstract) AddComponent(go, t, placeholderDepth);
                 }
             }
-            Component c = (Component)Activator.CreateInstance(type, true);
+            Component c;
+            try
+            {
+                c = (Component)CreateObject(type);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return null;
+            }
             c._placeholderDepth = placeholderDepth;
             AttachComponent(go, c);
             Placeholders.Fill(c, placeholderDepth);
             if (c is MonoBehaviour && go.activeInHierarchy) Activate((MonoBehaviour)c);
             return c;
+        }
+
+        /// <summary>A new instance of a script type: through its parameterless constructor, or blank when it has none.</summary>
+        internal static Object CreateObject(Type type)
+        {
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return (Object)Activator.CreateInstance(type, true);
+            }
+            Object o = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            o.AssignNewInstanceId();
+            Behaviour b = o as Behaviour;
+            if (b != null) b._enabled = true;
+            return o;
         }
 
         internal static void AttachComponent(GameObject go, Component c)

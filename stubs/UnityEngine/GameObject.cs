@@ -11,6 +11,9 @@ namespace UnityEngine
         internal bool _dontDestroyOnLoad;
         /// <summary>A template (a loaded prefab): never part of the scene, never active in the hierarchy.</summary>
         internal bool _isAsset;
+        /// <summary>A blank placeholder prefab, or a part or copy of one: it stands in for a hierarchy the art
+        /// would have held, so a child asked for by name is there (a blank one, made on the first ask).</summary>
+        internal bool _blank;
         private Transform _transform;
         private string _tag = "Untagged";
 
@@ -32,6 +35,7 @@ namespace UnityEngine
         internal GameObject(string name, bool isAsset) : this(name)
         {
             _isAsset = isAsset;
+            _blank = isAsset;
         }
 
         public Transform transform { get { return _transform; } }

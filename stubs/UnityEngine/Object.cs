@@ -27,7 +27,11 @@ namespace UnityEngine
 
         public int GetInstanceID() { return _instanceId; }
 
-        internal void AssignNewInstanceId() { _instanceId = _nextInstanceId++; }
+        internal void AssignNewInstanceId()
+        {
+            _instanceId = _nextInstanceId++;
+            if (_name == null) _name = string.Empty;
+        }
 
         public override int GetHashCode() { return _instanceId; }
         public override bool Equals(object other)

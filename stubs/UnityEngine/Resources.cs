@@ -43,6 +43,18 @@ namespace UnityEngine
             return found.Length > 0 ? found[0] : null;
         }
 
+        /// <summary>A blank prefab holding the components that the file names, one type name a line.</summary>
+        internal static GameObject Prefab(string file)
+        {
+            GameObject prefab = new GameObject(Path.GetFileNameWithoutExtension(file), true);
+            foreach (string line in File.ReadAllLines(file))
+            {
+                Type type = line.Trim().Length > 0 ? Engine.FindTypeByName(line.Trim()) : null;
+                if (type != null) prefab.AddComponent(type);
+            }
+            return prefab;
+        }
+
         internal static string AssetName(string path)
         {
             int slash = path.LastIndexOfAny(new[] { '/', '\\' });
@@ -168,15 +180,25 @@ namespace UnityEngine
             return asset;
         }
 
-        /// <summary>A folder bundle: a text asset per file. A file bundle: one text asset, the file's content.</summary>
+        /// <summary>A folder bundle: an asset per file, named by its path in the folder without the extension
+        /// (a text asset; a ".prefab" file is a blank prefab with the components it names, one a line).
+        /// A file bundle: one text asset, the file's content.</summary>
         public Object[] LoadAll()
         {
             List<Object> list = new List<Object>();
             if (Directory.Exists(_path))
             {
-                string[] files = Directory.GetFiles(_path);
+                string[] files = Directory.GetFiles(_path, "*", SearchOption.AllDirectories);
                 Array.Sort(files, StringComparer.Ordinal);
-                foreach (string f in files) list.Add(Load(Path.GetFileNameWithoutExtension(f), typeof(TextAsset)));
+                foreach (string f in files)
+                {
+                    string assetPath = Path.GetRelativePath(_path, f).Replace('\\', '/');
+                    assetPath = assetPath.Substring(0, assetPath.Length - Path.GetExtension(f).Length);
+                    Object asset = f.EndsWith(".prefab") ? AssetStore.Prefab(f) : new TextAsset(Path.GetFileNameWithoutExtension(f), File.ReadAllBytes(f));
+                    asset.name = assetPath;
+                    _loaded[asset.GetType().FullName + "|" + assetPath] = asset;
+                    list.Add(asset);
+                }
             }
             else if (File.Exists(_path))
             {

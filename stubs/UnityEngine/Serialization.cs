@@ -78,8 +78,8 @@ namespace UnityEngine
     /// </summary>
     internal static class Placeholders
     {
-        /// <summary>Placeholders themselves get no placeholders (one level deep); prefab templates are filled.</summary>
-        private const int MaxDepth = 1;
+        /// <summary>A placeholder's own references are filled once more, no further (prefab templates count as new).</summary>
+        private const int MaxDepth = 2;
 
         /// <summary>One blank prefab per component type, like one asset referenced from many places.</summary>
         private static readonly Dictionary<Type, GameObject> _prefabs = new Dictionary<Type, GameObject>();
@@ -97,10 +97,17 @@ namespace UnityEngine
                 {
                     if ((Object)value != null) continue;
                     if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) continue;
-                    object placeholder = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0
-                        ? Prefab(f.Name, ft)
-                        : SceneObject(c, f.Name, ft, depth);
-                    f.SetValue(c, placeholder);
+                    try
+                    {
+                        object placeholder = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0
+                            ? Prefab(f.Name, ft)
+                            : SceneObject(c, f.Name, ft, depth);
+                        f.SetValue(c, placeholder);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                     continue;
                 }
                 Type et = SerializedFields.ElementType(ft);
@@ -186,7 +193,7 @@ namespace UnityEngine
                 shallow.AssignNewInstanceId();
                 return shallow;
             }
-            return (Object)Activator.CreateInstance(type, true);
+            return Engine.CreateObject(type);
         }
 
         private static GameObject CloneHierarchy(GameObject root, Dictionary<Object, Object> map, Vector3? position, Quaternion? rotation)
@@ -227,6 +234,7 @@ namespace UnityEngine
             copy.layer = source.layer;
             copy.hideFlags = source.hideFlags;
             copy._activeSelf = source._activeSelf;
+            copy._blank = source._blank;
             if (parent != null)
             {
                 copy.transform.DetachSilently();

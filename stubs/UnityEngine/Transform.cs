@@ -153,7 +153,14 @@ namespace UnityEngine
                         break;
                     }
                 }
-                if (next == null) return null;
+                if (next == null)
+                {
+                    if (!current.gameObject._blank) return null;
+                    GameObject blankChild = new GameObject(part);
+                    blankChild._blank = true;
+                    blankChild.transform.SetParent(current, false);
+                    next = blankChild.transform;
+                }
                 current = next;
             }
             return current;
