@@ -154,6 +154,8 @@ static class Program
                 layerObject.tag = layer;
                 UnityEngine.Object.DontDestroyOnLoad(layerObject);
             }
+            // The menu that stays over every screen (saving icon, prompts, timers).
+            GameObject.FindGameObjectWithTag("UIIndependantMenu").AddComponent<IndependantMenuView>();
         });
         Engine.RegisterScene("PersistentAssets", () =>
         {
@@ -165,6 +167,9 @@ static class Program
         {
             GameObject stadium = new GameObject("MainMenusStadium");
             stadium.tag = "MainMenusStadium";
+            // The front end's two animated parts: the stadium and the cameras.
+            FrontEndSceneManager frontEnd = stadium.AddComponent<FrontEndSceneManager>();
+            Scene.Set(frontEnd, "_animationController", new[] { Scene.Child<Animator>(stadium, "Stadium"), Scene.Child<Animator>(stadium, "Cameras") });
         });
     }
 }

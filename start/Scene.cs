@@ -28,6 +28,20 @@ static class Scene
         }
     }
 
+    /// <summary>Sets a serialized field, as the scene would have.</summary>
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, Fields).SetValue(target, value);
+    }
+
+    /// <summary>A child object of the scene holding a T.</summary>
+    public static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child.AddComponent<T>();
+    }
+
     static void Fill(object target, string file)
     {
         if (!File.Exists(file))

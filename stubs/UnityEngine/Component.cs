@@ -41,7 +41,9 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
+        /// <summary>The object's NetworkView: the scenes gave every networked object one, so a blank one stands in
+        /// where none was added.</summary>
+        public NetworkView networkView { get { return gameObject.networkView; } }
         public Animation animation { get { return GetComponent<Animation>(); } }
 
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }

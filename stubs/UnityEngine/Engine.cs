@@ -23,6 +23,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
         private static readonly List<string> _sceneOrder = new List<string>();
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> _methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        private static readonly HashSet<KeyValuePair<GameObject, Type>> _requiring = new HashSet<KeyValuePair<GameObject, Type>>();
         private static PendingLoad _pendingLoad;
         private static readonly List<AsyncOperation> _pendingOps = new List<AsyncOperation>();
 
@@ -197,13 +198,16 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: cannot add " + type.FullName);
                 return null;
             }
+            // Components that require each other (A requires B, B requires A) are each added once.
+            _requiring.Add(new KeyValuePair<GameObject, Type>(go, type));
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (t != null && go.GetComponent(t) == null && !t.IsAbstract) AddComponent(go, t, placeholderDepth);
+                    if (t != null && go.GetComponent(t) == null && !t.IsAbstract && !_requiring.Contains(new KeyValuePair<GameObject, Type>(go, t))) AddComponent(go, t, placeholderDepth);
                 }
             }
+            _requiring.Remove(new KeyValuePair<GameObject, Type>(go, type));
             Component c;
             try
             {

@@ -82,7 +82,7 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
+        public NetworkView networkView { get { return GetComponent<NetworkView>() ?? AddComponent<NetworkView>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

@@ -66,6 +66,15 @@ namespace UnityEngine
         internal static Object Make(string folder, string path, Type type)
         {
             string name = AssetName(path);
+            string assetFile = folder == null ? null : FindFile(folder, path);
+            if (assetFile != null && assetFile.EndsWith(".asset") && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)))
+            {
+                // A data asset: the ScriptableObject named like the file, its serialized fields as JSON.
+                ScriptableObject data = ScriptableObject.CreateInstance(Engine.FindTypeByName(Path.GetFileNameWithoutExtension(assetFile)));
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(assetFile), data);
+                data.name = name;
+                return data;
+            }
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 string file = folder == null ? null : FindFile(folder, path);
