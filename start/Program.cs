@@ -169,7 +169,11 @@ static class Program
             stadium.tag = "MainMenusStadium";
             // The front end's two animated parts: the stadium and the cameras.
             FrontEndSceneManager frontEnd = stadium.AddComponent<FrontEndSceneManager>();
-            Scene.Set(frontEnd, "_animationController", new[] { Scene.Child<Animator>(stadium, "Stadium"), Scene.Child<Animator>(stadium, "Cameras") });
+            Animator stadiumAnimator = stadium.AddComponent<Animator>();
+            stadiumAnimator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/FrontEndStadium");
+            Animator camerasAnimator = Scene.Child<Animator>(stadium, "Cameras");
+            camerasAnimator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/FrontEndCameras");
+            Scene.Set(frontEnd, "_animationController", new[] { stadiumAnimator, camerasAnimator });
         });
     }
 }

@@ -29,7 +29,7 @@ namespace Game
 				{
 					// test for integrity
 					Archive.FileInfo fileInfo = receivedRosterArchive.GetFileInfo( i );
-					if( fileInfo.Offset >= receivedRosterArchive.Buffer.Length || fileInfo.Offset + fileInfo.Length > receivedRosterArchive.Buffer.Length )
+					if( fileInfo.Offset >= receivedRosterArchive.Buffer.Length || fileInfo.Offset + 4 + fileInfo.Length > receivedRosterArchive.Buffer.Length ) // the file's checksum, then its bytes
 					{
 						DispatchResult( false, null );
 						return Status.Succeeded;

@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine API (UnityEngine): Animator (Mecanim), legacy Animation and AnimationCurve.
-// No pose is computed: an Animator keeps its parameters and the state last played on each layer.
+// No pose is computed: an Animator keeps its parameters and the state last played on each layer; one with a
+// controller (states, conditions, events) steps through it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,8 +8,47 @@ using System.Text;
 
 namespace UnityEngine
 {
+    /// <summary>
+    /// An animator controller, read from a ".controller" file (JSON): its states, each entered when its
+    /// conditions on the parameters hold (from any state), lasting `length` seconds, sending its events
+    /// (a method of the animator's object, with an int, float or string) at their times and going on to
+    /// `next` at its end. A controller with no states is a blank one.
+    /// </summary>
     public class RuntimeAnimatorController : Object
     {
+        [Serializable]
+        public class State
+        {
+            public string name;
+            public string tag;
+            public float length = 1f;
+            public bool loop;
+            public string next;
+            public List<Condition> when = new List<Condition>();
+            public List<Event> events = new List<Event>();
+        }
+
+        /// <summary>An int parameter equal to `equals`, or a bool or trigger that is set.</summary>
+        [Serializable]
+        public class Condition
+        {
+            public string parameter;
+            public int equals;
+        }
+
+        [Serializable]
+        public class Event
+        {
+            public float time;
+            public string function;
+            public int intParameter;
+            public float floatParameter;
+            public string stringParameter;
+        }
+
+        public List<State> states = new List<State>();
+
+        internal State Find(string name) { return states.Find(st => st.name == name); }
     }
 
     public sealed class AnimationClip : Object
@@ -29,13 +69,15 @@ namespace UnityEngine
         internal int _shortNameHash;
         internal float _startTime;
         internal float _speed;
+        internal int _tagHash;
+        internal float _length;
 
         public int nameHash { get { return _fullPathHash; } }
-        public int tagHash { get { return 0; } }
-        public float length { get { return 1f; } }
+        public int tagHash { get { return _tagHash; } }
+        public float length { get { return _length > 0f ? _length : 1f; } }
         public float speed { get { return _speed; } }
 
-        /// <summary>Seconds in the state over its length (1 s), advancing with Time.time and the animator's speed.</summary>
+        /// <summary>Seconds in the state over its length (1 s unless its controller says), advancing with Time.time and the animator's speed.</summary>
         public float normalizedTime { get { return _name == null && _fullPathHash == 0 ? 0f : (Time.time - _startTime) * _speed / length; } }
 
         /// <summary>Matches the state name alone or as "Layer.State".</summary>
@@ -54,7 +96,87 @@ namespace UnityEngine
         private Dictionary<int, AnimatorStateInfo> _states = new Dictionary<int, AnimatorStateInfo>();
         private float _speed = 1f;
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        private static readonly List<Animator> _driven = new List<Animator>();
+        private RuntimeAnimatorController _controller;
+        private RuntimeAnimatorController.State _state;
+        private float _stateTime;
+
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return _controller; }
+            set
+            {
+                _controller = value;
+                _state = null;
+                if (value != null && value.states.Count > 0)
+                {
+                    if (!_driven.Contains(this)) _driven.Add(this);
+                    EnterControllerState(value.states[0]);
+                }
+            }
+        }
+
+        /// <summary>Steps every animator that has a controller: the engine calls it each frame after Update.</summary>
+        internal static void StepAll(float deltaTime)
+        {
+            foreach (Animator a in _driven.ToArray())
+            {
+                if (a == null) { _driven.Remove(a); continue; }
+                if (a.enabled && a.gameObject.activeInHierarchy) a.Step(deltaTime * a._speed);
+            }
+        }
+
+        private void Step(float deltaTime)
+        {
+            foreach (RuntimeAnimatorController.State candidate in _controller.states)
+            {
+                if (candidate != _state && candidate.when.Count > 0 && candidate.when.TrueForAll(Holds))
+                {
+                    foreach (RuntimeAnimatorController.Condition c in candidate.when)
+                    {
+                        if (Get<object>(StringToHash(c.parameter), null) is bool) _parameters[StringToHash(c.parameter)] = false;
+                    }
+                    EnterControllerState(candidate);
+                    break;
+                }
+            }
+            if (_state == null) return;
+            float before = _stateTime;
+            _stateTime += deltaTime;
+            foreach (RuntimeAnimatorController.Event e in _state.events)
+            {
+                if (e.time >= before && e.time < _stateTime || before == 0f && e.time == 0f) Send(e);
+            }
+            if (_stateTime >= _state.length)
+            {
+                if (_state.loop) _stateTime -= _state.length;
+                else if (_state.next != null) EnterControllerState(_controller.Find(_state.next));
+            }
+        }
+
+        private bool Holds(RuntimeAnimatorController.Condition c)
+        {
+            object v = Get<object>(StringToHash(c.parameter), null);
+            return v is int ? (int)v == c.equals : v is bool && (bool)v;
+        }
+
+        private void Send(RuntimeAnimatorController.Event e)
+        {
+            object argument = e.stringParameter != null ? e.stringParameter : e.floatParameter != 0f ? (object)e.floatParameter : e.intParameter;
+            gameObject.SendMessage(e.function, argument, SendMessageOptions.DontRequireReceiver);
+        }
+
+        private void EnterControllerState(RuntimeAnimatorController.State state)
+        {
+            if (state == null) return;
+            _state = state;
+            _stateTime = 0f;
+            Enter(state.name, 0, 0, 0f);
+            AnimatorStateInfo info = _states[0];
+            info._tagHash = state.tag != null ? StringToHash(state.tag) : 0;
+            info._length = state.length;
+            _states[0] = info;
+        }
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public Vector3 lookAtPosition { get; private set; }

@@ -38,7 +38,7 @@ namespace UnityEngine
         }
 
 
-        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Collider collider { get { return gameObject.collider; } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         /// <summary>The object's NetworkView: the scenes gave every networked object one, so a blank one stands in

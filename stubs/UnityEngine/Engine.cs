@@ -79,6 +79,7 @@ namespace UnityEngine
             ForEachRunning("Update");
             RunInvokes();
             ResumeCoroutines(Phase.Normal);
+            Animator.StepAll(Time.deltaTime);
             ForEachRunning("LateUpdate");
             ResumeCoroutines(Phase.EndOfFrame);
 

@@ -79,7 +79,17 @@ namespace UnityEngine
         }
 
 
-        public Collider collider { get { return GetComponent<Collider>(); } }
+        /// <summary>The object's collider; a blank prefab's part answers with a box, as its art would have held.</summary>
+        public Collider collider { get { return (Collider)Find(typeof(Collider)) ?? (_blank ? AddComponent<BoxCollider>() : null); } }
+
+        private Component Find(Type type)
+        {
+            foreach (Component c in _components)
+            {
+                if (!c._destroyed && type.IsInstanceOfType(c)) return c;
+            }
+            return null;
+        }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public NetworkView networkView { get { return GetComponent<NetworkView>() ?? AddComponent<NetworkView>(); } }
@@ -90,9 +100,13 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
-            foreach (Component c in _components)
+            Component found = Find(type);
+            if (found != null) return found;
+            // A blank placeholder holds the engine and UI parts its art would have held (a sprite, a
+            // camera, a panel ...): one is added on the first ask. The game's own scripts are not.
+            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly == typeof(GameObject).Assembly)
             {
-                if (!c._destroyed && type.IsInstanceOfType(c)) return c;
+                return AddComponent(type);
             }
             return null;
         }

@@ -67,6 +67,13 @@ namespace UnityEngine
         {
             string name = AssetName(path);
             string assetFile = folder == null ? null : FindFile(folder, path);
+            if (assetFile != null && assetFile.EndsWith(".controller") && (type == typeof(Object) || type == typeof(RuntimeAnimatorController)))
+            {
+                RuntimeAnimatorController controller = new RuntimeAnimatorController();
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(assetFile), controller);
+                controller.name = name;
+                return controller;
+            }
             if (assetFile != null && assetFile.EndsWith(".asset") && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)))
             {
                 // A data asset: the ScriptableObject named like the file, its serialized fields as JSON.

@@ -121,6 +121,7 @@ namespace UnityEngine
         private static object SceneObject(Component owner, string name, Type type, int depth)
         {
             GameObject holder = new GameObject(name);
+            holder._blank = true;
             holder.transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject)) return holder;
             if (type == typeof(Transform)) return holder.transform;
