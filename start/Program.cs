@@ -142,6 +142,8 @@ static class Program
 
     static void RegisterScenes()
     {
+        // The project's script execution order: the input layer ages its inputs after every reader saw them.
+        Engine.SetExecutionOrder(typeof(InputManagerAbstractionLayer), 1000);
         Engine.RegisterScene("DeviceCheck", () => new GameObject("DeviceCheck").AddComponent<DeviceCheck>());
         Engine.RegisterScene("Bootstrap", () =>
         {
@@ -155,7 +157,10 @@ static class Program
                 UnityEngine.Object.DontDestroyOnLoad(layerObject);
             }
             // The menu that stays over every screen (saving icon, prompts, timers).
-            GameObject.FindGameObjectWithTag("UIIndependantMenu").AddComponent<IndependantMenuView>();
+            IndependantMenuView independantMenu = GameObject.FindGameObjectWithTag("UIIndependantMenu").AddComponent<IndependantMenuView>();
+            // The loading icon's ring of bars.
+            LoadingIcon loadingIcon = independantMenu.SavingIcon.AddComponent<LoadingIcon>();
+            Scene.Set(loadingIcon, "_sprites", Enumerable.Range(0, 8).Select(i => Scene.Child<UISprite>(loadingIcon.gameObject, "Bar" + i)).ToArray());
         });
         Engine.RegisterScene("PersistentAssets", () =>
         {

@@ -344,8 +344,8 @@ namespace Game
         }
 
         /// <summary>
-        /// btnId is not used; this only activates the focus group, and does nothing when there are
-        /// no buttons.
+        /// Focuses the button btnId and activates the focus group; does nothing when there are no
+        /// buttons.
         /// </summary>
         public virtual void SetPopupFocus(int btnId)
         {
@@ -354,6 +354,7 @@ namespace Game
                 return;
             }
 
+            UIScreenViewMgr.Instance.FocusController.SetFocus(_popupScrollList.Renderers[btnId].gameObject, PrimaryDevice);
             UIScreenViewMgr.Instance.FocusController.Activate();
         }
 

@@ -28,7 +28,7 @@ namespace Game
 			}
 			else
 			{
-				serverUrl = String.Format( _kInternalServerUrlFormat, _kServerTypeString[(int)serverType], GetPlatformString() );
+				serverUrl = String.Format( _kProtocol + ManagerSingleton<GlobalData>.Instance.RosterUpdateSettings.InternalServerAddress + _kBundlePath, _kServerTypeString[(int)serverType], GetPlatformString() );
 			}
 
 			return serverUrl;
@@ -42,7 +42,7 @@ namespace Game
 			}
 			else
 			{
-				return _kInternalServerAddress;
+				return ManagerSingleton<GlobalData>.Instance.RosterUpdateSettings.InternalServerAddress;
 			}
 		}
 

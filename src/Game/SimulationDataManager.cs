@@ -18,6 +18,10 @@ namespace Game
     public class SimulationDataManager : ManagerSingleton<SimulationDataManager>
     {
         private const string _kOriginalRostersAsset = "Rosters/OriginalRosters";
+        /// <summary>
+        /// The asset of the downloaded roster's team info bundle (BundleUtils.GetUpdatedRosterTeamInfo).
+        /// </summary>
+        private const string _kUpdatedRostersAsset = "CurrentTeamInfo";
         private const int _kUniformsPerTeam = 5;
 
         [SerializeField]
@@ -181,13 +185,25 @@ namespace Game
 
         /// <summary>
         /// Refreshes the updated team list from the latest rosters and reapplies it when the
-        /// downloaded roster is the active one. No roster can be downloaded here (the roster server
-        /// is out of reach), so the latest rosters are the shipped ones.
+        /// downloaded roster is the active one. The latest rosters are the downloaded ones once the
+        /// roster archive's team info bundle is loaded (its text holds the rosters in the shipped
+        /// rosters' format), otherwise the shipped ones.
         /// </summary>
         public void UpdateUpdatedTeamList()
         {
             EnsureLoaded();
-            _updatedTeamList.RBITeams = CloneTeams(_originalTeamList.RBITeams);
+            TextAsset downloaded;
+            if (ManagerSingleton<ResourceStreamer>.Instance.TryGetAsset(_kUpdatedRostersAsset, out downloaded))
+            {
+                RosterFileReader reader = new RosterFileReader();
+                reader.Read(downloaded.text);
+                _updatedTeamList.RBITeams = reader.Teams;
+                _currentPlayers = reader.Players;
+            }
+            else
+            {
+                _updatedTeamList.RBITeams = CloneTeams(_originalTeamList.RBITeams);
+            }
             if (ActiveRosterName() == UILocalization.kDownloadedRosterName)
             {
                 SetUpdatedTeamList();

@@ -149,6 +149,11 @@ namespace Game
                 // The prefab carries the renderer of its item type; a bare copy gets it here.
                 renderer = item.AddComponent(FindRendererType()) as UIRenderer<T>;
             }
+            if (item.GetComponent<UIObjectAlpha>() == null)
+            {
+                // Nor does a blank prefab carry the alpha that dims a locked item.
+                item.AddComponent<UIObjectAlpha>();
+            }
             renderer.SetPosition(_itemDelta * index, 0.0f);
             return renderer;
         }

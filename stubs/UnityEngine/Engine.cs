@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -342,9 +343,27 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The project's script execution order: scripts with an order run before (below 0) or after
+        /// (above 0) the others, which run in creation order.</summary>
+        public static void SetExecutionOrder(Type script, int order) { _executionOrder[script] = order; }
+
+        private static readonly Dictionary<Type, int> _executionOrder = new Dictionary<Type, int>();
+
+        private static int ExecutionOrder(MonoBehaviour mb)
+        {
+            int order;
+            return _executionOrder.TryGetValue(mb.GetType(), out order) ? order : 0;
+        }
+
         private static void ForEachRunning(string message)
         {
-            foreach (MonoBehaviour mb in _behaviours.ToArray())
+            MonoBehaviour[] running = _behaviours.ToArray();
+            if (_executionOrder.Count > 0)
+            {
+                // A stable sort: creation order stays within the same execution order.
+                running = running.Select((mb, i) => new KeyValuePair<MonoBehaviour, int>(mb, i)).OrderBy(p => ExecutionOrder(p.Key)).ThenBy(p => p.Value).Select(p => p.Key).ToArray();
+            }
+            foreach (MonoBehaviour mb in running)
             {
                 if (mb._startCalled && IsRunning(mb)) CallMessage(mb, message);
             }

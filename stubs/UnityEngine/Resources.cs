@@ -309,13 +309,14 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    /// <summary>The stand-in never contacts a fixed IP address: only host names go out.</summary>
+    /// <summary>The stand-in never contacts a fixed IP address: only host names and this machine's
+    /// loopback address (127.0.0.1, ::1) go out.</summary>
     internal static class NetGuard
     {
         internal static bool IsAddressLiteral(string host)
         {
-            System.Net.IPAddress ignored;
-            return host != null && System.Net.IPAddress.TryParse(host.Trim('[', ']'), out ignored);
+            System.Net.IPAddress address;
+            return host != null && System.Net.IPAddress.TryParse(host.Trim('[', ']'), out address) && !System.Net.IPAddress.IsLoopback(address);
         }
     }
 

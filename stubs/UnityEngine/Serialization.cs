@@ -110,8 +110,9 @@ namespace UnityEngine
                     }
                     continue;
                 }
+                // The serializer never leaves a serialized array or List null: an empty one at least.
                 Type et = SerializedFields.ElementType(ft);
-                if (value == null && et != null && SerializedFields.IsObjectRefType(et))
+                if (value == null && et != null && SerializedFields.IsSerializableType(et))
                 {
                     f.SetValue(c, ft.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft));
                 }
