@@ -89,21 +89,24 @@ namespace Game
         /// Indexed by eTeamSelectSide.
         /// </summary>
         [SerializeField]
-        private UIScrollView[] _sideScrollViews = null;
+        private UIScrollView[] _sideScrollViews = new UIScrollView[(int)eTeamSelectSide.Count];
         [SerializeField]
-        private UIScrollView[] _sideUniScrollViews = null;
+        private UIScrollView[] _sideUniScrollViews = new UIScrollView[(int)eTeamSelectSide.Count];
         [SerializeField]
-        private UISwipeMonitor[] _sideSwipeMonitors = null;
+        private UISwipeMonitor[] _sideSwipeMonitors = new UISwipeMonitor[(int)eTeamSelectSide.Count];
         [SerializeField]
-        private GameObject[] _sidePressZones = null;
+        private GameObject[] _sidePressZones = new GameObject[(int)eTeamSelectSide.Count];
         [SerializeField]
-        private UIButton[] _sideUniformSelectButtons = null;
+        private UIButton[] _sideUniformSelectButtons = new UIButton[(int)eTeamSelectSide.Count];
         [SerializeField]
         private TeamPanel[] _teamPanels = { new TeamPanel(), new TeamPanel() };
+        /// <summary>
+        /// The left, right and centre logo lights.
+        /// </summary>
         [SerializeField]
-        private Animation[] _logoLightAnimations = null;
+        private Animation[] _logoLightAnimations = new Animation[3];
         [SerializeField]
-        private Animator[] _animationControllers = null;
+        private Animator[] _animationControllers = new Animator[1];
 
         private Dictionary<eTeamSelectSide, TeamPanel> _teamPanelVariables;
 

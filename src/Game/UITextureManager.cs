@@ -9,13 +9,13 @@ namespace Game
     public class UITextureManager : ManagerSingleton<UITextureManager>
     {
         [SerializeField]
-        private Texture2D[] _teamLogoTextures = null;
+        private Texture2D[] _teamLogoTextures = new Texture2D[(int)eTeam.Count];
         [SerializeField]
-        private Texture2D[] _teamOutlineTextures = null;
+        private Texture2D[] _teamOutlineTextures = new Texture2D[(int)eTeam.Count];
         [SerializeField]
-        private Material[] _teamMaterials = null;
+        private Material[] _teamMaterials = new Material[(int)eTeam.Count];
         [SerializeField]
-        private Texture2D[] _teamNormalMaps = null;
+        private Texture2D[] _teamNormalMaps = new Texture2D[(int)eTeam.Count];
 
         public Texture2D[] TeamLogoTextures
         {

@@ -89,10 +89,18 @@ namespace UnityEngine
         internal static void Fill(Component c, int depth)
         {
             if (depth >= MaxDepth || c.GetType().Assembly == SerializedFields.StubAssembly) return;
-            foreach (FieldInfo f in SerializedFields.GameFields(c.GetType()))
+            FillFields(c, c, SerializedFields.GameFields(c.GetType()), "", depth);
+        }
+
+        /// <summary>Fills the serialized fields of a component, or of a plain [Serializable] object the component
+        /// holds (the serializer makes those and fills them too).</summary>
+        private static void FillFields(Component c, object target, List<FieldInfo> fields, string prefix, int depth)
+        {
+            foreach (FieldInfo f in fields)
             {
                 Type ft = f.FieldType;
-                object value = f.GetValue(c);
+                object value = f.GetValue(target);
+                string name = prefix + f.Name;
                 if (SerializedFields.IsObjectRefType(ft))
                 {
                     if ((Object)value != null) continue;
@@ -100,9 +108,9 @@ namespace UnityEngine
                     try
                     {
                         object placeholder = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0
-                            ? Prefab(f.Name, ft)
-                            : SceneObject(c, f.Name, ft, depth);
-                        f.SetValue(c, placeholder);
+                            ? Prefab(name, ft)
+                            : SceneObject(c, name, ft, depth);
+                        f.SetValue(target, placeholder);
                     }
                     catch (Exception e)
                     {
@@ -110,13 +118,59 @@ namespace UnityEngine
                     }
                     continue;
                 }
+                if (IsPlainSerializable(ft))
+                {
+                    if (value == null)
+                    {
+                        value = Activator.CreateInstance(ft, true);
+                        f.SetValue(target, value);
+                    }
+                    FillFields(c, value, PlainFields(ft), name + ".", depth);
+                    continue;
+                }
                 // The serializer never leaves a serialized array or List null: an empty one at least.
                 Type et = SerializedFields.ElementType(ft);
+                IList slots = value as IList;
+                if (slots != null && et != null && typeof(Object).IsAssignableFrom(et) && (et == typeof(GameObject) || !(et.IsAbstract || et.IsInterface)))
+                {
+                    // An array of a known length (the game's data) whose slots the scene would have set:
+                    // blank objects, or blank assets for the art (textures, materials ...).
+                    for (int i = 0; i < slots.Count; i++)
+                    {
+                        if ((Object)slots[i] != null) continue;
+                        slots[i] = SerializedFields.IsObjectRefType(et) ? SceneObject(c, name + i, et, depth) : AssetStore.Make(null, name + i, et);
+                    }
+                    continue;
+                }
+                if (slots != null && et != null && IsPlainSerializable(et))
+                {
+                    for (int i = 0; i < slots.Count; i++)
+                    {
+                        if (slots[i] != null) FillFields(c, slots[i], PlainFields(et), name + i + ".", depth);
+                    }
+                    continue;
+                }
                 if (value == null && et != null && SerializedFields.IsSerializableType(et))
                 {
-                    f.SetValue(c, ft.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft));
+                    f.SetValue(target, ft.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft));
                 }
             }
+        }
+
+        private static bool IsPlainSerializable(Type t)
+        {
+            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.Assembly != SerializedFields.StubAssembly
+                && SerializedFields.ElementType(t) == null && t != typeof(string) && SerializedFields.IsSerializableType(t);
+        }
+
+        private static List<FieldInfo> PlainFields(Type t)
+        {
+            List<FieldInfo> fields = new List<FieldInfo>();
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (SerializedFields.IsSerialized(f)) fields.Add(f);
+            }
+            return fields;
         }
 
         private static object SceneObject(Component owner, string name, Type type, int depth)
