@@ -8,7 +8,7 @@ using System.Linq;
 using Game;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     // What the UI scenes hold: the layers screens are parented under, by tag.
     static readonly string[] UILayers = { "UIBackgroundLayer", "UIMenuLayer0", "UIMenuLayer1", "UIPopupLayer", "UIPauseMenuLayer", "UITRCLayer", "UIIndependantMenuLayer", "UIIndependantMenu" };
@@ -20,9 +20,7 @@ static class Program
     static int Main(string[] args)
     {
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
-        RegisterScenes();
-        Application.LoadLevel("DeviceCheck");
-        Settle();
+        Boot();
         string line;
         while ((line = input.ReadLine()) != null)
         {
@@ -55,34 +53,63 @@ static class Program
         return 0;
     }
 
+    /// <summary>Loads the first scene and runs the boot until its screen settles.</summary>
+    public static void Boot()
+    {
+        RegisterScenes();
+        Application.LoadLevel("DeviceCheck");
+        Settle();
+    }
+
     /// <summary>
     /// The typed names: the UI inputs of the game's controller mapping without their "UI_" prefix
     /// (Select, Back, Start, Up, Down, ...), or any other input name of the mapping.
     /// </summary>
     static IEnumerable<string> ButtonNames()
     {
-        return Enum.GetNames(typeof(InputUtils.eInput)).Select(n => n.StartsWith("UI_") ? n.Substring(3) : n);
+        return Enum.GetNames(typeof(InputUtils.eInput)).Where(n => n != "Count").Select(n => n.StartsWith("UI_") ? n.Substring(3) : n)
+            .Concat(Directions.Keys).Distinct();
     }
 
-    static bool Press(string name)
+    // The directional pad: an axis of the controller mapping pushed to one end.
+    static readonly Dictionary<string, KeyValuePair<InputUtils.eInput, float>> Directions = new Dictionary<string, KeyValuePair<InputUtils.eInput, float>>(StringComparer.OrdinalIgnoreCase)
+    {
+        { "Up", new KeyValuePair<InputUtils.eInput, float>(InputUtils.eInput.DPad_Vertical, 1f) },
+        { "Down", new KeyValuePair<InputUtils.eInput, float>(InputUtils.eInput.DPad_Vertical, -1f) },
+        { "Left", new KeyValuePair<InputUtils.eInput, float>(InputUtils.eInput.DPad_Horizontal, -1f) },
+        { "Right", new KeyValuePair<InputUtils.eInput, float>(InputUtils.eInput.DPad_Horizontal, 1f) },
+    };
+
+    /// <summary>
+    /// Presses a controller button (or pushes the pad) for two frames, as a short press, through the
+    /// game's input layer, then lets it go for a frame. False for a name the mapping does not have.
+    /// </summary>
+    public static bool Press(string name)
     {
         InputUtils.eInput button;
-        if (!Enum.TryParse("UI_" + name, true, out button) && !Enum.TryParse(name, true, out button))
+        float power = 1f;
+        KeyValuePair<InputUtils.eInput, float> direction;
+        if (Directions.TryGetValue(name, out direction))
+        {
+            button = direction.Key;
+            power = direction.Value;
+        }
+        else if (!Enum.TryParse("UI_" + name, true, out button) && !Enum.TryParse(name, true, out button))
         {
             return false;
         }
-        // Held for two frames, as a short press from the controller, through the game's input layer.
         string inputName = InputUtils.GetInputName(button, (int)GameFramework.Device.UnityInputDevice1);
         for (int i = 0; i < 2; i++)
         {
-            InputManagerAbstractionLayer.Instance.AddInput(inputName);
+            InputManagerAbstractionLayer.Instance.AddInput(inputName, power);
             Engine.RunFrame();
         }
+        Engine.RunFrame();
         return true;
     }
 
     /// <summary>Runs frames until the screen has not changed for five seconds, or SettleFrames pass.</summary>
-    static void Settle()
+    public static void Settle()
     {
         int still = 0;
         for (int i = 0; i < SettleFrames && still < 150 && !Application.isQuitting; i++)
@@ -101,13 +128,18 @@ static class Program
         }
     }
 
+    /// <summary>The text of the active labels on the screen.</summary>
+    public static List<string> Labels()
+    {
+        return UnityEngine.Object.FindObjectsOfType<UILabel>()
+            .Where(l => l.enabled && l.gameObject.activeInHierarchy && !string.IsNullOrEmpty(l.text))
+            .Select(l => l.text.Replace("\n", " / ")).ToList();
+    }
+
     /// <summary>Prints the current context and the active labels' text when they changed.</summary>
     static bool PrintScreen()
     {
-        var labels = UnityEngine.Object.FindObjectsOfType<UILabel>()
-            .Where(l => l.enabled && l.gameObject.activeInHierarchy && !string.IsNullOrEmpty(l.text))
-            .Select(l => "  " + l.text.Replace("\n", " / "));
-        string screen = "[" + CurrentContexts() + "]\n" + string.Join("\n", labels);
+        string screen = "[" + CurrentContexts() + "]\n" + string.Join("\n", Labels().Select(l => "  " + l));
         if (screen == _lastScreen)
         {
             return false;
@@ -117,7 +149,8 @@ static class Program
         return true;
     }
 
-    static string CurrentContexts()
+    /// <summary>The current context of each flow, joined by " + ".</summary>
+    public static string CurrentContexts()
     {
         if (!ManagerSingleton<BootManager>.IsValid() || ManagerSingleton<BootManager>.Instance.GameContextSystem == null)
         {
@@ -140,7 +173,8 @@ static class Program
         }
     }
 
-    static void RegisterScenes()
+    /// <summary>Registers what each scene that the game loads holds, and the project's settings.</summary>
+    public static void RegisterScenes()
     {
         // The project's script execution order: the input layer ages its inputs after every reader saw them.
         Engine.SetExecutionOrder(typeof(InputManagerAbstractionLayer), 1000);

@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game as the start runs it: the scenes it registers, the boot chain and typed controller input.
+    /// </summary>
+    public class BootTests : HarnessTest
+    {
+        internal static void BootToTopMenu()
+        {
+            Harness.Reset();
+            string dataDir = Path.Combine(Path.GetTempPath(), "gametests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataDir);
+            typeof(Harness).GetProperty("DataDir").SetValue(null, dataDir);
+            Program.Boot();
+            Assert.Equal("eStartMenuContext", Program.CurrentContexts());
+            Program.Press("Start");
+            Program.Settle();
+            // No roster server listens here: the game says so and goes on with the shipped rosters.
+            Assert.Equal("eXblaMainMenuContext + eGenericPopupContext", Program.CurrentContexts());
+            Assert.Contains("Roster Update Failed", Program.Labels());
+            Program.Press("Select");
+            Program.Settle();
+            Assert.Equal("eXblaMainMenuContext", Program.CurrentContexts());
+        }
+
+        [Fact]
+        public void BootsThroughTheMenusToTeamSelection()
+        {
+            BootToTopMenu();
+            Assert.Contains("Manage Rosters", Program.Labels());
+            Program.Press("Select");
+            Program.Settle();
+            Assert.Equal("eMainMenuContext", Program.CurrentContexts());
+            Assert.Contains("Exhibition", Program.Labels());
+            Program.Press("Select");
+            Program.Settle();
+            Assert.Equal("eExhibitionModeContext", Program.CurrentContexts());
+            Assert.Contains("Select Team", Program.Labels());
+        }
+    }
+}
