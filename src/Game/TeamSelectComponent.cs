@@ -970,11 +970,13 @@ namespace Game
             {
                 if (Singleton<GameContentAcessibilityManager>.Instance.IsTrialMode)
                 {
-                    // In trial mode the inning count is set to 3 here, but SetGameLength then
-                    // replaces it with the value at the current page index.
+                    // A trial game always lasts 3 innings.
                     _inningCount = kInningCountOnTrialGame;
                 }
-                SetGameLength(GameFramework.Device.Invalid);
+                else
+                {
+                    SetGameLength(GameFramework.Device.Invalid);
+                }
             }
             else if (_prevContext == GameFlowContextMgr.ContextUid.eSeasonModeContext)
             {
