@@ -179,11 +179,16 @@ public static class Program
         // The project's script execution order: the input layer ages its inputs after every reader saw them.
         Engine.SetExecutionOrder(typeof(InputManagerAbstractionLayer), 1000);
         Engine.RegisterScene("DeviceCheck", () => new GameObject("DeviceCheck").AddComponent<DeviceCheck>());
+        InGameScenes.Register();
         Engine.RegisterScene("Bootstrap", () =>
         {
             Scene.Data(new GameObject("GlobalData").AddComponent<GlobalData>());
+            AchievementScenes.Bootstrap();
             new GameObject("BootManager").AddComponent<BootManager>();
+            InGameScenes.BootstrapNetworkObjects();
             Scene.Prefabs();
+            MenuScenes.Prefabs();
+            SeasonScenes.Prefabs();
             foreach (string layer in UILayers)
             {
                 GameObject layerObject = new GameObject(layer);
@@ -201,6 +206,7 @@ public static class Program
             GameObject initializer = new GameObject("BootstrapInitialization");
             initializer.tag = "BootstrapInitialization";
             initializer.AddComponent<SceneInitialization>();
+            SeasonScenes.PersistentAssets();
         });
         Engine.RegisterScene("MainMenu_RBI15", () =>
         {

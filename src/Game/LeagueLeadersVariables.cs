@@ -15,7 +15,7 @@ namespace Game
         GameObject _menuContainer;
 
         [SerializeField]
-        UISprite[] _columnBackgrounds;
+        UISprite[] _columnBackgrounds = new UISprite[(int)LeagueLeadersView.eSortingStat.Count];
 
         [SerializeField]
         UILabel _currentLeagueTitle;

@@ -336,9 +336,9 @@ namespace Game
                 }
                 else
                 {
-                    // Walks every team value from Arizona up to Count, so Arizona must stay the
-                    // first team and Count the last entry.
-                    for (eTeam t = eTeam.Arizona; t != eTeam.Count; ++t)
+                    // Walks every club from Arizona up to NormalTeamCount (the all-star teams keep
+                    // no season stats).
+                    for (eTeam t = eTeam.Arizona; t != eTeam.NormalTeamCount; ++t)
                     {
                         teamsToUse.Add(t);
                     }

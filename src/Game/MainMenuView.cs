@@ -570,9 +570,9 @@ namespace Game
 
 	        // Sends a release to the parent button and marks it with the focused sprite and
 	        // colour, so it still looks selected while focus is in the sub-menu.
-	        UICamera.Notify(_mainMenuNav[mainSectionIndex][0], "OnPress", false);
-	        _mainMenuNav[mainSectionIndex][0].GetComponentInChildren<UISprite>().spriteName = kFocusedButtonSprite;
-	        _mainMenuNav[mainSectionIndex][0].GetComponentInChildren<UILabel>().color = ManagerSingleton<MenuColors>.Instance.FocusTextColor;
+	        UICamera.Notify(_scrollList.Renderers[mainSectionIndex].gameObject, "OnPress", false);
+	        _scrollList.Renderers[mainSectionIndex].GetComponentInChildren<UISprite>().spriteName = kFocusedButtonSprite;
+	        _scrollList.Renderers[mainSectionIndex].GetComponentInChildren<UILabel>().color = ManagerSingleton<MenuColors>.Instance.FocusTextColor;
 
 	        _subScrollList.OnScrollListEvent += OnScrollListEvent;
 	        _scrollList.OnScrollListEvent -= OnScrollListEvent;

@@ -127,6 +127,13 @@ namespace Game
             if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
             {
                 UIScreenFactory.ManageRostersViewInstance.SaveRosterChanges();
+                if (_isGlobalRosters)
+                {
+                    // The changed teams are kept as a new or an overwritten roster, chosen in the list.
+                    UIScreenFactory.ManageRostersViewInstance.OnUIScreenViewEvent -= OnUICallback;
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageRosterListSaveContext, 0, _device, true);
+                    return;
+                }
             }
             GoBack();
         }

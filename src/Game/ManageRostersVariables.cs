@@ -49,10 +49,10 @@ namespace Game
         [SerializeField] private GameObject _rightColorLayer;
 
         /// <summary>
-        /// Arrays come from the editor and may be empty.
+        /// One button for each side (ManageRostersView.eMobileNav).
         /// </summary>
-        [SerializeField] private UIButton[] _navRosterTypeButtons;
-        [SerializeField] private UIButton[] _navRosterTeamButtons;
+        [SerializeField] private UIButton[] _navRosterTypeButtons = new UIButton[(int)ManageRostersView.eMobileNav.Count];
+        [SerializeField] private UIButton[] _navRosterTeamButtons = new UIButton[(int)ManageRostersView.eMobileNav.Count];
 
         [SerializeField] private Animator _manageRostersAnimator;
         [SerializeField] private GameObject _infoCardsPrefabTemplate;

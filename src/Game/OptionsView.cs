@@ -288,6 +288,7 @@ namespace Game
 
         public void ResetNavFocus()
         {
+            UIScreenViewMgr.Instance.FocusController.SetFocus(_optionsNav[0][0], PrimaryDevice, true);
         }
 
         private void SetStepperListeners()

@@ -28,7 +28,7 @@ namespace Game
         private GameObject _menuContainer;
 
         [SerializeField]
-        private UISprite[] _columnBackgrounds;
+        private UISprite[] _columnBackgrounds = new UISprite[(int)PlayerStatsView.eSortingStat.Count];
 
         [SerializeField]
         private GameObject _yearToggleGroup;

@@ -1823,6 +1823,7 @@ namespace Game
                         {
                             new PopupButtonData
                             {
+                                Type = PopupButtonData.eButtonType.Cancel,
                                 Label = UILocalization.kPopupAnswerOk
                             },
                             new PopupButtonData

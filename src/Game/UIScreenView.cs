@@ -169,6 +169,8 @@ namespace Game
 
             if (_uiObject != null)
             {
+                // Off at once, so its scripts no longer update with the view gone.
+                _uiObject.SetActive(false);
                 UnityEngine.Object.Destroy(_uiObject);
                 _uiObject = null;
             }

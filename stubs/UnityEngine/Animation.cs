@@ -53,7 +53,11 @@ namespace UnityEngine
 
     public sealed class AnimationClip : Object
     {
+        private readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+
         public float length { get; set; } = 1f;
+        public AnimationEvent[] events { get { return _events.ToArray(); } }
+        public void AddEvent(AnimationEvent evt) { _events.Add(evt); }
     }
 
     public struct AnimationInfo
@@ -300,26 +304,59 @@ namespace UnityEngine
             _parameters = new Dictionary<int, object>(_parameters);
             _layerWeights = new Dictionary<int, float>(_layerWeights);
             _states = new Dictionary<int, AnimatorStateInfo>(_states);
+            // A copy of an animator with a controller runs it too.
+            if (_controller != null && _controller.states.Count > 0 && !_driven.Contains(this)) _driven.Add(this);
         }
     }
 
-    /// <summary>Legacy animation: Play/Stop switch the playing clip by name.</summary>
+    /// <summary>Legacy animation: Play/Stop switch the playing clip by name. The default clip, when set, plays
+    /// for its length and sends its events (a method of the object, with the event's parameter) at their times.</summary>
     public sealed class Animation : Behaviour
     {
+        private static readonly List<Animation> _playingAnimations = new List<Animation>();
         private string _playing;
+        private float _time;
 
+        public AnimationClip clip { get; set; }
         public bool isPlaying { get { return _playing != null; } }
 
         public bool Play() { return Play("default"); }
         public bool Play(string animation)
         {
             _playing = animation;
+            _time = 0f;
+            if (clip != null && !_playingAnimations.Contains(this)) _playingAnimations.Add(this);
             return true;
         }
 
         public bool IsPlaying(string name) { return _playing == name; }
         public void Stop() { _playing = null; }
         public void Stop(string name) { if (_playing == name) _playing = null; }
+
+        /// <summary>Steps every playing clip: the engine calls it each frame after Update.</summary>
+        internal static void StepAll(float deltaTime)
+        {
+            foreach (Animation a in _playingAnimations.ToArray())
+            {
+                if (a == null || a._playing == null || a.clip == null) { _playingAnimations.Remove(a); continue; }
+                if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
+                float before = a._time;
+                a._time += deltaTime;
+                foreach (AnimationEvent e in a.clip.events)
+                {
+                    if (e.time >= before && e.time < a._time || before == 0f && e.time == 0f)
+                    {
+                        object argument = e.stringParameter != null ? e.stringParameter : e.floatParameter != 0f ? (object)e.floatParameter : e.intParameter;
+                        a.gameObject.SendMessage(e.functionName, argument, SendMessageOptions.DontRequireReceiver);
+                    }
+                }
+                if (a._time >= a.clip.length)
+                {
+                    a._playing = null;
+                    _playingAnimations.Remove(a);
+                }
+            }
+        }
     }
 
     public struct Keyframe
@@ -393,6 +430,8 @@ namespace UnityEngine
 
     public sealed class AnimationEvent
     {
+        public float time { get; set; }
+        public float floatParameter { get; set; }
         public string functionName { get; set; }
         public string stringParameter { get; set; }
         public int intParameter { get; set; }

@@ -81,6 +81,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(Phase.Normal);
             Animator.StepAll(Time.deltaTime);
+            Animation.StepAll(Time.deltaTime);
             ForEachRunning("LateUpdate");
             ResumeCoroutines(Phase.EndOfFrame);
 

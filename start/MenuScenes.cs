@@ -1,0 +1,91 @@
+// The start's part of the menu screens' prefabs: the game's own parts and the animators that the
+// roster editor, top menu, options and TRC prefabs would have held (scenes and prefabs are engine
+// data, not shipped), added to the blank UI prefabs that Scene.Prefabs makes.
+using Game;
+using UnityEngine;
+
+public static class MenuScenes
+{
+    /// <summary>Adds the game's parts to the menu prefabs. For the Bootstrap scene's builder, after Scene.Prefabs.</summary>
+    public static void Prefabs()
+    {
+        ManageRosters(Variables<ManageRostersVariables>("UIManageRostersPrefab"));
+        // The top menu's 2D layer animator (XblaMainMenuVariables.eAnimationControllerType).
+        XblaMainMenuVariables topMenu = Variables<XblaMainMenuVariables>("UIXblaMainMenuPrefab");
+        Animator(topMenu, "_animationController", "XblaMainMenu");
+        Animator(Variables<OptionsVariables>("UIOptionsPrefab"), "AnimationController", "Options");
+        // The lost-controller screen is a generic popup (GenericPopupView) on the TRC layer.
+        Part<GenericPopupVariables>(Variables<TrcVariables>("UITrcPrefab").gameObject);
+    }
+
+    static T Variables<T>(string tag) where T : Component
+    {
+        return ((GameObject)ManagerSingleton<PrefabCollection>.Instance.FindWithTag(tag)).GetComponent<T>();
+    }
+
+    /// <summary>The screen's animator on the variables' own object, where its events reach OnAnimationCallback.</summary>
+    static void Animator(Component variables, string field, string controller)
+    {
+        Animator animator = Part<Animator>(variables.gameObject);
+        animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/" + controller);
+        System.Reflection.FieldInfo slot = variables.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+        Scene.Set(variables, field, slot.FieldType.IsArray ? (object)new[] { animator } : animator);
+    }
+
+    /// <summary>A player's side panel with its two blocks of vital stats.</summary>
+    static PlayerInfoPanelSidePanelVariables SidePanel(PlayerInfoPanelSidePanelVariables panel)
+    {
+        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Field(panel, "_leftJustifiedVitalStats"));
+        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Field(panel, "_rightJustifiedVitalStats"));
+        return panel;
+    }
+
+    /// <summary>A legacy animation clip that calls the function with the int at its end.</summary>
+    static AnimationClip Clip(float length, string function, int parameter)
+    {
+        AnimationClip clip = new AnimationClip { length = length };
+        clip.AddEvent(new AnimationEvent { time = length, functionName = function, intParameter = parameter });
+        return clip;
+    }
+
+    static object Field(object target, string name)
+    {
+        return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+    }
+
+    static T Part<T>(GameObject holder) where T : Component
+    {
+        return holder.GetComponent<T>() ?? holder.AddComponent<T>();
+    }
+
+    /// <summary>The roster editor: the player info cards on both sides, their coloured backings and the team badge.</summary>
+    static void ManageRosters(ManageRostersVariables variables)
+    {
+        Animator(variables, "_manageRostersAnimator", "ManageRosters");
+        // A row's swoosh when two players swap, reporting its end (ManageRostersRenderer.eAnimationList.Swoosh).
+        Part<Animation>(variables.RendererPrefab).clip = Clip(0.25f, "OnAnimationCallback", (int)ManageRostersRenderer.eAnimationList.Swoosh);
+        SidePanel(Part<PlayerInfoPanelSidePanelVariables>(variables.LeftPanel));
+        SidePanel(Part<PlayerInfoPanelSidePanelVariables>(variables.RightPanel));
+        Part<PlayerInfoPanelColoredLayerVariables>(variables.LeftColorLayer);
+        Part<PlayerInfoPanelColoredLayerVariables>(variables.RightColorLayer);
+        // The info cards shown over the lists, each sliding out with its own animator.
+        InfoCardsOverlay overlay = Part<InfoCardsOverlay>((GameObject)Field(variables, "_infoCardsPrefabTemplate"));
+        ((GameObject)Field(overlay, "_infoCardScrim")).SetActive(false);
+        foreach (string side in new[] { "_leftInfoCard", "_rightInfoCard" })
+        {
+            PlayerInfoCard card = (PlayerInfoCard)Field(overlay, side);
+            Animator(card, "_animator", "PlayerInfoCard");
+            Scene.Set(card, "_coloredPanel", Scene.Child<PlayerInfoPanelColoredLayerVariables>(card.gameObject, "ColoredPanel"));
+            Scene.Set(card, "_leftInfoPanel", SidePanel(Scene.Child<PlayerInfoPanelSidePanelVariables>(card.gameObject, "LeftInfoPanel")));
+            Scene.Set(card, "_rightInfoPanel", SidePanel(Scene.Child<PlayerInfoPanelSidePanelVariables>(card.gameObject, "RightInfoPanel")));
+            // Hidden until a card is asked for.
+            card.gameObject.SetActive(false);
+            RbiStatBar[] bars = (RbiStatBar[])Field(card, "_attributeBars");
+            for (int i = 0; i < bars.Length; i++)
+            {
+                bars[i] = Scene.Child<RbiStatBar>(card.gameObject, "AttributeBar" + i);
+            }
+        }
+        Part<PlayerInfoPanelBadgeVariables>(variables.transform.FindChild("ManageRostersFrontPanel").FindChild("BadgeTeamLogo").gameObject);
+    }
+}
