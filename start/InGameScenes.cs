@@ -126,7 +126,7 @@ public static class InGameScenes
         RuntimeAnimatorController[] controllers = new RuntimeAnimatorController[variants.Length];
         for (int i = 0; i < variants.Length; i++)
         {
-            controllers[i] = new RuntimeAnimatorController { name = name + variants[i] };
+            controllers[i] = Resources.Load<RuntimeAnimatorController>("Animators/" + name + variants[i]);
         }
         return controllers;
     }
@@ -309,7 +309,9 @@ public static class InGameScenes
 
         PlayerFactory factory = new GameObject("PlayerFactory").AddComponent<PlayerFactory>();
         object umpire = Activator.CreateInstance(typeof(PlayerFactory).GetNestedType("PlatformDependantUmpire", BindingFlags.NonPublic));
-        Set(umpire, "_platforms", new[] { new PlatformDependentObject<Umpire>.PlatformVariants { Platform = ePlatforms.PC, Variants = new[] { Prefab<Umpire>("Umpire", typeof(UmpireStateMachine), typeof(Mecanim)) } } });
+        Umpire umpirePrefab = Prefab<Umpire>("Umpire", typeof(UmpireStateMachine), typeof(Mecanim));
+        umpirePrefab.transform.Find("Model").GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/Umpire");
+        Set(umpire, "_platforms", new[] { new PlatformDependentObject<Umpire>.PlatformVariants { Platform = ePlatforms.PC, Variants = new[] { umpirePrefab } } });
         Set(factory, "_umpirePrefab", umpire);
         // The animation controllers: a fielder's by throwing hand (left, right, switch), a
         // runner's by batting side (left, right); where the ball sits in the throwing and glove

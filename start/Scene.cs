@@ -23,6 +23,12 @@ static class Scene
             {
                 ScriptableObject asset = ScriptableObject.CreateInstance(field.FieldType);
                 Fill(asset, Path.Combine(AppContext.BaseDirectory, "Resources", "Scenes", field.FieldType.Name + ".txt"));
+                // A data asset's serialized fields as JSON, arrays and nested data included.
+                string json = Path.Combine(AppContext.BaseDirectory, "Resources", "ScriptableObjects", field.FieldType.Name + ".json");
+                if (File.Exists(json))
+                {
+                    JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
+                }
                 field.SetValue(component, asset);
             }
         }

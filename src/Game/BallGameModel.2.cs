@@ -956,10 +956,10 @@ namespace Game
 		{
 			get
 			{
-				Runner runner = this.RunnerCollection.ActiveRunners.Last<Runner>();
+				Runner runner = this.RunnerCollection.ActiveRunners.Last();
 				// The last active runner is the current batter only when it is flagged as a
-				// batter. Otherwise this returns null, for example between at-bats. Last() throws
-				// if the list of active runners is empty.
+				// batter. Otherwise this returns null, for example between at-bats or before the
+				// new batter's activation barrier completes (Last() gives null when none is active).
 				return (!(runner != null) || !runner.IsBatter) ? null : runner;
 			}
 		}

@@ -179,15 +179,15 @@ namespace Game
 					EventData.ItemSelectionData itemSelected = (EventData.ItemSelectionData)obj;
 					CommonButtonData selectedButton = (CommonButtonData)itemSelected.Object;
 					
-					// Buttons are matched by localization label, and the special labels are
-					// handled before the Uid-based navigation below.
-					if (selectedButton.Label == UILocalization.kSeasonHubPlayGame)
+					// Buttons are matched by localization label (the view shows them upper-cased), and
+					// the special labels are handled before the Uid-based navigation below.
+					if (selectedButton.Label == UILocalization.kSeasonHubPlayGame.ToUpper())
 					{
 						if (!ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveGameInProgress.IsDataValid)
 							PrepareGame(false);
 						isFinished = true;
 					}
-					else if (selectedButton.Label == UILocalization.kAdvanceToPostseason)
+					else if (selectedButton.Label == UILocalization.kAdvanceToPostseason.ToUpper())
 					{
 						Season season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
 						season.SetupPostseason();
@@ -210,7 +210,7 @@ namespace Game
 						}
 						break;
 					}
-					else if (selectedButton.Label == UILocalization.kAdvanceToSeason)
+					else if (selectedButton.Label == UILocalization.kAdvanceToSeason.ToUpper())
 					{
 						isFinished = false;
 						Franchise franchise = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise;

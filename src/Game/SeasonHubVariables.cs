@@ -33,7 +33,7 @@ namespace Game
 		private GameObject _navItemRenderer;
 
 		[SerializeField]
-		private UILabel[] _labelsToLocalize;
+		private UILabel[] _labelsToLocalize = new UILabel[12];
 		
 		[SerializeField]
 		private GameObject _divisionPanelRowRoot;

@@ -27,7 +27,7 @@ namespace GameFramework
         }
 
         /// <summary>
-        /// The first time, not before 0, at which the path crosses the segment, with the point
+        /// The first time, not before 0 nor after the ball stops, at which the path crosses the segment, with the point
         /// reached; false when it never does.
         /// </summary>
         public static bool Get2DIntersectionTime(Vector2 origin, ITrajectory trajectory, LineSegment segment, out float time, out Vector2 position)
@@ -46,7 +46,7 @@ namespace GameFramework
             for (uint i = 0; i < roots; ++i)
             {
                 float t = (i == 0) ? time0 : time1;
-                if (t < 0.0f)
+                if (t < 0.0f || t > trajectory.TimeAtVelocityZero)
                 {
                     continue;
                 }

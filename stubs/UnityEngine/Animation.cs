@@ -104,6 +104,7 @@ namespace UnityEngine
         private RuntimeAnimatorController _controller;
         private RuntimeAnimatorController.State _state;
         private float _stateTime;
+        private AnimatorStateInfo _next;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -132,6 +133,7 @@ namespace UnityEngine
 
         private void Step(float deltaTime)
         {
+            _next = new AnimatorStateInfo();
             foreach (RuntimeAnimatorController.State candidate in _controller.states)
             {
                 if (candidate != _state && candidate.when.Count > 0 && candidate.when.TrueForAll(Holds))
@@ -141,6 +143,7 @@ namespace UnityEngine
                         if (Get<object>(StringToHash(c.parameter), null) is bool) _parameters[StringToHash(c.parameter)] = false;
                     }
                     EnterControllerState(candidate);
+                    _next = _states[0];
                     break;
                 }
             }
@@ -154,7 +157,11 @@ namespace UnityEngine
             if (_stateTime >= _state.length)
             {
                 if (_state.loop) _stateTime -= _state.length;
-                else if (_state.next != null) EnterControllerState(_controller.Find(_state.next));
+                else if (_state.next != null)
+                {
+                    EnterControllerState(_controller.Find(_state.next));
+                    _next = _states[0];
+                }
             }
         }
 
@@ -166,7 +173,8 @@ namespace UnityEngine
 
         private void Send(RuntimeAnimatorController.Event e)
         {
-            object argument = e.stringParameter != null ? e.stringParameter : e.floatParameter != 0f ? (object)e.floatParameter : e.intParameter;
+            // The receiver gets the event itself, or its parameter when it takes one of that type.
+            AnimationEvent argument = new AnimationEvent { time = e.time, functionName = e.function, intParameter = e.intParameter, floatParameter = e.floatParameter, stringParameter = e.stringParameter };
             gameObject.SendMessage(e.function, argument, SendMessageOptions.DontRequireReceiver);
         }
 
@@ -268,18 +276,38 @@ namespace UnityEngine
             _states[layer] = info;
         }
 
-        public void Play(string stateName) { Enter(stateName, 0, 0, 0f); }
-        public void Play(string stateName, int layer) { Enter(stateName, 0, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName, 0, layer, normalizedTime); }
-        public void Play(int stateNameHash) { Enter(null, stateNameHash, 0, 0f); }
-        public void Play(int stateNameHash, int layer) { Enter(null, stateNameHash, layer, 0f); }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { Enter(null, stateNameHash, layer, normalizedTime); }
-        public void CrossFade(string stateName, float transitionDuration) { Enter(stateName, 0, 0, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Enter(stateName, 0, layer, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Enter(stateName, 0, layer, normalizedTime); }
-        public void CrossFade(int stateNameHash, float transitionDuration) { Enter(null, stateNameHash, 0, 0f); }
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer) { Enter(null, stateNameHash, layer, 0f); }
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime) { Enter(null, stateNameHash, layer, normalizedTime); }
+        /// <summary>Play and CrossFade on the base layer enter the controller's state of that name or hash, if any.</summary>
+        private void EnterByCode(string stateName, int hash, int layer, float normalizedTime)
+        {
+            Enter(stateName, hash, layer, normalizedTime);
+            if (_controller == null || layer > 0) return;
+            AnimatorStateInfo entered = _states[0];
+            RuntimeAnimatorController.State state = _controller.states.Find(st =>
+            {
+                int dot = st.name.LastIndexOf('.');
+                int full = dot >= 0 ? StringToHash(st.name) : StringToHash(GetLayerName(0) + "." + st.name);
+                return full == entered._fullPathHash || StringToHash(st.name.Substring(dot + 1)) == entered._shortNameHash;
+            });
+            if (state == null) return;
+            _state = state;
+            _stateTime = 0f;
+            entered._tagHash = state.tag != null ? StringToHash(state.tag) : 0;
+            entered._length = state.length;
+            _states[0] = entered;
+        }
+
+        public void Play(string stateName) { EnterByCode(stateName, 0, 0, 0f); }
+        public void Play(string stateName, int layer) { EnterByCode(stateName, 0, layer, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime) { EnterByCode(stateName, 0, layer, normalizedTime); }
+        public void Play(int stateNameHash) { EnterByCode(null, stateNameHash, 0, 0f); }
+        public void Play(int stateNameHash, int layer) { EnterByCode(null, stateNameHash, layer, 0f); }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { EnterByCode(null, stateNameHash, layer, normalizedTime); }
+        public void CrossFade(string stateName, float transitionDuration) { EnterByCode(stateName, 0, 0, 0f); }
+        public void CrossFade(string stateName, float transitionDuration, int layer) { EnterByCode(stateName, 0, layer, 0f); }
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { EnterByCode(stateName, 0, layer, normalizedTime); }
+        public void CrossFade(int stateNameHash, float transitionDuration) { EnterByCode(null, stateNameHash, 0, 0f); }
+        public void CrossFade(int stateNameHash, float transitionDuration, int layer) { EnterByCode(null, stateNameHash, layer, 0f); }
+        public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime) { EnterByCode(null, stateNameHash, layer, normalizedTime); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -287,8 +315,11 @@ namespace UnityEngine
             return _states.TryGetValue(layerIndex, out info) ? info : new AnimatorStateInfo { _speed = _speed };
         }
 
-        /// <summary>Transitions finish at once, so there is never a next state.</summary>
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+        /// <summary>
+        /// Transitions finish at once: the state the controller last moved to is the next state
+        /// until its following step (a one-frame transition); otherwise there is none.
+        /// </summary>
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return layerIndex == 0 ? _next : new AnimatorStateInfo(); }
 
         public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex)
         {

@@ -417,6 +417,12 @@ namespace UnityEngine
         private static object Call(object target, MethodInfo m, object arg)
         {
             ParameterInfo[] ps = m.GetParameters();
+            AnimationEvent animationEvent = arg as AnimationEvent;
+            if (animationEvent != null && ps.Length == 1 && ps[0].ParameterType != typeof(AnimationEvent))
+            {
+                // An animation event's function may take its int, float or string parameter instead.
+                arg = ps[0].ParameterType == typeof(int) ? animationEvent.intParameter : ps[0].ParameterType == typeof(float) ? animationEvent.floatParameter : (object)animationEvent.stringParameter;
+            }
             object[] args = ps.Length == 0 ? null : new[] { arg };
             try
             {
