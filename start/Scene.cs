@@ -21,13 +21,23 @@ static class Scene
             if (typeof(ScriptableObject).IsAssignableFrom(field.FieldType) && field.GetValue(component) == null
                 && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
             {
-                ScriptableObject asset = ScriptableObject.CreateInstance(field.FieldType);
+                // A loaded asset has its data before it wakes up.
+                ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(field.FieldType, true);
+                asset.name = string.Empty;
                 Fill(asset, Path.Combine(AppContext.BaseDirectory, "Resources", "Scenes", field.FieldType.Name + ".txt"));
                 // A data asset's serialized fields as JSON, arrays and nested data included.
                 string json = Path.Combine(AppContext.BaseDirectory, "Resources", "ScriptableObjects", field.FieldType.Name + ".json");
                 if (File.Exists(json))
                 {
                     JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
+                }
+                foreach (string message in new[] { "Awake", "OnEnable" })
+                {
+                    MethodInfo method = field.FieldType.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    if (method != null)
+                    {
+                        method.Invoke(asset, null);
+                    }
                 }
                 field.SetValue(component, asset);
             }

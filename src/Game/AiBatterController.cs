@@ -37,7 +37,11 @@ namespace Game
         {
             base.Execute(deltaTime);
 
-            _strategy.Update(deltaTime);
+            // The strategy measures everything against the pitch, so it runs once the ball is pitched.
+            if (ManagerSingleton<BallGameModel>.Instance.WasBallPitched)
+            {
+                _strategy.Update(deltaTime);
+            }
             BattingInput = _strategy.BattingInput;
             Displacement = _strategy.BatterDisplacement;
 

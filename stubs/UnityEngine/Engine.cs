@@ -97,12 +97,17 @@ namespace UnityEngine
         /// <summary>Destroys everything and clears every registry, Time, Input and Random (for tests).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in _gameObjects.ToArray())
+            // Objects made while others are destroyed (a singleton looked up from an OnDestroy)
+            // are destroyed in a further pass, so that no live object outlives the reset.
+            for (int pass = 0; pass < 8 && _gameObjects.Exists(go => !go._destroyed && go.transform.parent == null); pass++)
             {
-                if (!go._destroyed && go.transform.parent == null)
+                foreach (GameObject go in _gameObjects.ToArray())
                 {
-                    try { DestroyNow(go); }
-                    catch (Exception e) { Debug.LogException(e); }
+                    if (!go._destroyed && go.transform.parent == null)
+                    {
+                        try { DestroyNow(go); }
+                        catch (Exception e) { Debug.LogException(e); }
+                    }
                 }
             }
             _gameObjects.Clear();
