@@ -14,6 +14,12 @@ public static class MenuScenes
         XblaMainMenuVariables topMenu = Variables<XblaMainMenuVariables>("UIXblaMainMenuPrefab");
         Animator(topMenu, "_animationController", "XblaMainMenu");
         Animator(Variables<OptionsVariables>("UIOptionsPrefab"), "AnimationController", "Options");
+        // The choose pitcher screen: its info cards, and the right-hand side of its two sides.
+        ChoosePitcherVariables choosePitcher = Variables<ChoosePitcherVariables>("UIChoosePitcherPrefab");
+        InfoCards((GameObject)Field(choosePitcher, "_infoCardsPrefabTemplate"));
+        Scene.Set(choosePitcher.RightVariables, "_side", eListSide.Right);
+        // Team selection's panel animator (the screen picks its controller itself).
+        Animator(Variables<TeamSelectionVariables>("UITeamSelectionPrefab"), "_animationControllers", "UITSSinglePanelController");
         // The lost-controller screen is a generic popup (GenericPopupView) on the TRC layer.
         Part<GenericPopupVariables>(Variables<TrcVariables>("UITrcPrefab").gameObject);
     }
@@ -68,8 +74,14 @@ public static class MenuScenes
         SidePanel(Part<PlayerInfoPanelSidePanelVariables>(variables.RightPanel));
         Part<PlayerInfoPanelColoredLayerVariables>(variables.LeftColorLayer);
         Part<PlayerInfoPanelColoredLayerVariables>(variables.RightColorLayer);
-        // The info cards shown over the lists, each sliding out with its own animator.
-        InfoCardsOverlay overlay = Part<InfoCardsOverlay>((GameObject)Field(variables, "_infoCardsPrefabTemplate"));
+        InfoCards((GameObject)Field(variables, "_infoCardsPrefabTemplate"));
+        Part<PlayerInfoPanelBadgeVariables>(variables.transform.FindChild("ManageRostersFrontPanel").FindChild("BadgeTeamLogo").gameObject);
+    }
+
+    /// <summary>The info cards shown over a screen's lists, each sliding out with its own animator.</summary>
+    static void InfoCards(GameObject template)
+    {
+        InfoCardsOverlay overlay = Part<InfoCardsOverlay>(template);
         ((GameObject)Field(overlay, "_infoCardScrim")).SetActive(false);
         foreach (string side in new[] { "_leftInfoCard", "_rightInfoCard" })
         {
@@ -86,6 +98,5 @@ public static class MenuScenes
                 bars[i] = Scene.Child<RbiStatBar>(card.gameObject, "AttributeBar" + i);
             }
         }
-        Part<PlayerInfoPanelBadgeVariables>(variables.transform.FindChild("ManageRostersFrontPanel").FindChild("BadgeTeamLogo").gameObject);
     }
 }

@@ -103,6 +103,8 @@ namespace UnityEngine
         private static readonly List<Animator> _driven = new List<Animator>();
         private RuntimeAnimatorController _controller;
         private RuntimeAnimatorController.State _state;
+        /// <summary>The parameters written since the last step: a state is entered when a write makes its conditions hold.</summary>
+        private HashSet<int> _changed = new HashSet<int>();
         private float _stateTime;
         private AnimatorStateInfo _next;
 
@@ -136,7 +138,7 @@ namespace UnityEngine
             _next = new AnimatorStateInfo();
             foreach (RuntimeAnimatorController.State candidate in _controller.states)
             {
-                if (candidate != _state && candidate.when.Count > 0 && candidate.when.TrueForAll(Holds))
+                if (candidate != _state && candidate.when.Count > 0 && candidate.when.Exists(c => _changed.Contains(StringToHash(c.parameter))) && candidate.when.TrueForAll(Holds))
                 {
                     foreach (RuntimeAnimatorController.Condition c in candidate.when)
                     {
@@ -147,6 +149,7 @@ namespace UnityEngine
                     break;
                 }
             }
+            _changed.Clear();
             if (_state == null) return;
             float before = _stateTime;
             _stateTime += deltaTime;
@@ -183,7 +186,7 @@ namespace UnityEngine
             if (state == null) return;
             _state = state;
             _stateTime = 0f;
-            Enter(state.name, 0, 0, 0f);
+            SetStateInfo(state.name, 0, 0, 0f);
             AnimatorStateInfo info = _states[0];
             info._tagHash = state.tag != null ? StringToHash(state.tag) : 0;
             info._length = state.length;
@@ -218,22 +221,22 @@ namespace UnityEngine
             return _parameters.TryGetValue(id, out v) && v is T ? (T)v : fallback;
         }
 
-        public void SetFloat(string name, float value) { _parameters[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { _parameters[id] = value; }
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public void SetFloat(int id, float value) { _parameters[id] = value; _changed.Add(id); }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
         public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
         public float GetFloat(string name) { return Get(StringToHash(name), 0f); }
         public float GetFloat(int id) { return Get(id, 0f); }
-        public void SetBool(string name, bool value) { _parameters[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { _parameters[id] = value; }
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value) { _parameters[id] = value; _changed.Add(id); }
         public bool GetBool(string name) { return Get(StringToHash(name), false); }
         public bool GetBool(int id) { return Get(id, false); }
-        public void SetInteger(string name, int value) { _parameters[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { _parameters[id] = value; }
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+        public void SetInteger(int id, int value) { _parameters[id] = value; _changed.Add(id); }
         public int GetInteger(string name) { return Get(StringToHash(name), 0); }
         public int GetInteger(int id) { return Get(id, 0); }
-        public void SetTrigger(string name) { _parameters[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { _parameters[id] = true; }
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { _parameters[id] = true; _changed.Add(id); }
         public void ResetTrigger(string name) { _parameters[StringToHash(name)] = false; }
         public void ResetTrigger(int id) { _parameters[id] = false; }
 
@@ -253,6 +256,18 @@ namespace UnityEngine
         public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) { lookAtWeight = weight; }
 
         private void Enter(string stateName, int hash, int layer, float normalizedTime)
+        {
+            RuntimeAnimatorController.State played = _controller == null || layer > 0 ? null : _controller.states.Find(st =>
+                stateName != null ? stateName == st.name || stateName.EndsWith("." + st.name) : hash == StringToHash(st.name) || hash == StringToHash("Base Layer." + st.name));
+            if (played != null && played != _state)
+            {
+                EnterControllerState(played);
+                return;
+            }
+            SetStateInfo(stateName, hash, layer, normalizedTime);
+        }
+
+        private void SetStateInfo(string stateName, int hash, int layer, float normalizedTime)
         {
             if (layer < 0) layer = 0;
             AnimatorStateInfo info = new AnimatorStateInfo();
@@ -335,6 +350,7 @@ namespace UnityEngine
             _parameters = new Dictionary<int, object>(_parameters);
             _layerWeights = new Dictionary<int, float>(_layerWeights);
             _states = new Dictionary<int, AnimatorStateInfo>(_states);
+            _changed = new HashSet<int>(_changed);
             // A copy of an animator with a controller runs it too.
             if (_controller != null && _controller.states.Count > 0 && !_driven.Contains(this)) _driven.Add(this);
         }
