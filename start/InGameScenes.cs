@@ -317,8 +317,6 @@ public static class InGameScenes
         // runner's by batting side (left, right); where the ball sits in the throwing and glove
         // hands, by hand (left, right).
         Fielder fielder = Prefab<Fielder>("Fielder", typeof(Mecanim));
-        // The pitcher's set position takes the pitch transition when the pitch is sent.
-        Set(fielder.gameObject.AddComponent<FielderStatePitcherSet>(), "_transitions", new[] { (int)FielderStateMachine.eTransitions.Pitch });
         Set(fielder, "_defenseAnimationController", Controllers("Defense", "Left", "Right", "Switch"));
         Runner runner = Prefab<Runner>("Runner", typeof(Mecanim));
         Set(runner, "_offenseAnimationController", Controllers("Offense", "Left", "Right"));

@@ -14,9 +14,18 @@ public static class MenuScenes
         XblaMainMenuVariables topMenu = Variables<XblaMainMenuVariables>("UIXblaMainMenuPrefab");
         Animator(topMenu, "_animationController", "XblaMainMenu");
         Animator(Variables<OptionsVariables>("UIOptionsPrefab"), "AnimationController", "Options");
-        // The choose pitcher screen: its info cards, and the right-hand side of its two sides.
+        // The choose pitcher screen: its info cards, its pitchers' rows and its two sides.
         ChoosePitcherVariables choosePitcher = Variables<ChoosePitcherVariables>("UIChoosePitcherPrefab");
         InfoCards((GameObject)Field(choosePitcher, "_infoCardsPrefabTemplate"));
+        Animator(choosePitcher, "_animationController", "ChoosePitcher");
+        Part<ManageRostersRenderer>((GameObject)Field(choosePitcher, "_rendererPrefab"));
+        foreach (string field in new[] { "_leftVariables", "_rightVariables" })
+        {
+            // Each side is a part of the screen in its own right, with all of its own parts.
+            ChoosePitcherSideVariables side = Scene.Child<ChoosePitcherSideVariables>(choosePitcher.gameObject, field);
+            Scene.Set(side, "_playerPanel", SidePanel(Scene.Child<PlayerInfoPanelSidePanelVariables>(side.gameObject, "PlayerPanel")));
+            Scene.Set(choosePitcher, field, side);
+        }
         Scene.Set(choosePitcher.RightVariables, "_side", eListSide.Right);
         // Team selection's panel animator (the screen picks its controller itself).
         Animator(Variables<TeamSelectionVariables>("UITeamSelectionPrefab"), "_animationControllers", "UITSSinglePanelController");

@@ -39,25 +39,11 @@ namespace Game
         }
 
         /// <summary>
-        /// The ids of the machine's transitions this state takes of its own, as its prefab lists
-        /// them; they are tried, in order, at each Execute.
-        /// </summary>
-        [SerializeField]
-        private int[] _transitions = new int[0];
-
-        /// <summary>
         /// Called once per update while the state is current; returns true when the state was
-        /// left during the call (by one of its own transitions).
+        /// left during the call.
         /// </summary>
         public virtual bool Execute()
         {
-            for (int i = 0; i < _transitions.Length; ++i)
-            {
-                if (GetSM().CheckAndExecuteTransition(_transitions[i]))
-                {
-                    return true;
-                }
-            }
             return false;
         }
 

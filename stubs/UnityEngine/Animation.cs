@@ -123,6 +123,11 @@ namespace UnityEngine
             }
         }
 
+        internal void Restart()
+        {
+            if (_controller != null && _controller.states.Count > 0) EnterControllerState(_controller.states[0]);
+        }
+
         /// <summary>Steps every animator that has a controller: the engine calls it each frame after Update.</summary>
         internal static void StepAll(float deltaTime)
         {
@@ -155,7 +160,7 @@ namespace UnityEngine
             _stateTime += deltaTime;
             foreach (RuntimeAnimatorController.Event e in _state.events)
             {
-                if (e.time >= before && e.time < _stateTime || before == 0f && e.time == 0f) Send(e);
+                if ((e.time > before || before == 0f && e.time == 0f) && e.time <= _stateTime) Send(e);
             }
             if (_stateTime >= _state.length)
             {

@@ -298,6 +298,8 @@ namespace UnityEngine
                 if (after == before[i]) continue;
                 foreach (Component c in g._components.ToArray())
                 {
+                    // An animator starts its controller over from the default state when its object is enabled.
+                    if (after && c is Animator) ((Animator)c).Restart();
                     MonoBehaviour mb = c as MonoBehaviour;
                     if (mb == null || mb._destroyed) continue;
                     if (after)
