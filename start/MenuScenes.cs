@@ -9,16 +9,16 @@ public static class MenuScenes
     /// <summary>Adds the game's parts to the menu prefabs. For the Bootstrap scene's builder, after Scene.Prefabs.</summary>
     public static void Prefabs()
     {
-        ManageRosters(Variables<ManageRostersVariables>("UIManageRostersPrefab"));
+        ManageRosters(Scene.Variables<ManageRostersVariables>("UIManageRostersPrefab"));
         // The top menu's 2D layer animator (XblaMainMenuVariables.eAnimationControllerType).
-        XblaMainMenuVariables topMenu = Variables<XblaMainMenuVariables>("UIXblaMainMenuPrefab");
-        Animator(topMenu, "_animationController", "XblaMainMenu");
-        Animator(Variables<OptionsVariables>("UIOptionsPrefab"), "AnimationController", "Options");
+        XblaMainMenuVariables topMenu = Scene.Variables<XblaMainMenuVariables>("UIXblaMainMenuPrefab");
+        Scene.Animator(topMenu, "_animationController", "XblaMainMenu");
+        Scene.Animator(Scene.Variables<OptionsVariables>("UIOptionsPrefab"), "AnimationController", "Options");
         // The choose pitcher screen: its info cards, its pitchers' rows and its two sides.
-        ChoosePitcherVariables choosePitcher = Variables<ChoosePitcherVariables>("UIChoosePitcherPrefab");
-        InfoCards((GameObject)Field(choosePitcher, "_infoCardsPrefabTemplate"));
-        Animator(choosePitcher, "_animationController", "ChoosePitcher");
-        Part<ManageRostersRenderer>((GameObject)Field(choosePitcher, "_rendererPrefab"));
+        ChoosePitcherVariables choosePitcher = Scene.Variables<ChoosePitcherVariables>("UIChoosePitcherPrefab");
+        InfoCards((GameObject)Scene.Field(choosePitcher, "_infoCardsPrefabTemplate"));
+        Scene.Animator(choosePitcher, "_animationController", "ChoosePitcher");
+        Part<ManageRostersRenderer>((GameObject)Scene.Field(choosePitcher, "_rendererPrefab"));
         foreach (string field in new[] { "_leftVariables", "_rightVariables" })
         {
             // Each side is a part of the screen in its own right, with all of its own parts.
@@ -28,30 +28,16 @@ public static class MenuScenes
         }
         Scene.Set(choosePitcher.RightVariables, "_side", eListSide.Right);
         // Team selection's panel animator (the screen picks its controller itself).
-        Animator(Variables<TeamSelectionVariables>("UITeamSelectionPrefab"), "_animationControllers", "UITSSinglePanelController");
+        Scene.Animator(Scene.Variables<TeamSelectionVariables>("UITeamSelectionPrefab"), "_animationControllers", "UITSSinglePanelController");
         // The lost-controller screen is a generic popup (GenericPopupView) on the TRC layer.
-        Part<GenericPopupVariables>(Variables<TrcVariables>("UITrcPrefab").gameObject);
-    }
-
-    static T Variables<T>(string tag) where T : Component
-    {
-        return ((GameObject)ManagerSingleton<PrefabCollection>.Instance.FindWithTag(tag)).GetComponent<T>();
-    }
-
-    /// <summary>The screen's animator on the variables' own object, where its events reach OnAnimationCallback.</summary>
-    static void Animator(Component variables, string field, string controller)
-    {
-        Animator animator = Part<Animator>(variables.gameObject);
-        animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/" + controller);
-        System.Reflection.FieldInfo slot = variables.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-        Scene.Set(variables, field, slot.FieldType.IsArray ? (object)new[] { animator } : animator);
+        Part<GenericPopupVariables>(Scene.Variables<TrcVariables>("UITrcPrefab").gameObject);
     }
 
     /// <summary>A player's side panel with its two blocks of vital stats.</summary>
     static PlayerInfoPanelSidePanelVariables SidePanel(PlayerInfoPanelSidePanelVariables panel)
     {
-        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Field(panel, "_leftJustifiedVitalStats"));
-        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Field(panel, "_rightJustifiedVitalStats"));
+        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Scene.Field(panel, "_leftJustifiedVitalStats"));
+        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Scene.Field(panel, "_rightJustifiedVitalStats"));
         return panel;
     }
 
@@ -63,11 +49,6 @@ public static class MenuScenes
         return clip;
     }
 
-    static object Field(object target, string name)
-    {
-        return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
-    }
-
     static T Part<T>(GameObject holder) where T : Component
     {
         return holder.GetComponent<T>() ?? holder.AddComponent<T>();
@@ -76,14 +57,14 @@ public static class MenuScenes
     /// <summary>The roster editor: the player info cards on both sides, their coloured backings and the team badge.</summary>
     static void ManageRosters(ManageRostersVariables variables)
     {
-        Animator(variables, "_manageRostersAnimator", "ManageRosters");
+        Scene.Animator(variables, "_manageRostersAnimator", "ManageRosters");
         // A row's swoosh when two players swap, reporting its end (ManageRostersRenderer.eAnimationList.Swoosh).
         Part<Animation>(variables.RendererPrefab).clip = Clip(0.25f, "OnAnimationCallback", (int)ManageRostersRenderer.eAnimationList.Swoosh);
         SidePanel(Part<PlayerInfoPanelSidePanelVariables>(variables.LeftPanel));
         SidePanel(Part<PlayerInfoPanelSidePanelVariables>(variables.RightPanel));
         Part<PlayerInfoPanelColoredLayerVariables>(variables.LeftColorLayer);
         Part<PlayerInfoPanelColoredLayerVariables>(variables.RightColorLayer);
-        InfoCards((GameObject)Field(variables, "_infoCardsPrefabTemplate"));
+        InfoCards((GameObject)Scene.Field(variables, "_infoCardsPrefabTemplate"));
         Part<PlayerInfoPanelBadgeVariables>(variables.transform.FindChild("ManageRostersFrontPanel").FindChild("BadgeTeamLogo").gameObject);
     }
 
@@ -91,17 +72,17 @@ public static class MenuScenes
     static void InfoCards(GameObject template)
     {
         InfoCardsOverlay overlay = Part<InfoCardsOverlay>(template);
-        ((GameObject)Field(overlay, "_infoCardScrim")).SetActive(false);
+        ((GameObject)Scene.Field(overlay, "_infoCardScrim")).SetActive(false);
         foreach (string side in new[] { "_leftInfoCard", "_rightInfoCard" })
         {
-            PlayerInfoCard card = (PlayerInfoCard)Field(overlay, side);
-            Animator(card, "_animator", "PlayerInfoCard");
+            PlayerInfoCard card = (PlayerInfoCard)Scene.Field(overlay, side);
+            Scene.Animator(card, "_animator", "PlayerInfoCard");
             Scene.Set(card, "_coloredPanel", Scene.Child<PlayerInfoPanelColoredLayerVariables>(card.gameObject, "ColoredPanel"));
             Scene.Set(card, "_leftInfoPanel", SidePanel(Scene.Child<PlayerInfoPanelSidePanelVariables>(card.gameObject, "LeftInfoPanel")));
             Scene.Set(card, "_rightInfoPanel", SidePanel(Scene.Child<PlayerInfoPanelSidePanelVariables>(card.gameObject, "RightInfoPanel")));
             // Hidden until a card is asked for.
             card.gameObject.SetActive(false);
-            RbiStatBar[] bars = (RbiStatBar[])Field(card, "_attributeBars");
+            RbiStatBar[] bars = (RbiStatBar[])Scene.Field(card, "_attributeBars");
             for (int i = 0; i < bars.Length; i++)
             {
                 bars[i] = Scene.Child<RbiStatBar>(card.gameObject, "AttributeBar" + i);

@@ -50,6 +50,27 @@ static class Scene
         target.GetType().GetField(field, Fields).SetValue(target, value);
     }
 
+    /// <summary>Reads a serialized field.</summary>
+    public static object Field(object target, string field)
+    {
+        return target.GetType().GetField(field, Fields).GetValue(target);
+    }
+
+    /// <summary>The variables component of the UI prefab registered under the tag.</summary>
+    public static T Variables<T>(string tag) where T : Component
+    {
+        return ((GameObject)ManagerSingleton<PrefabCollection>.Instance.FindWithTag(tag)).GetComponent<T>();
+    }
+
+    /// <summary>A screen's animator on its variables' own object, where its events reach OnAnimationCallback,
+    /// running the named controller of Resources/Animators/ (set in the field, or as its one slot).</summary>
+    public static void Animator(Component variables, string field, string controller)
+    {
+        Animator animator = variables.gameObject.GetComponent<Animator>() ?? variables.gameObject.AddComponent<Animator>();
+        animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/" + controller);
+        Set(variables, field, variables.GetType().GetField(field, Fields).FieldType.IsArray ? (object)new[] { animator } : animator);
+    }
+
     /// <summary>A child object of the scene holding a T.</summary>
     public static T Child<T>(GameObject parent, string name) where T : Component
     {

@@ -23,23 +23,23 @@ public static class SeasonScenes
     /// </summary>
     public static void Prefabs()
     {
-        SeasonHubVariables hub = Variables<SeasonHubVariables>("UISeasonHubPrefab");
+        SeasonHubVariables hub = Scene.Variables<SeasonHubVariables>("UISeasonHubPrefab");
         Scene.Set(hub, "_divisionPanelRow", Resources.Load<DivisionPanelRow>("UI/DivisionPanelRow").gameObject);
         Scene.Set(hub, "_divisionPanelRowCount", 5f);
         Scene.Set(hub, "_divisionPanelRowOffset", 40f);
-        Animate(hub, "_animationController", "SeasonHub");
+        Scene.Animator(hub, "_animationController", "SeasonHub");
 
         // Team stats and league leaders: a row template per player, the info cards shown over the
         // list, and the side panel and colour layer the views find on the screen.
-        PlayerStatsVariables stats = Variables<PlayerStatsVariables>("UIPlayerStatsPrefab");
+        PlayerStatsVariables stats = Scene.Variables<PlayerStatsVariables>("UIPlayerStatsPrefab");
         StatsScreen(stats, Resources.Load<PlayerStatRenderer>("UI/PlayerStatRenderer").gameObject);
-        Animate(stats, "_animationController", "StatsScreen");
-        LeagueLeadersVariables leaders = Variables<LeagueLeadersVariables>("UILeagueLeadersPrefab");
+        Scene.Animator(stats, "_animationController", "StatsScreen");
+        LeagueLeadersVariables leaders = Scene.Variables<LeagueLeadersVariables>("UILeagueLeadersPrefab");
         StatsScreen(leaders, Resources.Load<LeagueLeadersRenderer>("UI/LeagueLeadersRenderer").gameObject);
-        Animate(leaders, "_animationController", "StatsScreen");
+        Scene.Animator(leaders, "_animationController", "StatsScreen");
 
         // Standings: a table of the league's three divisions, five teams each, a label per cell.
-        SeasonStandingVariables standings = Variables<SeasonStandingVariables>("UISeasonStandingPrefab");
+        SeasonStandingVariables standings = Scene.Variables<SeasonStandingVariables>("UISeasonStandingPrefab");
         var divisions = new System.Collections.Generic.List<SeasonStandingView.DivisionLabels>();
         for (int division = 0; division < 3; division++)
         {
@@ -66,31 +66,13 @@ public static class SeasonScenes
     {
         Scene.Set(variables, "_rendererPrefab", rowTemplate);
         // The info cards overlay is the one the roster editor's prefab holds (MenuScenes builds it).
-        ManageRostersVariables rosters = Variables<ManageRostersVariables>("UIManageRostersPrefab");
-        Scene.Set(variables, "_infoCardsPrefabTemplate", Field(rosters, "_infoCardsPrefabTemplate"));
+        ManageRostersVariables rosters = Scene.Variables<ManageRostersVariables>("UIManageRostersPrefab");
+        Scene.Set(variables, "_infoCardsPrefabTemplate", Scene.Field(rosters, "_infoCardsPrefabTemplate"));
         PlayerInfoPanelSidePanelVariables sidePanel = variables.gameObject.AddComponent<PlayerInfoPanelSidePanelVariables>();
         foreach (string vitals in new[] { "_leftJustifiedVitalStats", "_rightJustifiedVitalStats" })
         {
-            ((GameObject)Field(sidePanel, vitals)).AddComponent<PlayerInfoPanelJustifiedVitalStatsVariables>();
+            ((GameObject)Scene.Field(sidePanel, vitals)).AddComponent<PlayerInfoPanelJustifiedVitalStatsVariables>();
         }
         variables.gameObject.AddComponent<PlayerInfoPanelColoredLayerVariables>();
-    }
-
-    /// <summary>The screen's animator, on the prefab's root (whose variables get its events), running the named controller.</summary>
-    static void Animate(Component variables, string field, string controller)
-    {
-        Animator animator = variables.gameObject.GetComponent<Animator>() ?? variables.gameObject.AddComponent<Animator>();
-        animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/" + controller);
-        Scene.Set(variables, field, animator);
-    }
-
-    static object Field(object target, string name)
-    {
-        return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
-    }
-
-    static T Variables<T>(string tag) where T : Component
-    {
-        return ((GameObject)ManagerSingleton<PrefabCollection>.Instance.FindWithTag(tag)).GetComponent<T>();
     }
 }
