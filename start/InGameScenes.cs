@@ -354,6 +354,11 @@ public static class InGameScenes
         BoxCollider zone = strikeZone.AddComponent<BoxCollider>();
         zone.size = new Vector3(0.43f, 0.6f, 0.43f);
         Transform points = field.transform;
+        // The model that the menus made on first use gives way to this scene's own.
+        if (ManagerSingleton<BallGameModel>.IsValid())
+        {
+            UnityEngine.Object.DestroyImmediate(ManagerSingleton<BallGameModel>.Instance.gameObject);
+        }
         NetworkObject<BallGameModel>("BallGameModel",
             "_strikeZoneCollider", zone,
             "_fielderBasePositions", Points(points, "FielderBase", BasePositions),

@@ -141,13 +141,20 @@ namespace Game
             _uiObject.SetActive(false);
         }
 
+        /// <summary>
+        /// While another screen (a popup) has the focus, this screen's input listeners hear nothing.
+        /// </summary>
+        private bool _unfocused;
+
         public virtual void Focus()
         {
+            _unfocused = false;
             DispatchEvent(UIEventID.eScreenFocused, this);
         }
 
         public virtual void Unfocus()
         {
+            _unfocused = true;
             DispatchEvent(UIEventID.eScreenUnfocused, this);
         }
 
@@ -273,7 +280,7 @@ namespace Game
         protected void AddInputBackListener(UIFocusController.InputBackReceived listener)
         {
             RemoveInputBackListener();
-            _inputBackListener = listener;
+            _inputBackListener = (isDown, device) => { if (!_unfocused) listener(isDown, device); };
             UIScreenViewMgr.Instance.FocusController.OnInputBackReceived += _inputBackListener;
         }
 
@@ -289,7 +296,7 @@ namespace Game
         protected void AddInputSelectListener(UIFocusController.InputSelectReceived listener)
         {
             RemoveInputSelectListener();
-            _inputSelectListener = listener;
+            _inputSelectListener = (isDown, device) => { if (!_unfocused) listener(isDown, device); };
             UIScreenViewMgr.Instance.FocusController.OnInputSelectReceived += _inputSelectListener;
         }
 
@@ -305,7 +312,7 @@ namespace Game
         protected void AddInputGenericListener(UIFocusController.InputGenericReceived listener)
         {
             RemoveInputGenericListener();
-            _inputGenericListener = listener;
+            _inputGenericListener = (input, isDown, device) => { if (!_unfocused) listener(input, isDown, device); };
             UIScreenViewMgr.Instance.FocusController.OnInputGenericReceived += _inputGenericListener;
         }
 

@@ -41,5 +41,24 @@ namespace Game.Tests
             Assert.Equal("eExhibitionModeContext", Program.CurrentContexts());
             Assert.Contains("Select Team", Program.Labels());
         }
+
+        [Fact]
+        public void AnExhibitionGoesFromTeamSelectionIntoTheGame()
+        {
+            BootToTopMenu();
+            Program.Press("Select");
+            Program.Settle();
+            Program.Press("Select");
+            Program.Settle();
+            Program.Press("RightBumper");
+            Program.Settle();
+            Assert.Equal("eExhibitionChoosePitcherContext", Program.CurrentContexts());
+            Program.Press("Select");
+            Program.Settle();
+            Assert.Contains("Start Game", Program.Labels());
+            Program.Press("Select");
+            Program.Settle();
+            Assert.Equal("eInGameContext", Program.CurrentContexts());
+        }
     }
 }
