@@ -25,7 +25,7 @@ namespace Game.Tests
             Harness.NewFranchise(eSeasonType.Short, eTeam.Texas);
             Harness.MainUser.SaveGameProgressData();
             Engine.RunFrames(10);
-            Assert.False(Directory.Exists(Path.Combine(Harness.DataDir, "RBIBaseball")));
+            Assert.False(Directory.Exists(Path.Combine(Harness.DataDir, GameIdentifier.kGameIdentifier)));
 
             licence.ShowContentInStore(Device.UnityInputDevice1, eUnlockableContentType.FullVersion);
             Assert.False(licence.IsTrialMode);

@@ -17,7 +17,7 @@ namespace Game.Tests
         {
             Harness.Boot(buyFullVersion: true);
             string dataDir = Harness.DataDir;
-            string saveDir = Path.Combine(dataDir, "RBIBaseball");
+            string saveDir = Path.Combine(dataDir, GameIdentifier.kGameIdentifier);
             Assert.True(File.Exists(Path.Combine(saveDir, Filenames.GetFilename<Options>())), "first start writes the options");
             Assert.True(File.Exists(Path.Combine(saveDir, Filenames.GetFilename<GameProgress>())), "first start writes the progress");
 
@@ -93,7 +93,7 @@ namespace Game.Tests
         {
             Harness.Boot(buyFullVersion: true);
             string dataDir = Harness.DataDir;
-            string progressFile = Path.Combine(dataDir, "RBIBaseball", Filenames.GetFilename<GameProgress>());
+            string progressFile = Path.Combine(dataDir, GameIdentifier.kGameIdentifier, Filenames.GetFilename<GameProgress>());
             Harness.NewFranchise(eSeasonType.Short, eTeam.Seattle);
             File.WriteAllBytes(progressFile, content);
 
