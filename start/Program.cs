@@ -186,6 +186,8 @@ public static class Program
             AchievementScenes.Bootstrap();
             new GameObject("BootManager").AddComponent<BootManager>();
             InGameScenes.BootstrapNetworkObjects();
+            // The game's model, which the menus reach (the options set its difficulty), with its data assets.
+            Scene.Data(ManagerSingleton<BallGameModel>.Instance);
             Scene.Prefabs();
             MenuScenes.Prefabs();
             SeasonScenes.Prefabs();
