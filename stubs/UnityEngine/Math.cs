@@ -592,9 +592,16 @@ namespace UnityEngine
         /// <summary>Slab test; distance along the ray to the first hit (0 when the origin is inside).</summary>
         public bool IntersectRay(Ray ray, out float distance)
         {
-            distance = 0f;
+            return IntersectLine(ray.origin, ray.direction, out distance);
+        }
+
+        /// <summary>Slab test along a direction of any length: t is in units of that direction (0 when the
+        /// origin is inside).</summary>
+        internal bool IntersectLine(Vector3 o, Vector3 d, out float t)
+        {
+            t = 0f;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
+            Vector3 lo = min, hi = max;
             for (int i = 0; i < 3; i++)
             {
                 if (Mathf.Abs(d[i]) < 1E-12f)
@@ -604,13 +611,13 @@ namespace UnityEngine
                 }
                 float t1 = (lo[i] - o[i]) / d[i];
                 float t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
                 tmin = Mathf.Max(tmin, t1);
                 tmax = Mathf.Min(tmax, t2);
                 if (tmin > tmax) return false;
             }
             if (tmax < 0f) return false;
-            distance = tmin > 0f ? tmin : 0f;
+            t = tmin > 0f ? tmin : 0f;
             return true;
         }
         public bool IntersectRay(Ray ray)

@@ -59,7 +59,7 @@ namespace UnityEngine
             Vector3 localDir = localFar - localOrigin;
             Bounds local = new Bounds(center, size);
             float tHit;
-            if (!IntersectSegmentless(local, localOrigin, localDir, out tHit)) return false;
+            if (!local.IntersectLine(localOrigin, localDir, out tHit)) return false;
             Vector3 world = ray.GetPoint(tHit);
             float dist = Vector3.Distance(ray.origin, world);
             if (dist > maxDistance) return false;
@@ -81,31 +81,6 @@ namespace UnityEngine
                 }
             }
             hit.normal = t.TransformDirection(n).normalized;
-            return true;
-        }
-
-        /// <summary>Slab test with an unnormalised direction: t is in units of that direction.</summary>
-        private static bool IntersectSegmentless(Bounds b, Vector3 o, Vector3 d, out float t)
-        {
-            t = 0f;
-            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            Vector3 lo = b.min, hi = b.max;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Mathf.Abs(d[i]) < 1E-12f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
-                    continue;
-                }
-                float t1 = (lo[i] - o[i]) / d[i];
-                float t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                tmin = Mathf.Max(tmin, t1);
-                tmax = Mathf.Min(tmax, t2);
-                if (tmin > tmax) return false;
-            }
-            if (tmax < 0f) return false;
-            t = tmin > 0f ? tmin : 0f;
             return true;
         }
     }
