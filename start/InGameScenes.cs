@@ -40,9 +40,14 @@ public static class InGameScenes
         }
         UnityEngine.Object.DontDestroyOnLoad(multiplayer.gameObject);
         UnityEngine.Object.DontDestroyOnLoad(NetworkObject<AudioScripts>("AudioScripts").gameObject);
-        // The screen wipe, whose blade art and animation are not shipped: without its animator it
-        // reaches each wipe state at once, as its code provides.
-        UnityEngine.Object.DontDestroyOnLoad(SceneObject<BladeScreenWipe>("BladeScreenWipe", false, "_bladeAnimatior", null).gameObject);
+        // The screen wipe, whose blade art is not shipped: its animator reports each wipe state.
+        GameObject wipe = new GameObject("BladeScreenWipe");
+        wipe.SetActive(false);
+        Animator blades = wipe.AddComponent<Animator>();
+        blades.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/BladeScreenWipe");
+        Set(wipe.AddComponent<BladeScreenWipe>(), "_bladeAnimatior", blades);
+        wipe.SetActive(true);
+        UnityEngine.Object.DontDestroyOnLoad(wipe);
     }
 
     /// <summary>
@@ -131,6 +136,34 @@ public static class InGameScenes
         return controllers;
     }
 
+    /// <summary>
+    /// The state tree of an animator controller: its states by short name and full-path hash,
+    /// under a sub-state machine for each name prefix ("Batter.Swing" is Swing in Batter).
+    /// </summary>
+    static ControllerTreeCache TreeCache(RuntimeAnimatorController controller)
+    {
+        var root = new ControllerTreeCache.StateMachineCache { Name = controller.name };
+        foreach (RuntimeAnimatorController.State state in controller.states)
+        {
+            int dot = state.name.LastIndexOf('.');
+            ControllerTreeCache.StateMachineCache machine = root;
+            if (dot >= 0)
+            {
+                string prefix = state.name.Substring(0, dot);
+                machine = root.StateMachines.Find(m => m.Name == prefix);
+                if (machine == null)
+                {
+                    machine = new ControllerTreeCache.StateMachineCache { Name = prefix };
+                    root.StateMachines.Add(machine);
+                }
+            }
+            machine.States.Add(new ControllerTreeCache.StateCache(state.name.Substring(dot + 1), Animator.StringToHash(state.name)));
+        }
+        ControllerTreeCache cache = ScriptableObject.CreateInstance<ControllerTreeCache>();
+        cache.ControllerCache = root;
+        return cache;
+    }
+
     static void Model(Transform parent)
     {
         GameObject model = new GameObject("Model");
@@ -167,6 +200,12 @@ public static class InGameScenes
             Set(data, "_mode", mode);
             Set(data, "_transform", Point(rig.transform, mode + "View", mode == CameraMode.Scoreboard ? Field(60f, 45f) + Vector3.up * 10f : behindPlate));
             Set(data, "_fieldOfView", 45f);
+        }
+        // The fielding camera's transition between its views, and the cameras' data assets.
+        Set(main.GetComponent<PanCamera>(), "_transitionHandler", main.AddComponent<FieldingCameraTransitionHandler>());
+        foreach (MonoBehaviour behaviour in main.GetComponents<MonoBehaviour>())
+        {
+            Scene.Data(behaviour);
         }
         foreach (ICameraModeData mode in main.GetComponents<ICameraModeData>())
         {
@@ -245,6 +284,14 @@ public static class InGameScenes
         return point.transform;
     }
 
+    /// <summary>A batter's spot beside the plate, facing the pitcher (the bat swings across the plate along his right).</summary>
+    static Transform Batter(Transform parent, string name, Vector3 position)
+    {
+        Transform point = Point(parent, name, position);
+        point.rotation = Quaternion.LookRotation(-SimMathConstants.BehindHomePlate);
+        return point;
+    }
+
     static Transform[] Points(Transform parent, string name, Vector3[] positions)
     {
         Transform[] points = new Transform[positions.Length];
@@ -273,11 +320,18 @@ public static class InGameScenes
             segment.transform.rotation = Quaternion.FromToRotation(Vector3.right, (p1 - p0).normalized);
             BoxCollider box = segment.AddComponent<BoxCollider>();
             box.size = new Vector3((p1 - p0).magnitude, 4f, 0.5f);
+            segment.layer = LayerMask.NameToLayer(Layers.kFence);
         }
         GameObject ground = new GameObject("Ground");
         BoxCollider groundBox = ground.AddComponent<BoxCollider>();
         ground.transform.position = new Vector3(0f, -0.5f, 0f);
         groundBox.size = new Vector3(600f, 1f, 600f);
+        // The foul lines: the bags at their corners and the poles at the wall.
+        GameObject bases = new GameObject("New_Bases");
+        Point(bases.transform, "FirstBase", BasePositions[0]);
+        Point(bases.transform, "ThirdBase", BasePositions[2]);
+        new GameObject("FirstBaseFoulPole") { tag = "FirstBaseFoulPole" }.transform.position = Field(WallDistance(0f), 0f);
+        new GameObject("ThirdBaseFoulPole") { tag = "ThirdBaseFoulPole" }.transform.position = Field(WallDistance(90f), 90f);
         GameObject mound = new GameObject("PitchersMound");
         mound.transform.position = Field(RubberDistance, 45f);
     }
@@ -341,6 +395,9 @@ public static class InGameScenes
         Set(factory, "_chestPlateModel", Platform(Resources.Load<GameObject>("Prefabs/ChestPlate")));
         // The batting helmets: left-handed, right-handed.
         Set(factory, "_batterHelmetModel", new[] { Platform(Resources.Load<GameObject>("Prefabs/BatterHelmetLeft")), Platform(Resources.Load<GameObject>("Prefabs/BatterHelmetRight")) });
+        // The state trees of a right-hander's controllers, which the players count their random variants in.
+        Set(factory, "_defAnimControllerCache", TreeCache(Controllers("Defense", "Right")[0]));
+        Set(factory, "_offAnimControllerCache", TreeCache(Controllers("Offense", "Right")[0]));
         Set(factory, "_skinTones", new Color32[Enum.GetValues(typeof(eSkinTone)).Length]);
         Set(factory, "_hairColors", new Color32[Enum.GetValues(typeof(eHairColor)).Length]);
         Set(factory, "_facialHairTextures", new Texture2D[Enum.GetValues(typeof(eFacialHairType)).Length]);
@@ -351,6 +408,7 @@ public static class InGameScenes
         strikeZone.transform.position = new Vector3(0f, 0.8f, 0f);
         // The zone's width runs along its local z axis, across the plate.
         strikeZone.transform.rotation = Quaternion.LookRotation(SimMathConstants.LeftOfHomePlate);
+        strikeZone.layer = LayerMask.NameToLayer(Layers.kStrikeZone);
         BoxCollider zone = strikeZone.AddComponent<BoxCollider>();
         zone.size = new Vector3(0.43f, 0.6f, 0.43f);
         Transform points = field.transform;
@@ -366,8 +424,8 @@ public static class InGameScenes
             "_defenseDefaultPositions", Points(points, "Defense", DefensePositions),
             "_defensePositionsWithRunnerOn", Points(points, "DefenseRunnerOn", DefensePositions),
             "_defaultUmpireTransforms", Points(points, "Umpire", UmpirePositions),
-            "_leftHandedBatterPosition", Point(points, "LeftHandedBatter", 0.9f * SimMathConstants.LeftOfHomePlate),
-            "_rightHandedBatterPosition", Point(points, "RightHandedBatter", -0.9f * SimMathConstants.LeftOfHomePlate),
+            "_leftHandedBatterPosition", Batter(points, "LeftHandedBatter", 0.9f * SimMathConstants.LeftOfHomePlate),
+            "_rightHandedBatterPosition", Batter(points, "RightHandedBatter", -0.9f * SimMathConstants.LeftOfHomePlate),
             "_cutoffAnchor", Point(points, "CutoffAnchor", Field(45f, 45f)));
         // The game's flow: its state machine and states beside the model.
         GameObject modelObject = ManagerSingleton<BallGameModel>.Instance.gameObject;

@@ -108,23 +108,32 @@ public static class Program
         return true;
     }
 
+    // The screen is looked at every few frames (a sixth of a second).
+    const int LookEvery = 5;
+
     /// <summary>Runs frames until the screen has not changed for five seconds, or SettleFrames pass.</summary>
     public static void Settle()
     {
         int still = 0;
-        for (int i = 0; i < SettleFrames && still < 150 && !Application.isQuitting; i++)
+        for (int i = 1; i <= SettleFrames && still < 150 && !Application.isQuitting; i++)
         {
             Engine.RunFrame();
-            still = PrintScreen() ? 0 : still + 1;
+            if (i % LookEvery == 0)
+            {
+                still = PrintScreen() ? 0 : still + LookEvery;
+            }
         }
     }
 
     static void RunAndPrint(int frames)
     {
-        for (int i = 0; i < frames; i++)
+        for (int i = 1; i <= frames; i++)
         {
             Engine.RunFrame();
-            PrintScreen();
+            if (i % LookEvery == 0 || i == frames)
+            {
+                PrintScreen();
+            }
         }
     }
 

@@ -141,4 +141,19 @@ namespace Game
                 Baseball.CurvesTowardOriginalPitchAxis(lateralFactor), ManagerSingleton<PitchCalculator>.Instance.PitchConstants);
         }
     }
+    /// <summary>
+    /// The computer pitcher's ball: steered as a user's stick would, toward the target that its
+    /// pitch chose, as hard as the pitch curves.
+    /// </summary>
+    public class AiBallController : BallController
+    {
+        protected override float GetLateralAcceleration(float deltaTime)
+        {
+            AiPitchData pitch = (AiPitchData)Baseball.PitchData;
+            float offset = Vector2.Dot(pitch.PitchTarget - Baseball.GetXZPosition(), Baseball.PitchRight.ToVector2XZ());
+            float lateralFactor = Mathf.Clamp(offset * 10f, -1f, 1f);
+            return lateralFactor * pitch.GetLateralAcceleration(Baseball.CurvesTowardPitcherGlove(lateralFactor),
+                Baseball.CurvesTowardOriginalPitchAxis(lateralFactor), ManagerSingleton<PitchCalculator>.Instance.PitchConstants);
+        }
+    }
 }

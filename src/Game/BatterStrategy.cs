@@ -73,6 +73,8 @@ public class BatterStrategy : IDisposable {
     private LineupCard.BatterEntry BatterEntry { get { return Batter.LineupEntry as LineupCard.BatterEntry; } }
     private AIBatterConstants AIBatterConstants { get { return ManagerSingleton<BallGameModel>.Instance.AIBatterConstants; } }
     private HitConstants _hitConstants { get { return ManagerSingleton<HitQualityCalculator>.Instance.HitConstants; } }
+    private AiBatterInfo _aiBatterInfo;
+
     AiBatterInfo AiBatterInfo {
         get {
             return Singleton<DebugInfo>.Instance.BattingInfo.AiBatterInfo;
@@ -86,7 +88,11 @@ public class BatterStrategy : IDisposable {
 	#endregion
 	
 	public void Dispose() {
-        AiBatterInfo = null;
+        // The debug info is shared: the next batter's strategy may already hold it.
+        if (AiBatterInfo == _aiBatterInfo)
+        {
+            AiBatterInfo = null;
+        }
         Batter = null;
 	}
 	
@@ -103,7 +109,7 @@ public class BatterStrategy : IDisposable {
         Batter = batter;
 
         // Create a debug info struct.
-        AiBatterInfo = new AiBatterInfo();
+        AiBatterInfo = _aiBatterInfo = new AiBatterInfo();
 
         // Pre-calculate the bat's angular velocity in rad/s.
         _angularVelocity = ManagerSingleton<BallGameModel>.Instance.SwingContext.SwingCoverageAngle * Mathf.Deg2Rad / (ManagerSingleton<BallGameModel>.Instance.SwingContext.SwingAnimEndDelay - ManagerSingleton<BallGameModel>.Instance.SwingContext.SwingAnimStartDelay);

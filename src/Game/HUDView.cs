@@ -112,6 +112,11 @@ namespace Game
             switch (clip)
             {
                 case HUDVariables.eAnimationList.MidInningScoreboardOutro:
+                    _menuVariables.ScoreBoard.SetActive(false);
+                    // The half inning ends once the scoreboard has left.
+                    ManagerSingleton<BallGameModel>.Instance.DispatchScoreboardTransitionOutComplete();
+                    break;
+
                 case HUDVariables.eAnimationList.EndOfGameScoreboardOutro:
                     _menuVariables.ScoreBoard.SetActive(false);
                     break;

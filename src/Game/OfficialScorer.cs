@@ -106,7 +106,7 @@ namespace Game
                     IncreaseBattingStat(offenseLineup, offense, scorer, BattingResults.CumulativeStats.Run);
                 }
 
-                LineupCard.PitcherEntry pitcher = run.ResponsiblePitcher ?? defenseLineup.GetCurrentPitcherEntry();
+                LineupCard.PitcherEntry pitcher = run.ResponsiblePitcher;
                 if (pitcher != null)
                 {
                     IncreasePitchingStat(defenseLineup, defense, pitcher, PitchingResults.CumulativeStats.Run);

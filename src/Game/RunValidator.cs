@@ -43,7 +43,7 @@ namespace Game
         public void SubmitRun(Runner runner)
         {
             float now = ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime;
-            LineupCard.PitcherEntry pitcher = runner.ResponsiblePitcher ?? _model.GetCurrentPitcherEntry();
+            LineupCard.PitcherEntry pitcher = runner.ResponsiblePitcher;
             _pendingRuns.Add(new RunInfo(runner, now, pitcher));
         }
 

@@ -133,7 +133,7 @@ namespace Game
 
 	#region Public methods/accessors
         public BattingState BattingState { get; set; }
-        public SwingInfo SwingInfo { get; set; }
+        public SwingInfo SwingInfo { get; set; } = new SwingInfo();
 		public RunDownCoverInfo runDownCoverInfo { get; set; }
 
 		public RunnerAction CurrentAction
@@ -1686,6 +1686,11 @@ namespace Game
 		private void RunToTarget(Vector3 position, float speed, eRunningMode mode)
 		{
 			IsVeering = false;
+			// The batter becomes a runner: the pitcher he faced answers for him (earned runs).
+			if (IsBatting)
+			{
+				ResponsiblePitcher = ManagerSingleton<BallGameModel>.Instance.GetCurrentPitcherEntry();
+			}
 			IsBatting = false;
 			IsTouchingCurrentBase = false;
 			IsStandingAtCurrentBase = false;

@@ -261,10 +261,14 @@ namespace Game
         }
 
         /// <summary>
-        /// Takes the transition with this id to the state T.
+        /// Takes the transition with this id to the state T; a machine already in T stays in it.
         /// </summary>
         protected bool Transition<T>(int transitionId) where T : State
         {
+            if (_currentState is T)
+            {
+                return false;
+            }
             return ChangeState(typeof(T));
         }
     }

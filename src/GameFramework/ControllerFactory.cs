@@ -5,7 +5,6 @@ namespace GameFramework
     /// <summary>
     /// Picks the controller for a player or the ball from the device of the user driving it: the
     /// AI, the remote player of a network game (Device.LocalUserCount) or a local input device.
-    /// The AI drives the pitched ball without a controller, so that returns null.
     /// </summary>
     public static class ControllerFactory
     {
@@ -49,7 +48,7 @@ namespace GameFramework
         {
             if (device == Device.Ai)
             {
-                return null;
+                return new AiBallController();
             }
             if (device == Device.LocalUserCount)
             {

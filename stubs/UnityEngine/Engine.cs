@@ -369,7 +369,14 @@ namespace UnityEngine
             if (_executionOrder.Count > 0)
             {
                 // A stable sort: creation order stays within the same execution order.
-                running = running.Select((mb, i) => new KeyValuePair<MonoBehaviour, int>(mb, i)).OrderBy(p => ExecutionOrder(p.Key)).ThenBy(p => p.Value).Select(p => p.Key).ToArray();
+                // (OrderBy is stable; most behaviours have the default order 0 and keep their place.)
+                List<MonoBehaviour> before = new List<MonoBehaviour>(), middle = new List<MonoBehaviour>(running.Length), after = new List<MonoBehaviour>();
+                foreach (MonoBehaviour mb in running)
+                {
+                    int order = ExecutionOrder(mb);
+                    (order < 0 ? before : order > 0 ? after : middle).Add(mb);
+                }
+                running = before.OrderBy(ExecutionOrder).Concat(middle).Concat(after.OrderBy(ExecutionOrder)).ToArray();
             }
             foreach (MonoBehaviour mb in running)
             {
@@ -427,8 +434,10 @@ namespace UnityEngine
             AnimationEvent animationEvent = arg as AnimationEvent;
             if (animationEvent != null && ps.Length == 1 && ps[0].ParameterType != typeof(AnimationEvent))
             {
-                // An animation event's function may take its int, float or string parameter instead.
-                arg = ps[0].ParameterType == typeof(int) ? animationEvent.intParameter : ps[0].ParameterType == typeof(float) ? animationEvent.floatParameter : (object)animationEvent.stringParameter;
+                // An animation event's function may take its int (or enum), float or string parameter instead.
+                Type type = ps[0].ParameterType;
+                arg = type == typeof(int) ? animationEvent.intParameter : type.IsEnum ? Enum.ToObject(type, animationEvent.intParameter)
+                    : type == typeof(float) ? animationEvent.floatParameter : (object)animationEvent.stringParameter;
             }
             object[] args = ps.Length == 0 ? null : new[] { arg };
             try

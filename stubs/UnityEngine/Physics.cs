@@ -17,7 +17,15 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        /// <summary>Every collider made, for the physics queries (destroyed ones are dropped as they are met).</summary>
+        internal static readonly List<Collider> Made = new List<Collider>();
+
         private bool _enabled = true;
+
+        /// <summary>Counts the colliders made, so that the physics queries see a new one at once.</summary>
+        internal static int MadeCount;
+
+        public Collider() { Made.Add(this); MadeCount++; }
 
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public bool isTrigger { get; set; }
@@ -208,23 +216,43 @@ namespace UnityEngine
 
         internal static Bounds WorldBounds(Transform t, Vector3 center, Vector3 size)
         {
-            Vector3 half = size * 0.5f;
-            Bounds b = new Bounds(t.TransformPoint(center), Vector3.zero);
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 corner = new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
-                b.Encapsulate(t.TransformPoint(center + corner));
-            }
-            return b;
+            // The box's three half axes turned into the world; the bounds hold their sum on each axis.
+            Vector3 half = Vector3.Scale(size * 0.5f, t.lossyScale);
+            Quaternion r = t.rotation;
+            Vector3 x = r * new Vector3(half.x, 0f, 0f), y = r * new Vector3(0f, half.y, 0f), z = r * new Vector3(0f, 0f, half.z);
+            Vector3 extents = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y),
+                Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+            return new Bounds(t.TransformPoint(center), extents * 2f);
         }
+
+        // The scene's active colliders, looked up once a frame (a frame casts many rays), with their bounds then,
+        // grown by what a collider may move within the frame: a ray that misses those misses the collider.
+        private static readonly List<Collider> _frameColliders = new List<Collider>();
+        private static readonly Dictionary<Collider, Bounds> _frameBounds = new Dictionary<Collider, Bounds>();
+        private static int _collidersFrame = -1, _collidersMade = -1;
+        private const float FrameMove = 1f;
 
         private static List<Collider> Colliders(int layerMask)
         {
-            List<Collider> list = new List<Collider>();
-            foreach (Object o in Engine.FindObjects(typeof(Collider)))
+            if (_collidersFrame != Time.frameCount || _collidersMade != Collider.MadeCount)
             {
-                Collider c = (Collider)o;
-                if (c.enabled && !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0) list.Add(c);
+                _collidersMade = Collider.MadeCount;
+                Collider.Made.RemoveAll(c => c == null);
+                _frameColliders.Clear();
+                _frameColliders.AddRange(Collider.Made.FindAll(c => c.gameObject.activeInHierarchy));
+                _frameBounds.Clear();
+                foreach (Collider c in _frameColliders)
+                {
+                    Bounds b = c.bounds;
+                    b.extents += Vector3.one * FrameMove;
+                    _frameBounds[c] = b;
+                }
+                _collidersFrame = Time.frameCount;
+            }
+            List<Collider> list = new List<Collider>();
+            foreach (Collider c in _frameColliders)
+            {
+                if (c != null && c.enabled && !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0) list.Add(c);
             }
             return list;
         }
@@ -236,6 +264,8 @@ namespace UnityEngine
             foreach (Collider c in Colliders(layerMask))
             {
                 RaycastHit h;
+                float near;
+                if (!_frameBounds[c].IntersectRay(ray, out near) || near > maxDistance) continue;
                 if (c.RaycastShape(ray, maxDistance, out h) && (!found || h.distance < hitInfo.distance))
                 {
                     hitInfo = h;
