@@ -28,9 +28,34 @@ public static class MenuScenes
         }
         Scene.Set(choosePitcher.RightVariables, "_side", eListSide.Right);
         // Team selection's panel animator (the screen picks its controller itself).
-        Scene.Animator(Scene.Variables<TeamSelectionVariables>("UITeamSelectionPrefab"), "_animationControllers", "UITSSinglePanelController");
+        TeamSelectionVariables teamSelection = Scene.Variables<TeamSelectionVariables>("UITeamSelectionPrefab");
+        Scene.Animator(teamSelection, "_animationControllers", "UITSSinglePanelController");
+        TeamSelectGlyphs(teamSelection.LeftGlyphContext, "LeftTeam", eTeamSelectSide.Left);
+        TeamSelectGlyphs(teamSelection.RightGlyphContext, "RightTeam", eTeamSelectSide.Right);
+        teamSelection.SideSwipeMonitors[(int)eTeamSelectSide.Left].name = "LeftTeamSwipe";
+        teamSelection.SideSwipeMonitors[(int)eTeamSelectSide.Right].name = "RightTeamSwipe";
         // The lost-controller screen is a generic popup (GenericPopupView) on the TRC layer.
         Part<GenericPopupVariables>(Scene.Variables<TrcVariables>("UITrcPrefab").gameObject);
+    }
+
+    /// <summary>
+    /// A side's controls on team selection, for its side and named for taps: the team arrows, Random Team (its label on the
+    /// button) and the home/away toggle, whose clicks call the side's handlers.
+    /// </summary>
+    static void TeamSelectGlyphs(TeamSelectGlyphContext glyph, string name, eTeamSelectSide side)
+    {
+        glyph.name = name;
+        Scene.Set(glyph, "_side", side);
+        UIButton randomize = (UIButton)Scene.Field(glyph, "_randomizeBtn");
+        ((UILabel)Scene.Field(glyph, "_randomizeBtnLabel")).transform.parent = randomize.transform;
+        EventDelegate.Add(randomize.onClick, glyph.OnRandomizeTeam);
+        UISprite up = (UISprite)Scene.Field(glyph, "_upArrow");
+        up.name = "UpArrow";
+        EventDelegate.Add(up.GetComponent<UIButton>().onClick, glyph.OnScrollUpClicked);
+        UISprite down = (UISprite)Scene.Field(glyph, "_downArrow");
+        down.name = "DownArrow";
+        EventDelegate.Add(down.GetComponent<UIButton>().onClick, glyph.OnScrollDownClicked);
+        EventDelegate.Add(((UIButton)Scene.Field(glyph, "_sideToggleButton")).onClick, glyph.OnHomeAwayToggled);
     }
 
     /// <summary>A player's side panel with its two blocks of vital stats.</summary>

@@ -39,7 +39,17 @@ public static class Program
                 RunAndPrint(words.Length > 1 ? int.Parse(words[1]) : 30);
                 continue;
             }
-            if (!Press(words[0]))
+            if (words[0] == "tap" || words[0] == "swipe")
+            {
+                string error = words[0] == "tap" ? Tap(string.Join(" ", words.Skip(1)))
+                    : Swipe(string.Join(" ", words.Skip(1).Take(words.Length - 2)), words[words.Length - 1]);
+                if (error != null)
+                {
+                    Console.WriteLine("? " + error);
+                    continue;
+                }
+            }
+            else if (!Press(words[0]))
             {
                 Console.WriteLine("? unknown button '" + words[0] + "'; buttons: " + string.Join(" ", ButtonNames()));
                 continue;
@@ -106,6 +116,93 @@ public static class Program
         }
         Engine.RunFrame();
         return true;
+    }
+
+    /// <summary>
+    /// A tap on a button of the screen, named by its label's text or its object's name ("Random Team",
+    /// "UpArrow"), or by a path of names ("LeftTeam/Random Team") when several match: the UI library
+    /// sends it a press, a release and a click, as when it is touched. An error text, or null.
+    /// </summary>
+    public static string Tap(string name)
+    {
+        string error;
+        GameObject target = Find(UnityEngine.Object.FindObjectsOfType<UIButton>().Where(b => b.isEnabled).Select(b => b.gameObject), name, out error);
+        if (target == null)
+        {
+            return error;
+        }
+        UICamera.Notify(target, "OnPress", true);
+        Engine.RunFrame();
+        UICamera.Notify(target, "OnPress", false);
+        UICamera.Notify(target, "OnClick", null);
+        Engine.RunFrame();
+        return null;
+    }
+
+    /// <summary>
+    /// A swipe up or down over an object that watches for swipes, named as for Tap ("LeftTeamSwipe"):
+    /// the finger is pressed on it, moved a quarter of the screen's height and lifted. An error text, or null.
+    /// </summary>
+    public static string Swipe(string name, string direction)
+    {
+        if (direction != "up" && direction != "down")
+        {
+            return "swipe NAME up|down";
+        }
+        string error;
+        GameObject target = Find(UnityEngine.Object.FindObjectsOfType<UISwipeMonitor>().Where(m => m.enabled).Select(m => m.gameObject), name, out error);
+        if (target == null)
+        {
+            return error;
+        }
+        Vector3 start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Input.SetMousePosition(start);
+        UICamera.Notify(target, "OnPress", true);
+        Engine.RunFrame();
+        Input.SetMousePosition(start + new Vector3(0f, (direction == "up" ? 1 : -1) * Screen.height / 4f, 0f));
+        Engine.RunFrame();
+        UICamera.Notify(target, "OnPress", false);
+        Engine.RunFrame();
+        return null;
+    }
+
+    /// <summary>The one active object of the candidates named so; the error says why there is none.</summary>
+    static GameObject Find(IEnumerable<GameObject> candidates, string name, out string error)
+    {
+        List<GameObject> found = candidates.Where(go => go.activeInHierarchy && Matches(go, name)).Distinct().ToList();
+        error = found.Count == 0 ? "nothing named '" + name + "' to touch on the screen"
+            : found.Count > 1 ? "several '" + name + "': " + string.Join(", ", found.Select(PathOf)) : null;
+        return found.Count == 1 ? found[0] : null;
+    }
+
+    /// <summary>The object is named so, or its label reads so; a path's first names are those of its parents.</summary>
+    static bool Matches(GameObject go, string path)
+    {
+        string[] names = path.Split('/');
+        if (go.name != names[names.Length - 1] && !go.GetComponentsInChildren<UILabel>().Any(l => PlainText(l.text) == names[names.Length - 1]))
+        {
+            return false;
+        }
+        int next = names.Length - 2;
+        for (Transform parent = go.transform.parent; parent != null && next >= 0; parent = parent.parent)
+        {
+            if (parent.name == names[next])
+            {
+                next--;
+            }
+        }
+        return next < 0;
+    }
+
+    static string PathOf(GameObject go)
+    {
+        return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+    }
+
+    /// <summary>A label's text without the UI library's markup ([b], [/b], colours ...).</summary>
+    static string PlainText(string text)
+    {
+        return System.Text.RegularExpressions.Regex.Replace(text ?? "", @"\[[^\]]*\]", "");
     }
 
     /// <summary>Runs frames until the screen has not changed for five seconds, or SettleFrames pass.</summary>

@@ -1,13 +1,17 @@
 // Stand-in for NGUI 3.x's EventDelegate (the UI library): a callback kept in a list (a button's
 // onClick, a tween's onFinished...) and called when the list is executed. One-shot delegates remove
-// themselves after they run.
+// themselves after they run. A callback on a script is kept as its target and method name, as the
+// library serializes it, so a copied prefab's delegates call the copy's scripts.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class EventDelegate
 {
     public delegate void Callback();
 
     Callback mCallback;
+    MonoBehaviour mTarget;
+    string mMethodName;
 
     /// <summary>Removed from its list after it has run once.</summary>
     public bool oneShot = false;
@@ -17,7 +21,22 @@ public class EventDelegate
     public EventDelegate(Callback call)
     {
         mCallback = call;
+        mTarget = call != null ? call.Target as MonoBehaviour : null;
+        mMethodName = mTarget != null ? call.Method.Name : null;
     }
+
+    /// <summary>A public method of the target script, taking no parameter.</summary>
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+        mCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), target, methodName);
+    }
+
+    /// <summary>The script whose method is called, when the callback is a script's method.</summary>
+    public MonoBehaviour target { get { return mTarget; } }
+
+    public string methodName { get { return mMethodName; } }
 
     public bool isValid { get { return mCallback != null; } }
 

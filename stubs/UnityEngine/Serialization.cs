@@ -354,6 +354,13 @@ namespace UnityEngine
                 return map.TryGetValue(o, out mapped) ? mapped : o;
             }
             if (value is string || value is Delegate) return value;
+            // A delegate to a script of the copied hierarchy calls the copy's script.
+            EventDelegate del = value as EventDelegate;
+            Object delTarget;
+            if (del != null && del.target != null && map.TryGetValue(del.target, out delTarget))
+            {
+                return new EventDelegate((MonoBehaviour)delTarget, del.methodName) { oneShot = del.oneShot };
+            }
             Type type = value.GetType();
             if (type.IsArray)
             {

@@ -50,6 +50,15 @@ namespace Game.Tests
             Program.Settle();
             Program.Press("Select");
             Program.Settle();
+            // Both teams picked by taps on their sides' arrows, as on a touch screen.
+            Assert.Contains("[b]SEATTLE[/b]", Program.Labels());
+            Assert.Contains("[b]KANSAS CITY[/b]", Program.Labels());
+            Assert.StartsWith("several 'Random Team': ", Program.Tap("Random Team"));
+            Assert.Null(Program.Tap("LeftTeam/DownArrow"));
+            Assert.Null(Program.Tap("RightTeam/UpArrow"));
+            Program.Settle();
+            Assert.Contains("[b]ST. LOUIS[/b]", Program.Labels());
+            Assert.Contains("[b]HOUSTON[/b]", Program.Labels());
             Program.Press("RightBumper");
             Program.Settle();
             Assert.Equal("eExhibitionChoosePitcherContext", Program.CurrentContexts());
@@ -59,6 +68,9 @@ namespace Game.Tests
             Program.Press("Select");
             Program.Settle();
             Assert.Equal("eInGameContext", Program.CurrentContexts());
+            GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+            Assert.Equal(eTeam.StLouis, setup.GetTeam(TeamSide.Away));
+            Assert.Equal(eTeam.Houston, setup.GetTeam(TeamSide.Home));
         }
     }
 }
