@@ -58,16 +58,13 @@ namespace GFContextLib
         }
 
         /// <summary>
-        /// Steps the async tasks, then every manager, then moves the focus to the top context.
+        /// Steps the async tasks, moves the focus to the top context, then steps every manager. A
+        /// context under one that has just left gets the focus on the next frame, once the engine
+        /// has destroyed the objects of the screen that left (at the end of the frame).
         /// </summary>
         public void Update(float aDeltaTime)
         {
             AsyncTaskMgr.Update(aDeltaTime);
-
-            foreach (GFContextMgr contextMgr in _contextMgrs.ToArray())
-            {
-                contextMgr.Update(aDeltaTime);
-            }
 
             bool topFound = false;
             for (int i = _contextMgrs.Count - 1; i >= 0; --i)
@@ -78,6 +75,11 @@ namespace GFContextLib
                     context.UpdateFocus(!topFound);
                     topFound = true;
                 }
+            }
+
+            foreach (GFContextMgr contextMgr in _contextMgrs.ToArray())
+            {
+                contextMgr.Update(aDeltaTime);
             }
         }
     }

@@ -288,6 +288,9 @@ namespace Game
 
         public void ResetNavFocus()
         {
+            // Focused anew: the focus controller ignores a focus on the row already focused, and
+            // SetStepperData has made that row's stepper inactive since.
+            UIScreenViewMgr.Instance.FocusController.SetFocus(null, PrimaryDevice, true);
             UIScreenViewMgr.Instance.FocusController.SetFocus(_optionsNav[0][0], PrimaryDevice, true);
         }
 

@@ -116,6 +116,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOptionsFavoriteTeamStepsAtOnceAndAfterBackTheTopMenuAnswers()
+        {
+            BootTests.BootToTopMenu();
+            Go("Action1");
+            Assert.Contains("Rainiers", Program.Labels());
+            Go("Right");
+            Assert.DoesNotContain("Rainiers", Program.Labels());
+            Go("Back");
+            Assert.Equal("eXblaMainMenuContext", Program.CurrentContexts());
+            Go("Down", "Select");
+            Assert.Equal("eManageGlobalRostersContext", Program.CurrentContexts());
+        }
+
+        [Fact]
         public void TheOptionsControlsButtonOpensTheControlsScreen()
         {
             BootTests.BootToTopMenu();
