@@ -10,7 +10,8 @@ namespace Game
     public static class RosterUtils
     {
         /// <summary>
-        /// Set at start-up from whether the downloaded roster archive was found.
+        /// Set at start-up from whether the downloaded roster archive was found, and once a
+        /// downloaded roster is loaded (SimulationDataManager.UpdateUpdatedTeamList).
         /// </summary>
         public static bool HasDownloadableRoster { get; set; }
 

@@ -195,6 +195,8 @@ namespace Game
             TextAsset downloaded;
             if (ManagerSingleton<ResourceStreamer>.Instance.TryGetAsset(_kUpdatedRostersAsset, out downloaded))
             {
+                // A downloaded roster is on the device, from start-up or from a download since.
+                RosterUtils.HasDownloadableRoster = true;
                 RosterFileReader reader = new RosterFileReader();
                 reader.Read(downloaded.text);
                 _updatedTeamList.RBITeams = reader.Teams;

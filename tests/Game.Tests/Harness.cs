@@ -62,8 +62,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Clears the engine and the game's licence state, which lives in process-wide statics, so
-        /// the next test starts unbought.
+        /// Clears the engine and the game's licence and downloaded-roster state, which live in
+        /// process-wide statics, so the next test starts unbought and with no downloaded roster.
         /// </summary>
         public static void Reset()
         {
@@ -73,6 +73,8 @@ namespace Game.Tests
             status.SetValue(null, Enum.ToObject(status.FieldType, 0));
             typeof(Core).GetField("OnTitleLicenseChanged", statics).SetValue(null, (Action)delegate { });
             typeof(Singleton<GameContentAcessibilityManager>).GetField("_instance", statics).SetValue(null, null);
+            // Whether a downloaded roster is on the device: the next boot finds out again.
+            RosterUtils.HasDownloadableRoster = false;
             if (DataDir != null && Directory.Exists(DataDir))
             {
                 Directory.Delete(DataDir, true);

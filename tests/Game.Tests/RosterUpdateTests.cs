@@ -47,6 +47,32 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ARosterDownloadedFromTheTopMenuIsListedAtOnce()
+        {
+            // The start's boot, its data folder the one the roster task keeps (see Boot).
+            Engine.Reset();
+            string dataDir = RosterUpdateTask.kRosterUpdateDirectory.TrimEnd('/');
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataDir);
+            typeof(Harness).GetProperty("DataDir").SetValue(null, dataDir);
+            Program.Boot();
+            using (RosterServer server = new RosterServer(VersionFile(7, kFormat), Archive(7, kFormat, Resources.Load<TextAsset>("Rosters/OriginalRosters").text)))
+            {
+                Point(server.Address);
+                Program.Press("Start");
+                Program.Settle();
+                Assert.Contains("Updated rosters are available. Do you want to download them now?", Program.Labels());
+                Program.Press("Select");
+                Program.Settle();
+                Assert.Contains(Program.Labels(), l => l.StartsWith("Rosters updated on "));
+            }
+            // OK opens the load list, which lists the roster just downloaded.
+            Program.Press("Select");
+            Program.Settle();
+            Assert.Equal("eManageRosterListLoadDeleteContext", Program.CurrentContexts());
+            Assert.Contains("Updated Rosters", Program.Labels());
+        }
+
         [Theory]
         [InlineData("version checksum", eRosterUpdateResult.Error, eRosterUpdateError.VersionFileInvalid)]
         [InlineData("archive checksum", eRosterUpdateResult.Error, eRosterUpdateError.RosterFileInvalid)]
