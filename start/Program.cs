@@ -205,7 +205,10 @@ public static class Program
         return System.Text.RegularExpressions.Regex.Replace(text ?? "", @"\[[^\]]*\]", "");
     }
 
-    /// <summary>Runs frames until the screen has not changed for five seconds, or SettleFrames pass.</summary>
+    /// <summary>
+    /// Runs frames until the screen has not changed for five seconds, or SettleFrames pass. A download
+    /// under way keeps the screen unsettled: it takes real time, and the frames here take next to none.
+    /// </summary>
     public static void Settle()
     {
         int still = 0;
@@ -213,6 +216,11 @@ public static class Program
         {
             Engine.RunFrame();
             still = PrintScreen() ? 0 : still + 1;
+            if (Engine.IsFetching)
+            {
+                still = 0;
+                System.Threading.Thread.Sleep(1);
+            }
         }
     }
 

@@ -89,6 +89,9 @@ namespace UnityEngine
             Time.Advance();
         }
 
+        /// <summary>True while a WWW fetch is under way: it ends in real time, however fast the frames run.</summary>
+        public static bool IsFetching { get { return WWW.AnyInFlight; } }
+
         public static void RunFrames(int n)
         {
             for (int i = 0; i < n; i++) RunFrame();

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -244,7 +245,11 @@ namespace UnityEngine
     public sealed class WWW : IDisposable
     {
         private static readonly HttpClient _client = new HttpClient();
+        private static int _inFlight;
         private readonly Task<byte[]> _task;
+
+        /// <summary>Fetches begun and not yet done (they end in real time, not in frames).</summary>
+        internal static bool AnyInFlight { get { return Volatile.Read(ref _inFlight) > 0; } }
         private readonly string _url;
         private string _error;
 
@@ -253,7 +258,9 @@ namespace UnityEngine
         public WWW(string url, byte[] postData)
         {
             _url = url;
+            Interlocked.Increment(ref _inFlight);
             _task = Fetch(url, postData);
+            _task.ContinueWith(t => Interlocked.Decrement(ref _inFlight), TaskContinuationOptions.ExecuteSynchronously);
         }
 
         private async Task<byte[]> Fetch(string url, byte[] postData)

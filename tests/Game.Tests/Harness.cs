@@ -62,8 +62,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Clears the engine and the game's licence and downloaded-roster state, which live in
-        /// process-wide statics, so the next test starts unbought and with no downloaded roster.
+        /// Clears the engine, the game's licence and downloaded-roster state and the handlers left on
+        /// its static events, which live in process-wide statics, so the next test starts unbought,
+        /// with no downloaded roster and heard by no screen of the last test.
         /// </summary>
         public static void Reset()
         {
@@ -75,6 +76,18 @@ namespace Game.Tests
             typeof(Singleton<GameContentAcessibilityManager>).GetField("_instance", statics).SetValue(null, null);
             // Whether a downloaded roster is on the device: the next boot finds out again.
             RosterUtils.HasDownloadableRoster = false;
+            // Static events that screens and managers leave only as they leave: a test that ends on a
+            // screen (team selection, the season hub ...) would leave its handlers to the next. Each
+            // keeps its first entry, the empty handler it starts with.
+            foreach (Type type in new[] { typeof(MultiplayerManager), typeof(RosterUpdateTask) })
+            {
+                foreach (EventInfo e in type.GetEvents(statics))
+                {
+                    FieldInfo field = type.GetField(e.Name, statics);
+                    Delegate handlers = (Delegate)field.GetValue(null);
+                    field.SetValue(null, handlers == null ? null : handlers.GetInvocationList()[0]);
+                }
+            }
             if (DataDir != null && Directory.Exists(DataDir))
             {
                 Directory.Delete(DataDir, true);

@@ -5,8 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The franchise season: set up as the team select screen and the season hub do, played
-    /// through its user games, the other games simulated, then the standings and the postseason.
+    /// The franchise season: set up through the menus from the program's start, played through
+    /// its user games, the other games simulated, then the standings and the postseason.
     /// </summary>
     public class SeasonTests : HarnessTest
     {
@@ -16,10 +16,24 @@ namespace Game.Tests
         [InlineData(eSeasonType.Full, GlobalData.kFullRosterSize)]
         public void SeasonPlaysToTheEndAndTheUnbeatenUserLeadsTheStandings(eSeasonType seasonType, int rosterSize)
         {
-            Harness.Boot();
-            eTeam user = eTeam.Boston;
-            Franchise franchise = Harness.NewFranchise(seasonType, user, rosterSize);
+            // A new season from the mode menu (open in the full version): the roster size, the
+            // roster, the team shown first (the favourite team's) and the season's length.
+            BootTests.BootToTopMenu();
+            Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(GameFramework.Device.UnityInputDevice1, GameFramework.eUnlockableContentType.FullVersion);
+            Program.Settle();
+            foreach (string button in new[] { "Select", "Down", "Select" }
+                .Concat(Enumerable.Repeat("Down", rosterSize == GlobalData.kClassicRosterSize ? 1 : 0)).Concat(new[] { "Select", "Select", "RightBumper" })
+                .Concat(Enumerable.Repeat("Down", (int)seasonType)).Concat(new[] { "Select" }))
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
+            eTeam user = eTeam.Seattle;
+            Franchise franchise = Harness.MainUser.GameProgress.Franchise;
             Season season = franchise.CurrentSeason;
+            Assert.Equal(user, season.CurrentUserTeam);
+            Assert.Equal(rosterSize, season.RosterSize);
             int length = seasonType.GetLength(false);
             Assert.Equal(seasonType.GetLength(true), season.UserSchedule.Count);
 
