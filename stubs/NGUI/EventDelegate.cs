@@ -1,7 +1,7 @@
 // Stand-in for NGUI 3.x's EventDelegate (the UI library): a callback kept in a list (a button's
 // onClick, a tween's onFinished...) and called when the list is executed. One-shot delegates remove
-// themselves after they run. A callback on a script is kept as its target and method name, as the
-// library serializes it, so a copied prefab's delegates call the copy's scripts.
+// themselves after they run. A callback on a script is kept as its target and method, as the library
+// serializes it, so a copied prefab's delegates call the copy's scripts.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +11,7 @@ public class EventDelegate
 
     Callback mCallback;
     MonoBehaviour mTarget;
-    string mMethodName;
+    System.Reflection.MethodInfo mMethod;
 
     /// <summary>Removed from its list after it has run once.</summary>
     public bool oneShot = false;
@@ -22,21 +22,19 @@ public class EventDelegate
     {
         mCallback = call;
         mTarget = call != null ? call.Target as MonoBehaviour : null;
-        mMethodName = mTarget != null ? call.Method.Name : null;
-    }
-
-    /// <summary>A public method of the target script, taking no parameter.</summary>
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        mTarget = target;
-        mMethodName = methodName;
-        mCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), target, methodName);
+        mMethod = mTarget != null ? call.Method : null;
     }
 
     /// <summary>The script whose method is called, when the callback is a script's method.</summary>
     public MonoBehaviour target { get { return mTarget; } }
 
-    public string methodName { get { return mMethodName; } }
+    /// <summary>The same script method called on another script of its kind (a copied prefab's).</summary>
+    internal EventDelegate Retarget(MonoBehaviour target)
+    {
+        EventDelegate del = new EventDelegate((Callback)System.Delegate.CreateDelegate(typeof(Callback), target, mMethod));
+        del.oneShot = oneShot;
+        return del;
+    }
 
     public bool isValid { get { return mCallback != null; } }
 

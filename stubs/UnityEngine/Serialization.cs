@@ -359,7 +359,7 @@ namespace UnityEngine
             Object delTarget;
             if (del != null && del.target != null && map.TryGetValue(del.target, out delTarget))
             {
-                return new EventDelegate((MonoBehaviour)delTarget, del.methodName) { oneShot = del.oneShot };
+                return del.Retarget((MonoBehaviour)delTarget);
             }
             Type type = value.GetType();
             if (type.IsArray)
