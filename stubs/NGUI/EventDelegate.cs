@@ -1,13 +1,17 @@
 // Stand-in for NGUI 3.x's EventDelegate (the UI library): a callback kept in a list (a button's
 // onClick, a tween's onFinished...) and called when the list is executed. One-shot delegates remove
-// themselves after they run.
+// themselves after they run. A callback on a script is kept as its target and method, as the library
+// serializes it, so a copied prefab's delegates call the copy's scripts.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class EventDelegate
 {
     public delegate void Callback();
 
     Callback mCallback;
+    MonoBehaviour mTarget;
+    System.Reflection.MethodInfo mMethod;
 
     /// <summary>Removed from its list after it has run once.</summary>
     public bool oneShot = false;
@@ -17,6 +21,19 @@ public class EventDelegate
     public EventDelegate(Callback call)
     {
         mCallback = call;
+        mTarget = call != null ? call.Target as MonoBehaviour : null;
+        mMethod = mTarget != null ? call.Method : null;
+    }
+
+    /// <summary>The script whose method is called, when the callback is a script's method.</summary>
+    public MonoBehaviour target { get { return mTarget; } }
+
+    /// <summary>The same script method called on another script of its kind (a copied prefab's).</summary>
+    internal EventDelegate Retarget(MonoBehaviour target)
+    {
+        EventDelegate del = new EventDelegate((Callback)System.Delegate.CreateDelegate(typeof(Callback), target, mMethod));
+        del.oneShot = oneShot;
+        return del;
     }
 
     public bool isValid { get { return mCallback != null; } }
