@@ -5,8 +5,9 @@ namespace Game
 {
     /// <summary>
     /// One swing or bunt of the batter, worked out on the ground plane (XZ). A swing turns the bat
-    /// about the batter through the swing coverage angle between the swing animation's start and
-    /// end delays, square to the pitch at mid-swing; a bunt holds the bat square to the pitch. Each
+    /// about the batter through the swing coverage angle in the time between the swing animation's
+    /// start and end delays, from the swing's start (as the computer batter times it), square to the
+    /// pitch at mid-swing; a bunt holds the bat square to the pitch. Each
     /// update places the bat and checks whether the ball's path since the last update crossed it
     /// (widened by the difficulty's contact grace). On contact the hit is rated and the ball is
     /// hit: bunts through BuntHitCalculator; swings by where on the bat the ball met it (sweet spot
@@ -141,7 +142,8 @@ namespace Game
             _lastBallPosition = ball;
             _hasLastBallPosition = true;
 
-            if (!ManagerSingleton<BallGameModel>.Instance.WasBallPitched || _ball.IsHit || !BatIsLive())
+            // The bat meets the ball only in front of the batter, never once it has passed him.
+            if (!ManagerSingleton<BallGameModel>.Instance.WasBallPitched || _ball.IsHit || !BatIsLive() || Vector2.Dot(ball - _pivot, _towardPitcher) < 0.0f)
             {
                 return false;
             }
@@ -260,8 +262,8 @@ namespace Game
 
         /// <summary>
         /// The bat's angle (radians) from square: for a swing it turns from minus half the
-        /// coverage to plus half between the animation's start and end delays; a bunt stays
-        /// square.
+        /// coverage to plus half in the time between the animation's start and end delays; a bunt
+        /// stays square.
         /// </summary>
         private float BatAngle()
         {
@@ -272,7 +274,7 @@ namespace Game
 
             SwingContext swing = ManagerSingleton<BallGameModel>.Instance.SwingContext;
             float duration = swing.SwingAnimEndDelay - swing.SwingAnimStartDelay;
-            float progress = duration > 0.0f ? Mathf.Clamp01((_swingTime - swing.SwingAnimStartDelay) / duration) : 1.0f;
+            float progress = duration > 0.0f ? Mathf.Clamp01(_swingTime / duration) : 1.0f;
             float halfCoverage = 0.5f * swing.SwingCoverageAngle * Mathf.Deg2Rad;
             return Mathf.Lerp(-halfCoverage, halfCoverage, progress);
         }
@@ -287,7 +289,7 @@ namespace Game
                 return true;
             }
             SwingContext swing = ManagerSingleton<BallGameModel>.Instance.SwingContext;
-            return _swingTime >= swing.SwingAnimStartDelay && _swingTime <= swing.SwingAnimEndDelay;
+            return _swingTime <= swing.SwingAnimEndDelay - swing.SwingAnimStartDelay;
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace GameFramework
 {
     /// <summary>
-    /// A feeler cast forward from its object each frame. When it touches a collider within
+    /// A feeler cast forward from its object each frame. When it touches the fence within
     /// FeelerLength, SteerForce pushes away along the hit normal, stronger the closer the hit.
     /// </summary>
     public class FeelerCollider : MonoBehaviour
@@ -27,7 +27,7 @@ namespace GameFramework
         private void Update()
         {
             RaycastHit hit;
-            if (Physics.Raycast(transform.position, transform.forward, out hit, _feelerLength))
+            if (Physics.Raycast(transform.position, transform.forward, out hit, _feelerLength, 1 << LayerMask.NameToLayer("Fence")))
             {
                 Colliding = true;
                 CollisionDistance = hit.distance;
