@@ -190,6 +190,7 @@ public static class Program
             Scene.Data(ManagerSingleton<BallGameModel>.Instance);
             Scene.Prefabs();
             MenuScenes.Prefabs();
+            PauseScenes.Prefabs();
             SeasonScenes.Prefabs();
             foreach (string layer in UILayers)
             {

@@ -35,6 +35,7 @@ namespace Game
         protected List<List<GameObject>> _nav;
         private bool _transitionToControllerScreen;
         protected bool _isForfeitAllowed = false;
+        private int _focusIndex;
 
         public PauseMenuView(UIScreenID uiScreenId, UnityEngine.Object prefab, GameObject destObj)
             : base(uiScreenId, prefab, destObj) { }
@@ -274,6 +275,19 @@ namespace Game
             base.Destroy();
         }
 
+        /// <summary>
+        /// The pause component clears the focus on every event of this screen, this one too: the
+        /// pauser's menu takes its focus back when it is on top again (entered, or a popup closed).
+        /// </summary>
+        public override void Focus()
+        {
+            base.Focus();
+            if (IsPauser)
+            {
+                SetPauseMenuFocus(_focusIndex);
+            }
+        }
+
         public void PrepForTransitionToControllerScreen()
         {
             _transitionToControllerScreen = true;
@@ -326,8 +340,15 @@ namespace Game
             ManagerSingleton<SellariaUIManager>.Instance.UpdateFonts();
         }
 
+        /// <summary>
+        /// Gives the controller's focus to the button, and keeps it to give it back when the screen
+        /// is on top again.
+        /// </summary>
         public void SetPauseMenuFocus(int btnId)
         {
+            _focusIndex = btnId;
+            UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_nav, PrimaryDevice, UINavigation.eLoopType.None, UISound.SoundEvent.eGeneric, true);
+            UIScreenViewMgr.Instance.FocusController.SetFocus(_nav[btnId][0], PrimaryDevice, true);
         }
 
         /// <summary>

@@ -1,0 +1,23 @@
+// The start's part of the in-game pause screens' prefabs: the animators that the pause menu prefab
+// would have held (scenes and prefabs are engine data, not shipped), added to the blank UI prefabs
+// that Scene.Prefabs makes.
+using Game;
+using UnityEngine;
+
+public static class PauseScenes
+{
+    /// <summary>Adds the game's parts to the pause screens' prefabs. For the Bootstrap scene's builder, after Scene.Prefabs.</summary>
+    public static void Prefabs()
+    {
+        // The pause menu's front panel (PauseMenuVariables.eAnimationControllerType.FrontPanel).
+        Scene.Animator(Scene.Variables<PauseMenuVariables>("UIPauseMenuPrefab"), "_animationController", "PauseMenu");
+        // The substitution screen: a player's entry holds the alpha that dims a used player.
+        PlayerSubstitutionVariables substitution = Scene.Variables<PlayerSubstitutionVariables>("UIPlayerSubstitutionPrefab");
+        Part<UIObjectAlpha>((GameObject)Scene.Field(substitution.RendererPrefab.GetComponent<UIPlayerSubstitutionRenderer>(), "_alphaObjects"));
+    }
+
+    static T Part<T>(GameObject holder) where T : Component
+    {
+        return holder.GetComponent<T>() ?? holder.AddComponent<T>();
+    }
+}
