@@ -1,5 +1,5 @@
-// The start's part of the in-game pause screens' prefabs: the animators that the pause menu prefab
-// would have held (scenes and prefabs are engine data, not shipped), added to the blank UI prefabs
+// The start's part of the in-game pause screens' prefabs: the animators and parts that the pause menu
+// and substitution prefabs would have held (scenes and prefabs are engine data, not shipped), added to the blank UI prefabs
 // that Scene.Prefabs makes.
 using Game;
 using UnityEngine;
@@ -13,7 +13,12 @@ public static class PauseScenes
         Scene.Animator(Scene.Variables<PauseMenuVariables>("UIPauseMenuPrefab"), "_animationController", "PauseMenu");
         // The substitution screen: a player's entry holds the alpha that dims a used player.
         PlayerSubstitutionVariables substitution = Scene.Variables<PlayerSubstitutionVariables>("UIPlayerSubstitutionPrefab");
+        Scene.Animator(substitution, "_animationController", "PlayerSubstitution");
         Part<UIObjectAlpha>((GameObject)Scene.Field(substitution.RendererPrefab.GetComponent<UIPlayerSubstitutionRenderer>(), "_alphaObjects"));
+        // A tapped entry highlights its player (its OnClick); the selection button under the lists
+        // confirms the highlighted player.
+        substitution.SelectionButton.name = "SelectionButton";
+        EventDelegate.Add(Part<UIButton>(substitution.SelectionButton).onClick, () => UIScreenFactory.PlayerSubstitutionViewInstance.PlayerSelected());
     }
 
     static T Part<T>(GameObject holder) where T : Component

@@ -39,6 +39,16 @@ public static class Program
                 RunAndPrint(words.Length > 1 ? int.Parse(words[1]) : 30);
                 continue;
             }
+            if (words[0] == "tap")
+            {
+                if (!Tap(line.Substring(3).Trim()))
+                {
+                    Console.WriteLine("? nothing on the screen reads '" + line.Substring(3).Trim() + "'");
+                    continue;
+                }
+                Settle();
+                continue;
+            }
             if (!Press(words[0]))
             {
                 Console.WriteLine("? unknown button '" + words[0] + "'; buttons: " + string.Join(" ", ButtonNames()));
@@ -106,6 +116,28 @@ public static class Program
         }
         Engine.RunFrame();
         return true;
+    }
+
+    /// <summary>
+    /// Taps the touch screen on the active widget that reads the text (or the active object of that
+    /// name): the UI library sends OnClick to the widget's button, the first object up from it
+    /// with a script that takes OnClick. False when nothing on the screen reads it.
+    /// </summary>
+    public static bool Tap(string text)
+    {
+        GameObject widget = UnityEngine.Object.FindObjectsOfType<UILabel>()
+            .Where(l => l.enabled && l.gameObject.activeInHierarchy && l.text == text).Select(l => l.gameObject).FirstOrDefault()
+            ?? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.activeInHierarchy && g.name == text);
+        for (Transform t = widget == null ? null : widget.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null))
+            {
+                UICamera.Notify(t.gameObject, "OnClick", null);
+                Engine.RunFrame();
+                return true;
+            }
+        }
+        return false;
     }
 
     /// <summary>Runs frames until the screen has not changed for five seconds, or SettleFrames pass.</summary>
