@@ -401,8 +401,12 @@ namespace Game
         private void OnUICallback(UIEventID eventId, object obj)
         {
             // Focus is cleared on every UI event so that a second input cannot be handled during
-            // the transition this event starts.
-            UIScreenViewMgr.Instance.FocusController.SetFocus(null, GameFramework.Device.UnityInputDevice1, true);
+            // the transition this event starts; the screen gaining or losing the focus starts none
+            // (and a popup over it holds the focus).
+            if (eventId != UIEventID.eScreenFocused && eventId != UIEventID.eScreenUnfocused)
+            {
+                UIScreenViewMgr.Instance.FocusController.SetFocus(null, GameFramework.Device.UnityInputDevice1, true);
+            }
 
             switch (eventId)
             {
