@@ -231,7 +231,11 @@ namespace Game
                         BallGameModel.Instance.GameOverType = BallGameModel.eGameOverType.QuitGame;
                         // Quitting throws away the game in progress: autosave is turned off and
                         // the stored game is reset for the offline modes before progress is saved.
-                        BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        // A trial game tracks no achievements (no tracker).
+                        if (BallGameModel.Instance.ConsoleAchievementTracker != null)
+                        {
+                            BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        }
 
                         if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Exhibition)
                         {
@@ -307,7 +311,10 @@ namespace Game
 
                         ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.UpdateAutosaveTime(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode);
 
-                        BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        if (BallGameModel.Instance.ConsoleAchievementTracker != null)
+                        {
+                            BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        }
                         BallGameModel.Instance.CacheGameInProgress();
                         ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
 
