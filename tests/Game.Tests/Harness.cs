@@ -73,6 +73,8 @@ namespace Game.Tests
             status.SetValue(null, Enum.ToObject(status.FieldType, 0));
             typeof(Core).GetField("OnTitleLicenseChanged", statics).SetValue(null, (Action)delegate { });
             typeof(Singleton<GameContentAcessibilityManager>).GetField("_instance", statics).SetValue(null, null);
+            // A screen the last test left open (an online team selection) is gone with its popup listener.
+            typeof(MultiplayerManager).GetField("OnDisplayPopup", statics).SetValue(null, (Action<PopupTransitionMap.ePopupTransition, GameFramework.Device>)delegate { });
             if (DataDir != null && Directory.Exists(DataDir))
             {
                 Directory.Delete(DataDir, true);
