@@ -129,7 +129,7 @@ public static class Program
     public static string Tap(string name)
     {
         string error;
-        GameObject target = Find(UnityEngine.Object.FindObjectsOfType<UIButton>().Where(b => b.isEnabled).Select(b => b.gameObject), name, out error);
+        GameObject target = Find(UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(Clickable).Select(b => b.gameObject), name, out error);
         if (target == null)
         {
             return error;
@@ -140,6 +140,14 @@ public static class Program
         UICamera.Notify(target, "OnClick", null);
         Engine.RunFrame();
         return null;
+    }
+
+    /// <summary>An enabled button, or another script of the screen that takes a click.</summary>
+    static bool Clickable(MonoBehaviour behaviour)
+    {
+        UIButton button = behaviour as UIButton;
+        return button != null ? button.isEnabled : behaviour.enabled
+            && behaviour.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null;
     }
 
     /// <summary>
@@ -304,6 +312,7 @@ public static class Program
             Scene.Data(ManagerSingleton<BallGameModel>.Instance);
             Scene.Prefabs();
             MenuScenes.Prefabs();
+            PauseScenes.Prefabs();
             SeasonScenes.Prefabs();
             foreach (string layer in UILayers)
             {

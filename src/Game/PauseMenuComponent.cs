@@ -231,7 +231,11 @@ namespace Game
                         BallGameModel.Instance.GameOverType = BallGameModel.eGameOverType.QuitGame;
                         // Quitting throws away the game in progress: autosave is turned off and
                         // the stored game is reset for the offline modes before progress is saved.
-                        BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        // A trial game tracks no achievements (no tracker).
+                        if (BallGameModel.Instance.ConsoleAchievementTracker != null)
+                        {
+                            BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        }
 
                         if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Exhibition)
                         {
@@ -307,7 +311,10 @@ namespace Game
 
                         ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.UpdateAutosaveTime(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode);
 
-                        BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        if (BallGameModel.Instance.ConsoleAchievementTracker != null)
+                        {
+                            BallGameModel.Instance.ConsoleAchievementTracker.ResetAchievementsIfNeeded();
+                        }
                         BallGameModel.Instance.CacheGameInProgress();
                         ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
 
@@ -401,8 +408,12 @@ namespace Game
         private void OnUICallback(UIEventID eventId, object obj)
         {
             // Focus is cleared on every UI event so that a second input cannot be handled during
-            // the transition this event starts.
-            UIScreenViewMgr.Instance.FocusController.SetFocus(null, GameFramework.Device.UnityInputDevice1, true);
+            // the transition this event starts; the screen gaining or losing the focus starts none
+            // (and a popup over it holds the focus).
+            if (eventId != UIEventID.eScreenFocused && eventId != UIEventID.eScreenUnfocused)
+            {
+                UIScreenViewMgr.Instance.FocusController.SetFocus(null, GameFramework.Device.UnityInputDevice1, true);
+            }
 
             switch (eventId)
             {

@@ -76,6 +76,8 @@ namespace Game.Tests
             typeof(Singleton<GameContentAcessibilityManager>).GetField("_instance", statics).SetValue(null, null);
             // Whether a downloaded roster is on the device: the next boot finds out again.
             RosterUtils.HasDownloadableRoster = false;
+            // The teams the last exhibition was played with, which the team selection reopens on.
+            TeamSelectionView.BlackboardData = new TeamSelectBlackboardData();
             // Static events that screens and managers leave only as they leave: a test that ends on a
             // screen (team selection, the season hub ...) would leave its handlers to the next. Each
             // keeps its first entry, the empty handler it starts with.
