@@ -2,6 +2,7 @@
 // hold, and the UI prefabs of the persistent assets scene.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Game;
 using UnityEngine;
@@ -16,9 +17,15 @@ static class Scene
     /// </summary>
     public static void Data(Component component)
     {
-        foreach (FieldInfo field in component.GetType().GetFields(Fields))
+        Assets(component, 0);
+    }
+
+    /// <summary>The data assets of a component, or of a data asset (which may hold others in turn).</summary>
+    static void Assets(object owner, int depth)
+    {
+        foreach (FieldInfo field in owner.GetType().GetFields(Fields))
         {
-            if (typeof(ScriptableObject).IsAssignableFrom(field.FieldType) && field.GetValue(component) == null
+            if (depth < 2 && typeof(ScriptableObject).IsAssignableFrom(field.FieldType) && field.GetValue(owner) == null
                 && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
             {
                 // A loaded asset has its data before it wakes up.
@@ -39,7 +46,8 @@ static class Scene
                         method.Invoke(asset, null);
                     }
                 }
-                field.SetValue(component, asset);
+                Assets(asset, depth + 1);
+                field.SetValue(owner, asset);
             }
         }
     }
@@ -115,6 +123,9 @@ static class Scene
         }
         // FullSubstitutions is registered under its plain name.
         Prefab("FullSubstitutions", "FullSubstitutionsVariables");
+        // The home run sequence's scores: the previous and the new, away and home.
+        HomeRunSequenceVariables homeRun = Variables<HomeRunSequenceVariables>("UIHomeRunSequencePrefab");
+        Set(homeRun, "_teamScores", new[] { "PrevAway", "PrevHome", "NewAway", "NewHome" }.Select(score => Child<UILabel>(homeRun.gameObject, score + "Score")).ToArray());
     }
 
     static void Prefab(string name, string variablesName)

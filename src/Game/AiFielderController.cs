@@ -37,7 +37,7 @@ namespace Game
 
             if (!model.FieldingMode || model.IsBallDead || model.IsHalfInningOver() ||
                 !Fielder.HasBall || Fielder.IsThrowing || Fielder.IsCurrentActionThrowBall ||
-                !Fielder.StateCatchBallStatus.CanChangeAction)
+                (Fielder.GetComponent<FielderStateMachine>().GetCurrentState() is FielderStateCatchBall && !Fielder.StateCatchBallStatus.CanChangeAction))
             {
                 return;
             }
