@@ -45,7 +45,7 @@ public static class InGameScenes
         wipe.SetActive(false);
         Animator blades = wipe.AddComponent<Animator>();
         blades.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/BladeScreenWipe");
-        Set(wipe.AddComponent<BladeScreenWipe>(), "_bladeAnimatior", blades);
+        Scene.Set(wipe.AddComponent<BladeScreenWipe>(), "_bladeAnimatior", blades);
         wipe.SetActive(true);
         UnityEngine.Object.DontDestroyOnLoad(wipe);
     }
@@ -76,22 +76,11 @@ public static class InGameScenes
         }
         for (int i = 0; i < fields.Length; i += 2)
         {
-            Set(component, (string)fields[i], fields[i + 1]);
+            Scene.Set(component, (string)fields[i], fields[i + 1]);
         }
         Scene.Data(component);
         holder.SetActive(true);
         return component;
-    }
-
-    /// <summary>Sets a serialized field as the scene data would, replacing the blank placeholder.</summary>
-    static void Set(object target, string name, object value)
-    {
-        FieldInfo field = null;
-        for (Type type = target.GetType(); field == null && type != null; type = type.BaseType)
-        {
-            field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-        }
-        field.SetValue(target, value);
     }
 
     /// <summary>
@@ -122,7 +111,7 @@ public static class InGameScenes
     static PlatformDependentGameObject Platform(GameObject model)
     {
         PlatformDependentGameObject platformModel = new PlatformDependentGameObject();
-        Set(platformModel, "_platforms", new[] { new PlatformDependentObject<GameObject>.PlatformVariants { Platform = ePlatforms.PC, Variants = new[] { model } } });
+        Scene.Set(platformModel, "_platforms", new[] { new PlatformDependentObject<GameObject>.PlatformVariants { Platform = ePlatforms.PC, Variants = new[] { model } } });
         return platformModel;
     }
 
@@ -197,12 +186,12 @@ public static class InGameScenes
         foreach (CameraMode mode in new[] { CameraMode.Bat, CameraMode.Scoreboard, CameraMode.PitcherSelect })
         {
             StaticCameraModeData data = main.AddComponent<StaticCameraModeData>();
-            Set(data, "_mode", mode);
-            Set(data, "_transform", Point(rig.transform, mode + "View", mode == CameraMode.Scoreboard ? Field(60f, 45f) + Vector3.up * 10f : behindPlate));
-            Set(data, "_fieldOfView", 45f);
+            Scene.Set(data, "_mode", mode);
+            Scene.Set(data, "_transform", Point(rig.transform, mode + "View", mode == CameraMode.Scoreboard ? Field(60f, 45f) + Vector3.up * 10f : behindPlate));
+            Scene.Set(data, "_fieldOfView", 45f);
         }
         // The fielding camera's transition between its views, and the cameras' data assets.
-        Set(main.GetComponent<PanCamera>(), "_transitionHandler", main.AddComponent<FieldingCameraTransitionHandler>());
+        Scene.Set(main.GetComponent<PanCamera>(), "_transitionHandler", main.AddComponent<FieldingCameraTransitionHandler>());
         foreach (MonoBehaviour behaviour in main.GetComponents<MonoBehaviour>())
         {
             Scene.Data(behaviour);
@@ -365,42 +354,42 @@ public static class InGameScenes
         object umpire = Activator.CreateInstance(typeof(PlayerFactory).GetNestedType("PlatformDependantUmpire", BindingFlags.NonPublic));
         Umpire umpirePrefab = Prefab<Umpire>("Umpire", typeof(UmpireStateMachine), typeof(Mecanim));
         umpirePrefab.transform.Find("Model").GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/Umpire");
-        Set(umpire, "_platforms", new[] { new PlatformDependentObject<Umpire>.PlatformVariants { Platform = ePlatforms.PC, Variants = new[] { umpirePrefab } } });
-        Set(factory, "_umpirePrefab", umpire);
+        Scene.Set(umpire, "_platforms", new[] { new PlatformDependentObject<Umpire>.PlatformVariants { Platform = ePlatforms.PC, Variants = new[] { umpirePrefab } } });
+        Scene.Set(factory, "_umpirePrefab", umpire);
         // The animation controllers: a fielder's by throwing hand (left, right, switch), a
         // runner's by batting side (left, right); where the ball sits in the throwing and glove
         // hands, by hand (left, right).
         Fielder fielder = Prefab<Fielder>("Fielder", typeof(Mecanim));
-        Set(fielder, "_defenseAnimationController", Controllers("Defense", "Left", "Right", "Switch"));
+        Scene.Set(fielder, "_defenseAnimationController", Controllers("Defense", "Left", "Right", "Switch"));
         Runner runner = Prefab<Runner>("Runner", typeof(Mecanim));
-        Set(runner, "_offenseAnimationController", Controllers("Offense", "Left", "Right"));
+        Scene.Set(runner, "_offenseAnimationController", Controllers("Offense", "Left", "Right"));
         foreach (Player player in new Player[] { fielder, runner })
         {
-            Set(player, "_ballPositionThrowHand", new Vector3[2]);
-            Set(player, "_ballPositionGloveHand", new Vector3[2]);
+            Scene.Set(player, "_ballPositionThrowHand", new Vector3[2]);
+            Scene.Set(player, "_ballPositionGloveHand", new Vector3[2]);
         }
         // The ball: 7.3 cm across.
         Baseball ball = Prefab<Baseball>("Baseball");
         GameObject mesh = Child(ball.transform, "Mesh");
         mesh.transform.localScale = Vector3.one * 0.073f;
-        Set(ball, "_mesh", mesh);
-        Set(factory, "_baseballPrefab", ball);
-        Set(factory, "_basePrefab", Prefab<Base>("Base"));
-        Set(factory, "_baseballBatDropPrefab", Prefab<BaseballBatDrop>("BaseballBatDrop"));
-        Set(factory, "_fielderPrefab", fielder);
-        Set(factory, "_runnerPrefab", runner);
-        Set(factory, "_playerModel", Platform(PlayerModel()));
-        Set(factory, "_catcherHelmetModel", Platform(Resources.Load<GameObject>("Prefabs/CatcherHelmet")));
-        Set(factory, "_fielderHelmetModel", Platform(Resources.Load<GameObject>("Prefabs/FielderHelmet")));
-        Set(factory, "_chestPlateModel", Platform(Resources.Load<GameObject>("Prefabs/ChestPlate")));
+        Scene.Set(ball, "_mesh", mesh);
+        Scene.Set(factory, "_baseballPrefab", ball);
+        Scene.Set(factory, "_basePrefab", Prefab<Base>("Base"));
+        Scene.Set(factory, "_baseballBatDropPrefab", Prefab<BaseballBatDrop>("BaseballBatDrop"));
+        Scene.Set(factory, "_fielderPrefab", fielder);
+        Scene.Set(factory, "_runnerPrefab", runner);
+        Scene.Set(factory, "_playerModel", Platform(PlayerModel()));
+        Scene.Set(factory, "_catcherHelmetModel", Platform(Resources.Load<GameObject>("Prefabs/CatcherHelmet")));
+        Scene.Set(factory, "_fielderHelmetModel", Platform(Resources.Load<GameObject>("Prefabs/FielderHelmet")));
+        Scene.Set(factory, "_chestPlateModel", Platform(Resources.Load<GameObject>("Prefabs/ChestPlate")));
         // The batting helmets: left-handed, right-handed.
-        Set(factory, "_batterHelmetModel", new[] { Platform(Resources.Load<GameObject>("Prefabs/BatterHelmetLeft")), Platform(Resources.Load<GameObject>("Prefabs/BatterHelmetRight")) });
+        Scene.Set(factory, "_batterHelmetModel", new[] { Platform(Resources.Load<GameObject>("Prefabs/BatterHelmetLeft")), Platform(Resources.Load<GameObject>("Prefabs/BatterHelmetRight")) });
         // The state trees of a right-hander's controllers, which the players count their random variants in.
-        Set(factory, "_defAnimControllerCache", TreeCache(Controllers("Defense", "Right")[0]));
-        Set(factory, "_offAnimControllerCache", TreeCache(Controllers("Offense", "Right")[0]));
-        Set(factory, "_skinTones", new Color32[Enum.GetValues(typeof(eSkinTone)).Length]);
-        Set(factory, "_hairColors", new Color32[Enum.GetValues(typeof(eHairColor)).Length]);
-        Set(factory, "_facialHairTextures", new Texture2D[Enum.GetValues(typeof(eFacialHairType)).Length]);
+        Scene.Set(factory, "_defAnimControllerCache", TreeCache(Controllers("Defense", "Right")[0]));
+        Scene.Set(factory, "_offAnimControllerCache", TreeCache(Controllers("Offense", "Right")[0]));
+        Scene.Set(factory, "_skinTones", new Color32[Enum.GetValues(typeof(eSkinTone)).Length]);
+        Scene.Set(factory, "_hairColors", new Color32[Enum.GetValues(typeof(eHairColor)).Length]);
+        Scene.Set(factory, "_facialHairTextures", new Texture2D[Enum.GetValues(typeof(eFacialHairType)).Length]);
         Scene.Data(factory);
 
         GameObject field = new GameObject("Field");

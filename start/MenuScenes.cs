@@ -18,7 +18,7 @@ public static class MenuScenes
         ChoosePitcherVariables choosePitcher = Scene.Variables<ChoosePitcherVariables>("UIChoosePitcherPrefab");
         InfoCards((GameObject)Scene.Field(choosePitcher, "_infoCardsPrefabTemplate"));
         Scene.Animator(choosePitcher, "_animationController", "ChoosePitcher");
-        Part<ManageRostersRenderer>((GameObject)Scene.Field(choosePitcher, "_rendererPrefab"));
+        Scene.Part<ManageRostersRenderer>((GameObject)Scene.Field(choosePitcher, "_rendererPrefab"));
         foreach (string field in new[] { "_leftVariables", "_rightVariables" })
         {
             // Each side is a part of the screen in its own right, with all of its own parts.
@@ -35,7 +35,7 @@ public static class MenuScenes
         teamSelection.SideSwipeMonitors[(int)eTeamSelectSide.Left].name = "LeftTeamSwipe";
         teamSelection.SideSwipeMonitors[(int)eTeamSelectSide.Right].name = "RightTeamSwipe";
         // The lost-controller screen is a generic popup (GenericPopupView) on the TRC layer.
-        Part<GenericPopupVariables>(Scene.Variables<TrcVariables>("UITrcPrefab").gameObject);
+        Scene.Part<GenericPopupVariables>(Scene.Variables<TrcVariables>("UITrcPrefab").gameObject);
     }
 
     /// <summary>
@@ -61,8 +61,8 @@ public static class MenuScenes
     /// <summary>A player's side panel with its two blocks of vital stats.</summary>
     static PlayerInfoPanelSidePanelVariables SidePanel(PlayerInfoPanelSidePanelVariables panel)
     {
-        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Scene.Field(panel, "_leftJustifiedVitalStats"));
-        Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Scene.Field(panel, "_rightJustifiedVitalStats"));
+        Scene.Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Scene.Field(panel, "_leftJustifiedVitalStats"));
+        Scene.Part<PlayerInfoPanelJustifiedVitalStatsVariables>((GameObject)Scene.Field(panel, "_rightJustifiedVitalStats"));
         return panel;
     }
 
@@ -74,29 +74,25 @@ public static class MenuScenes
         return clip;
     }
 
-    static T Part<T>(GameObject holder) where T : Component
-    {
-        return holder.GetComponent<T>() ?? holder.AddComponent<T>();
-    }
 
     /// <summary>The roster editor: the player info cards on both sides, their coloured backings and the team badge.</summary>
     static void ManageRosters(ManageRostersVariables variables)
     {
         Scene.Animator(variables, "_manageRostersAnimator", "ManageRosters");
         // A row's swoosh when two players swap, reporting its end (ManageRostersRenderer.eAnimationList.Swoosh).
-        Part<Animation>(variables.RendererPrefab).clip = Clip(0.25f, "OnAnimationCallback", (int)ManageRostersRenderer.eAnimationList.Swoosh);
-        SidePanel(Part<PlayerInfoPanelSidePanelVariables>(variables.LeftPanel));
-        SidePanel(Part<PlayerInfoPanelSidePanelVariables>(variables.RightPanel));
-        Part<PlayerInfoPanelColoredLayerVariables>(variables.LeftColorLayer);
-        Part<PlayerInfoPanelColoredLayerVariables>(variables.RightColorLayer);
+        Scene.Part<Animation>(variables.RendererPrefab).clip = Clip(0.25f, "OnAnimationCallback", (int)ManageRostersRenderer.eAnimationList.Swoosh);
+        SidePanel(Scene.Part<PlayerInfoPanelSidePanelVariables>(variables.LeftPanel));
+        SidePanel(Scene.Part<PlayerInfoPanelSidePanelVariables>(variables.RightPanel));
+        Scene.Part<PlayerInfoPanelColoredLayerVariables>(variables.LeftColorLayer);
+        Scene.Part<PlayerInfoPanelColoredLayerVariables>(variables.RightColorLayer);
         InfoCards((GameObject)Scene.Field(variables, "_infoCardsPrefabTemplate"));
-        Part<PlayerInfoPanelBadgeVariables>(variables.transform.FindChild("ManageRostersFrontPanel").FindChild("BadgeTeamLogo").gameObject);
+        Scene.Part<PlayerInfoPanelBadgeVariables>(variables.transform.FindChild("ManageRostersFrontPanel").FindChild("BadgeTeamLogo").gameObject);
     }
 
     /// <summary>The info cards shown over a screen's lists, each sliding out with its own animator.</summary>
     static void InfoCards(GameObject template)
     {
-        InfoCardsOverlay overlay = Part<InfoCardsOverlay>(template);
+        InfoCardsOverlay overlay = Scene.Part<InfoCardsOverlay>(template);
         ((GameObject)Scene.Field(overlay, "_infoCardScrim")).SetActive(false);
         foreach (string side in new[] { "_leftInfoCard", "_rightInfoCard" })
         {

@@ -14,15 +14,10 @@ public static class PauseScenes
         // The substitution screen: a player's entry holds the alpha that dims a used player.
         PlayerSubstitutionVariables substitution = Scene.Variables<PlayerSubstitutionVariables>("UIPlayerSubstitutionPrefab");
         Scene.Animator(substitution, "_animationController", "PlayerSubstitution");
-        Part<UIObjectAlpha>((GameObject)Scene.Field(substitution.RendererPrefab.GetComponent<UIPlayerSubstitutionRenderer>(), "_alphaObjects"));
+        Scene.Part<UIObjectAlpha>((GameObject)Scene.Field(substitution.RendererPrefab.GetComponent<UIPlayerSubstitutionRenderer>(), "_alphaObjects"));
         // A tapped entry highlights its player (its OnClick); the selection button under the lists
         // confirms the highlighted player.
         substitution.SelectionButton.name = "SelectionButton";
-        EventDelegate.Add(Part<UIButton>(substitution.SelectionButton).onClick, () => UIScreenFactory.PlayerSubstitutionViewInstance.PlayerSelected());
-    }
-
-    static T Part<T>(GameObject holder) where T : Component
-    {
-        return holder.GetComponent<T>() ?? holder.AddComponent<T>();
+        EventDelegate.Add(Scene.Part<UIButton>(substitution.SelectionButton).onClick, () => UIScreenFactory.PlayerSubstitutionViewInstance.PlayerSelected());
     }
 }

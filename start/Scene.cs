@@ -52,10 +52,21 @@ static class Scene
         }
     }
 
-    /// <summary>Sets a serialized field, as the scene would have.</summary>
+    /// <summary>Sets a serialized field (its own or a base class's), as the scene would have.</summary>
     public static void Set(object target, string field, object value)
     {
-        target.GetType().GetField(field, Fields).SetValue(target, value);
+        FieldInfo info = null;
+        for (Type type = target.GetType(); info == null && type != null; type = type.BaseType)
+        {
+            info = type.GetField(field, Fields | BindingFlags.DeclaredOnly);
+        }
+        info.SetValue(target, value);
+    }
+
+    /// <summary>The object's T, added if it has none.</summary>
+    public static T Part<T>(GameObject holder) where T : Component
+    {
+        return holder.GetComponent<T>() ?? holder.AddComponent<T>();
     }
 
     /// <summary>Reads a serialized field.</summary>
@@ -74,7 +85,7 @@ static class Scene
     /// running the named controller of Resources/Animators/ (set in the field, or as its one slot).</summary>
     public static void Animator(Component variables, string field, string controller)
     {
-        Animator animator = variables.gameObject.GetComponent<Animator>() ?? variables.gameObject.AddComponent<Animator>();
+        Animator animator = Part<Animator>(variables.gameObject);
         animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/" + controller);
         Set(variables, field, variables.GetType().GetField(field, Fields).FieldType.IsArray ? (object)new[] { animator } : animator);
     }
