@@ -372,14 +372,7 @@ namespace UnityEngine
             if (_executionOrder.Count > 0)
             {
                 // A stable sort: creation order stays within the same execution order.
-                // (OrderBy is stable; most behaviours have the default order 0 and keep their place.)
-                List<MonoBehaviour> before = new List<MonoBehaviour>(), middle = new List<MonoBehaviour>(running.Length), after = new List<MonoBehaviour>();
-                foreach (MonoBehaviour mb in running)
-                {
-                    int order = ExecutionOrder(mb);
-                    (order < 0 ? before : order > 0 ? after : middle).Add(mb);
-                }
-                running = before.OrderBy(ExecutionOrder).Concat(middle).Concat(after.OrderBy(ExecutionOrder)).ToArray();
+                running = running.OrderBy(ExecutionOrder).ToArray();
             }
             foreach (MonoBehaviour mb in running)
             {
