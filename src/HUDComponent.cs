@@ -92,6 +92,8 @@ ManagerSingleton<BallGameModel>.Instance.OnBallCaught+=OnBallCaught;
 ManagerSingleton<BallGameModel>.Instance.OnOverthrow+=OnOverthrow;
 ManagerSingleton<BallGameModel>.Instance.OnInfieldFly+=OnInfieldFly;
 ManagerSingleton<BallGameModel>.Instance.OnGameOver+=OnGameOver;
+ManagerSingleton<BallGameModel>.Instance.OnOutroDone+=OnOutroDone;
+ManagerSingleton<BallGameModel>.Instance.OnGameFinished+=OnGameFinished;
 ManagerSingleton<BallGameModel>.Instance.OnPlayHomeRunSequence+=OnPlayHomeRunSequence;
 ManagerSingleton<BallGameModel>.Instance.OnPickOffIntent+=OnPickOffIntent;
 ManagerSingleton<BallGameModel>.Instance.OnFielderIsCutoff+=OnFielderIsCutoff;
@@ -204,6 +206,8 @@ ManagerSingleton<BallGameModel>.Instance.OnBallCaught-=OnBallCaught;
 ManagerSingleton<BallGameModel>.Instance.OnOverthrow-=OnOverthrow;
 ManagerSingleton<BallGameModel>.Instance.OnInfieldFly-=OnInfieldFly;
 ManagerSingleton<BallGameModel>.Instance.OnGameOver-=OnGameOver;
+ManagerSingleton<BallGameModel>.Instance.OnOutroDone-=OnOutroDone;
+ManagerSingleton<BallGameModel>.Instance.OnGameFinished-=OnGameFinished;
 ManagerSingleton<BallGameModel>.Instance.OnPlayHomeRunSequence-=OnPlayHomeRunSequence;
 ManagerSingleton<BallGameModel>.Instance.OnPickOffIntent-=OnPickOffIntent;
 ManagerSingleton<BallGameModel>.Instance.OnFielderIsCutoff-=OnFielderIsCutoff;
@@ -940,6 +944,13 @@ DisplayExplainingForfeitEnding(side,forfeitType);
 UIScreenFactory.HUDMenuViewInstance.SetMiniMapVisibility(false,false);
 UIScreenFactory.HUDMenuViewInstance.SetMinimapMobileInputVisibility(false,false);
 ManagerSingleton<GlobalData>.Instance.StartCoroutine(DelayHideScoreUpdater());
+}
+// The outro over, the final score shows; leaving it ends the game with the post-game stats.
+void OnOutroDone(){
+ManagerSingleton<BallGameModel>.Instance.RPC_HudView_ShowEndOfGameScoreboard();
+}
+void OnGameFinished(){
+ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePostGameStatsContext,(uint)GFContextMgr.ContextUid.Invalid,UIScreenFactory.HUDMenuViewInstance.PrimaryDevice);
 }
 public void DisplayExplainingForfeitEnding(TeamSide winningSide,BallGameModel.eForfeitType forfeitType){
 if(forfeitType!=BallGameModel.eForfeitType.Disconnected){

@@ -22,45 +22,64 @@ public static class Program
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         Boot();
         string line;
-        while ((line = input.ReadLine()) != null)
+        while ((line = input.ReadLine()) != null && Run(line.Trim()))
         {
-            line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#"))
-            {
-                continue;
-            }
-            if (line == "quit")
-            {
-                break;
-            }
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words[0] == "wait")
-            {
-                RunAndPrint(words.Length > 1 ? int.Parse(words[1]) : 30);
-                continue;
-            }
-            if (words[0] == "tap" || words[0] == "swipe")
-            {
-                string error = words[0] == "tap" ? Tap(string.Join(" ", words.Skip(1)))
-                    : Swipe(string.Join(" ", words.Skip(1).Take(words.Length - 2)), words[words.Length - 1]);
-                if (error != null)
-                {
-                    Console.WriteLine("? " + error);
-                    continue;
-                }
-            }
-            else if (!Press(words[0]))
-            {
-                Console.WriteLine("? unknown button '" + words[0] + "'; buttons: " + string.Join(" ", ButtonNames()));
-                continue;
-            }
-            Settle();
-            if (Application.isQuitting)
-            {
-                break;
-            }
         }
         return 0;
+    }
+
+    /// <summary>Runs one typed line; false once the start is to end.</summary>
+    static bool Run(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#"))
+        {
+            return true;
+        }
+        if (line == "quit")
+        {
+            return false;
+        }
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words[0] == "repeat")
+        {
+            // "repeat N: a; b; ..." runs the lines N times, or until the game on the field is over.
+            int colon = line.IndexOf(':');
+            string[] lines = line.Substring(colon + 1).Split(';');
+            for (int i = int.Parse(line.Substring(6, colon - 6)); i > 0 && !(ManagerSingleton<BallGameModel>.IsValid() && ManagerSingleton<BallGameModel>.Instance.IsGameOver); i--)
+            {
+                if (!lines.All(l => Run(l.Trim())))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+        if (words[0] == "wait")
+        {
+            RunAndPrint(words.Length > 1 ? int.Parse(words[1]) : 30);
+            return true;
+        }
+        if (words[0] == "tap" || words[0] == "swipe")
+        {
+            string error = words[0] == "tap" ? Tap(string.Join(" ", words.Skip(1)))
+                : Swipe(string.Join(" ", words.Skip(1).Take(words.Length - 2)), words[words.Length - 1]);
+            if (error != null)
+            {
+                Console.WriteLine("? " + error);
+                return true;
+            }
+        }
+        else if (!Press(words[0]))
+        {
+            Console.WriteLine("? unknown button '" + words[0] + "'; buttons: " + string.Join(" ", ButtonNames()));
+            return true;
+        }
+        // On the field the play goes on: the keys file's waits time the next press.
+        if (CurrentContexts() != "eInGameContext")
+        {
+            Settle();
+        }
+        return !Application.isQuitting;
     }
 
     /// <summary>Loads the first scene and runs the boot until its screen settles.</summary>
@@ -218,22 +237,22 @@ public static class Program
 
     /// <summary>
     /// Runs frames until the screen has not changed for five seconds, or SettleFrames pass. A download
-    /// under way keeps the screen unsettled: it takes real time, and the frames here take next to none.
+    /// under way holds the next frame until it ends: it takes real time, and the frames here take next to
+    /// none, so what the keys meet does not hang on how long it takes.
     /// </summary>
     public static void Settle()
     {
         int still = 0;
         for (int i = 1; i <= SettleFrames && still < 150 && !Application.isQuitting; i++)
         {
+            while (Engine.IsFetching)
+            {
+                System.Threading.Thread.Sleep(1);
+            }
             Engine.RunFrame();
             if (i % LookEvery == 0)
             {
                 still = PrintScreen() ? 0 : still + LookEvery;
-            }
-            if (Engine.IsFetching)
-            {
-                still = 0;
-                System.Threading.Thread.Sleep(1);
             }
         }
     }

@@ -137,6 +137,13 @@ static class Scene
         // The home run sequence's scores: the previous and the new, away and home.
         HomeRunSequenceVariables homeRun = Variables<HomeRunSequenceVariables>("UIHomeRunSequencePrefab");
         Set(homeRun, "_teamScores", new[] { "PrevAway", "PrevHome", "NewAway", "NewHome" }.Select(score => Child<UILabel>(homeRun.gameObject, score + "Score")).ToArray());
+        // Its 2D animation, and the 3D set piece whose animation cues it.
+        Animator(homeRun, "_homeRunSequenceAnimators", "HomeRunSequence");
+        HomeRunSetPiece setPiece = Child<HomeRunSetPiece>(homeRun.gameObject, "HomeRunSetPiece");
+        setPiece.gameObject.AddComponent<CutsceneAnimationCallback>();
+        setPiece.gameObject.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/HomeRunSetPiece");
+        Set(homeRun, "_homeRunSetPiece", setPiece);
+        Set(homeRun, "_labelContainers", new[] { "Away", "Home" }.Select(side => new GameObject(side + "Scores")).ToArray());
     }
 
     static void Prefab(string name, string variablesName)

@@ -160,13 +160,17 @@ namespace GFContextLib
             return true;
         }
 
+        private bool _enterStarted;
+
         internal GFAsyncTask StartTask(GFContextAction aAction, uint aTask)
         {
             switch (aAction)
             {
                 case GFContextAction.eEnter:
+                    _enterStarted = true;
                     return Enter(aTask);
                 case GFContextAction.eLeave:
+                    _enterStarted = false;
                     return Leave(aTask);
                 case GFContextAction.eFocus:
                     return Focus(aTask);
@@ -176,8 +180,13 @@ namespace GFContextLib
             return AsyncTaskMgr.DoneInstance;
         }
 
+        /// <summary>While its context enters, a component runs once its own entering has begun.</summary>
         internal void RunIfInScope(GFContextEnterStatus aEnterStatus, float aDeltaTime)
         {
+            if (aEnterStatus == GFContextEnterStatus.eEntering && !_enterStarted)
+            {
+                return;
+            }
             GFContextRunScope scope = 0;
             switch (aEnterStatus)
             {

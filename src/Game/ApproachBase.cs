@@ -3,7 +3,8 @@ namespace Game
     /// <summary>
     /// The runner's arrival at a base: the approach animation (stride, stretch or slide) carries
     /// him onto the bag; once he is on it, or the animation is done, the target counts as
-    /// reached and the runner's OnTargetReached settles him on the base.
+    /// reached and the runner's OnTargetReached settles him on the base. A runner sent back from
+    /// his lead is carried back by the lead-off animation itself, so he is settled at once.
     /// </summary>
     public class ApproachBase : RunnerAction
     {
@@ -51,7 +52,8 @@ namespace Game
             }
 
             bool onBase = (Runner.GetXZPosition() - ActionTarget).magnitude <= kOnBaseDistance;
-            bool approachDone = Runner.StateApproachBaseStatus.CurrentAnimationStatus == eAnimationStatus.Finished;
+            bool approachDone = Runner.StateApproachBaseStatus.CurrentAnimationStatus == eAnimationStatus.Finished
+                || Runner.GetComponent<RunnerStateMachine>().GetCurrentState() is RunnerStateLeadOff;
 
             if (onBase || approachDone)
             {

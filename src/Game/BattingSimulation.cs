@@ -8,8 +8,8 @@ namespace Game
     /// about the batter through the swing coverage angle in the time between the swing animation's
     /// start and end delays, from the swing's start (as the computer batter times it), square to the
     /// pitch at mid-swing; a bunt holds the bat square to the pitch. Each
-    /// update places the bat and checks whether the ball's path since the last update crossed it
-    /// (widened by the difficulty's contact grace). On contact the hit is rated and the ball is
+    /// update places the bat and checks whether the ball's path since the last update met the bat
+    /// as it turned meanwhile (widened by the difficulty's contact grace). On contact the hit is rated and the ball is
     /// hit: bunts through BuntHitCalculator; swings by where on the bat the ball met it (sweet spot
     /// = good, near it = okay, else bad), a hit type drawn from the batter's tendencies and a
     /// launch drawn from that hit type's ranges, sprayed by the swing's timing.
@@ -51,6 +51,7 @@ namespace Game
         private bool _hasHit;
         private bool _hasLastBallPosition;
         private Vector2 _lastBallPosition;
+        private float _lastBatAngle;
         private Vector2 _pivot;
         private Vector2 _square;
         private Vector2 _towardPitcher;
@@ -139,11 +140,13 @@ namespace Game
 
             Vector2 ball = _ball.GetXZPosition();
             Vector2 last = _hasLastBallPosition ? _lastBallPosition : ball;
+            float lastAngle = _hasLastBallPosition ? _lastBatAngle : angle;
             _lastBallPosition = ball;
+            _lastBatAngle = angle;
             _hasLastBallPosition = true;
 
-            // The bat meets the ball only in front of the batter, never once it has passed him.
-            if (!ManagerSingleton<BallGameModel>.Instance.WasBallPitched || _ball.IsHit || !BatIsLive() || Vector2.Dot(ball - _pivot, _towardPitcher) < 0.0f)
+            // The bat meets the ball only in front of the batter, never once it had passed him.
+            if (!ManagerSingleton<BallGameModel>.Instance.WasBallPitched || _ball.IsHit || !BatIsLive() || Vector2.Dot(last - _pivot, _towardPitcher) < 0.0f)
             {
                 return false;
             }
@@ -154,14 +157,17 @@ namespace Game
                 return false;
             }
 
-            Vector2 batBegin = _batter.SwingInfo.CurrentBatSegBegin;
-            Vector2 batEnd = _batter.SwingInfo.CurrentBatSegEnd;
             float reach = _kContactRadius * Mathf.Max(1.0f, ContactGraceFactor());
             Vector2 contactPoint;
-            if (!PathMeetsBat(last, ball, batBegin, batEnd, reach, out contactPoint))
+            if (!PathMeetsBat(last, ball, lastAngle, ref angle, reach, out contactPoint, ref ball))
             {
                 return false;
             }
+            // The ball leaves the bat from where they met, not from where its path went on to.
+            _ball.SetPosition(new Vector3(ball.x, height, ball.y));
+            PlaceBat(angle);
+            Vector2 batBegin = _batter.SwingInfo.CurrentBatSegBegin;
+            Vector2 batEnd = _batter.SwingInfo.CurrentBatSegEnd;
 
             _hasHit = true;
             if (_swingType == BatConstants.SwingType.Bunt)
@@ -298,10 +304,19 @@ namespace Game
         /// </summary>
         private void PlaceBat(float angle)
         {
+            Vector2 begin;
+            Vector2 end;
+            BatSegment(angle, out begin, out end);
+            _batter.SwingInfo.CurrentBatSegBegin = begin;
+            _batter.SwingInfo.CurrentBatSegEnd = end;
+        }
+
+        private void BatSegment(float angle, out Vector2 begin, out Vector2 end)
+        {
             Vector2 direction = (_square * Mathf.Cos(angle) + _towardPitcher * Mathf.Sin(angle)).normalized;
             BatConstants bat = ManagerSingleton<BallGameModel>.Instance.BatConstants;
-            _batter.SwingInfo.CurrentBatSegBegin = _pivot + direction * bat.BatHandleLength;
-            _batter.SwingInfo.CurrentBatSegEnd = _pivot + direction * (bat.BatHandleLength + bat.BatLength);
+            begin = _pivot + direction * bat.BatHandleLength;
+            end = _pivot + direction * (bat.BatHandleLength + bat.BatLength);
         }
 
         private float ContactGraceFactor()
@@ -310,25 +325,37 @@ namespace Game
         }
 
         /// <summary>
-        /// Whether the ball's path from last to now came within reach of the bat; contactPoint is
-        /// the nearest point of the bat.
+        /// Whether the ball's path from last to now came within reach of the bat turning from
+        /// fromAngle to angle meanwhile; angle becomes the bat's angle, ball the ball's place and
+        /// contactPoint the nearest point of the bat at the closest moment.
         /// </summary>
-        private static bool PathMeetsBat(Vector2 from, Vector2 to, Vector2 batBegin, Vector2 batEnd, float reach, out Vector2 contactPoint)
+        private bool PathMeetsBat(Vector2 from, Vector2 to, float fromAngle, ref float angle, float reach, out Vector2 contactPoint, ref Vector2 ball)
         {
             float bestDistance = float.MaxValue;
-            contactPoint = batBegin;
+            float bestAngle = angle;
+            Vector2 bestBall = ball;
+            contactPoint = Vector2.zero;
             const int kSamples = 8;
             for (int i = 0; i <= kSamples; ++i)
             {
-                Vector2 ball = from + (to - from) * (i / (float)kSamples);
-                Vector2 nearest = NearestOnSegment(ball, batBegin, batEnd);
-                float distance = (ball - nearest).magnitude;
+                float t = i / (float)kSamples;
+                Vector2 point = from + (to - from) * t;
+                float batAngle = Mathf.Lerp(fromAngle, angle, t);
+                Vector2 batBegin;
+                Vector2 batEnd;
+                BatSegment(batAngle, out batBegin, out batEnd);
+                Vector2 nearest = NearestOnSegment(point, batBegin, batEnd);
+                float distance = (point - nearest).magnitude;
                 if (distance < bestDistance)
                 {
                     bestDistance = distance;
+                    bestAngle = batAngle;
+                    bestBall = point;
                     contactPoint = nearest;
                 }
             }
+            angle = bestAngle;
+            ball = bestBall;
             return bestDistance <= reach;
         }
 

@@ -158,8 +158,8 @@ namespace Game
         Runner.SetRunningAnimationSpeedDirect(walkSpeed);
         Runner.PlayAnim(OffAnimHelper.AnimType.CasualLocomotionState);
       }
-      // live ball play
-      else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
+      // dead ball play: runners walk
+      else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType != eDeadBallType.None)
       {
         // When already swinging to run, the root-motion path owns the movement, so casual
         // locomotion stays off and only the clip speed is lowered.
@@ -392,7 +392,7 @@ namespace Game
       }
 
       // Reaching the running clip means the scripted root-motion intro has ended; control then
-      // switches to casual locomotion, or to plain steering in a dead ball without walking.
+      // switches to casual locomotion when walking or in a dead ball, or else to plain steering.
       if (Runner.IsAnimPlaying(OffAnimHelper.RunningStateTagHash))
       {
         StopRootMotionControlled();
@@ -402,7 +402,7 @@ namespace Game
           _casualLocomotion = true;
           Runner.Mecanim.applyRootMotion = true;
         }
-        else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
+        else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType != eDeadBallType.None)
         {
           _casualLocomotion = true;
           Runner.Mecanim.applyRootMotion = true;

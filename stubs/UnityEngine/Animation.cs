@@ -24,6 +24,12 @@ namespace UnityEngine
             public float length = 1f;
             public bool loop;
             public string next;
+            /// <summary>The clip's root motion, applied to the animator's object while applyRootMotion is set: a
+            /// forward speed (m/s, times the float parameter rootSpeedParameter when one is named) and a turn about
+            /// the vertical (the degrees held by the float parameter rootTurnParameter, over the state's length).</summary>
+            public float rootSpeed;
+            public string rootSpeedParameter;
+            public string rootTurnParameter;
             public List<Condition> when = new List<Condition>();
             public List<Event> events = new List<Event>();
         }
@@ -162,6 +168,7 @@ namespace UnityEngine
             {
                 if ((e.time > before || before == 0f && e.time == 0f) && e.time <= _stateTime) Send(e);
             }
+            if (applyRootMotion) ApplyRootMotion(_state, deltaTime);
             if (_stateTime >= _state.length)
             {
                 if (_state.loop) _stateTime -= _state.length;
@@ -170,6 +177,16 @@ namespace UnityEngine
                     EnterControllerState(_controller.Find(_state.next));
                     _next = _states[0];
                 }
+            }
+        }
+
+        private void ApplyRootMotion(RuntimeAnimatorController.State state, float deltaTime)
+        {
+            float forward = state.rootSpeed * (state.rootSpeedParameter != null ? Get(StringToHash(state.rootSpeedParameter), 0f) : 1f);
+            if (forward != 0f) transform.position += transform.forward * (forward * deltaTime);
+            if (state.rootTurnParameter != null && state.length > 0f)
+            {
+                transform.rotation = Quaternion.AngleAxis(Get(StringToHash(state.rootTurnParameter), 0f) * deltaTime / state.length, Vector3.up) * transform.rotation;
             }
         }
 
