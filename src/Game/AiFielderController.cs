@@ -76,7 +76,12 @@ namespace Game
                 }
                 else if (ListOutOpportunities.Exists(o => o.OutType != OutOpportunity.eOutType.None))
                 {
-                    // The fielder makes the out himself (runs to the base or tags).
+                    // The fielder makes the out himself: he runs to the base, where he touches it or
+                    // tags the runner.
+                    if (Fielder.CurrentAction == null)
+                    {
+                        model.DispatchRunDownDefendBase(Fielder.DefensivePosition, ListOutOpportunities.Find(o => o.OutType != OutOpportunity.eOutType.None).TargetBase.BaseType);
+                    }
                     return;
                 }
                 else

@@ -4,17 +4,20 @@ namespace Game
     /// The runner's arrival at a base: the approach animation (stride, stretch or slide) carries
     /// him onto the bag; once he is on it, or the animation is done, the target counts as
     /// reached and the runner's OnTargetReached settles him on the base. A runner sent back from
-    /// his lead is carried back by the lead-off animation itself, so he is settled at once.
+    /// his lead is carried back by the lead-off animation itself, so he is settled at once; one sent
+    /// back to his base (no target base) touches the base he approached.
     /// </summary>
     public class ApproachBase : RunnerAction
     {
         private const float kOnBaseDistance = 0.1f;
 
         private bool _targetReached;
+        private Base _base;
 
         public ApproachBase(Runner runner, Base approachingBase, bool pickoff)
             : base(runner, ManagerSingleton<BallGameModel>.Instance.PlayLocation, runner.RunnerController, null)
         {
+            _base = approachingBase;
             ActionTarget = approachingBase.RunnerPosition.ToVector2XZ();
             runner.StateApproachBaseStatus.Reset();
 
@@ -58,6 +61,12 @@ namespace Game
             if (onBase || approachDone)
             {
                 _targetReached = true;
+                // A runner sent back to his base (no target base) touches the base he approached.
+                if (Runner.TargetBase == null)
+                {
+                    Runner.SetPosition(_base.RunnerPosition);
+                    Runner.DispatchBaseTouched(_base);
+                }
                 DispatchTargetReached();
             }
         }

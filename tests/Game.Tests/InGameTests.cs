@@ -49,5 +49,56 @@ namespace Game.Tests
             Assert.Contains("0-1", counts);
             Assert.Contains("0-2", counts);
         }
+
+        [Fact]
+        public void AnExhibitionPlaysToItsGameOverAndBackToTheMenus()
+        {
+            BallGameModel model = StartExhibition();
+            // The user pitches in turn and swings at each pitch as it nears the plate.
+            var sidesThatHit = new HashSet<InningSide>();
+            bool swung = false;
+            for (int frame = 0; frame < 40000 && !model.IsGameOver; frame++)
+            {
+                if (frame % 40 == 0)
+                {
+                    Program.Press("Pitching_Pitch");
+                }
+                else if (!swung && model.Baseball != null && model.Baseball.CurrentState == Baseball.BallState.Pitched && model.Baseball.GetPosition().magnitude < 9f)
+                {
+                    Program.Press("Batting_Swing");
+                    swung = true;
+                }
+                else
+                {
+                    Engine.RunFrame();
+                }
+                swung &= model.WasBallPitched;
+                if (model.WasBallHit)
+                {
+                    sidesThatHit.Add(model.InningSide);
+                }
+            }
+            Assert.True(model.IsGameOver);
+            Assert.Equal(2, sidesThatHit.Count);
+            // The trial game lasts 3 innings (a tie ends it too).
+            Assert.Equal(2u, model.Inning);
+
+            // The final score waits for Select; then the post-game stats, and the trial's upsell screen.
+            Harness.RunUntil(() => model.State == eBallGameState.Outro);
+            for (int i = 0; i < 300; i++)
+            {
+                Engine.RunFrame();
+            }
+            Program.Press("Select");
+            Harness.RunUntil(() => Program.CurrentContexts() == "ePostGameStatsContext");
+            Program.Settle();
+            Program.Press("Select");
+            Harness.RunUntil(() => Program.CurrentContexts() == "eUpsellScreenInGameContext");
+            Program.Settle();
+            Program.Press("Back");
+            Program.Settle();
+            Assert.Equal("eXblaMainMenuContext", Program.CurrentContexts());
+            Assert.Equal("MainMenu_RBI15", Application.loadedLevelName);
+        }
     }
 }
