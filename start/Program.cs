@@ -110,7 +110,7 @@ public static class Program
     };
 
     /// <summary>
-    /// Presses a controller button (or pushes the pad) for two frames, as a short press, through the
+    /// Presses a controller button (or pushes the pad) for two frames, as a short press (the swing longer), through the
     /// game's input layer, then lets it go for a frame. False for a name the mapping does not have.
     /// </summary>
     public static bool Press(string name)
@@ -128,7 +128,8 @@ public static class Program
             return false;
         }
         string inputName = InputUtils.GetInputName(button, (int)GameFramework.Device.UnityInputDevice1);
-        for (int i = 0; i < 2; i++)
+        // A swing is held through its first part, as a player swings (one let go sooner is checked).
+        for (int i = 0; i < (button == InputUtils.eInput.Batting_Swing ? 6 : 2); i++)
         {
             InputManagerAbstractionLayer.Instance.AddInput(inputName, power);
             Engine.RunFrame();

@@ -286,7 +286,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Bunts are live throughout; swings only while the bat is moving.
+        /// Bunts are live throughout; swings only while the bat is moving, and the user's only once
+        /// his swing can no longer be checked.
         /// </summary>
         private bool BatIsLive()
         {
@@ -295,7 +296,8 @@ namespace Game
                 return true;
             }
             SwingContext swing = ManagerSingleton<BallGameModel>.Instance.SwingContext;
-            return _swingTime <= swing.SwingAnimEndDelay - swing.SwingAnimStartDelay;
+            return _swingTime <= swing.SwingAnimEndDelay - swing.SwingAnimStartDelay
+                && !(_batter.BatterController is UserBatterController && _batter.BatterController.IsAbortable());
         }
 
         /// <summary>
