@@ -68,19 +68,20 @@ namespace Game
             {
                 CreateOutOpportunities();
                 List<OutOpportunity> outs = ListOutOpportunities.FindAll(o => o.OutType == OutOpportunity.eOutType.ThrowToBase && o.TargetBase != null);
+                OutOpportunity ownOut = ListOutOpportunities.Find(o => o.OutType != OutOpportunity.eOutType.None);
 
                 if (outs.Count > 0)
                 {
                     outs.Sort(OutOpportunity.CompareRunnerLead);
                     location = GetBestOutOpportunity(outs).TargetBase.Type;
                 }
-                else if (ListOutOpportunities.Exists(o => o.OutType != OutOpportunity.eOutType.None))
+                else if (ownOut != null)
                 {
                     // The fielder makes the out himself: he runs to the base, where he touches it or
                     // tags the runner.
                     if (Fielder.CurrentAction == null)
                     {
-                        model.DispatchRunDownDefendBase(Fielder.DefensivePosition, ListOutOpportunities.Find(o => o.OutType != OutOpportunity.eOutType.None).TargetBase.BaseType);
+                        model.DispatchRunDownDefendBase(Fielder.DefensivePosition, ownOut.TargetBase.BaseType);
                     }
                     return;
                 }
