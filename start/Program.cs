@@ -364,6 +364,14 @@ public static class Program
             Animator camerasAnimator = Scene.Child<Animator>(stadium, "Cameras");
             camerasAnimator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/FrontEndCameras");
             Scene.Set(frontEnd, "_animationController", new[] { stadiumAnimator, camerasAnimator });
+            // The front end's team assets (the game on the field clears them), one an eTeam in its
+            // order; their logos are blank.
+            Scene.Set(ManagerSingleton<TeamAssets>.Instance, "_teams", Enumerable.Range(0, (int)eTeam.Count).Select(team =>
+            {
+                SingleTeamAssets assets = new SingleTeamAssets();
+                Scene.Set(assets, "_team", (eTeam)team);
+                return assets;
+            }).ToList());
         });
     }
 }

@@ -144,6 +144,19 @@ static class Scene
         setPiece.gameObject.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/HomeRunSetPiece");
         Set(homeRun, "_homeRunSetPiece", setPiece);
         Set(homeRun, "_labelContainers", new[] { "Away", "Home" }.Select(side => new GameObject(side + "Scores")).ToArray());
+        // The newspaper's box score: a row a side (its name; the innings' runs, then runs, hits and
+        // errors; its batting stats) and the innings' numbers.
+        NewsPaperVariables newsPaper = Variables<NewsPaperVariables>("UINewsPaperPrefab");
+        Set(newsPaper, "_teamInformationRows", new[] { "Home", "Away" }.Select(side => new NewsPaperView.NewsPaperTeamRow
+        {
+            TeamNames = Labels(newsPaper, side + "Name", 1), Scores = Labels(newsPaper, side + "Score", 12), Stats = Labels(newsPaper, side + "Stat", 9)
+        }).ToList());
+        Set(newsPaper, "_inningNumbers", Labels(newsPaper, "Inning", 9).ToArray());
+    }
+
+    static System.Collections.Generic.List<UILabel> Labels(Component parent, string name, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => Child<UILabel>(parent.gameObject, name + i)).ToList();
     }
 
     static void Prefab(string name, string variablesName)

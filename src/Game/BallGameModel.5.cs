@@ -506,6 +506,7 @@ namespace Game
 			}
 
 			_officialScorer.OnGameOver(gameEndType, wonSide, updateProgress);
+			FillLastGameStatistics();
 			SyncScoreboard();
 
 			OnGameOver(GetWinningTeam(), _forfeitType);

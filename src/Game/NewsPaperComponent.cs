@@ -40,10 +40,10 @@ namespace Game
         {
             switch (eventId)
             {
-                // Prompts are cleared before the request to go to the News context.
+                // Prompts are cleared before the request to go back to the mode menu.
                 case UIEventID.eNavContinue:
                     UIScreenFactory.NewsPaperViewInstance.RemoveAllPrompts();
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eNewsPaperContext, 0, UIScreenFactory.NewsPaperViewInstance.PrimaryDevice, true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, UIScreenFactory.NewsPaperViewInstance.PrimaryDevice, true);
                     break;
             }
         }

@@ -196,8 +196,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Credits the pitchers of record once the game is over (not again for a saved game that
-        /// was already counted).
+        /// Credits the pitchers of record and records the game in the user's progress once the
+        /// game is over (not again for a saved game that was already counted).
         /// </summary>
         public void OnGameOver(BallGameModel.eGameOverType gameOverType, TeamSide winningSide, bool updateProgress)
         {
@@ -224,16 +224,49 @@ namespace Game
             IncreasePitchingStat(winners, winningSide, winning, PitchingResults.CumulativeStats.Win);
             IncreasePitchingStat(losers, winningSide.OtherSide(), losing, PitchingResults.CumulativeStats.Loss);
             IncreasePitchingStat(winners, winningSide, saving, PitchingResults.CumulativeStats.Save);
+
+            RecordProgress(saving != null ? saving.PlayerData.Id : kNoPitcher);
         }
 
         /// <summary>
-        /// Sets the pitchers of record for the win and the loss (also how a client receives the
+        /// A season or postseason game's result and its players' lines go to the user's progress,
+        /// as the simulated games' do.
+        /// </summary>
+        private void RecordProgress(int savingPitcherId)
+        {
+            GameSetup gameSetup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+            SaveGame.GameProgress progress = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress;
+            LWGameScore score = new LWGameScore(_score.GetTotalTeamRuns(TeamSide.Home), _score.GetTotalTeamRuns(TeamSide.Away));
+            eTeam homeTeam = gameSetup.GetTeam(TeamSide.Home);
+            eTeam awayTeam = gameSetup.GetTeam(TeamSide.Away);
+            switch (gameSetup.GameMode)
+            {
+                case eGameMode.Franchise:
+                    Season season = progress.Franchise.CurrentSeason;
+                    season.UpdateStatsFromGame(homeTeam, gameSetup.GetTeamPlayerStats(TeamSide.Home));
+                    season.UpdateStatsFromGame(awayTeam, gameSetup.GetTeamPlayerStats(TeamSide.Away));
+                    season.ApplyUserGameResult(score, WinningPitcherId, LosingPitcherId, savingPitcherId);
+                    progress.Franchise.ApplyUserGameResult(score);
+                    break;
+                case eGameMode.Postseason:
+                    progress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(homeTeam).UpdatePlayerStats(gameSetup.GetTeamPlayerStats(TeamSide.Home), false);
+                    progress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(awayTeam).UpdatePlayerStats(gameSetup.GetTeamPlayerStats(TeamSide.Away), false);
+                    progress.StandalonePostseason.ApplyUserGameResult(new GameResult(score.WinningSide == TeamSide.Home), WinningPitcherId, LosingPitcherId, savingPitcherId);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Sets the pitchers of record, here and on the model (also how a client receives the
         /// server's choice); the save is credited in OnGameOver.
         /// </summary>
         public void ChangeWinningPitcher(TeamSide winningSide, LineupCard.PitcherEntry winning, LineupCard.PitcherEntry losing, LineupCard.PitcherEntry saving)
         {
             WinningPitcherId = winning != null ? winning.PlayerData.Id : kNoPitcher;
             LosingPitcherId = losing != null ? losing.PlayerData.Id : kNoPitcher;
+            _model.WinPitcherId = WinningPitcherId;
+            _model.LosePitcherId = LosingPitcherId;
+            _model.SavePitcherId = saving != null ? saving.PlayerData.Id : kNoPitcher;
         }
 
         /// <summary>

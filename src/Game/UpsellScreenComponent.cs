@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Game {
 /// <summary>
-/// Timed upsell screen: after 20 s of focus the application quits; back returns to the main menu.
+/// Timed upsell screen: after 20 s of focus the application quits; back goes on to the context it was given.
 /// </summary>
 public class UpsellScreenComponent : MultiplayerManagerCallbackListenerComponent
 {
@@ -110,7 +110,7 @@ public class UpsellScreenComponent : MultiplayerManagerCallbackListenerComponent
 					_shouldReactivateLogoCamera = true;
 				}
 
-				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eXblaMainMenuContext, 0, device);
+				ContextMgr.RequestContextTransition((uint)_prevContext, 0, device);
 				_task = null;
 				break;
 			case UIEventID.eNavContinue:

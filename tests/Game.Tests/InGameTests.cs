@@ -13,7 +13,13 @@ namespace Game.Tests
         internal static BallGameModel StartExhibition()
         {
             BootTests.BootToTopMenu();
-            foreach (string button in new[] { "Select", "Select", "RightBumper", "Select" })
+            return EnterGame("Select", "Select", "RightBumper", "Select");
+        }
+
+        /// <summary>Presses the buttons up to the game's start, then Start Game, and runs until the game plays.</summary>
+        static BallGameModel EnterGame(params string[] buttons)
+        {
+            foreach (string button in buttons)
             {
                 Program.Press(button);
                 Program.Settle();
@@ -26,6 +32,50 @@ namespace Game.Tests
             }
             Assert.Equal("eInGameContext", Program.CurrentContexts());
             return ManagerSingleton<BallGameModel>.Instance;
+        }
+
+        /// <summary>
+        /// The user pitches in turn and swings at each pitch as it nears the plate until the game is
+        /// over; then the final score (left with Select) and the post-game stats, left with Select.
+        /// Returns the sides that put a ball in play.
+        /// </summary>
+        static HashSet<InningSide> PlayToPostGameStatsAndLeave(BallGameModel model)
+        {
+            var sidesThatHit = new HashSet<InningSide>();
+            bool swung = false;
+            for (int frame = 0; frame < 40000 && !model.IsGameOver; frame++)
+            {
+                if (frame % 40 == 0)
+                {
+                    Program.Press("Pitching_Pitch");
+                }
+                else if (!swung && model.Baseball != null && model.Baseball.CurrentState == Baseball.BallState.Pitched && model.Baseball.GetPosition().magnitude < 12f)
+                {
+                    Program.Press("Batting_Swing");
+                    swung = true;
+                }
+                else
+                {
+                    Engine.RunFrame();
+                }
+                swung &= model.WasBallPitched;
+                if (model.WasBallHit)
+                {
+                    sidesThatHit.Add(model.InningSide);
+                }
+            }
+            Assert.True(model.IsGameOver);
+
+            Harness.RunUntil(() => model.State == eBallGameState.Outro);
+            for (int i = 0; i < 300; i++)
+            {
+                Engine.RunFrame();
+            }
+            Program.Press("Select");
+            Harness.RunUntil(() => Program.CurrentContexts() == "ePostGameStatsContext");
+            Program.Settle();
+            Program.Press("Select");
+            return sidesThatHit;
         }
 
         [Fact]
@@ -54,51 +104,46 @@ namespace Game.Tests
         public void AnExhibitionPlaysToItsGameOverAndBackToTheMenus()
         {
             BallGameModel model = StartExhibition();
-            // The user pitches in turn and swings at each pitch as it nears the plate.
-            var sidesThatHit = new HashSet<InningSide>();
-            bool swung = false;
-            for (int frame = 0; frame < 40000 && !model.IsGameOver; frame++)
-            {
-                if (frame % 40 == 0)
-                {
-                    Program.Press("Pitching_Pitch");
-                }
-                else if (!swung && model.Baseball != null && model.Baseball.CurrentState == Baseball.BallState.Pitched && model.Baseball.GetPosition().magnitude < 12f)
-                {
-                    Program.Press("Batting_Swing");
-                    swung = true;
-                }
-                else
-                {
-                    Engine.RunFrame();
-                }
-                swung &= model.WasBallPitched;
-                if (model.WasBallHit)
-                {
-                    sidesThatHit.Add(model.InningSide);
-                }
-            }
-            Assert.True(model.IsGameOver);
+            HashSet<InningSide> sidesThatHit = PlayToPostGameStatsAndLeave(model);
             Assert.NotEmpty(sidesThatHit);
             // The trial game lasts 3 innings (a tie ends it too).
             Assert.Equal(2u, model.Inning);
 
-            // The final score waits for Select; then the post-game stats, and the trial's upsell screen.
-            Harness.RunUntil(() => model.State == eBallGameState.Outro);
-            for (int i = 0; i < 300; i++)
-            {
-                Engine.RunFrame();
-            }
-            Program.Press("Select");
-            Harness.RunUntil(() => Program.CurrentContexts() == "ePostGameStatsContext");
-            Program.Settle();
-            Program.Press("Select");
+            // After the post-game stats, the trial's upsell screen.
             Harness.RunUntil(() => Program.CurrentContexts() == "eUpsellScreenInGameContext");
             Program.Settle();
             Program.Press("Back");
             Program.Settle();
-            Assert.Equal("eXblaMainMenuContext", Program.CurrentContexts());
+            // Back goes on to the newspaper, over the menus' scene: the headline and the box score of the game.
+            Assert.Equal("eNewsPaperContext", Program.CurrentContexts());
             Assert.Equal("MainMenu_RBI15", Application.loadedLevelName);
+            int homeRuns = model.Score.GetTotalTeamRuns(TeamSide.Home), awayRuns = model.Score.GetTotalTeamRuns(TeamSide.Away);
+            Assert.Contains(Program.Labels(), label => label.EndsWith(System.Math.Max(homeRuns, awayRuns) + "-" + System.Math.Min(homeRuns, awayRuns)));
+            Program.Press("Select");
+            Program.Settle();
+            Assert.Equal("eMainMenuContext", Program.CurrentContexts());
+        }
+
+        [Fact]
+        public void ASeasonGamesResultGoesToTheSeasonShownInTheHub()
+        {
+            SeasonScreensTests.ContinueSeasonToHub();
+            Franchise franchise = Harness.MainUser.GameProgress.Franchise;
+            int gamesPlayed = franchise.CurrentSeason.GamesPlayed;
+            // Play Game, Next on the teams, the pitcher, Start Game on the popup.
+            BallGameModel model = EnterGame("Select", "RightBumper", "Select");
+            // The season's game is shortened to one inning (the game's length is the game setup's).
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            PlayToPostGameStatsAndLeave(model);
+
+            // Leaving the post-game stats simulates up to the next game, saves and shows the hub.
+            Harness.RunUntil(() => Program.CurrentContexts() == "eSeasonHubContext");
+            Assert.Equal(gamesPlayed + 1, franchise.CurrentSeason.GamesPlayed);
+            Assert.Equal(1, franchise.GamesWon + franchise.GamesLost);
+            // The hub's division table: Boston's wins and losses.
+            List<string> labels = Program.Labels();
+            int boston = labels.LastIndexOf("BEACONS");
+            Assert.Equal(franchise.GamesWon + " " + franchise.GamesLost, labels[boston + 1] + " " + labels[boston + 2]);
         }
     }
 }

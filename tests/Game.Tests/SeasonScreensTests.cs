@@ -32,7 +32,7 @@ namespace Game.Tests
         }
 
         /// <summary>A saved season (games simulated up to the user's first), continued from the mode menu.</summary>
-        private static void ContinueSeasonToHub()
+        internal static void ContinueSeasonToHub()
         {
             BootToModeMenu(true);
             Harness.NewFranchise(eSeasonType.Short, eTeam.Boston);
