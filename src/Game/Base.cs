@@ -71,5 +71,16 @@ namespace Game
         {
             return transform.position;
         }
+
+        /// <summary>
+        /// A base is made by the player factory, which hears of its end as of its other instances'.
+        /// </summary>
+        void OnDestroy()
+        {
+            if (ManagerSingleton<PlayerFactory>.IsValid())
+            {
+                ManagerSingleton<PlayerFactory>.Instance.OnInstanceDestroyed(this);
+            }
+        }
     }
 }

@@ -36,10 +36,9 @@ namespace Game.Tests
 
         /// <summary>
         /// The user pitches in turn and swings at each pitch as it nears the plate until the game is
-        /// over; then the final score (left with Select) and the post-game stats, left with Select.
-        /// Returns the sides that put a ball in play.
+        /// over. Returns the sides that put a ball in play.
         /// </summary>
-        static HashSet<InningSide> PlayToPostGameStatsAndLeave(BallGameModel model)
+        static HashSet<InningSide> PlayToGameOver(BallGameModel model)
         {
             var sidesThatHit = new HashSet<InningSide>();
             bool swung = false;
@@ -65,7 +64,12 @@ namespace Game.Tests
                 }
             }
             Assert.True(model.IsGameOver);
+            return sidesThatHit;
+        }
 
+        /// <summary>The outro, the final score (left with Select) and the post-game stats, left with Select.</summary>
+        static void LeaveTheGameOver(BallGameModel model)
+        {
             Harness.RunUntil(() => model.State == eBallGameState.Outro);
             for (int i = 0; i < 300; i++)
             {
@@ -75,7 +79,6 @@ namespace Game.Tests
             Harness.RunUntil(() => Program.CurrentContexts() == "ePostGameStatsContext");
             Program.Settle();
             Program.Press("Select");
-            return sidesThatHit;
         }
 
         [Fact]
@@ -104,10 +107,11 @@ namespace Game.Tests
         public void AnExhibitionPlaysToItsGameOverAndBackToTheMenus()
         {
             BallGameModel model = StartExhibition();
-            HashSet<InningSide> sidesThatHit = PlayToPostGameStatsAndLeave(model);
-            Assert.NotEmpty(sidesThatHit);
+            Assert.NotEmpty(PlayToGameOver(model));
             // The trial game lasts 3 innings (a tie ends it too).
             Assert.Equal(2u, model.Inning);
+            GameScore score = model.Score;
+            LeaveTheGameOver(model);
 
             // After the post-game stats, the trial's upsell screen.
             Harness.RunUntil(() => Program.CurrentContexts() == "eUpsellScreenInGameContext");
@@ -117,7 +121,7 @@ namespace Game.Tests
             // Back goes on to the newspaper, over the menus' scene: the headline and the box score of the game.
             Assert.Equal("eNewsPaperContext", Program.CurrentContexts());
             Assert.Equal("MainMenu_RBI15", Application.loadedLevelName);
-            int homeRuns = model.Score.GetTotalTeamRuns(TeamSide.Home), awayRuns = model.Score.GetTotalTeamRuns(TeamSide.Away);
+            int homeRuns = score.GetTotalTeamRuns(TeamSide.Home), awayRuns = score.GetTotalTeamRuns(TeamSide.Away);
             Assert.Contains(Program.Labels(), label => label.EndsWith(System.Math.Max(homeRuns, awayRuns) + "-" + System.Math.Min(homeRuns, awayRuns)));
             Program.Press("Select");
             Program.Settle();
@@ -134,7 +138,8 @@ namespace Game.Tests
             BallGameModel model = EnterGame("Select", "RightBumper", "Select");
             // The season's game is shortened to one inning (the game's length is the game setup's).
             ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
-            PlayToPostGameStatsAndLeave(model);
+            PlayToGameOver(model);
+            LeaveTheGameOver(model);
 
             // Leaving the post-game stats simulates up to the next game, saves and shows the hub.
             Harness.RunUntil(() => Program.CurrentContexts() == "eSeasonHubContext");
