@@ -121,7 +121,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Advances the pending loads and saves; shared save objects are advanced once per user.
+        /// Advances the pending loads and saves, the modes' autosaves included; shared save objects
+        /// are advanced once per user.
         /// </summary>
         public void Execute()
         {
@@ -137,6 +138,10 @@ namespace Game
             {
                 SaveFileRosters.Execute();
             }
+            // The games in progress that the modes save and load on their own.
+            _gameProgress.Exhibition.Execute();
+            _gameProgress.Franchise.Execute();
+            _gameProgress.StandalonePostseason.Execute();
         }
 
         /// <summary>
