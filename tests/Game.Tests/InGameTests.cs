@@ -150,5 +150,27 @@ namespace Game.Tests
             int boston = labels.LastIndexOf("BEACONS");
             Assert.Equal(franchise.GamesWon + " " + franchise.GamesLost, labels[boston + 1] + " " + labels[boston + 2]);
         }
+
+        [Fact]
+        public void APostseasonGamesResultGoesToTheUsersSeriesShownInTheBracket()
+        {
+            // The postseason is open in trial mode.
+            SeasonScreensTests.BootToModeMenu(false);
+            Postseason postseason = Harness.MainUser.GameProgress.StandalonePostseason;
+            postseason.Setup(eTeam.Detroit, GlobalData.kFullRosterSize, eRosterType.Original);
+            postseason.GameHasStarted = true;
+            SeasonScreensTests.Press("Down");
+            SeasonScreensTests.Press("Select");
+            SeasonScreensTests.Press("Select");
+            Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
+            PostseasonSeries series = postseason.GetUserSeries();
+            BallGameModel model = EnterGame("Select", "RightBumper", "Select");
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            PlayToGameOver(model);
+            LeaveTheGameOver(model);
+
+            Harness.RunUntil(() => Program.CurrentContexts() == "eStandAlonePostSeasonBracketsContext");
+            Assert.Equal(1, series.GamesPlayed);
+        }
     }
 }

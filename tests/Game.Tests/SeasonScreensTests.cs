@@ -8,7 +8,7 @@ namespace Game.Tests
     /// </summary>
     public class SeasonScreensTests : HarnessTest
     {
-        private static void Press(string button, int times = 1)
+        internal static void Press(string button, int times = 1)
         {
             for (int i = 0; i < times; i++)
             {
@@ -18,7 +18,7 @@ namespace Game.Tests
         }
 
         /// <summary>Boots to the mode menu; Season is locked in trial, so a test may buy the full version itself.</summary>
-        private static void BootToModeMenu(bool buyFullVersion)
+        internal static void BootToModeMenu(bool buyFullVersion)
         {
             BootTests.BootToTopMenu();
             if (buyFullVersion)
