@@ -158,16 +158,19 @@ namespace Game
             }
 
             float reach = _kContactRadius * Mathf.Max(1.0f, ContactGraceFactor());
-            Vector2 contactPoint;
-            if (!PathMeetsBat(last, ball, lastAngle, ref angle, reach, out contactPoint, ref ball))
+            float meeting;
+            if (!PathMeetsBat(last, ball, lastAngle, angle, reach, out meeting))
             {
                 return false;
             }
             // The ball leaves the bat from where they met, not from where its path went on to.
+            ball = last + (ball - last) * meeting;
+            angle = Mathf.Lerp(lastAngle, angle, meeting);
             _ball.SetPosition(new Vector3(ball.x, height, ball.y));
             PlaceBat(angle);
             Vector2 batBegin = _batter.SwingInfo.CurrentBatSegBegin;
             Vector2 batEnd = _batter.SwingInfo.CurrentBatSegEnd;
+            Vector2 contactPoint = NearestOnSegment(ball, batBegin, batEnd);
 
             _hasHit = true;
             if (_swingType == BatConstants.SwingType.Bunt)
@@ -328,36 +331,27 @@ namespace Game
 
         /// <summary>
         /// Whether the ball's path from last to now came within reach of the bat turning from
-        /// fromAngle to angle meanwhile; angle becomes the bat's angle, ball the ball's place and
-        /// contactPoint the nearest point of the bat at the closest moment.
+        /// fromAngle to toAngle meanwhile; meeting is the fraction of the way at the closest moment.
         /// </summary>
-        private bool PathMeetsBat(Vector2 from, Vector2 to, float fromAngle, ref float angle, float reach, out Vector2 contactPoint, ref Vector2 ball)
+        private bool PathMeetsBat(Vector2 from, Vector2 to, float fromAngle, float toAngle, float reach, out float meeting)
         {
             float bestDistance = float.MaxValue;
-            float bestAngle = angle;
-            Vector2 bestBall = ball;
-            contactPoint = Vector2.zero;
+            meeting = 0.0f;
             const int kSamples = 8;
             for (int i = 0; i <= kSamples; ++i)
             {
                 float t = i / (float)kSamples;
                 Vector2 point = from + (to - from) * t;
-                float batAngle = Mathf.Lerp(fromAngle, angle, t);
                 Vector2 batBegin;
                 Vector2 batEnd;
-                BatSegment(batAngle, out batBegin, out batEnd);
-                Vector2 nearest = NearestOnSegment(point, batBegin, batEnd);
-                float distance = (point - nearest).magnitude;
+                BatSegment(Mathf.Lerp(fromAngle, toAngle, t), out batBegin, out batEnd);
+                float distance = (point - NearestOnSegment(point, batBegin, batEnd)).magnitude;
                 if (distance < bestDistance)
                 {
                     bestDistance = distance;
-                    bestAngle = batAngle;
-                    bestBall = point;
-                    contactPoint = nearest;
+                    meeting = t;
                 }
             }
-            angle = bestAngle;
-            ball = bestBall;
             return bestDistance <= reach;
         }
 
