@@ -67,6 +67,18 @@ namespace Game.Tests
             return sidesThatHit;
         }
 
+        /// <summary>
+        /// From a season hub: Play Game, Next on the teams, the pitcher, Start Game on the popup; the
+        /// game, shortened to one inning (the game's length is the game setup's), to its post-game stats.
+        /// </summary>
+        static void PlayAOneInningGameFromTheHub()
+        {
+            BallGameModel model = EnterGame("Select", "RightBumper", "Select");
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            PlayToGameOver(model);
+            LeaveTheGameOver(model);
+        }
+
         /// <summary>The outro, the final score (left with Select) and the post-game stats, left with Select.</summary>
         static void LeaveTheGameOver(BallGameModel model)
         {
@@ -134,12 +146,7 @@ namespace Game.Tests
             SeasonScreensTests.ContinueSeasonToHub();
             Franchise franchise = Harness.MainUser.GameProgress.Franchise;
             int gamesPlayed = franchise.CurrentSeason.GamesPlayed;
-            // Play Game, Next on the teams, the pitcher, Start Game on the popup.
-            BallGameModel model = EnterGame("Select", "RightBumper", "Select");
-            // The season's game is shortened to one inning (the game's length is the game setup's).
-            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
-            PlayToGameOver(model);
-            LeaveTheGameOver(model);
+            PlayAOneInningGameFromTheHub();
 
             // Leaving the post-game stats simulates up to the next game, saves and shows the hub.
             Harness.RunUntil(() => Program.CurrentContexts() == "eSeasonHubContext");
@@ -154,20 +161,8 @@ namespace Game.Tests
         [Fact]
         public void APostseasonGamesResultGoesToTheUsersSeriesShownInTheBracket()
         {
-            // The postseason is open in trial mode.
-            SeasonScreensTests.BootToModeMenu(false);
-            Postseason postseason = Harness.MainUser.GameProgress.StandalonePostseason;
-            postseason.Setup(eTeam.Detroit, GlobalData.kFullRosterSize, eRosterType.Original);
-            postseason.GameHasStarted = true;
-            SeasonScreensTests.Press("Down");
-            SeasonScreensTests.Press("Select");
-            SeasonScreensTests.Press("Select");
-            Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
-            PostseasonSeries series = postseason.GetUserSeries();
-            BallGameModel model = EnterGame("Select", "RightBumper", "Select");
-            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
-            PlayToGameOver(model);
-            LeaveTheGameOver(model);
+            PostseasonSeries series = SeasonScreensTests.ContinuePostseasonToHub().GetUserSeries();
+            PlayAOneInningGameFromTheHub();
 
             Harness.RunUntil(() => Program.CurrentContexts() == "eStandAlonePostSeasonBracketsContext");
             Assert.Equal(1, series.GamesPlayed);

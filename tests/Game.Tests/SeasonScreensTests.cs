@@ -8,7 +8,7 @@ namespace Game.Tests
     /// </summary>
     public class SeasonScreensTests : HarnessTest
     {
-        internal static void Press(string button, int times = 1)
+        private static void Press(string button, int times = 1)
         {
             for (int i = 0; i < times; i++)
             {
@@ -18,7 +18,7 @@ namespace Game.Tests
         }
 
         /// <summary>Boots to the mode menu; Season is locked in trial, so a test may buy the full version itself.</summary>
-        internal static void BootToModeMenu(bool buyFullVersion)
+        private static void BootToModeMenu(bool buyFullVersion)
         {
             BootTests.BootToTopMenu();
             if (buyFullVersion)
@@ -91,8 +91,8 @@ namespace Game.Tests
             Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
         }
 
-        [Fact]
-        public void ThePostseasonBracketShowsTheSeededTeams()
+        /// <summary>A started postseason (Detroit's), continued from the mode menu to its hub.</summary>
+        internal static Postseason ContinuePostseasonToHub()
         {
             // The postseason is open in trial mode.
             BootToModeMenu(false);
@@ -103,6 +103,13 @@ namespace Game.Tests
             Press("Select");
             Press("Select");
             Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
+            return postseason;
+        }
+
+        [Fact]
+        public void ThePostseasonBracketShowsTheSeededTeams()
+        {
+            Postseason postseason = ContinuePostseasonToHub();
             Assert.Contains("POSTSEASON BRACKET", Program.Labels());
 
             Press("Down");
