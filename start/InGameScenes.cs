@@ -401,12 +401,9 @@ public static class InGameScenes
         BoxCollider zone = strikeZone.AddComponent<BoxCollider>();
         zone.size = new Vector3(0.43f, 0.6f, 0.43f);
         Transform points = field.transform;
-        // The model that the menus made on first use gives way to this scene's own.
-        if (ManagerSingleton<BallGameModel>.IsValid())
-        {
-            UnityEngine.Object.DestroyImmediate(ManagerSingleton<BallGameModel>.Instance.gameObject);
-        }
-        NetworkObject<BallGameModel>("BallGameModel",
+        // The game's model lives from the bootstrap on, with what the menus gave it (the mode's autosave);
+        // each game's scene gives it the field's points.
+        object[] fields = {
             "_strikeZoneCollider", zone,
             "_fielderBasePositions", Points(points, "FielderBase", BasePositions),
             "_runnerBasePositions", Points(points, "RunnerBase", BasePositions),
@@ -415,13 +412,17 @@ public static class InGameScenes
             "_defaultUmpireTransforms", Points(points, "Umpire", UmpirePositions),
             "_leftHandedBatterPosition", Batter(points, "LeftHandedBatter", 0.9f * SimMathConstants.LeftOfHomePlate),
             "_rightHandedBatterPosition", Batter(points, "RightHandedBatter", -0.9f * SimMathConstants.LeftOfHomePlate),
-            "_cutoffAnchor", Point(points, "CutoffAnchor", Field(45f, 45f)));
-        // The game's flow: its state machine and states beside the model.
-        GameObject modelObject = ManagerSingleton<BallGameModel>.Instance.gameObject;
+            "_cutoffAnchor", Point(points, "CutoffAnchor", Field(45f, 45f)) };
+        for (int i = 0; i < fields.Length; i += 2)
+        {
+            Scene.Set(ManagerSingleton<BallGameModel>.Instance, (string)fields[i], fields[i + 1]);
+        }
+        // The game's flow: its state machine and states, which end with the scene.
+        GameObject flow = new GameObject("BallGameStateMachine");
         foreach (Type state in new[] { typeof(BallGameStateMachine), typeof(BallGameStateIntro), typeof(BallGameStatePlay), typeof(BallGameStateReset),
             typeof(BallGameStateBetweenHalfInning), typeof(BallGameStateOutro), typeof(BallGameStateRestoreInProgressGame) })
         {
-            modelObject.AddComponent(state);
+            flow.AddComponent(state);
         }
         NetworkObject<CameraManager>("CameraManager", "_cameraContainerPrefab", CameraRig());
         SceneObject<SimulationManager>("SimulationManager", false);

@@ -17,7 +17,7 @@ namespace Game
 		private PopupTransitionMap.ePopupTransition _transitionId;
 
 		public PopupFeedbackComponent()
-			: base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenEntered)
+			: base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenActive)
 		{
 
 		}

@@ -139,9 +139,9 @@ namespace Game
                 SaveFileRosters.Execute();
             }
             // The games in progress that the modes save and load on their own.
-            _gameProgress.Exhibition.Execute();
-            _gameProgress.Franchise.Execute();
-            _gameProgress.StandalonePostseason.Execute();
+            GameProgress.Exhibition.Execute();
+            GameProgress.Franchise.Execute();
+            GameProgress.StandalonePostseason.Execute();
         }
 
         /// <summary>

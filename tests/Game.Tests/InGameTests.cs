@@ -167,5 +167,44 @@ namespace Game.Tests
             Harness.RunUntil(() => Program.CurrentContexts() == "eStandAlonePostSeasonBracketsContext");
             Assert.Equal(1, series.GamesPlayed);
         }
+
+        [Fact]
+        public void AGameSavedAndQuitInProgressIsOfferedAndRestoredByTheStartScreen()
+        {
+            // Saving is the full version's: the test buys it, then the program starts again (the
+            // purchase holds); the start screen explains the save icon once, then Start.
+            BootTests.BootToTopMenu();
+            Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(GameFramework.Device.UnityInputDevice1, GameFramework.eUnlockableContentType.FullVersion);
+            Program.Settle();
+            Engine.Reset();
+            Program.Boot();
+            foreach (string button in new[] { "Select", "Start", "Select" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            BallGameModel model = EnterGame("Select", "Select", "RightBumper", "Select");
+            for (int i = 0; i < 6000 && model.InningSide == InningSide.Top; i++)
+            {
+                Engine.RunFrame();
+            }
+            Harness.RunUntil(() => model.State == eBallGameState.Play && model.IsPauseButtonPressAllowed);
+            // Pause, Save & Quit, Yes: the start screen offers the game saved as the bottom half began.
+            foreach (string button in new[] { "Start", "Down", "Down", "Select", "Left", "Select" })
+            {
+                Program.Press(button);
+                Engine.RunFrames(30);
+            }
+            Program.Settle();
+            Assert.Equal("eStartMenuContext + eGenericPopupContext", Program.CurrentContexts());
+            Assert.Contains("Game in Progress", Program.Labels());
+            Assert.Contains(Program.Labels(), label => label.EndsWith("Bottom 1st"));
+
+            // Continue Game, then OK to play ball: the game goes on from there.
+            BallGameModel restored = EnterGame("Select");
+            Harness.RunUntil(() => restored.State == eBallGameState.Play);
+            Assert.Equal(0u, restored.Inning);
+            Assert.Equal(InningSide.Bottom, restored.InningSide);
+        }
     }
 }
