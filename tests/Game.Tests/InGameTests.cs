@@ -16,6 +16,26 @@ namespace Game.Tests
             return EnterGame("Select", "Select", "RightBumper", "Select");
         }
 
+        /// <summary>
+        /// As StartExhibition, in the full version: the test buys it, then the program starts again
+        /// (the purchase holds; the session loads with saving on), and the start screen explains
+        /// the save icon once.
+        /// </summary>
+        static BallGameModel StartBoughtExhibition()
+        {
+            BootTests.BootToTopMenu();
+            Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(GameFramework.Device.UnityInputDevice1, GameFramework.eUnlockableContentType.FullVersion);
+            Program.Settle();
+            Engine.Reset();
+            Program.Boot();
+            foreach (string button in new[] { "Select", "Start", "Select" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            return EnterGame("Select", "Select", "RightBumper", "Select");
+        }
+
         /// <summary>Presses the buttons up to the game's start, then Start Game, and runs until the game plays.</summary>
         static BallGameModel EnterGame(params string[] buttons)
         {
@@ -171,19 +191,7 @@ namespace Game.Tests
         [Fact]
         public void AGameSavedAndQuitInProgressIsOfferedAndRestoredByTheStartScreen()
         {
-            // Saving is the full version's: the test buys it, then the program starts again (the
-            // purchase holds); the start screen explains the save icon once, then Start.
-            BootTests.BootToTopMenu();
-            Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(GameFramework.Device.UnityInputDevice1, GameFramework.eUnlockableContentType.FullVersion);
-            Program.Settle();
-            Engine.Reset();
-            Program.Boot();
-            foreach (string button in new[] { "Select", "Start", "Select" })
-            {
-                Program.Press(button);
-                Program.Settle();
-            }
-            BallGameModel model = EnterGame("Select", "Select", "RightBumper", "Select");
+            BallGameModel model = StartBoughtExhibition();
             for (int i = 0; i < 6000 && model.InningSide == InningSide.Top; i++)
             {
                 Engine.RunFrame();
@@ -205,6 +213,19 @@ namespace Game.Tests
             Harness.RunUntil(() => restored.State == eBallGameState.Play);
             Assert.Equal(0u, restored.Inning);
             Assert.Equal(InningSide.Bottom, restored.InningSide);
+        }
+
+        [Fact]
+        public void AGamePlayedToItsEndEarnsItsAchievements()
+        {
+            BallGameModel model = StartBoughtExhibition();
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            PlayToGameOver(model);
+            // Play Ball (a game played to its end), and the home team's stadium for Road Trip.
+            int[] achievements = Harness.MainUser.GameProgress.ConsoleAchievement.Achievements;
+            Assert.Equal(1, achievements[10]);
+            eTeam home = ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Home);
+            Assert.Equal(1 << (int)ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(home).Stadium, achievements[22]);
         }
     }
 }
