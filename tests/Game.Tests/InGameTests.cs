@@ -56,10 +56,12 @@ namespace Game.Tests
 
         /// <summary>
         /// The user pitches in turn and swings at each pitch as it nears the plate until the game is
-        /// over. Returns the sides that put a ball in play.
+        /// over, his fielders fielding automatically (as Options allow: an assisted fielder holds
+        /// the ball until the user throws). Returns the sides that put a ball in play.
         /// </summary>
         static HashSet<InningSide> PlayToGameOver(BallGameModel model)
         {
+            Harness.MainUser.Options.FieldingControlType = eFielderControlType.Automatic;
             var sidesThatHit = new HashSet<InningSide>();
             bool swung = false;
             for (int frame = 0; frame < 40000 && !model.IsGameOver; frame++)
