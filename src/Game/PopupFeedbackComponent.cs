@@ -16,6 +16,8 @@ namespace Game
 		private GFContextMgr.ContextTransition _popupTransition;
 		private PopupTransitionMap.ePopupTransition _transitionId;
 
+		// It runs while its context enters too: a popup may be answered before that ends (the game-ready
+		// popup of a continued game holds the in-game setup's entry).
 		public PopupFeedbackComponent()
 			: base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenActive)
 		{
