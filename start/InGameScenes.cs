@@ -74,13 +74,19 @@ public static class InGameScenes
                 field.SetValue(component, view);
             }
         }
+        Fields(component, fields);
+        Scene.Data(component);
+        holder.SetActive(true);
+        return component;
+    }
+
+    /// <summary>Sets the component's serialized fields from the (name, value) pairs.</summary>
+    static void Fields(Component component, params object[] fields)
+    {
         for (int i = 0; i < fields.Length; i += 2)
         {
             Scene.Set(component, (string)fields[i], fields[i + 1]);
         }
-        Scene.Data(component);
-        holder.SetActive(true);
-        return component;
     }
 
     /// <summary>
@@ -403,7 +409,7 @@ public static class InGameScenes
         Transform points = field.transform;
         // The game's model lives from the bootstrap on, with what the menus gave it (the mode's autosave);
         // each game's scene gives it the field's points.
-        object[] fields = {
+        Fields(ManagerSingleton<BallGameModel>.Instance,
             "_strikeZoneCollider", zone,
             "_fielderBasePositions", Points(points, "FielderBase", BasePositions),
             "_runnerBasePositions", Points(points, "RunnerBase", BasePositions),
@@ -412,11 +418,7 @@ public static class InGameScenes
             "_defaultUmpireTransforms", Points(points, "Umpire", UmpirePositions),
             "_leftHandedBatterPosition", Batter(points, "LeftHandedBatter", 0.9f * SimMathConstants.LeftOfHomePlate),
             "_rightHandedBatterPosition", Batter(points, "RightHandedBatter", -0.9f * SimMathConstants.LeftOfHomePlate),
-            "_cutoffAnchor", Point(points, "CutoffAnchor", Field(45f, 45f)) };
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            Scene.Set(ManagerSingleton<BallGameModel>.Instance, (string)fields[i], fields[i + 1]);
-        }
+            "_cutoffAnchor", Point(points, "CutoffAnchor", Field(45f, 45f)));
         // The game's flow: its state machine and states, which end with the scene.
         GameObject flow = new GameObject("BallGameStateMachine");
         foreach (Type state in new[] { typeof(BallGameStateMachine), typeof(BallGameStateIntro), typeof(BallGameStatePlay), typeof(BallGameStateReset),

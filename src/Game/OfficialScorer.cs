@@ -225,14 +225,14 @@ namespace Game
             IncreasePitchingStat(losers, winningSide.OtherSide(), losing, PitchingResults.CumulativeStats.Loss);
             IncreasePitchingStat(winners, winningSide, saving, PitchingResults.CumulativeStats.Save);
 
-            RecordProgress(saving != null ? saving.PlayerData.Id : kNoPitcher);
+            RecordProgress();
         }
 
         /// <summary>
         /// A season or postseason game's result and its players' lines go to the user's progress,
         /// as the simulated games' do.
         /// </summary>
-        private void RecordProgress(int savingPitcherId)
+        private void RecordProgress()
         {
             GameSetup gameSetup = ManagerSingleton<GlobalData>.Instance.GameSetup;
             SaveGame.GameProgress progress = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress;
@@ -245,13 +245,13 @@ namespace Game
                     Season season = progress.Franchise.CurrentSeason;
                     season.UpdateStatsFromGame(homeTeam, gameSetup.GetTeamPlayerStats(TeamSide.Home));
                     season.UpdateStatsFromGame(awayTeam, gameSetup.GetTeamPlayerStats(TeamSide.Away));
-                    season.ApplyUserGameResult(score, WinningPitcherId, LosingPitcherId, savingPitcherId);
+                    season.ApplyUserGameResult(score, WinningPitcherId, LosingPitcherId, _model.SavePitcherId);
                     progress.Franchise.ApplyUserGameResult(score);
                     break;
                 case eGameMode.Postseason:
                     progress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(homeTeam).UpdatePlayerStats(gameSetup.GetTeamPlayerStats(TeamSide.Home), false);
                     progress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(awayTeam).UpdatePlayerStats(gameSetup.GetTeamPlayerStats(TeamSide.Away), false);
-                    progress.StandalonePostseason.ApplyUserGameResult(new GameResult(score.WinningSide == TeamSide.Home), WinningPitcherId, LosingPitcherId, savingPitcherId);
+                    progress.StandalonePostseason.ApplyUserGameResult(new GameResult(score.WinningSide == TeamSide.Home), WinningPitcherId, LosingPitcherId, _model.SavePitcherId);
                     break;
             }
         }
