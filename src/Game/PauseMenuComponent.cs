@@ -279,7 +279,7 @@ namespace Game
                                     delegate
                                     {
                                         ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                                            (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext,
+                                            (uint)(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Franchise ? GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext : ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Postseason ? GameFlowContextMgr.ContextUid.eStandAlonePostSeasonSelectDisplayContext : GameFlowContextMgr.ContextUid.eExhibitionModeContext),
                                             (uint)GFContextMgr.ContextUid.Invalid,
                                             ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
                                     });

@@ -37,7 +37,7 @@ namespace Game.Tests
         }
 
         /// <summary>Presses the buttons up to the game's start, then Start Game, and runs until the game plays.</summary>
-        static BallGameModel EnterGame(params string[] buttons)
+        internal static BallGameModel EnterGame(params string[] buttons)
         {
             foreach (string button in buttons)
             {

@@ -20,10 +20,10 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>From the top menu into an exhibition, then Start (the pause button of the game's mapping).</summary>
-        static BallGameModel PauseAGame()
+        /// <summary>From the top menu into an exhibition (or the game the start gives), then Start (the pause button of the game's mapping).</summary>
+        static BallGameModel PauseAGame(Func<BallGameModel> start = null)
         {
-            BallGameModel model = InGameTests.StartExhibition();
+            BallGameModel model = (start ?? InGameTests.StartExhibition)();
             // Between pitches, when a substitution may be made: the menu then offers every item.
             Harness.RunUntil(() => model.IsValidSubstitutionTiming);
             Press("Start");
@@ -82,8 +82,17 @@ namespace Game.Tests
             Assert.Contains("Quit the game? Progress in this game will be lost.", Program.Labels());
             // The popup focuses No; Yes quits.
             Press("Left", "Select");
-            Harness.RunUntil(() => Program.CurrentContexts() == "eFriendlyModeContext");
+            Harness.RunUntil(() => Program.CurrentContexts() == "eExhibitionModeContext");
             Assert.Equal("MainMenu_RBI15", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void QuitFromASeasonGameGoesBackToTheSeasonsTeams()
+        {
+            // From the hub: Play Game, Next on the teams, the pitcher; then Quit Game, Yes.
+            PauseAGame(() => { SeasonScreensTests.ContinueSeasonToHub(); return InGameTests.EnterGame("Select", "RightBumper", "Select"); });
+            Press("Down", "Down", "Down", "Down", "Select", "Left", "Select");
+            Harness.RunUntil(() => Program.CurrentContexts() == "eFranchiseTeamSelectDisplayContext");
         }
     }
 }
