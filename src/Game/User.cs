@@ -162,9 +162,13 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Records the active roster on the game progress and saves it, so the next start loads it.
+        /// </summary>
         public void SetActiveRosterName(string name)
         {
             GameProgress.SetActiveRosterName(name);
+            SaveGameProgressData();
         }
 
         /// <summary>

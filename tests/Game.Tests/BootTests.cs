@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -24,6 +25,34 @@ namespace Game.Tests
             Assert.Contains("Roster Update Failed", Program.Labels());
             Program.Press("Select");
             Program.Settle();
+            Assert.Equal("eXblaMainMenuContext", Program.CurrentContexts());
+        }
+
+        /// <summary>
+        /// As BootToTopMenu, in the full version: the test buys it, then the program starts again
+        /// (the purchase holds; the session loads with saving on).
+        /// </summary>
+        internal static void BootBoughtToTopMenu()
+        {
+            BootToTopMenu();
+            Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(GameFramework.Device.UnityInputDevice1, GameFramework.eUnlockableContentType.FullVersion);
+            Program.Settle();
+            RestartToTopMenu();
+        }
+
+        /// <summary>
+        /// The program starts again on the same data, to the top menu (in the full version the start
+        /// screen explains the save icon once).
+        /// </summary>
+        internal static void RestartToTopMenu()
+        {
+            Engine.Reset();
+            Program.Boot();
+            foreach (string button in new[] { "Select", "Start", "Select" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
             Assert.Equal("eXblaMainMenuContext", Program.CurrentContexts());
         }
 

@@ -16,23 +16,10 @@ namespace Game.Tests
             return EnterGame("Select", "Select", "RightBumper", "Select");
         }
 
-        /// <summary>
-        /// As StartExhibition, in the full version: the test buys it, then the program starts again
-        /// (the purchase holds; the session loads with saving on), and the start screen explains
-        /// the save icon once.
-        /// </summary>
+        /// <summary>As StartExhibition, in the full version, which the test buys (BootTests.BootBoughtToTopMenu).</summary>
         static BallGameModel StartBoughtExhibition()
         {
-            BootTests.BootToTopMenu();
-            Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(GameFramework.Device.UnityInputDevice1, GameFramework.eUnlockableContentType.FullVersion);
-            Program.Settle();
-            Engine.Reset();
-            Program.Boot();
-            foreach (string button in new[] { "Select", "Start", "Select" })
-            {
-                Program.Press(button);
-                Program.Settle();
-            }
+            BootTests.BootBoughtToTopMenu();
             return EnterGame("Select", "Select", "RightBumper", "Select");
         }
 

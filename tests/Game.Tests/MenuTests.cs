@@ -9,7 +9,7 @@ namespace Game.Tests
     /// </summary>
     public class MenuTests : HarnessTest
     {
-        static void Go(params string[] buttons)
+        internal static void Go(params string[] buttons)
         {
             foreach (string button in buttons)
             {

@@ -19,6 +19,21 @@ namespace Game.Tests
     public class RosterTests : HarnessTest
     {
         [Fact]
+        public void ARosterMadeActiveInManageRostersIsStillActiveAfterARestart()
+        {
+            BootTests.BootBoughtToTopMenu();
+            // Manage Rosters: swap the first two players, leave, save them as a new roster (made the
+            // active one), leave the editor.
+            MenuTests.Go("Down", "Select", "Select", "Down", "Select", "Back", "Select", "Select", "Select", "Back");
+            Assert.Equal("Roster 1", Harness.MainUser.GameProgress.ActiveRosterName);
+            BootTests.RestartToTopMenu();
+            // The load list marks it active again.
+            MenuTests.Go("Down", "Select", "RightBumper");
+            Assert.Equal("eManageRosterListLoadDeleteContext", Program.CurrentContexts());
+            Assert.Contains("Roster 1  (Active)", Program.Labels());
+        }
+
+        [Fact]
         public void ADownloadedRosterIsValidatedWrittenAndReadBack()
         {
             Harness.Boot();
