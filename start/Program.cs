@@ -21,11 +21,21 @@ public static class Program
     {
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         Boot();
+        Play(input);
+        return 0;
+    }
+
+    /// <summary>
+    /// Runs the typed lines up to `quit` or the end of the input, then closes the program as the
+    /// engine does (Application.Quit: OnApplicationQuit to the behaviours, the player preferences written).
+    /// </summary>
+    public static void Play(TextReader input)
+    {
         string line;
         while ((line = input.ReadLine()) != null && Run(line.Trim()))
         {
         }
-        return 0;
+        Application.Quit();
     }
 
     /// <summary>Runs one typed line; false once the start is to end.</summary>

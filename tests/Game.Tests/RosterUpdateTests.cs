@@ -47,10 +47,12 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void ARosterDownloadedFromTheTopMenuIsListedAtOnce()
+        /// <summary>
+        /// The start's boot, its data folder the one the roster task keeps (see Boot); Start, and yes
+        /// to the roster server's newer roster: the popup says it is downloaded.
+        /// </summary>
+        private static void BootAndDownloadFromTheTopMenu()
         {
-            // The start's boot, its data folder the one the roster task keeps (see Boot).
             Engine.Reset();
             string dataDir = RosterUpdateTask.kRosterUpdateDirectory.TrimEnd('/');
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataDir);
@@ -66,11 +68,31 @@ namespace Game.Tests
                 Program.Settle();
                 Assert.Contains(Program.Labels(), l => l.StartsWith("Rosters updated on "));
             }
+        }
+
+        [Fact]
+        public void ARosterDownloadedFromTheTopMenuIsListedAtOnce()
+        {
+            BootAndDownloadFromTheTopMenu();
             // OK opens the load list, which lists the roster just downloaded.
             Program.Press("Select");
             Program.Settle();
             Assert.Equal("eManageRosterListLoadDeleteContext", Program.CurrentContexts());
             Assert.Contains("Updated Rosters", Program.Labels());
+        }
+
+        [Fact]
+        public void TheRosterDownloadDateOutlastsTheStartsQuit()
+        {
+            BootAndDownloadFromTheTopMenu();
+            string date = PlayerPrefs.GetString("RosterDownloadDate");
+            Program.Play(new StringReader("quit"));
+            // The next start (no roster server now): the load list shows the download's date again.
+            Engine.Reset();
+            Program.Boot();
+            MenuTests.Go("Start", "Select", "Down", "Select", "RightBumper");
+            Assert.Equal("eManageRosterListLoadDeleteContext", Program.CurrentContexts());
+            Assert.Equal(date, Program.Labels()[Program.Labels().IndexOf("Updated Rosters") + 1]);
         }
 
         [Theory]
