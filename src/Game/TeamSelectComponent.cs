@@ -760,7 +760,11 @@ namespace Game
                         // friendly results of this ternary are never picked here. Exhibition
                         // always maps to VersusCPU.
                         ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = _prevContext == GameFlowContextMgr.ContextUid.eExhibitionModeContext ? eGameMode.Exhibition : _prevContext == GameFlowContextMgr.ContextUid.eRankedModeContext ? eGameMode.Ranked : eGameMode.Friendly;
-                        ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = _inningCount;
+                        // The trial's game length; the full version's is the one shown, as Game Options set it.
+                        if (Singleton<GameContentAcessibilityManager>.Instance.IsTrialMode)
+                        {
+                            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = _inningCount;
+                        }
                         GFLog.UI("Inning Num: " + ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings);
                         GFLog.UI("Game Mode: " + ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,9 +20,9 @@ namespace Game.Tests
         /// <summary>
         /// As StartExhibition, in the full version: the test buys it, then the program starts again
         /// (the purchase holds; the session loads with saving on), and the start screen explains
-        /// the save icon once.
+        /// the save icon once. The buttons given are pressed on team selection.
         /// </summary>
-        static BallGameModel StartBoughtExhibition()
+        static BallGameModel StartBoughtExhibition(params string[] onTeamSelection)
         {
             BootTests.BootToTopMenu();
             Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(GameFramework.Device.UnityInputDevice1, GameFramework.eUnlockableContentType.FullVersion);
@@ -33,7 +34,7 @@ namespace Game.Tests
                 Program.Press(button);
                 Program.Settle();
             }
-            return EnterGame("Select", "Select", "RightBumper", "Select");
+            return EnterGame(new[] { "Select", "Select" }.Concat(onTeamSelection).Concat(new[] { "RightBumper", "Select" }).ToArray());
         }
 
         /// <summary>Presses the buttons up to the game's start, then Start Game, and runs until the game plays.</summary>
@@ -215,6 +216,13 @@ namespace Game.Tests
             Harness.RunUntil(() => restored.State == eBallGameState.Play);
             Assert.Equal(0u, restored.Inning);
             Assert.Equal(InningSide.Bottom, restored.InningSide);
+        }
+
+        [Fact]
+        public void AFullVersionExhibitionLastsTheNineInningsShown()
+        {
+            StartBoughtExhibition();
+            Assert.Equal(9, ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings);
         }
 
         [Fact]
