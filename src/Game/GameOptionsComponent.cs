@@ -82,8 +82,17 @@ namespace Game
             view.SetStepperData(eGameOptionsStepper.GameLength, UILocalization.kInnings, innings);
             view.SetStepperValue(eGameOptionsStepper.GameLength, gameSetup.NbInnings - kMinInningCount);
 
-            // The mercy rule and time of day steppers keep the texts of the screen; only their
-            // values are set: 0 off / day, 1 on / night.
+            // The mercy rule and time of day steppers: 0 off / day, 1 on / night.
+            view.SetStepperData(eGameOptionsStepper.MercyRule, UILocalization.kGameOptionsMercyRule, new CommonButtonData[]
+            {
+                new CommonButtonData { Uid = 0, Label = UILocalization.kGameOptionsMercyRuleOff },
+                new CommonButtonData { Uid = 1, Label = UILocalization.kGameOptionsMercyRuleOn }
+            });
+            view.SetStepperData(eGameOptionsStepper.TimeOfDay, UILocalization.kGameOptionsTimeOfDay, new CommonButtonData[]
+            {
+                new CommonButtonData { Uid = 0, Label = UILocalization.kGameOptionsDay },
+                new CommonButtonData { Uid = 1, Label = UILocalization.kGameOptionsNight }
+            });
             view.SetStepperValue(eGameOptionsStepper.MercyRule, gameSetup.GetMercyRule() ? 1 : 0);
             view.SetStepperValue(eGameOptionsStepper.TimeOfDay, gameSetup.GetDayTime() ? 0 : 1);
 

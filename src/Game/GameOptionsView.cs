@@ -86,6 +86,8 @@ namespace Game
             // null.
             UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_optionsNav, PrimaryDevice, UINavigation.eLoopType.Vertical, UISound.SoundEvent.eGeneric);
             UIScreenViewMgr.Instance.FocusController.Activate();
+            // The first row, which Init shows focused, takes the pad's input.
+            UIScreenViewMgr.Instance.FocusController.SetFocus(_optionsNav[0][0], PrimaryDevice);
 
             List<ButtonPrompt> footerPromptButtons = new List<ButtonPrompt>() { new ButtonPrompt(PromptType.eB_Button, UILocalization.kPromptBack) };
             _menuVariables.OptionsHeader.Set(footerPromptButtons);  

@@ -197,6 +197,12 @@ namespace Game
         public static string kFullSubstitutionsLabel { get { return Localization.Get("FullSubstitutionsLabel"); } }
         public static string kGameInProgressReadyPopupDescription { get { return Localization.Get("GameInProgressReadyPopupDescription"); } }
         public static string kGameInProgressReadyPopupTitle { get { return Localization.Get("GameInProgressReadyPopupTitle"); } }
+        public static string kGameOptionsDay { get { return Localization.Get("GameOptionsDay"); } }
+        public static string kGameOptionsMercyRule { get { return Localization.Get("GameOptionsMercyRule"); } }
+        public static string kGameOptionsMercyRuleOff { get { return Localization.Get("GameOptionsMercyRuleOff"); } }
+        public static string kGameOptionsMercyRuleOn { get { return Localization.Get("GameOptionsMercyRuleOn"); } }
+        public static string kGameOptionsNight { get { return Localization.Get("GameOptionsNight"); } }
+        public static string kGameOptionsTimeOfDay { get { return Localization.Get("GameOptionsTimeOfDay"); } }
         public static string kGameReadyPopupDescription { get { return Localization.Get("GameReadyPopupDescription"); } }
         public static string kGameReadyPopupTitle { get { return Localization.Get("GameReadyPopupTitle"); } }
         public static string kGameVersion { get { return Localization.Get("GameVersion"); } }

@@ -226,6 +226,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GameOptionsSteppedFromThePadAreTheGames()
+        {
+            // Game Options on team selection, a row at a time: Classic 16, 9 innings down to 6,
+            // mercy rule off, night, the modern control scheme; Back applies them.
+            StartBoughtExhibition("Action1", "Right", "Down", "Left", "Left", "Left", "Down", "Right", "Down", "Right", "Down", "Right", "Back");
+            GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+            Assert.Equal(GlobalData.kClassicRosterSize, ManagerSingleton<GlobalData>.Instance.RosterSize);
+            Assert.Equal(6, setup.NbInnings);
+            Assert.False(setup.GetMercyRule());
+            Assert.False(setup.GetDayTime());
+            Assert.Equal(eFielderControlScheme.Modern, Harness.MainUser.Options.FieldingControlScheme);
+        }
+
+        [Fact]
         public void AGamePlayedToItsEndEarnsItsAchievements()
         {
             BallGameModel model = StartBoughtExhibition();
