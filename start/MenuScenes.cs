@@ -27,6 +27,20 @@ public static class MenuScenes
             Scene.Set(choosePitcher, field, side);
         }
         Scene.Set(choosePitcher.RightVariables, "_side", eListSide.Right);
+        // The modify lineup screen likewise (its intro and outro are choose pitcher's).
+        ModifyLineupVariables modifyLineup = Scene.Variables<ModifyLineupVariables>("UIModifyLineupPrefab");
+        InfoCards((GameObject)Scene.Field(modifyLineup, "_infoCardsPrefabTemplate"));
+        Scene.Animator(modifyLineup, "_animationController", "ChoosePitcher");
+        Scene.Part<ManageRostersRenderer>((GameObject)Scene.Field(modifyLineup, "_rendererPrefab"));
+        foreach (string field in new[] { "_leftVariables", "_rightVariables" })
+        {
+            // In place of the blank side, which no Start would set up for its OnDestroy.
+            Object.DestroyImmediate(((Component)Scene.Field(modifyLineup, field)).gameObject);
+            ModifyLineupSideVariables side = Scene.Child<ModifyLineupSideVariables>(modifyLineup.gameObject, field);
+            Scene.Set(side, "_playerPanel", SidePanel(Scene.Child<PlayerInfoPanelSidePanelVariables>(side.gameObject, "PlayerPanel")));
+            Scene.Set(modifyLineup, field, side);
+        }
+        Scene.Set(modifyLineup.RightVariables, "_side", eListSide.Right);
         // Team selection's panel animator (the screen picks its controller itself).
         TeamSelectionVariables teamSelection = Scene.Variables<TeamSelectionVariables>("UITeamSelectionPrefab");
         Scene.Animator(teamSelection, "_animationControllers", "UITSSinglePanelController");

@@ -828,7 +828,7 @@ namespace Game
                 RBITeam.LineupEntry entry = fielders[i + allPlayerOffset];
                 entry.RbiPosition = data.Position;
                 entry.PlayerId = data.PlayerId;
-                entry.LineupPosition = data.LineupNumber;
+                // A bench row has no number (0): its entry keeps its place after the batting order.
             }
 
         }

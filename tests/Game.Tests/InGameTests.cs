@@ -240,6 +240,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ModifyLineupSwapsTheBattersAndPositionsTheGamePlays()
+        {
+            BootTests.BootToTopMenu();
+            // Modify Lineup, on the popup of the pitcher chosen.
+            foreach (string button in new[] { "Select", "Select", "RightBumper", "Select", "Down", "Select" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            Assert.Equal("eExhibitionModifyLineupContext", Program.CurrentContexts());
+            GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+            TeamSide side = setup.GetTeamSide(PlayingUser.Player1);
+            List<RBITeam.LineupEntry> lineup = setup.GetTeamRosterData(side).Fielders;
+            int first = lineup[0].PlayerId, second = lineup[1].PlayerId;
+            eRBITeamPosition firstPosition = lineup[0].RbiPosition, secondPosition = lineup[1].RbiPosition;
+            // The first two batters swap positions (Action1), then places in the order (Select; as
+            // a swap opens, the focus moves on to the next row); Start plays.
+            foreach (string button in new[] { "Action1", "Action1", "Select", "Up", "Select", "Start" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            Assert.Equal("eInGameContext", Program.CurrentContexts());
+            LineupCard card = setup.GetLineupCard(side);
+            Assert.Equal(new[] { second, first }, card.GetCurrentBattersInBattingOrder().Take(2).Select(player => player.Id));
+            // Each took the other's position, so the slots keep theirs.
+            Assert.Equal(new[] { firstPosition, secondPosition }, card.FieldPositions.Take(2));
+        }
+
+        [Fact]
         public void AGamePlayedToItsEndEarnsItsAchievements()
         {
             BallGameModel model = StartBoughtExhibition();
