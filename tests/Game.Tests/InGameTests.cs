@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +17,14 @@ namespace Game.Tests
             return EnterGame("Select", "Select", "RightBumper", "Select");
         }
 
-        /// <summary>As StartExhibition, in the full version, which the test buys (BootTests.BootBoughtToTopMenu).</summary>
-        static BallGameModel StartBoughtExhibition()
+        /// <summary>
+        /// As StartExhibition, in the full version, which the test buys (BootTests.BootBoughtToTopMenu).
+        /// The buttons given are pressed on team selection.
+        /// </summary>
+        static BallGameModel StartBoughtExhibition(params string[] onTeamSelection)
         {
             BootTests.BootBoughtToTopMenu();
-            return EnterGame("Select", "Select", "RightBumper", "Select");
+            return EnterGame(new[] { "Select", "Select" }.Concat(onTeamSelection).Concat(new[] { "RightBumper", "Select" }).ToArray());
         }
 
         /// <summary>Presses the buttons up to the game's start, then Start Game, and runs until the game plays.</summary>
@@ -202,6 +206,57 @@ namespace Game.Tests
             Harness.RunUntil(() => restored.State == eBallGameState.Play);
             Assert.Equal(0u, restored.Inning);
             Assert.Equal(InningSide.Bottom, restored.InningSide);
+        }
+
+        [Fact]
+        public void AFullVersionExhibitionLastsTheNineInningsShown()
+        {
+            StartBoughtExhibition();
+            Assert.Equal(9, ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings);
+        }
+
+        [Fact]
+        public void GameOptionsSteppedFromThePadAreTheGames()
+        {
+            // Game Options on team selection, a row at a time: Classic 16, 9 innings down to 6,
+            // mercy rule off, night, the modern control scheme; Back applies them.
+            StartBoughtExhibition("Action1", "Right", "Down", "Left", "Left", "Left", "Down", "Right", "Down", "Right", "Down", "Right", "Back");
+            GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+            Assert.Equal(GlobalData.kClassicRosterSize, ManagerSingleton<GlobalData>.Instance.RosterSize);
+            Assert.Equal(6, setup.NbInnings);
+            Assert.False(setup.GetMercyRule());
+            Assert.False(setup.GetDayTime());
+            Assert.Equal(eFielderControlScheme.Modern, Harness.MainUser.Options.FieldingControlScheme);
+        }
+
+        [Fact]
+        public void ModifyLineupSwapsTheBattersAndPositionsTheGamePlays()
+        {
+            BootTests.BootToTopMenu();
+            // Modify Lineup, on the popup of the pitcher chosen.
+            foreach (string button in new[] { "Select", "Select", "RightBumper", "Select", "Down", "Select" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            Assert.Equal("eExhibitionModifyLineupContext", Program.CurrentContexts());
+            GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+            TeamSide side = setup.GetTeamSide(PlayingUser.Player1);
+            List<RBITeam.LineupEntry> lineup = setup.GetTeamRosterData(side).Fielders;
+            int first = lineup[0].PlayerId, second = lineup[1].PlayerId;
+            eRBITeamPosition firstPosition = lineup[0].RbiPosition, secondPosition = lineup[1].RbiPosition;
+            // The first two batters swap positions (Action1), then places in the order (Select; as
+            // a swap opens, the focus moves on to the next row); Start plays.
+            foreach (string button in new[] { "Action1", "Action1", "Select", "Up", "Select", "Start" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            Assert.Equal("eInGameContext", Program.CurrentContexts());
+            LineupCard card = setup.GetLineupCard(side);
+            Assert.Equal(new[] { second, first }, card.GetCurrentBattersInBattingOrder().Take(2).Select(player => player.Id));
+            // Each took the other's position, so the slots keep theirs.
+            Assert.Equal(new[] { firstPosition, secondPosition }, card.FieldPositions.Take(2));
         }
 
         [Fact]
