@@ -159,6 +159,11 @@ namespace Game
 
         public void SetHudVisibility(bool isVisible)
         {
+            // The home run sequence turns the whole view off; showing the HUD brings it back.
+            if (isVisible)
+            {
+                uiObject.SetActive(true);
+            }
             _menuVariables.HudStandardMode.SetActive(isVisible);
         }
 
