@@ -507,6 +507,10 @@ namespace Game
 
 			_officialScorer.OnGameOver(gameEndType, wonSide, updateProgress);
 			FillLastGameStatistics();
+			if (updateProgress)
+			{
+				_officialScorer.RecordProgress();
+			}
 			SyncScoreboard();
 
 			OnGameOver(GetWinningTeam(), _forfeitType);

@@ -196,8 +196,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Credits the pitchers of record and records the game in the user's progress once the
-        /// game is over (not again for a saved game that was already counted).
+        /// Credits the pitchers of record once the game is over (not again for a saved game that
+        /// was already counted).
         /// </summary>
         public void OnGameOver(BallGameModel.eGameOverType gameOverType, TeamSide winningSide, bool updateProgress)
         {
@@ -224,15 +224,14 @@ namespace Game
             IncreasePitchingStat(winners, winningSide, winning, PitchingResults.CumulativeStats.Win);
             IncreasePitchingStat(losers, winningSide.OtherSide(), losing, PitchingResults.CumulativeStats.Loss);
             IncreasePitchingStat(winners, winningSide, saving, PitchingResults.CumulativeStats.Save);
-
-            RecordProgress();
         }
 
         /// <summary>
         /// A season or postseason game's result and its players' lines go to the user's progress,
-        /// as the simulated games' do.
+        /// as the simulated games' do (after the game's statistics, whose postseason elimination
+        /// check reads the series as it was before this game).
         /// </summary>
-        private void RecordProgress()
+        public void RecordProgress()
         {
             GameSetup gameSetup = ManagerSingleton<GlobalData>.Instance.GameSetup;
             SaveGame.GameProgress progress = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress;
