@@ -56,15 +56,16 @@ namespace Game.Tests
 
         /// <summary>
         /// The user pitches in turn and swings at each pitch as it nears the plate until the game is
-        /// over, his fielders fielding automatically (as Options allow: an assisted fielder holds
+        /// over (or the condition holds), his fielders fielding automatically (as Options allow: an assisted fielder holds
         /// the ball until the user throws). Returns the sides that put a ball in play.
         /// </summary>
-        static HashSet<InningSide> PlayToGameOver(BallGameModel model)
+        static HashSet<InningSide> PlayToGameOver(BallGameModel model, System.Func<bool> until = null)
         {
+            until = until ?? (() => model.IsGameOver);
             Harness.MainUser.Options.FieldingControlType = eFielderControlType.Automatic;
             var sidesThatHit = new HashSet<InningSide>();
             bool swung = false;
-            for (int frame = 0; frame < 40000 && !model.IsGameOver; frame++)
+            for (int frame = 0; frame < 40000 && !until(); frame++)
             {
                 if (frame % 40 == 0)
                 {
@@ -85,7 +86,7 @@ namespace Game.Tests
                     sidesThatHit.Add(model.InningSide);
                 }
             }
-            Assert.True(model.IsGameOver);
+            Assert.True(until());
             return sidesThatHit;
         }
 
@@ -135,6 +136,25 @@ namespace Game.Tests
             Assert.Equal(0u, model.Inning);
             Assert.Contains("0-1", counts);
             Assert.Contains("0-2", counts);
+        }
+
+        [Fact]
+        public void TheHudIsBackAfterAHomeRun()
+        {
+            BallGameModel model = StartExhibition();
+            bool homeRun = false;
+            PlayToGameOver(model, () =>
+            {
+                if (model.Baseball != null)
+                {
+                    // The game's own debug switch, on each half inning's new ball: every ball met leaves the park.
+                    model.Baseball.AlwaysHitHomeRun = true;
+                }
+                homeRun |= model.IsHomeRunSequencePlaying;
+                return homeRun && !model.IsHomeRunSequencePlaying;
+            });
+            Assert.Equal("eInGameContext", Program.CurrentContexts());
+            Assert.True(UIScreenFactory.HUDMenuViewInstance.uiObject.activeInHierarchy);
         }
 
         [Fact]
@@ -188,6 +208,22 @@ namespace Game.Tests
 
             Harness.RunUntil(() => Program.CurrentContexts() == "eStandAlonePostSeasonBracketsContext");
             Assert.Equal(1, series.GamesPlayed);
+        }
+
+        [Fact]
+        public void APostseasonGameLostEndsCleanlyAndEliminatesTheUserInTheBracket()
+        {
+            Postseason postseason = SeasonScreensTests.ContinuePostseasonToHub();
+            BallGameModel model = EnterGame("Select", "RightBumper", "Select");
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            // The one-game wild card: Detroit's opponent starts ten runs up.
+            model.Score.AddRunsToInning(10, 0, ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Home) == eTeam.Detroit ? TeamSide.Away : TeamSide.Home);
+            PlayToGameOver(model);
+            LeaveTheGameOver(model);
+
+            Harness.RunUntil(() => Program.CurrentContexts() == "eStandAlonePostSeasonBracketsContext");
+            Assert.True(ManagerSingleton<GlobalData>.Instance.LastGameStatistics.UserEliminatedFromPostseason);
+            Assert.True(postseason.IsUserEliminated);
         }
 
         [Fact]
