@@ -237,14 +237,15 @@ public static class Program
     }
 
     /// <summary>
-    /// Runs frames until the screen has not changed for five seconds, or SettleFrames pass. A download
+    /// Runs frames until the screen has not changed for five seconds, or SettleFrames pass, or the game
+    /// is on the field (where the play goes on, and the keys reach it from its first pitch). A download
     /// under way holds the next frame until it ends: it takes real time, and the frames here take next to
     /// none, so what the keys meet does not hang on how long it takes.
     /// </summary>
     public static void Settle()
     {
         int still = 0;
-        for (int i = 1; i <= SettleFrames && still < 150 && !Application.isQuitting; i++)
+        for (int i = 1; i <= SettleFrames && still < 150 && !Application.isQuitting && CurrentContexts() != "eInGameContext"; i++)
         {
             while (Engine.IsFetching)
             {

@@ -139,6 +139,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheUsersBatterCanSwingAtTheGamesFirstPitch()
+        {
+            BootTests.BootToTopMenu();
+            foreach (string button in new[] { "Select", "Select", "RightBumper", "Select", "Select" })
+            {
+                Program.Press(button);
+                Program.Settle();
+            }
+            // Start Game, as the start runs it, settles only until the game is on the field: the
+            // user's team bats first, and its batter swings at the game's first pitch.
+            BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+            Harness.RunUntil(() => model.Baseball != null && model.Baseball.CurrentState == Baseball.BallState.Pitched && model.Baseball.GetPosition().magnitude < 12f);
+            Assert.Equal(InningSide.Top, model.InningSide);
+            Assert.Equal(0, model.Outs);
+            Program.Press("Batting_Swing");
+            Assert.True(model.CurrentBatter.Swung);
+        }
+
+        [Fact]
         public void TheHudIsBackAfterAHomeRun()
         {
             BallGameModel model = StartExhibition();
