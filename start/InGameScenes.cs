@@ -298,8 +298,9 @@ public static class InGameScenes
     }
 
     /// <summary>
-    /// The stadium: the outfield wall (box colliders along an arc, 100 m down the lines to 120 m
-    /// in centre field), the ground and the pitcher's mound; the rest is art.
+    /// The stadium: the wall (box colliders along an arc, 100 m down the lines to 120 m in centre
+    /// field, then around foul territory, 15 m beyond the lines and behind the plate), the ground
+    /// and the pitcher's mound; the rest is art.
     /// </summary>
     static void Stadium(string abbreviation)
     {
@@ -308,14 +309,13 @@ public static class InGameScenes
         for (int i = 0; i < Segments; i++)
         {
             float a0 = 90f * i / Segments, a1 = 90f * (i + 1) / Segments;
-            Vector3 p0 = Field(WallDistance(a0), a0), p1 = Field(WallDistance(a1), a1);
-            GameObject segment = new GameObject("Wall" + i);
-            segment.transform.SetParent(wall.transform, false);
-            segment.transform.position = (p0 + p1) * 0.5f + Vector3.up * 2f;
-            segment.transform.rotation = Quaternion.FromToRotation(Vector3.right, (p1 - p0).normalized);
-            BoxCollider box = segment.AddComponent<BoxCollider>();
-            box.size = new Vector3((p1 - p0).magnitude, 4f, 0.5f);
-            segment.layer = LayerMask.NameToLayer(Layers.kFence);
+            WallSegment(wall.transform, "Wall" + i, Field(WallDistance(a0), a0), Field(WallDistance(a1), a1));
+        }
+        // Foul territory's wall and the backstop stop a live ball there (an overthrow, a passed ball).
+        Vector3[] foulWall = { Field(WallDistance(0f), 0f), new Vector3(100f, 0f, -15f), new Vector3(-15f, 0f, -15f), new Vector3(-15f, 0f, 100f), Field(WallDistance(90f), 90f) };
+        for (int i = 0; i + 1 < foulWall.Length; i++)
+        {
+            WallSegment(wall.transform, "FoulWall" + i, foulWall[i], foulWall[i + 1]);
         }
         GameObject ground = new GameObject("Ground");
         BoxCollider groundBox = ground.AddComponent<BoxCollider>();
@@ -329,6 +329,18 @@ public static class InGameScenes
         new GameObject("ThirdBaseFoulPole") { tag = "ThirdBaseFoulPole" }.transform.position = Field(WallDistance(90f), 90f);
         GameObject mound = new GameObject("PitchersMound");
         mound.transform.position = Field(RubberDistance, 45f);
+    }
+
+    /// <summary>A 4 m high box of the wall, from p0 to p1 on the ground.</summary>
+    static void WallSegment(Transform wall, string name, Vector3 p0, Vector3 p1)
+    {
+        GameObject segment = new GameObject(name);
+        segment.transform.SetParent(wall, false);
+        segment.transform.position = (p0 + p1) * 0.5f + Vector3.up * 2f;
+        segment.transform.rotation = Quaternion.FromToRotation(Vector3.right, (p1 - p0).normalized);
+        BoxCollider box = segment.AddComponent<BoxCollider>();
+        box.size = new Vector3((p1 - p0).magnitude, 4f, 0.5f);
+        segment.layer = LayerMask.NameToLayer(Layers.kFence);
     }
 
     static float WallDistance(float degreesFromFirstBaseLine)

@@ -56,8 +56,9 @@ namespace Game.Tests
 
         /// <summary>
         /// The user pitches in turn and swings at each pitch as it nears the plate until the game is
-        /// over (or the condition holds), his fielders fielding automatically (as Options allow: an assisted fielder holds
-        /// the ball until the user throws). Returns the sides that put a ball in play.
+        /// over (or the condition holds), his fielders fielding automatically (as Options allow: an
+        /// assisted fielder holds the ball until the user throws). Returns the sides that put a ball
+        /// in play.
         /// </summary>
         static HashSet<InningSide> PlayToGameOver(BallGameModel model, System.Func<bool> until = null)
         {
