@@ -507,7 +507,7 @@ namespace Game
 
 			_officialScorer.OnGameOver(gameEndType, wonSide, updateProgress);
 			FillLastGameStatistics();
-			if (updateProgress)
+			if (updateProgress && wonSide != TeamSide.None && wonSide != TeamSide.Count)
 			{
 				_officialScorer.RecordProgress();
 			}
