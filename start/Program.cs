@@ -84,11 +84,8 @@ public static class Program
             Console.WriteLine("? unknown button '" + words[0] + "'; buttons: " + string.Join(" ", ButtonNames()));
             return true;
         }
-        // On the field the play goes on: the keys file's waits time the next press.
-        if (CurrentContexts() != "eInGameContext")
-        {
-            Settle();
-        }
+        // Settle runs no frame on the field: the play goes on, and the keys file's waits time the next press.
+        Settle();
         return !Application.isQuitting;
     }
 
