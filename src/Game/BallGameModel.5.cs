@@ -271,6 +271,7 @@ namespace Game
 			eGameOverType gameOverType = GetGameOverType();
 			if (gameOverType != eGameOverType.GameIsNotOver)
 			{
+				Score.AddRunsToInning(0, Inning, GetOffenseSide());
 				EndGame();
 				return;
 			}

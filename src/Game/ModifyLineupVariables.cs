@@ -93,6 +93,7 @@ namespace Game
             _infoCardsOverlay.UnsubscribeSwipes();
 
             _timerTask = null;
+            ManagerSingleton<PromptsManager>.Instance.Clear();
         }
 
         public void SaveLineupsForGame()

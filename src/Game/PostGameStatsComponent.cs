@@ -199,7 +199,7 @@ namespace Game
 					autosave.ResetGameInProgress();
 					// The autosave is overwritten with an empty in-progress game so the finished
 					// game is not offered for resuming.
-					autosave.SaveGameProgress(new GameInProgress(), null);
+					autosave.SaveGameProgress(new GameInProgress(), null, false);
 				}
 			}
 		}

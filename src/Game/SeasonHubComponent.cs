@@ -135,6 +135,7 @@ namespace Game
 			{
 				ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.InitStats(ManagerSingleton<GlobalData>.Instance.RosterSize);
 				ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.SimToFirstUserGame();
+				UIScreenFactory.SeasonHubViewInstance.DetermineScreenState();
 				ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
 
 				ManagerSingleton<GlobalData>.Instance.ShouldCreateSeasonData = false;

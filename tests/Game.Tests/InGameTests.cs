@@ -265,6 +265,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGameFinishedIsNotOfferedAtTheNextStart()
+        {
+            BallGameModel model = StartBoughtExhibition();
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            PlayToGameOver(model);
+            LeaveTheGameOver(model);
+            Harness.RunUntil(() => Program.CurrentContexts() == "eMainMenuContext");
+            // The next start goes to the top menu as after a first start.
+            BootTests.RestartToTopMenu();
+        }
+
+        [Fact]
+        public void TheHalfInningThatEndsTheGameHasItsEntryInTheLineScore()
+        {
+            BallGameModel model = StartExhibition();
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            // The home team leads; the user bats first and never swings.
+            model.Score.AddRunsToInning(1, 0, TeamSide.Home);
+            for (int i = 0; i < 6000 && !model.IsGameOver; i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.True(model.IsGameOver);
+            Assert.Equal(new[] { 0 }, model.Score.GetDetailedTeamRuns(TeamSide.Away));
+        }
+
+        [Fact]
         public void AFullVersionExhibitionLastsTheNineInningsShown()
         {
             StartBoughtExhibition();
@@ -313,6 +340,16 @@ namespace Game.Tests
             Assert.Equal(new[] { second, first }, card.GetCurrentBattersInBattingOrder().Take(2).Select(player => player.Id));
             // Each took the other's position, so the slots keep theirs.
             Assert.Equal(new[] { firstPosition, secondPosition }, card.FieldPositions.Take(2));
+        }
+
+        [Fact]
+        public void ModifyLineupIsNotLeftOnTheGamesScreen()
+        {
+            BootTests.BootToTopMenu();
+            // Modify Lineup, on the popup of the pitcher chosen, then Start Game.
+            MenuTests.Go("Select", "Select", "RightBumper", "Select", "Down", "Select", "Start");
+            Assert.Equal("eInGameContext", Program.CurrentContexts());
+            Assert.DoesNotContain("Swap Player", Program.Labels());
         }
 
         [Fact]

@@ -87,6 +87,23 @@ namespace Game.Tests
     
 
         [Fact]
+        public void ANewSeasonsFirstHubShowsItsOpeningDayStandings()
+        {
+            // A new short season from the mode menu, in the full version.
+            BootTests.BootBoughtToTopMenu();
+            MenuTests.Go("Select", "Down", "Select", "Select", "Select", "RightBumper", "Select");
+            Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
+            Season season = Harness.MainUser.GameProgress.Franchise.CurrentSeason;
+            MLBTeamInfo info = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(season.ChosenUserTeam);
+            List<StandingsEntry> division = season.GenerateStandings(info.League)[(int)info.Division];
+            List<string> labels = Program.Labels();
+            List<string> shown = division.Select(entry => labels.LastIndexOf(ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(entry.Team).Name.ToUpper()))
+                .Select(row => labels[row + 1] + " " + labels[row + 2]).ToList();
+            Assert.Equal(division.Select(entry => entry.Record.Wins + " " + entry.Record.Losses), shown);
+            Assert.Contains(shown, record => record != "0 0");
+        }
+
+        [Fact]
         public void TiesGoToTheUserThenTheLowerClubAndTheBestRunnersUpTakeTheWildCards()
         {
             Harness.Boot();
