@@ -152,6 +152,35 @@ static class Scene
             TeamNames = Labels(newsPaper, side + "Name", 1), Scores = Labels(newsPaper, side + "Score", 12), Stats = Labels(newsPaper, side + "Stat", 9)
         }).ToList());
         Set(newsPaper, "_inningNumbers", Labels(newsPaper, "Inning", 9).ToArray());
+        // The post-game stats' box score: each side's batting and pitching rows, and the pitcher
+        // panels: each side's winning or losing pitcher, and its save (a row's or a panel's labels
+        // are the blanks of its fields).
+        GameObject postGame = (GameObject)ManagerSingleton<PrefabCollection>.Instance.FindWithTag("UIPostGameStatsPrefab");
+        foreach (TeamSide side in new[] { TeamSide.Away, TeamSide.Home })
+        {
+            Rows<PostGameBattingStatsRow>(postGame, side + "Batting", 16);
+            Rows<PostGamePitchingStatsRow>(postGame, side + "Pitching", 10);
+        }
+        foreach (TeamSide side in new[] { TeamSide.Away, TeamSide.Home })
+        {
+            foreach (bool save in new[] { false, true })
+            {
+                PostGamePitcherPanel panel = Child<PostGamePitcherPanel>(postGame, side + (save ? "SavePitcher" : "Pitcher"));
+                Set(panel, "_teamSide", side);
+                Set(panel, "_isSavePitcher", save);
+            }
+        }
+    }
+
+    /// <summary>The rows of T in a container object.</summary>
+    static void Rows<T>(GameObject parent, string name, int count) where T : Component
+    {
+        GameObject rows = new GameObject(name);
+        rows.transform.parent = parent.transform;
+        for (int i = 0; i < count; i++)
+        {
+            Child<T>(rows, name + i);
+        }
     }
 
     static System.Collections.Generic.List<UILabel> Labels(Component parent, string name, int count)

@@ -171,7 +171,10 @@ namespace Game
             }
         }
 
-        private PlayerStats SeasonRecord(TeamSide side, int playerId)
+        /// <summary>
+        /// The player's record in the season or postseason the game belongs to, or null.
+        /// </summary>
+        public PlayerStats SeasonRecord(TeamSide side, int playerId)
         {
             if (playerId == -1 || !ShowWinLossRecords())
             {

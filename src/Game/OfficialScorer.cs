@@ -5,13 +5,36 @@ namespace Game
 {
     /// <summary>
     /// Keeps the official record of the game: runs, hits and errors on the scoreboard, the
-    /// players' batting, pitching and fielding lines, and the pitchers of record (win, loss,
-    /// save). Every change is mirrored to the other peer through the model's RPCs.
+    /// players' batting, pitching and fielding lines (on the lineup cards, and the game's player
+    /// statistics that the HUD, the season and the post-game screens read), and the pitchers of
+    /// record (win, loss, save). Every change is mirrored to the other peer through the model's RPCs.
     /// </summary>
     public class OfficialScorer : System.IDisposable
     {
         private const int kNoPitcher = -1;
         private const int kMaxSaveLead = 3;
+
+        // The game's per-player statistics (GameSetup's PlayerStats) that each lineup card stat
+        // also goes to: by BattingResults.CumulativeStats, and the pitching stats that have one.
+        private static readonly PlayerStats.eStats[] kBattingGameStats =
+        {
+            PlayerStats.eStats.AtBats, PlayerStats.eStats.Hits, PlayerStats.eStats.Doubles, PlayerStats.eStats.Triples,
+            PlayerStats.eStats.HomeRuns, PlayerStats.eStats.Runs, PlayerStats.eStats.RunsBattedIn, PlayerStats.eStats.StrikeOuts,
+            PlayerStats.eStats.Walks, PlayerStats.eStats.HitByPitch, PlayerStats.eStats.StolenBases
+        };
+        private static readonly Dictionary<PitchingResults.CumulativeStats, PlayerStats.eStats> kPitchingGameStats = new Dictionary<PitchingResults.CumulativeStats, PlayerStats.eStats>
+        {
+            { PitchingResults.CumulativeStats.Out, PlayerStats.eStats.OutsRecorded },
+            { PitchingResults.CumulativeStats.Win, PlayerStats.eStats.Wins },
+            { PitchingResults.CumulativeStats.Loss, PlayerStats.eStats.Losses },
+            { PitchingResults.CumulativeStats.Save, PlayerStats.eStats.Saves },
+            { PitchingResults.CumulativeStats.Run, PlayerStats.eStats.RunsAgainst },
+            { PitchingResults.CumulativeStats.EarnedRun, PlayerStats.eStats.EarnedRuns },
+            { PitchingResults.CumulativeStats.Hit, PlayerStats.eStats.HitsAgainst },
+            { PitchingResults.CumulativeStats.Homerun, PlayerStats.eStats.HomeRunsAgainst },
+            { PitchingResults.CumulativeStats.StrikeOut, PlayerStats.eStats.StrikeOutsThrown },
+            { PitchingResults.CumulativeStats.Walk, PlayerStats.eStats.WalksAgainst },
+        };
 
         private BallGameModel _model;
         private GameScore _score;
@@ -384,6 +407,7 @@ namespace Game
 
             lineup.IncreaseBattingStat(batter, stat, qty);
             _model.SendServerToClientRPC("RPC_LineupCard_IncreaseBattingStat", RPCMode.Others, batter.PlayerData.Id, (int)stat, qty, (int)side);
+            ManagerSingleton<GlobalData>.Instance.GameSetup.IncreaseGameStat(side, batter.PlayerData.Id, kBattingGameStats[(int)stat], qty);
         }
 
         private void IncreasePitchingStat(LineupCard lineup, TeamSide side, LineupCard.PitcherEntry pitcher, PitchingResults.CumulativeStats stat)
@@ -395,6 +419,11 @@ namespace Game
 
             lineup.IncreasePitchingStat(pitcher, stat, 1);
             _model.SendServerToClientRPC("RPC_LineupCard_IncreasePitchingStat", RPCMode.Others, pitcher.PlayerData.Id, (int)stat, 1, (int)side);
+            PlayerStats.eStats gameStat;
+            if (kPitchingGameStats.TryGetValue(stat, out gameStat))
+            {
+                ManagerSingleton<GlobalData>.Instance.GameSetup.IncreaseGameStat(side, pitcher.PlayerData.Id, gameStat);
+            }
         }
     }
 }

@@ -97,6 +97,13 @@ namespace Game.Tests
         /// <summary>The outro, the final score (left with Select) and the post-game stats, left with Select.</summary>
         static void LeaveTheGameOver(BallGameModel model)
         {
+            ToThePostGameStats(model);
+            Program.Press("Select");
+        }
+
+        /// <summary>The outro, then the final score, left with Select for the post-game stats.</summary>
+        static void ToThePostGameStats(BallGameModel model)
+        {
             Harness.RunUntil(() => model.State == eBallGameState.Outro);
             for (int i = 0; i < 300; i++)
             {
@@ -105,7 +112,12 @@ namespace Game.Tests
             Program.Press("Select");
             Harness.RunUntil(() => Program.CurrentContexts() == "ePostGameStatsContext");
             Program.Settle();
-            Program.Press("Select");
+        }
+
+        /// <summary>The at-bats of a team's players in their statistics (a game's, a season's).</summary>
+        static int AtBats(TeamPlayerStats stats)
+        {
+            return stats.PlayerStatRecords.Where(p => p != null).Sum(p => p.AtBats);
         }
 
         [Fact]
@@ -209,6 +221,54 @@ namespace Game.Tests
             List<string> labels = Program.Labels();
             int boston = labels.LastIndexOf("BEACONS");
             Assert.Equal(franchise.GamesWon + " " + franchise.GamesLost, labels[boston + 1] + " " + labels[boston + 2]);
+        }
+
+        [Fact]
+        public void AGamePlayedToItsEndCreditsEachPlayersAtBats()
+        {
+            BallGameModel model = StartExhibition();
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            PlayToGameOver(model);
+            // Each team's at-bats (its lineup card's, the newspaper's) are its players' in the game's statistics.
+            foreach (TeamSide side in new[] { TeamSide.Away, TeamSide.Home })
+            {
+                int atBats = ManagerSingleton<GlobalData>.Instance.LastGameStatistics.GetBattingResult(side).AtBats;
+                Assert.NotEqual(0, atBats);
+                Assert.Equal(atBats, AtBats(ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeamPlayerStats(side)));
+            }
+        }
+
+        [Fact]
+        public void ThePostGameStatsShowEachBattersLine()
+        {
+            BallGameModel model = StartExhibition();
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 1;
+            PlayToGameOver(model);
+            ToThePostGameStats(model);
+            GameStatistic game = ManagerSingleton<GlobalData>.Instance.LastGameStatistics;
+            foreach (TeamSide side in new[] { TeamSide.Away, TeamSide.Home })
+            {
+                // The side's batters in batting order, with their at-bats.
+                PostGameBattingStatsRow[] rows = UIScreenFactory.PostGameStatsViewInstance.uiObject.transform.Find(side + "Batting").GetComponentsInChildren<PostGameBattingStatsRow>();
+                System.Func<PostGameBattingStatsRow, string, string> label = (row, name) => row.transform.Find(name).GetComponent<UILabel>().text;
+                Assert.Equal(game.LineupCards[(int)side].UsedBatters.SelectMany(slot => slot).Select(batter => batter.PlayerData.FirstName[0] + ". " + batter.PlayerData.LastName),
+                    rows.Select(row => label(row, "_playerInfoLabel")));
+                Assert.Equal(game.GetBattingResult(side).AtBats, rows.Sum(row => int.Parse(label(row, "_atBatsLabel"))));
+            }
+        }
+
+        [Fact]
+        public void ASeasonGamesAtBatsReachTheSeasonsPlayerStatistics()
+        {
+            SeasonScreensTests.ContinueSeasonToHub();
+            TeamPlayerStats season = Harness.MainUser.GameProgress.Franchise.CurrentSeason.GetTeamPlayerStatsForTeam(eTeam.Boston);
+            int atBats = AtBats(season);
+            PlayAOneInningGameFromTheHub();
+
+            Harness.RunUntil(() => Program.CurrentContexts() == "eSeasonHubContext");
+            GameStatistic game = ManagerSingleton<GlobalData>.Instance.LastGameStatistics;
+            atBats += game.GetBattingResult(game.HomeTeam == eTeam.Boston ? TeamSide.Home : TeamSide.Away).AtBats;
+            Assert.Equal(atBats, AtBats(season));
         }
 
         [Fact]
