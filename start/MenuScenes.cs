@@ -13,7 +13,13 @@ public static class MenuScenes
         // The top menu's 2D layer animator (XblaMainMenuVariables.eAnimationControllerType).
         XblaMainMenuVariables topMenu = Scene.Variables<XblaMainMenuVariables>("UIXblaMainMenuPrefab");
         Scene.Animator(topMenu, "_animationController", "XblaMainMenu");
-        Scene.Animator(Scene.Variables<OptionsVariables>("UIOptionsPrefab"), "AnimationController", "Options");
+        OptionsVariables options = Scene.Variables<OptionsVariables>("UIOptionsPrefab");
+        Scene.Animator(options, "AnimationController", "Options");
+        // The options' confirm dialog holds its title, text and buttons, which show and hide with it.
+        foreach (Component part in new Component[] { options.ConfirmTitle, options.ConfirmDescription, options.ConfirmYesButton.transform, options.ConfirmNoButton.transform })
+        {
+            part.transform.parent = options.OptionsConfirmDialog.transform;
+        }
         // The choose pitcher screen: its info cards, its pitchers' rows and its two sides.
         ChoosePitcherVariables choosePitcher = Scene.Variables<ChoosePitcherVariables>("UIChoosePitcherPrefab");
         InfoCards((GameObject)Scene.Field(choosePitcher, "_infoCardsPrefabTemplate"));

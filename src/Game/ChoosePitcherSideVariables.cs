@@ -252,6 +252,8 @@ namespace Game
                             UIScreenFactory.ChoosePitcherViewInstance.SetFocusedPlayer(r);
                             UpdatePlayerPanel(r.Data);
                         };
+                        // The pad's focus on the row picks it as a tap does.
+                        UIEventDeviceListener.Get(renderer).onItemFocused += (go, device) => r.OnClickCallback();
                     }
 
                     count++;
@@ -347,6 +349,11 @@ namespace Game
                 else
                 {
                     ManageRostersRenderer renderer = rotationGrid.GetChild(this._highlightedIndex).GetComponent<ManageRostersRenderer>();
+                    // The side's device moves along the rows, the rotation's then the bullpen's.
+                    rotationGrid.GetChildList().ForEach(row => _navs.Add(new List<GameObject> { row.gameObject }));
+                    bullpenGrid.GetChildList().ForEach(row => _navs.Add(new List<GameObject> { row.gameObject }));
+                    UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_navs, SideDevice, UINavigation.eLoopType.None, UISound.SoundEvent.eGeneric, true);
+                    UIScreenViewMgr.Instance.FocusController.SetFocus(renderer.gameObject, SideDevice, true);
                     UIScreenFactory.ChoosePitcherViewInstance.SetFocusedPlayer(renderer);
                     UpdatePlayerPanel(renderer.Data);
                 }

@@ -247,6 +247,22 @@ namespace Game
 	        }
 	    }
 		
+	    /// <summary>
+	    /// A popup over the menu (Options, the roster size ...) takes the controller's focus with it
+	    /// as it leaves: the menu takes it back on the item its list focused last, and Options opens again.
+	    /// </summary>
+	    public override void Focus()
+	    {
+	        base.Focus();
+	        _optionsMenuOpen = false;
+	        if (_introAnimFinished && UIScreenViewMgr.Instance.FocusController.GetFocus(PrimaryDevice) == null)
+	        {
+	            UIScrollList<CommonButtonData> list = _subMenuClosed ? _scrollList : _subScrollList;
+	            UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_subMenuClosed ? _mainMenuNav : _subMenuNav, PrimaryDevice, UINavigation.eLoopType.Vertical, UISound.SoundEvent.eGeneric, true);
+	            UIScreenViewMgr.Instance.FocusController.SetFocus(list.Renderers[list.SelectedIndex].gameObject, PrimaryDevice, true);
+	        }
+	    }
+
 	    public void SetLeaderboardPromptStatus(bool usable)
 	    {
 	        _isLeaderboardsButtonVisible = usable;
@@ -391,7 +407,8 @@ namespace Game
 	                
 	                case UIFocusController.GenericInputs.Action1:
 	                {
-	                    // Cleared in OnScrollListEvent when the next item is selected, or in Show.
+	                    // Cleared in Focus when Options has closed, in OnScrollListEvent when the next item
+	                    // is selected, or in Show.
 	                    _optionsMenuOpen = true;
 	                    DispatchEvent(UIEventID.eOpenGameOptions, device);
 	                    break;
@@ -538,10 +555,10 @@ namespace Game
 	    public void FocusMainMenu(int selectedIndex)
 	    {
 	        UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_mainMenuNav, PrimaryDevice, UINavigation.eLoopType.Vertical, UISound.SoundEvent.eGeneric, true);
-	        // selectedIndex indexes the navigation list, which holds unlocked items only, not the
-	        // renderer list.
-	        UIScreenViewMgr.Instance.FocusController.SetFocus(_mainMenuNav[selectedIndex][0], PrimaryDevice, true);
-	        _mainMenuNav[selectedIndex][0].GetComponentInChildren<UILabel>().color = ManagerSingleton<MenuColors>.Instance.FocusTextColor;
+	        // selectedIndex is the section's place in the renderer list, locked items included (the
+	        // navigation list holds unlocked items only).
+	        UIScreenViewMgr.Instance.FocusController.SetFocus(_scrollList.Renderers[selectedIndex].gameObject, PrimaryDevice, true);
+	        _scrollList.Renderers[selectedIndex].GetComponentInChildren<UILabel>().color = ManagerSingleton<MenuColors>.Instance.FocusTextColor;
 
 	        // Only the list that has focus forwards scroll events, so one press is never handled
 	        // by both lists.

@@ -762,6 +762,7 @@ namespace Game
                 // The confirm dialog takes the whole focus group without looping, so navigation
                 // cannot reach the options behind it.
                 UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_optionsConfirmNav, PrimaryDevice, UINavigation.eLoopType.None);
+                UIScreenViewMgr.Instance.FocusController.SetFocus(_menuVariables.ConfirmYesButton, PrimaryDevice, true);
             }
             else
             {

@@ -62,6 +62,14 @@ namespace Game
         }
 
         /// <summary>
+        /// The item focused last (or made the selected one).
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return _selectedIndex; }
+        }
+
+        /// <summary>
         /// Replaces the items: renderers are made or removed to match, then each is given its item.
         /// </summary>
         public void SetData(List<T> data)

@@ -117,6 +117,8 @@ namespace Game
             switch (eventId)
             {
             case UIEventID.eScreenFocused:
+                // Options, when open, has closed.
+                _optionsMenuOpen = false;
                 if (UIScreenViewMgr.Instance.FocusController.GetFocus(PrimaryDevice) == null)
                 {
                     FocusMainMenu(0);

@@ -286,6 +286,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePitcherTheDownButtonReachesStartsTheGame()
+        {
+            BootTests.BootToTopMenu();
+            EnterGame("Select", "Select", "RightBumper", "Down", "Down", "Select");
+            GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+            Assert.Equal(2, setup.GetTeamSide(PlayingUser.Player1) == TeamSide.Away ? setup.AwayTeamPitcherIndex : setup.HomeTeamPitcherIndex);
+        }
+
+        [Fact]
         public void ModifyLineupSwapsTheBattersAndPositionsTheGamePlays()
         {
             BootTests.BootToTopMenu();

@@ -130,6 +130,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterOptionsBothMenusAnswerAndOpenOptionsAgain()
+        {
+            BootTests.BootToTopMenu();
+            Go("Action1", "Back", "Action1");
+            Assert.Equal("eXblaMainMenuContext + eGeneralOptionsPopupContext", Program.CurrentContexts());
+            // The mode menu's Options, closed: Down reaches Postseason, whose Select asks the roster size.
+            Go("Back", "Select", "Action1", "Back", "Down", "Select");
+            Assert.Contains("Choose the roster size", Program.Labels());
+            Go("Back", "Action1");
+            Assert.Equal("eMainMenuContext + eGeneralOptionsPopupContext", Program.CurrentContexts());
+        }
+
+        [Fact]
+        public void TheModeMenuAnswersAfterThePostseasonsRosterSizePopupAndTeamSelection()
+        {
+            BootTests.BootToTopMenu();
+            // The roster size popup cancelled, the menu moves and selects again.
+            Go("Select", "Down", "Select", "Back", "Up", "Down", "Select");
+            Assert.Contains("Choose the roster size", Program.Labels());
+            // Full, Original Rosters: team selection, whose Back goes to the mode menu on Postseason.
+            Go("Select", "Select");
+            Assert.Equal("eStandAlonePostSeasonModeContext", Program.CurrentContexts());
+            Go("Back", "Up", "Down", "Select");
+            Assert.Equal("eMainMenuContext + eGenericPopupContext", Program.CurrentContexts());
+        }
+
+        [Fact]
+        public void TheOptionsRosterCheckAnswersNoAndYes()
+        {
+            BootTests.BootToTopMenu();
+            Go("Action1", "Up", "Select");
+            Assert.Contains("Check online for updated rosters.", Program.Labels());
+            Go("Right", "Select");
+            Assert.DoesNotContain("Check online for updated rosters.", Program.Labels());
+            Assert.Equal("eXblaMainMenuContext + eGeneralOptionsPopupContext", Program.CurrentContexts());
+            // Yes runs the check; no roster server listens here.
+            Go("Up", "Select", "Select");
+            Assert.Contains("Roster Update Failed", Program.Labels());
+        }
+
+        [Fact]
         public void TheOptionsControlsButtonOpensTheControlsScreen()
         {
             BootTests.BootToTopMenu();
