@@ -194,6 +194,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BallsInPlayAreThrownToFieldersOnTheBagsForOuts()
+        {
+            BallGameModel model = StartExhibition();
+            // Innings enough that the batters put grounders in play, up to the first out on a base.
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 9;
+            bool outOnABase = false;
+            model.OnOut += (runner, type, count) => outOnABase |= type == eOutType.ForceOut || type == eOutType.TagOut;
+            PlayToGameOver(model, () => outOnABase || model.IsGameOver);
+            Assert.True(outOnABase);
+        }
+
+        [Fact]
         public void ASeasonGamesResultGoesToTheSeasonShownInTheHub()
         {
             SeasonScreensTests.ContinueSeasonToHub();
