@@ -98,12 +98,14 @@ namespace Game
         }
 
         /// <summary>
-        /// A runner standing on his base goes when the ball is still far enough away.
+        /// A runner standing on his base goes when the ball is still far enough away and the next
+        /// base is open (no runner holds it or heads for it).
         /// </summary>
         public override void CheckShouldRunWhileIdling(float catchTime)
         {
             if (catchTime < 0.0f || Runner.NextBase == null || Runner.CurrentBase == null ||
-                Runner.CurrentBase.BaseType == eBaseType.ke_HomePlate && !Runner.IsBatter)
+                Runner.CurrentBase.BaseType == eBaseType.ke_HomePlate && !Runner.IsBatter ||
+                !ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.IsBaseOpen(Runner, Runner.NextBase.BaseType))
             {
                 return;
             }
