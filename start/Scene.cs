@@ -160,9 +160,6 @@ static class Scene
         {
             Rows<PostGameBattingStatsRow>(postGame, side + "Batting", 16);
             Rows<PostGamePitchingStatsRow>(postGame, side + "Pitching", 10);
-        }
-        foreach (TeamSide side in new[] { TeamSide.Away, TeamSide.Home })
-        {
             foreach (bool save in new[] { false, true })
             {
                 PostGamePitcherPanel panel = Child<PostGamePitcherPanel>(postGame, side + (save ? "SavePitcher" : "Pitcher"));
