@@ -538,6 +538,12 @@ namespace Game
             _scrimRoot.SetActive(false);
             _playerInfoCard.SetActive(false);
             _playerReadyTitle.gameObject.SetActive(false);
+            if (!ShouldLockNavigationToDefaultPitcher())
+            {
+                // The rows take the side's focus back from ClearFocus, on the pitcher it had.
+                UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_navs, SideDevice, UINavigation.eLoopType.None, UISound.SoundEvent.eGeneric, true);
+                UIScreenViewMgr.Instance.FocusController.SetFocus(_navs[GlobalHighlightedIndex][0], SideDevice, true);
+            }
         }
 
         private void ShowPlayerInfoCard()

@@ -59,7 +59,7 @@ namespace Game
 
         private void OnFocus(GameObject go, Device device)
         {
-            if (go == gameObject)
+            if (ReferenceEquals(go, gameObject))
             {
                 onItemFocused(go, device);
             }
@@ -67,7 +67,7 @@ namespace Game
 
         private void OnUnfocus(GameObject go, Device device)
         {
-            if (go == gameObject)
+            if (ReferenceEquals(go, gameObject))
             {
                 onItemUnfocused(go, device);
             }
@@ -75,7 +75,7 @@ namespace Game
 
         private void OnPressed(GameObject go, Device device)
         {
-            if (go == gameObject)
+            if (ReferenceEquals(go, gameObject))
             {
                 onItemPressed(go, device);
             }
@@ -83,7 +83,7 @@ namespace Game
 
         private void OnReleased(GameObject go, Device device)
         {
-            if (go == gameObject)
+            if (ReferenceEquals(go, gameObject))
             {
                 onItemReleased(go, device);
             }

@@ -385,10 +385,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThePitcherTheDownButtonReachesStartsTheGame()
+        public void ThePitcherTheDownButtonReachesAfterThePlayerCardStartsTheGame()
         {
             BootTests.BootToTopMenu();
-            EnterGame("Select", "Select", "RightBumper", "Down", "Down", "Select");
+            // The focused pitcher's card (Action2), closed with Back, then two rows down.
+            EnterGame("Select", "Select", "RightBumper", "Action2", "Back", "Down", "Down", "Select");
             GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
             Assert.Equal(2, setup.GetTeamSide(PlayingUser.Player1) == TeamSide.Away ? setup.AwayTeamPitcherIndex : setup.HomeTeamPitcherIndex);
         }

@@ -17,8 +17,11 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Boots to the mode menu; Season is locked in trial, so a test may buy the full version itself.</summary>
-        private static void BootToModeMenu(bool buyFullVersion)
+        /// <summary>
+        /// Boots to the mode menu; Season is locked in trial, so a test may buy the full version itself.
+        /// The buttons given are pressed on the top menu.
+        /// </summary>
+        private static void BootToModeMenu(bool buyFullVersion, params string[] onTopMenu)
         {
             BootTests.BootToTopMenu();
             if (buyFullVersion)
@@ -26,6 +29,10 @@ namespace Game.Tests
                 Singleton<GameContentAcessibilityManager>.Instance.ShowContentInStore(Device.UnityInputDevice1, eUnlockableContentType.FullVersion);
                 Program.Settle();
                 Assert.False(Singleton<GameContentAcessibilityManager>.Instance.IsTrialMode);
+            }
+            foreach (string button in onTopMenu)
+            {
+                Press(button);
             }
             Press("Select");
             Assert.Equal("eMainMenuContext", Program.CurrentContexts());
@@ -92,10 +99,10 @@ namespace Game.Tests
         }
 
         /// <summary>A started postseason (Detroit's), continued from the mode menu to its hub.</summary>
-        internal static Postseason ContinuePostseasonToHub()
+        internal static Postseason ContinuePostseasonToHub(params string[] onTopMenu)
         {
             // The postseason is open in trial mode.
-            BootToModeMenu(false);
+            BootToModeMenu(false, onTopMenu);
             Postseason postseason = Harness.MainUser.GameProgress.StandalonePostseason;
             postseason.Setup(eTeam.Detroit, GlobalData.kFullRosterSize, eRosterType.Original);
             postseason.GameHasStarted = true;
@@ -125,6 +132,29 @@ namespace Game.Tests
             Assert.Contains("DET", Program.Labels());
             Press("Back");
             Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
+        }
+
+        [Fact]
+        public void ASelectOnTheBracketIsNotHeardByTheOptionsClosedBefore()
+        {
+            // Options opened and closed on the top menu; its Yes button was never shown.
+            ContinuePostseasonToHub("Action1", "Back");
+            Press("Down");
+            Press("Select");
+            Assert.Equal("eStandAlonePostSeasonBracketsContext", Program.CurrentContexts());
+            // The pad's focus is still on the hub's item that was pressed, destroyed with the hub.
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            System.IO.TextWriter error = System.Console.Error;
+            System.Console.SetError(log);
+            try
+            {
+                Press("Select");
+            }
+            finally
+            {
+                System.Console.SetError(error);
+            }
+            Assert.DoesNotContain("[Exception]", log.ToString());
         }
 
         [Fact]
