@@ -209,11 +209,22 @@ namespace Game.Tests
         public void BallsInPlayAreThrownToFieldersOnTheBagsForOuts()
         {
             BallGameModel model = StartExhibition();
-            // Innings enough that the batters put grounders in play, up to the first out on a base.
+            // Innings enough that the batters put a ball in play; the first one ends in an out on a base.
             ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 9;
-            bool outOnABase = false;
+            bool outOnABase = false, hit = false;
             model.OnOut += (runner, type, count) => outOnABase |= type == eOutType.ForceOut || type == eOutType.TagOut;
-            PlayToGameOver(model, () => outOnABase || model.IsGameOver);
+            PlayToGameOver(model, () =>
+            {
+                if (model.Baseball != null)
+                {
+                    // The ball's debug bat velocity, which the inspector sets, on each half inning's new ball:
+                    // every ball met is a grounder toward the shortstop.
+                    typeof(Baseball).GetField("_batVelocityCheat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .SetValue(model.Baseball, new Vector3(12.5f, -3f, 21.6f));
+                }
+                hit |= model.WasBallHit;
+                return outOnABase || (hit && !model.WasBallHit) || model.IsGameOver;
+            });
             Assert.True(outOnABase);
         }
 
