@@ -165,6 +165,8 @@ namespace Game.Tests
         public void TheHudIsBackAfterAHomeRun()
         {
             BallGameModel model = StartExhibition();
+            // Innings enough that the first home run comes before the last half inning, where it would end the game.
+            ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings = 9;
             bool homeRun = false;
             PlayToGameOver(model, () =>
             {
