@@ -67,22 +67,22 @@ public class Archive
             return ErrorCode.LogicError;
         }
 
-        if (buffer.Length < GetHeaderSize(0))
+        if (buffer.Length < offset + GetHeaderSize(0))
         {
             return ErrorCode.InvalidHeader;
         }
 
         // The header must hold the whole file table, e.g. 3 files need 16 + 3 * 136 = 424 bytes.
-        if (buffer.Length < GetHeaderSize(GetFileCount(buffer, offset)))
+        if (buffer.Length < offset + GetHeaderSize(GetFileCount(buffer, offset)))
         {
             return ErrorCode.InvalidHeader;
         }
             
-        // The hash, version and count reads here start at index 0, not at offset.
-        int hash = BitConverter.ToInt32(buffer, 0);
-		int dataSize = (kFileCountOffset + kFileInfoSize * BitConverter.ToInt32(buffer, kFileCountOffset));
+        // The hash, version and count reads here start at offset.
+        int hash = BitConverter.ToInt32(buffer, offset);
+		int dataSize = (kFileCountOffset + kFileInfoSize * BitConverter.ToInt32(buffer, offset + kFileCountOffset));
         // The hash covers bytes from the version field onward, leaving out the stored hash itself.
-        int hashComputed = Jenkins96.ComputeHash(buffer, _kVersionOffset, dataSize);
+        int hashComputed = Jenkins96.ComputeHash(buffer, offset + _kVersionOffset, dataSize);
 
         if (hash != hashComputed)
         {
@@ -109,12 +109,12 @@ public class Archive
 
     public int Version 
     {
-        get { return BitConverter.ToInt32(Buffer, _kVersionOffset);	}
+        get { return BitConverter.ToInt32(Buffer, _offset + _kVersionOffset);	}
     }
 
     public int FormatVersion
     {
-        get { return BitConverter.ToInt32(Buffer, _kFormatVersionOffset); }
+        get { return BitConverter.ToInt32(Buffer, _offset + _kFormatVersionOffset); }
     }
 
     public int FileCount 
@@ -124,8 +124,8 @@ public class Archive
 
     public FileInfo GetFileInfo(int index)
     {
-        // The table is read from buffer start, ignoring offset.
-        int fileInfoOffset = _kFileInfoOffset + index * kFileInfoSize;        
+        // The table is read from the archive start at offset.
+        int fileInfoOffset = _offset + _kFileInfoOffset + index * kFileInfoSize;        
         int offset = BitConverter.ToInt32(Buffer, fileInfoOffset);
         fileInfoOffset += 4;
         int length = BitConverter.ToInt32(Buffer, fileInfoOffset);
