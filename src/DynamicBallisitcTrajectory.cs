@@ -50,7 +50,7 @@ public class DynamicBallisitcTrajectory : ITrajectory
 		float ballVerticalSpeed = velocity.y;
 		// eqn of motion to calculate the peak height of the fly ball: vf2 = vi2 - 2*g*h
 		float flyBallPeakHeight = ( 0.5f * ballVerticalSpeed * ballVerticalSpeed ) / _gravityAbs;// height of the peak
-		if ( flyBallPeakHeight > maxHeight )
+		if ( ballVerticalSpeed > 0 && flyBallPeakHeight > maxHeight )
 		{
 			// Sets the vertical speed to the one that peaks exactly at maxHeight; horizontal parts
 			// are left alone.
@@ -113,8 +113,8 @@ public class DynamicBallisitcTrajectory : ITrajectory
 		Vector2 velocity_Time = _horizontalVelocity * time;
 		// A part from v(t) = v0 + a*t
 		Vector2 acceleration_Time = velocity_Time + ( 0.5f * _acceleration.ToVector2XZ() * time * time );
-		// Position uses the full horizontal acceleration, x*t + a*t²/2, while the time solvers
-		// below use a quarter of the stored x.
+		// Position uses the full horizontal acceleration, x*t + a*t²/2, and the time solvers
+		// below use the same half of the stored values.
 		velocity_Time = acceleration_Time;
 
 		Vector2 horizontalPosition = _startPosition.ToVector2XZ() + velocity_Time;
@@ -146,7 +146,7 @@ public class DynamicBallisitcTrajectory : ITrajectory
 		float gravity_Time = _startVerticalVelocity + _acceleration.y + ( _gravity * time );
 
 		// Instantaneous velocity(tangential to the trajectory curve):
-		Vector3 velocity = ( _horizontalVelocity.magnitude * acceleration_Time.normalized ).ToVector3XZ();
+		Vector3 velocity = ( _horizontalVelocity + _acceleration.ToVector2XZ() * time ).ToVector3XZ();
 		velocity.y = gravity_Time;
 
 		return velocity;
@@ -170,7 +170,8 @@ public class DynamicBallisitcTrajectory : ITrajectory
 		{
 			// Peak comes at t = v/|g|; a ball launched flat or downward peaks at its start height.
 			// Gravity above zero means no peak.
-			return _startVerticalVelocity > 0 ? GetPosition( _startVerticalVelocity / -_gravity ).y : _startPosition.y;
+			float verticalSpeed = _startVerticalVelocity + _acceleration.y;
+			return verticalSpeed > 0 ? GetPosition( verticalSpeed / -_gravity ).y : _startPosition.y;
 		}
 
 		return float.PositiveInfinity;
@@ -218,7 +219,7 @@ public class DynamicBallisitcTrajectory : ITrajectory
 	public float GetTimeForReachingDistanceX( float distanceX )
 	{
 		// calculate quadratic equation x = a * t * t + vx * t + s
-		float a = ( 0.25f ) * _acceleration.x;
+		float a = ( 0.5f ) * _acceleration.x;
 		float b = _horizontalVelocity.x; // horizontal velocity x should be adequate to our direction
 		float c = -distanceX;
 
@@ -235,7 +236,7 @@ public class DynamicBallisitcTrajectory : ITrajectory
 	public float GetTimeForReachingDistanceZ( float distanceZ )
 	{
 		// calculate quadratic equation z = a * t * t + vz * t + s
-		float a = ( 0.25f ) * _acceleration.z;
+		float a = ( 0.5f ) * _acceleration.z;
 		float b = _horizontalVelocity.y; // horizontal velocity x should be adequate to our direction
 		float c = -distanceZ;
 

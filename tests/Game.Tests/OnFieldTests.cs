@@ -16,8 +16,8 @@ namespace Game.Tests
         private const float G = -9.81f;
 
         /// <summary>
-        /// A launched ball lands where and when y0 + vy·t + g·t²/2 = 0 says, at constant
-        /// horizontal speed, and peaks at y0 + vy²/2|g|.
+        /// A launched ball leaves at its launch velocity, lands where and when y0 + vy·t + g·t²/2 = 0
+        /// says, at constant horizontal speed, and peaks at y0 + vy²/2|g|.
         /// </summary>
         [Theory]
         [InlineData(0f, 1f, 0f, 10f, 15f, 20f)]
@@ -41,6 +41,7 @@ namespace Game.Tests
                 Assert.Equal(tLand, t1, 3);
                 AssertNear(expected, flight.GetPosition(t1), 0.01f);
                 Assert.Equal(y + vy * vy / (-2f * G), flight.GetMaxHeight(), 3);
+                AssertNear(new Vector3(vx, vy, vz), flight.GetTangentialVelocity(0f), 0.001f);
             }
         }
 
