@@ -64,8 +64,8 @@ namespace Game
 
             if (_aiBatterSubstitutionController != null)
             {
-                // The batter substitution controller is disposed here. UnsetupBarrier only nulls
-                // the field, so that is the one place this controller is disposed during teardown.
+                // The batter substitution controller is disposed here unless UnsetupBarrier has
+                // already disposed and nulled it.
                 _aiBatterSubstitutionController.Dispose();
                 _aiBatterSubstitutionController = null;
             }
@@ -103,6 +103,10 @@ namespace Game
                 _aiPitcherSubstitutionController = null;
             }
 
+            if (_aiBatterSubstitutionController != null)
+            {
+                _aiBatterSubstitutionController.Dispose();
+            }
             _aiBatterSubstitutionController = null;
 
             // Dispatchers are disposed before the collections they act on.
@@ -275,7 +279,7 @@ namespace Game
             if (SetupNewBatter)
                 InitNextAtBat();
 
-            MultiplayerManager.NewBarrier(MultiplayerManager.BarrierId.RestoreGameInProgress, OnResetPlayBarrier, null);
+            MultiplayerManager.NewBarrier(MultiplayerManager.BarrierId.RestoreGameInProgress, OnRestoreGameInProgressBarrier, null);
         }
 
         [RPC]
