@@ -656,13 +656,13 @@ namespace Game
 		[RPC]
 		void RPC_ReplaceBatter(int playerDataID)
 		{
-			eRosterType rosterType = ManagerSingleton<GlobalData>.Instance.GameSetup.GetRosterType(GetDefenseSide());
+			eRosterType rosterType = ManagerSingleton<GlobalData>.Instance.GameSetup.GetRosterType(GetOffenseSide());
 			ReplaceBatter(ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(rosterType).GetPlayer(playerDataID));
 		}
 
 		public void ReplaceBatter(PlayerData replacementBatter)
 		{
-			// Sends the player Id; the receiver finds the player in the roster of the defense
+			// Sends the player Id; the receiver finds the player in the roster of the offense
 			// side.
 			SendServerToClientRPC("RPC_ReplaceBatter", RPCMode.Others, replacementBatter.Id);
 
