@@ -45,7 +45,11 @@ namespace Game
         public override void Out()
         {
             base.Out();
-            _halfInningDoneCallback.Dispose();
+            if (_halfInningDoneCallback != null)
+            {
+                _halfInningDoneCallback.Dispose();
+                _halfInningDoneCallback = null;
+            }
             _scoreboardCameraTransitionCallback.Dispose();
         }
 
