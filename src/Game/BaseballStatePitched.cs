@@ -107,9 +107,6 @@ namespace Game
 				_baseball.LateralSpeed = _lastLateralSpeed;
 				ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticePitchLateralSpeed = _baseball.LateralSpeed;
 			}
-			// This overwrites the practice value set just above, so the ball always ends with the
-			// pitch lateral speed.
-			_baseball.LateralSpeed = _lastLateralSpeed;
 
 			if ( _baseball.PitchData.DropBall )
 			{
