@@ -1123,9 +1123,8 @@ namespace Game
         private bool DetectFenceCollisionAndGetNewEndtime(TrajectoryCalculationContext context, float travelTime, ITrajectory trajectory, bool rolling, out float endTime)
         {
             endTime = context.StartTime + travelTime;
-            // The trajectory position is added to the start position, so this GetPosition is
-            // treated as relative to the segment start.
-            Vector2 endPos = (context.StartPosition + trajectory.GetPosition(travelTime)).ToVector2XZ();
+            // GetPosition returns an absolute position, so it is used directly as the end point.
+            Vector2 endPos = trajectory.GetPosition(travelTime).ToVector2XZ();
             CreateFenceEvent(context, endPos, endTime, trajectory,rolling);
             if (context.FenceValid && context.FenceEvent.Collide)
             {
