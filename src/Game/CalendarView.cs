@@ -147,9 +147,14 @@ namespace Game
         public void OnDayFocused(GameObject go, Device device)
         {
             _onFocusGameObject = go;
-            // Looked up only to check that the cell belongs to this grid; an unknown object throws
-            // here. A day with no game leaves _selectedSchedule null.
+            // Lights the highlight and brightens the cell; an unknown object throws here. A day
+            // with no game leaves _selectedSchedule null.
             CalendarDayVariable dayVariables = _gameObjectToVariableMapping[go];
+            dayVariables.Highlight.alpha = 1.0f;
+            dayVariables.TeamIcon.alpha = 1.0f;
+            dayVariables.GameInfo.alpha = 1.0f;
+            dayVariables.GameVS.alpha = 1.0f;
+            dayVariables.DayNumber.alpha = 1.0f;
 
             GameSchedule dayMatch = null;
             _gameObjectToGameScheduleMapping.TryGetValue(go, out dayMatch);
@@ -326,8 +331,8 @@ namespace Game
                                     // away, the opponent is the home team, and the other way
                                     // round.
                                     MLBTeamInfo versusTeam = playerGameSide == TeamSide.Away
-                                        ? ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(dayMatch.AwayTeam)
-                                        : ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(dayMatch.HomeTeam);
+                                        ? ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(dayMatch.HomeTeam)
+                                        : ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(dayMatch.AwayTeam);
                                     dayVariables.TeamIcon.gameObject.SetActive(true);
                                     dayVariables.TeamIcon.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)versusTeam.Id];
 
@@ -485,7 +490,7 @@ namespace Game
                             // scale when released, as handled in the release branch below.
                             _menuVariables.RtPrompt.transform.localScale = new Vector3(kBumperPressScale, kBumperPressScale, kBumperPressScale);
                             DispatchEvent(UIEventID.eMonthIncrease, device); break;
-                        case UIFocusController.GenericInputs.InputsCountEnd:
+                        case UIFocusController.GenericInputs.LeftTrigger:
                             _menuVariables.LtPrompt.transform.localScale = new Vector3(kBumperPressScale, kBumperPressScale, kBumperPressScale);
                             DispatchEvent(UIEventID.eMonthDecrease, device); break;
                     }
@@ -497,7 +502,7 @@ namespace Game
                         case UIFocusController.GenericInputs.RightTrigger:
                             _menuVariables.RtPrompt.transform.localScale = new Vector3(kBumperReleaseScale, kBumperReleaseScale, kBumperReleaseScale);
                             break;
-                        case UIFocusController.GenericInputs.InputsCountEnd:
+                        case UIFocusController.GenericInputs.LeftTrigger:
                             _menuVariables.LtPrompt.transform.localScale = new Vector3(kBumperReleaseScale, kBumperReleaseScale, kBumperReleaseScale);
                             break;
                     }

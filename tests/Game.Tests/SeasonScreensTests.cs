@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Reflection;
 using GameFramework;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -78,6 +81,17 @@ namespace Game.Tests
             Press("Select");
             Assert.Equal("eFranchiseCalendarContext", Program.CurrentContexts());
             Assert.Contains("April 2015", Program.Labels());
+            // Each game day shows its opponent's logo.
+            CalendarView calendar = UIScreenFactory.CalendarViewInstance;
+            var days = (Dictionary<GameObject, GameSchedule>)typeof(CalendarView).GetField("_gameObjectToGameScheduleMapping", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(calendar);
+            var cells = (Dictionary<GameObject, CalendarDayVariable>)typeof(CalendarView).GetField("_gameObjectToVariableMapping", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(calendar);
+            Assert.NotEmpty(days);
+            foreach (KeyValuePair<GameObject, GameSchedule> day in days)
+            {
+                eTeam opponent = day.Value.HomeTeam == eTeam.Boston ? day.Value.AwayTeam : day.Value.HomeTeam;
+                int logo = (int)ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(opponent).Id;
+                Assert.Same(ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[logo], cells[day.Key].TeamIcon.mainTexture);
+            }
             Press("Back");
             Assert.Equal("eSeasonHubContext", Program.CurrentContexts());
 
