@@ -208,7 +208,7 @@ namespace Game
         /// <summary>
         /// A forceDelay of -1 means use the configured delay for the Bat/Fielding direction.
         /// Transitions other than Bat to Fielding or Fielding to Bat always switch immediately, and
-        /// asking for the current mode does nothing.
+        /// asking for the current mode only drops any pending delayed change.
         /// </summary>
         public void ChangeMode(CameraMode mode, float forceDelay = -1f) {
             // Only host changes/modifies the camera.
@@ -217,6 +217,7 @@ namespace Game
             }
             float delay = 0f;
             CameraMode oldmode = _mainCameraComponent.CurrentMode;
+            task = null;
 			if (oldmode != mode)
 			{
                 if (oldmode == CameraMode.Bat && mode == CameraMode.Fielding) {
@@ -268,10 +269,10 @@ namespace Game
             Camera thirdBaseCamera = _cameraList[_thirdBaseCameraIndex];
             
             if (aBase == eThrowLocation.ke_FirstBase) {
-              // The state and the event only change when the enabled state really differs, so
+              // The state and the event only change when the camera or its flag really differs, so
               // repeated calls do not raise OnSideCameraChange again. Any throw location other
               // than first or third base is ignored.
-              if (firstBaseCamera.enabled != isActive) {
+              if (firstBaseCamera.enabled != isActive || _firstBaseCameraEnable != isActive) {
                  GameFramework.debug.Log.Network("Setting firstBaseCamera.enabled = " + isActive);
                 _firstBaseCameraEnable = isActive;
                 firstBaseCamera.enabled = isActive;
@@ -279,7 +280,7 @@ namespace Game
               }
             }
             else if (aBase == eThrowLocation.ke_ThirdBase) {
-              if (thirdBaseCamera.enabled != isActive) {
+              if (thirdBaseCamera.enabled != isActive || _thirdBaseCameraEnable != isActive) {
                  GameFramework.debug.Log.Network("Setting thirdBaseCamera.enabled = " + isActive);
                 _thirdBaseCameraEnable = isActive;
                 thirdBaseCamera.enabled = isActive;
@@ -313,12 +314,8 @@ namespace Game
         /// </summary>
         private void OnOutroStarted()
         {
-            if (IsSideCameraActive(eThrowLocation.ke_FirstBase)) {
-                SetSideCameraActive(eThrowLocation.ke_FirstBase, false);
-            }
-            if (IsSideCameraActive(eThrowLocation.ke_ThirdBase)) {
-                SetSideCameraActive(eThrowLocation.ke_ThirdBase, false);
-            }
+            SetSideCameraActive(eThrowLocation.ke_FirstBase, false);
+            SetSideCameraActive(eThrowLocation.ke_ThirdBase, false);
         }
 
          private void DoChangeMode(CameraMode mode) {
