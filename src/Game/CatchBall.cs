@@ -188,7 +188,8 @@ namespace Game
 
 		/// <summary>
 		/// Runs only once per action and only while no one owns the ball; the catch info is reset
-		/// on both branches, so the catch type sent afterwards is the reset value.
+		/// on both branches; the error's type is read before the reset, and the caught event is
+		/// sent before it.
 		/// </summary>
 		public void CheckForErrorsOnBallCaught()
 		{
@@ -204,22 +205,23 @@ namespace Game
 
 					ManagerSingleton<AudioScripts>.Instance.Error.Play();
 
+					bool isStatisticalError = _catchInfo.CatchType.AllowsStatisticalError();
 					Fielder.Catch.Reset();
 					_catchInfo.Reset();
 					_forceAIControll = false;
 
 					ManagerSingleton<BallGameModel>.Instance.DispatchReleaseAIControll(Fielder);
-					ManagerSingleton<BallGameModel>.Instance.DispatchCatchFailed(Fielder, true, _catchInfo.CatchType.AllowsStatisticalError());
+					ManagerSingleton<BallGameModel>.Instance.DispatchCatchFailed(Fielder, true, isStatisticalError);
 				}
 				else
 				{
-					Fielder.Catch.Reset();
-					_catchInfo.Reset();
 					_ballIsInHand = true;
 					_forceAIControll = false;
 
 					ManagerSingleton<BallGameModel>.Instance.DispatchReleaseAIControll(Fielder);
 					ManagerSingleton<BallGameModel>.Instance.DispatchBallCaught(Fielder, _catchInfo.CatchTime);
+					Fielder.Catch.Reset();
+					_catchInfo.Reset();
 				}
 			}
 		}
@@ -523,8 +525,8 @@ namespace Game
 		}
 
 		/// <summary>
-		/// An error happens only if the catch-type roll exceeds the error chance and a 0 to 99 roll
-		/// does not exceed FieldingAbility.
+		/// An error happens only if the catch-type roll exceeds the catch chance (1 minus the error
+		/// rate) and a 0 to 99 roll is not below FieldingAbility.
 		/// </summary>
 		private bool ShouldFailCatch()
 		{
@@ -534,7 +536,7 @@ namespace Game
 			if (randomChance > catchError)
 			{
 				int rand = Random.Range(0, 100);
-				if (rand > Fielder.FieldingAbility)
+				if (rand < Fielder.FieldingAbility)
 				{
 					return false;
 				}
