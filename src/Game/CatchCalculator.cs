@@ -66,7 +66,7 @@ namespace Game
 			// An infield bounce with a chase as the best catch means the target gets pulled in.
 			// The choice then moves to the non-outfielder closest to that pulled-in point,
 			// whatever its weight.
-			if (isDefensiveInfieldCase && bestFielderCatch.Catch.CatchType == eCatchType.Chasing)
+			if (isDefensiveInfieldCase && bestFielderCatch != null && bestFielderCatch.Catch.CatchType == eCatchType.Chasing)
 			{
 				// If this is the case then the ball is too close to the defense for a regular chase catch, so
 				// we move the destination target closer to the ball - within the missedCatchDistanceThreshold - and for the computer select
@@ -136,7 +136,7 @@ namespace Game
 
 		private static void SetRunningFlagForCatch(Fielder fielder)
 		{
-			if (fielder.Catch.CatchType != eCatchType.None)
+			if (fielder != null && fielder.Catch.CatchType != eCatchType.None)
 			{
 				// A running catch turns off deceleration so the fielder does not slow down before
 				// reaching the ball.
@@ -667,7 +667,7 @@ namespace Game
 			float catchRadius = fielderConstants.GetCatchRadius( catchType ) * fielderConstants.GetCatchCalculatorCatchRadius( catchType );
 
 			// validGround trajectory during diving catches and direction of swinging is limited
-			bool divingReactionValid = false;
+			bool divingReactionValid = true;
 			if( catchType == eCatchType.Diving )
 			{
 				var positionBallToFielder = ( groundPosition - catchPosition );
@@ -707,7 +707,7 @@ namespace Game
 							if( fielder.DefensivePosition == eDefensePosition.ke_FirstBase )
 							{
 								float distToFirstBase = Vector2.Distance ( ManagerSingleton<BallGameModel>.Instance.GetBasePosition( eBaseType.ke_FirstBase ), catchPosition.ToVector2XZ() );
-								float distThisfielderToCatch = Vector2.Distance ( (Vector2)fielderPosition, catchPosition.ToVector2XZ() );
+								float distThisfielderToCatch = Vector2.Distance ( fielderPosition.ToVector2XZ(), catchPosition.ToVector2XZ() );
 
 								if( distToFirstBase > fielder.FielderConstants.GetBaseRadius( eBaseType.ke_FirstBase ) && distThisfielderToCatch > fielder.FielderConstants.GetBasemanRadius( eBaseType.ke_FirstBase ) )
 								{
@@ -721,7 +721,7 @@ namespace Game
 								if (ManagerSingleton<BallGameModel>.Instance.NeedToRestrictThirdBaseman())
 								{
 									float distToThirdBase = Vector2.Distance(ManagerSingleton<BallGameModel>.Instance.GetBasePosition(eBaseType.ke_ThirdBase), catchPosition.ToVector2XZ());
-									float distThisFielderToCatch = Vector2.Distance((Vector2)fielderPosition, catchPosition.ToVector2XZ());
+									float distThisFielderToCatch = Vector2.Distance(fielderPosition.ToVector2XZ(), catchPosition.ToVector2XZ());
 
 									if (distToThirdBase > fielder.FielderConstants.GetBaseRadius(eBaseType.ke_ThirdBase) && distThisFielderToCatch > fielder.FielderConstants.GetBasemanRadius(eBaseType.ke_ThirdBase))
 									{
