@@ -275,10 +275,8 @@ namespace Game {
         }
         [RPC]
         void RPC_PlayAnimCrossfade( Int32 hash, Single blendTime ) {
-            // blendTime here was already scaled on the sender and is scaled again by the local
-            // state length.
-            AnimData anim = new AnimData( hash, false /*not transition, crossfade*/, blendTime );
-            PlayAnim( anim );
+            // blendTime here was already scaled on the sender, so it is applied as received.
+            Mecanim.Crossfade( hash, blendTime, 0.0f );
         }
 
         public bool IsAnimPlaying( OffAnimHelper.AnimType animType ) {
