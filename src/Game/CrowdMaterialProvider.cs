@@ -33,7 +33,7 @@ public class CrowdMaterialProvider : IDisposable
 		for (int i = 0; i < count; ++i)
 		{
 			// Edit mode cannot use deferred Destroy, so DestroyImmediate is used there.
-			for (int j = 0; j < _materials[i].Count; ++j)
+			for (int j = 1; j < _materials[i].Count; ++j)
 			{
 				if(Application.isEditor)
 					GameObject.DestroyImmediate(_materials[i][j]);
