@@ -56,7 +56,8 @@ namespace Game
          _fielder.StateThrowBallStatus.CurrentStateStatus = eStateStatus.Running;
          // Root motion is re-evaluated every frame, so it is turned off whenever the fielder is
          // near the fence.
-         _fielder.Mecanim.applyRootMotion = !_fielder.IsNearTheFence;
+         _fielder.Mecanim.applyRootMotion = !_fielder.IsNearTheFence &&
+            !(_fielder.LastTouchingBase != eBaseType.ke_None && _fielder.IsTouchingLocation(_fielder.LastTouchingBase.GetThrowLocation()));
 
          // The state leaves for locomotion when the animation is finished, or when the fielder's
          // current action is no longer a throw.
