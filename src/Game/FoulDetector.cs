@@ -173,10 +173,10 @@ namespace Game
 			Vector2 firstBaseFoulPoleLocation = firstBaseFoulPoleObj.transform.position.ToVector2XZ();
 			Vector2 thirdBaseFoulPoleLocation = thirdBaseFoulPoleObj.transform.position.ToVector2XZ();
 
-			// Names are swapped here: the variable called firstBase uses index 0, ThirdBase, and
-			// the reverse for thirdBase.
-			Vector2 firstBaseFoulLineCorner = GetBaseFoulBaseCorner(_basesPath + kFoulBaseNames[0]);
-			Vector2 thirdBaseFoulLineCorner = GetBaseFoulBaseCorner(_basesPath + kFoulBaseNames[1]);
+			// kFoulBaseNames holds ThirdBase at index 0 and FirstBase at index 1, so firstBase uses
+			// index 1 and thirdBase uses index 0.
+			Vector2 firstBaseFoulLineCorner = GetBaseFoulBaseCorner(_basesPath + kFoulBaseNames[1]);
+			Vector2 thirdBaseFoulLineCorner = GetBaseFoulBaseCorner(_basesPath + kFoulBaseNames[0]);
 
 			Vector2 firstBouncePosition = hitTrajectory.GetPosition(hitTrajectory.FirstBounceTime).ToVector2XZ();
 			Vector2 restfieldPosition = hitTrajectory.GetEndPosition().ToVector2XZ();
@@ -244,7 +244,7 @@ namespace Game
 					Vector2 fenceImpactPosition = hitTrajectory.GetPosition( hitTrajectory.FirstFenceTime ).ToVector2XZ();
 
 					//If you hit a wall in foul territory, you're still foul.
-                    if (fenceImpactPosition.x < homePlatePosition.x && fenceImpactPosition.y < homePlatePosition.y)
+                    if (fenceImpactPosition.x < homePlatePosition.x || fenceImpactPosition.y < homePlatePosition.y)
                     {
                         hitFence = true;
                     }

@@ -138,13 +138,11 @@ namespace Game.Tests
         /// Fair or foul from the batted ball's path (bases 27.43 out along x and z, poles at 100):
         /// landing fair and rolling foul before the bag is foul, after the bag it stays fair;
         /// landing foul and staying foul is foul, rolling back fair before the bag is marked so.
-        /// (*) GetFoulTrigger names its line segments the other way round from eBaseLine (its
-        /// comment says so): crossing the line toward first base reports CrossThirdBaseLine.
         /// </summary>
         [Theory]
         [InlineData(0f, 0f, 15f, 12f, 15f, eFoulTrigger.None)] // fly ball into the gap
         [InlineData(0f, 0f, 15f, 12f, -5f, eFoulTrigger.TouchGroundFenceOrOutOfPlay)] // fly ball into foul ground
-        [InlineData(0f, 2f, 20f, 2f, -2f, eFoulTrigger.CrossThirdBaseLine)] // lands fair, rolls foul before first base (*)
+        [InlineData(0f, 2f, 20f, 2f, -2f, eFoulTrigger.CrossFirstBaseLine)] // lands fair, rolls foul before first base
         [InlineData(0f, 2f, 25f, 2f, -0.7f, eFoulTrigger.None)] // lands fair, rolls foul past the bag
         [InlineData(0f, -1.5f, 20f, 2f, 1.3f, eFoulTrigger.LandedFoulEndInFair)] // lands foul, rolls back fair before the bag
         [InlineData(0f, 0f, 35f, 20f, 0.4f, eFoulTrigger.None)] // long fly ball just inside the line
