@@ -125,6 +125,7 @@ namespace Game
         private List<FullSubstitutionsData> _benchBackup;
         private List<FullSubstitutionsData> _bullpenBackup;
         private List<FullSubstitutionsData> _onTheMoundBackup;
+        private List<eRBITeamPosition> _fieldPositionsBackup;
         
         private MLBTeamInfo _teamInfo;
         
@@ -373,7 +374,7 @@ namespace Game
 			    // Only with nothing selected does it leave the screen.
 			    if (!_showingInfoCard)
 			    {
-			        if (_selectedIndex != -1)
+			        if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
 			        {
 			            if (_curSwitchState != eSwitchStates.None)
 			            {
@@ -825,7 +826,7 @@ namespace Game
 			SetButtonMode(FullSubstitutionsRenderer.eButtonMode.PlayerSwap);
 
             // Guards against the selected row having vanished after the lists were rebuilt.
-            if (_selectedList.Renderers.Count > _selectedIndex)
+            if (_selectedIndex != -1 && _selectedList.Renderers.Count > _selectedIndex)
             {
                 ((FullSubstitutionsRenderer)_selectedList.Renderers[_selectedIndex]).SetSelected(Color.white, false);
             }
@@ -1257,7 +1258,7 @@ namespace Game
 
             // The phase-1 player inherits the replaced fielder's position.
             _fieldPositions[_pitcherIndex] = savedPos;
-            _fieldPositions[_selectedIndex] = eRBITeamPosition.StartingPitcher;
+            _fieldPositions[_index] = eRBITeamPosition.StartingPitcher;
 
             _currentList[_currentLineup].Data[_pitcherIndex].Position = _fieldPositions[_pitcherIndex];
             _currentList[_currentLineup].Data[_pitcherIndex].DisplayPitcherStats = false;
@@ -2932,6 +2933,7 @@ namespace Game
             _benchBackup = new List<FullSubstitutionsData>();
             _bullpenBackup = new List<FullSubstitutionsData>();
             _onTheMoundBackup = new List<FullSubstitutionsData>();
+            _fieldPositionsBackup = new List<eRBITeamPosition>(_fieldPositions);
 
             int count = _lineup.Count;
             for (int index = 0; index < count; index++)
@@ -2977,6 +2979,8 @@ namespace Game
             _bullpen = new List<FullSubstitutionsData>();
             _onTheMound = new List<FullSubstitutionsData>();
             
+            _fieldPositions = new List<eRBITeamPosition>(_fieldPositionsBackup);
+
             int count = _lineupBackup.Count;
             for (int index = 0; index < count; index++)
             {
