@@ -83,14 +83,14 @@ namespace Game
                 return _currentYear;
             }
             // Setting the year reparses Date from DateString and TimeString, which must already be
-            // set and match "M/dd/yyH:mm". Year 2024 gives "/24".
+            // set and match "M/dd/yyyyH:mm". Year 2024 gives "/2024".
             set
             {
                 _currentYear = value;
 
-                string yearString = "/" + (_currentYear % 100);
+                string yearString = "/" + _currentYear.ToString("0000");
 
-                _date = DateTime.ParseExact(_dateString + yearString + _timeString, "M/dd/yyH:mm", null);
+                _date = DateTime.ParseExact(_dateString + yearString + _timeString, "M/dd/yyyyH:mm", null);
             }
         }
 
