@@ -46,9 +46,10 @@ namespace Game
 		private void OnDestroy()
 		{
 			// Both references are cleared before the unload calls.
+			Material loadedMat = mMeshRenderer.sharedMaterial;
 			mMeshFilter.mesh = null;
 			mMeshRenderer.sharedMaterial = null;
-			Resources.UnloadAsset( mMeshRenderer.sharedMaterial );
+			Resources.UnloadAsset( loadedMat );
 			Resources.UnloadUnusedAssets();
 		}
 	}
