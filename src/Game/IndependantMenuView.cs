@@ -136,9 +136,8 @@ namespace Game
 			{
 				__savingIconVisible = visible;
 
-				// Sets the icon from the pile count, not from visible, so once saves end it can go
-				// off while the minimum time is still running.
-				SavingIcon.SetActive(_savingIconPile > 0);
+				// Sets the icon from visible, so it stays on until the minimum time has run.
+				SavingIcon.SetActive(visible);
 			}
 		}
 
@@ -171,7 +170,7 @@ namespace Game
 		{
 			// The count cannot go below zero, so an extra "done" cannot hide a later save's icon.
 			_savingIconPile = UnityEngine.Mathf.Clamp(_savingIconPile + (aShow ? 1 : -1), 0, int.MaxValue);
-			SavingIcon.SetActive(_savingIconPile > 0);
+			ShowSavingIcon(IsSavingIconVisible);
 		}
 
 		public bool IsSavingLoadingIconActive()
