@@ -139,6 +139,8 @@ namespace Game
           animateOutCallback();
       };
 
+      bothAnimationsDone();
+
       if (!leftAnimationDone)
         _leftInfoCard.AnimateOut(() => {
           leftAnimationDone = true;
