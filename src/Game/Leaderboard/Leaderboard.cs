@@ -211,8 +211,8 @@ namespace Game.Leaderboard
 
             stats.AVG = gameStats.GetAVG();
             stats.ERA = gameStats.GetERA();
-            // SluggingPer is filled from GetOPS.
-            stats.SluggingPer = gameStats.GetOPS();
+            // SluggingPer is total bases over at-bats.
+            stats.SluggingPer = (stats.AtBats == 0) ? 0 : (double)(stats.Hits + stats.Doubles + 2 * stats.Triples + 3 * stats.HomeRuns) / (double)stats.AtBats;
             stats.Whip = gameStats.GetWHIP();
 
             // Under 10 decided games, for example 4 wins and 5 losses, the higher-is-better stats
