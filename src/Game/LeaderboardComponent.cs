@@ -46,6 +46,7 @@ namespace Game
 		protected override GFAsyncTask Enter(uint aActionTask)
 		{
 			_isEndContextForced = false;
+			_isEntered = true;
 		    ManagerSingleton<BootManager>.Instance.OnForceContextEnd += OnForceContextEnd;
 			UIScreenFactory.LeaderboardViewInstance.OnUIScreenViewEvent += OnUICallback;
 			// The base task is ignored; Enter always completes at once.
@@ -78,6 +79,7 @@ namespace Game
 			ResetLoadingScreen();
 			UIScreenFactory.LeaderboardViewInstance.OnUIScreenViewEvent -= OnUICallback;
 			base.Leave(aActionTask);
+			_isEntered = false;
 			GlobalSpeechHelper.onBack -= BackNavigation;
 
 			_currentPlayerData = null;
@@ -499,9 +501,11 @@ namespace Game
 
 		private void HideLoadingScreen()
 		{
-			// Back is re-hooked on every hide, even when the counter stays above zero, so nested
-			// loads can add the handler more than once.
-			GlobalSpeechHelper.onBack += BackNavigation;
+			// Back is re-hooked on every hide while the screen is entered, even when the counter
+			// stays above zero; it is removed first so it is never added more than once.
+			GlobalSpeechHelper.onBack -= BackNavigation;
+			if (_isEntered)
+				GlobalSpeechHelper.onBack += BackNavigation;
 			ResetLoadingScreen();
 		}
         
@@ -534,6 +538,7 @@ namespace Game
 		LeaderboardData _currentSelection;
         int _runningCoroutines;
         bool _isEndContextForced;
+        bool _isEntered;
 
         User User { get { return ManagerSingleton<GlobalData>.Instance.Session.MainUser; } }
 	}
