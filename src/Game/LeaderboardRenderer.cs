@@ -158,9 +158,9 @@ namespace Game
                     }
                     else
                     {
-                        // With at-bats present, this column shows the GetOPS value here, but
-                        // SluggingPer in the branch above.
-                        _stat[12].text = GetAverageToString(ps.GetOPS());
+                        // With at-bats present, slugging is computed here from total bases over
+                        // at-bats.
+                        _stat[12].text = GetAverageToString((double)(ps.Hits + ps.Doubles + 2 * ps.Triples + 3 * ps.HomeRuns) / (double)ps.AtBats);
                     }
 
                     if (ps.GetERA() < 0f)
