@@ -275,7 +275,7 @@ namespace Game
                 {
                     switch (input)
                     {
-                        case UIFocusController.GenericInputs.InputsCountEnd:
+                        case UIFocusController.GenericInputs.LeftTrigger:
                             _menuVariables.LtPrompt.transform.localScale = new Vector3(kBumperPressScale, kBumperPressScale, kBumperPressScale);
                             break;
                         case UIFocusController.GenericInputs.RightTrigger:
@@ -290,7 +290,7 @@ namespace Game
                 {
                     switch (input)
                     {
-                        case UIFocusController.GenericInputs.InputsCountEnd:
+                        case UIFocusController.GenericInputs.LeftTrigger:
                             _menuVariables.LtPrompt.transform.localScale = new Vector3(kBumperReleaseScale, kBumperReleaseScale, kBumperReleaseScale);
                             DispatchEvent(UIEventID.eLeaderboardFilterTypeDecreased, device);
                             break;
