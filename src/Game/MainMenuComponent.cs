@@ -1121,7 +1121,11 @@ namespace Game
             GameFramework.debug.Log.Network("MainMenuComponent.OnHostFailed");
             // Runs the same handler removal, icon and focus cleanup as a successful host before
             // the failure popup is shown.
-            OnHostCreationDone();
+            IndependantMenuView mv =  GameObject.FindGameObjectWithTag("UIIndependantMenu").GetComponentInChildren<IndependantMenuView>();
+            mv.ShowFetchingLeaderboardIcon(false);
+            ManagerSingleton<MultiplayerManager>.Instance.onHostConnected -= OnHostCreationDone;
+            ManagerSingleton<MultiplayerManager>.Instance.onHostFailed -= OnHostFailed;
+            UIScreenViewMgr.Instance.FocusController.Activate();
             DisplayPopUp(PopupTransitionMap.ePopupTransition.HostConnectionFailed, GameFramework.Device.Invalid);
         }
 
