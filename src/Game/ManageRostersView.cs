@@ -1006,12 +1006,12 @@ namespace Game
                    delegate (RostersPlayerData x, RostersPlayerData y)
                    {
                        int result;
-                       if (x.Position.IsPitcher())
-                           result = 1;
-                       else if (y.Position.IsPitcher())
-                           result = -1;
-                       else
+                       if (x.Position.IsPitcher() == y.Position.IsPitcher())
                            result = 0;
+                       else if (x.Position.IsPitcher())
+                           result = 1;
+                       else
+                           result = -1;
 
                        if (!shouldOrderFieldersFirst)
                            result = -result;
@@ -1455,8 +1455,11 @@ namespace Game
             int rosterOrder = GetLineupOrderFromLineupType();
 
             RBITeam.LineupEntry tempLineupEntry = _completeRosterDatas[_currentTeamIdx].Lineups[rosterOrder][sourceIdx];
+            int destLineupPosition = _completeRosterDatas[_currentTeamIdx].Lineups[rosterOrder][destIdx].LineupPosition;
             _completeRosterDatas[_currentTeamIdx].Lineups[rosterOrder][sourceIdx] = _completeRosterDatas[_currentTeamIdx].Lineups[rosterOrder][destIdx];
+            _completeRosterDatas[_currentTeamIdx].Lineups[rosterOrder][sourceIdx].LineupPosition = tempLineupEntry.LineupPosition;
             _completeRosterDatas[_currentTeamIdx].Lineups[rosterOrder][destIdx] = tempLineupEntry;
+            _completeRosterDatas[_currentTeamIdx].Lineups[rosterOrder][destIdx].LineupPosition = destLineupPosition;
 
             _currentList[(int)eNavBlock.Lineup].Renderers[sourceIdx].SetData(_currentList[(int)eNavBlock.Lineup].Data[sourceIdx]);
             _currentList[(int)eNavBlock.Lineup].Renderers[destIdx].SetData(_currentList[(int)eNavBlock.Lineup].Data[destIdx]);
@@ -1816,7 +1819,7 @@ namespace Game
                                     {
                                         // _prevIndex can exceed the nav count after lists shrink,
                                         // so it is clamped to the last row.
-                                        if (_prevIndex > _currentNav[_currentLineup].Count)
+                                        if (_prevIndex >= _currentNav[_currentLineup].Count)
                                         {
                                             UIScreenViewMgr.Instance.FocusController.SetFocus(_currentNav[_currentLineup][_currentNav[_currentLineup].Count - 1][0], PrimaryDevice, true);
                                         }
@@ -1836,7 +1839,7 @@ namespace Game
                                 {
                                     if ((_index - 1) < 0)
                                     {
-                                        if (_prevIndex > _currentNav[_currentLineup].Count)
+                                        if (_prevIndex >= _currentNav[_currentLineup].Count)
                                         {
                                             UIScreenViewMgr.Instance.FocusController.SetFocus(_currentNav[_currentLineup][_currentNav[_currentLineup].Count - 1][0], PrimaryDevice, true);
                                         }
@@ -2073,6 +2076,7 @@ namespace Game
         public void SetLineupFilterType(ManageRostersView.eLineupType type)
         {
             _lineupFilterType = type;
+            int pendingSelectedIndex = _selectedIndex;
 
             // Reserves are re-sorted fielders-first when leaving the rotation view and
             // pitchers-first when entering it. The old type must be checked before it is
@@ -2087,6 +2091,12 @@ namespace Game
             if (_curLineupType == eLineupType.Rotation)
             {
                 SortReserves(false);
+            }
+
+            // Sorting repopulates the reserves, so a pending pick is restored at its current row.
+            if (pendingSelectedIndex != -1)
+            {
+                _selectedIndex = _selectedLineup == (int)eNavBlock.Reserves ? _reserves[_currentTeamIdx].IndexOf(_selectedData) : pendingSelectedIndex;
             }
 
             _menuVariables.LineupListTitle.text = _lineupFilter[(int)_curLineupType];
