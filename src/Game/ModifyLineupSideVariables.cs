@@ -537,7 +537,7 @@ namespace Game
                         ManagerSingleton<PromptsManager>.Instance.SetPromptUsable(PromptType.eX_Button, false);
                     }
                         // Enable field swaps when returning to lineup, but only if it's not a parallel swap
-                    else if (_selectedScrollList != _benchScrollList)
+                    else if (_performingSwapType == SwapType.None || _selectedScrollList != _benchScrollList)
                     {
                         ManagerSingleton<PromptsManager>.Instance.SetPromptUsable(PromptType.eX_Button, true);
                     }
@@ -563,7 +563,7 @@ namespace Game
 
             int pitcherId = GetPitcherId();
             return ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(
-                ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.RosterType).GetPlayer(pitcherId);
+                ManagerSingleton<GlobalData>.Instance.GameSetup.GetRosterType(TeamSide)).GetPlayer(pitcherId);
         }
 
         public void Init(GameObject rendererPrefab, PlayerInfoCard playerInfoCard)
