@@ -231,7 +231,7 @@ namespace Game
 
             if (_rankedTimerValue <= 0f)
             {
-                _rankedTimer = null;
+                _timerTask = null;
 
                 _rankedTimerValue = 0f;
 
