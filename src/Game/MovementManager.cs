@@ -123,7 +123,7 @@ namespace Game
 
 				// BEFORE MOVING, WE NEED TO COMPUTE SPEED. THIS ACCOUNTS FOR DECEL TO TARGET. THIS NEEDS TO BE DONE BEFORE MOVING BECAUSE THEREFORE VALUE WILL BE USED TO ADJUST FINAL POSITION SO THAT TARGET IS EXACT
 
-				if (_actualSpeed < _moveSpeed)
+				if (_actualSpeed <= _moveSpeed)
 				{
                // Braking toward a target begins once it is within stopping range. When starting
                // from rest, acceleration is always allowed first.
@@ -276,9 +276,9 @@ namespace Game
 
 			// STANDING COMPUTATION
 
-			if ((accDist + decDist) <= distance)
+			if ((accDist + DecelerateDistance(_maxSpeed)) <= distance)
 			{
-				standingCatchTime = AccelerateTime(_actualSpeed) + DecelerateTime(_actualSpeed) + (distance-(AccelerateDistance(_actualSpeed)+DecelerateDistance(_actualSpeed)))/speed;
+				standingCatchTime = AccelerateTime(_actualSpeed) + DecelerateTime(_maxSpeed) + (distance-(AccelerateDistance(_actualSpeed)+DecelerateDistance(_maxSpeed)))/speed;
 			}
 			else
 			{
