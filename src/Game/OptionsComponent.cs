@@ -722,8 +722,8 @@ namespace Game
 			{
 				indSetting = (eOptionStepper)indInt;
 
-				// Values are read from the view, so a stepper that was inactive still saves what
-				// it displayed.
+				// Values are read from the view; a value pinned in-game for Ranked or Friendly is
+				// not stored over the user's setting.
 				int newValue = UIScreenFactory.OptionsViewInstance.GetStepperValue(indSetting, false);
 
 				switch (indSetting)
@@ -737,12 +737,15 @@ namespace Game
 				case eOptionStepper.FlyBallIndicator:
 					// Fly-ball indicator, difficulty, team and volumes always go to the main user,
 					// while fielding settings go to the device user.
-					GlobalData.Session.MainUser.Options.BallHeightIndicator = (eBallHeightIndicator)newValue;
+					if ( !( _optionsType != OptionsType.MainMenuOptions && ( GlobalData.GameSetup.GameMode == eGameMode.Ranked || GlobalData.GameSetup.GameMode == eGameMode.Friendly ) ) )
+						GlobalData.Session.MainUser.Options.BallHeightIndicator = (eBallHeightIndicator)newValue;
 					break;
 				case eOptionStepper.CpuDifficulty:
-					// Applied to the running game as well as stored, so it takes effect at once.
+					// Applied to the running game so it takes effect at once, and stored unless
+					// pinned for in-game Ranked.
 					ManagerSingleton< BallGameModel >.Instance.DifficultyContext.Difficulty = newValue;
-					GlobalData.Session.MainUser.Options.CpuDifficulty = (eAiDifficulty)newValue;
+					if ( !( _optionsType != OptionsType.MainMenuOptions && GlobalData.GameSetup.GameMode == eGameMode.Ranked ) )
+						GlobalData.Session.MainUser.Options.CpuDifficulty = (eAiDifficulty)newValue;
 					break;
 				case eOptionStepper.FavoriteTeam:
 					GlobalData.Session.MainUser.Options.FavoriteTeam = eTeamExtension.GetTeamFromSortIndex(newValue);
