@@ -120,6 +120,9 @@ namespace Game
             _menuVariables.DifficultySwipeMonitor.OnSwipeStarted -= OnSwipeStarted;
             _menuVariables.DifficultySwipeMonitor.OnSwipeEnded -= OnSwipeEnded;
 
+            UIEventDeviceListener.Get(_menuVariables.ConfirmYesButton).onItemPressed -= OnConfirmYes;
+            UIEventDeviceListener.Get(_menuVariables.ConfirmNoButton).onItemPressed -= OnConfirmNo;
+
             UIScreenViewMgr.Instance.FocusController.ResetFocusGroup(PrimaryDevice);
 
             // Cleanup
