@@ -143,8 +143,8 @@ namespace Game
 			// This can happen if the runner is no longer actively running a base or has stopped to make a decision
 			if (TargetBase != null)
 			{					
-				// Projects the runner forward along the line from the base through his current
-				// position; the offset is along that line rather than toward the base.
+				// Projects the runner forward from his current position along the line toward
+				// the target base.
 				Vector2 runnerPosition = GetRunnerPositionAtTime(timeToCheck);
 				
 				_timeRunnerToBase = GetRunnerToBaseTime(runnerPosition);
@@ -287,7 +287,7 @@ namespace Game
 			float runSpeed = TargetRunner.BaserunningSpeed;
 			float distance = elapsedTime * runSpeed;
 
-			Vector2 fieldDir = TargetRunner.GetXZPosition() - TargetBase.GetXZPosition();
+			Vector2 fieldDir = TargetBase.GetXZPosition() - TargetRunner.GetXZPosition();
 			fieldDir.Normalize();
 			
 			Vector2 runnerOffset = fieldDir * distance;
