@@ -40,7 +40,7 @@ namespace Game
 			{
 				if( _resultCallback != null )
 				{
-					_resultCallback( true );
+					_resultCallback( _ping.time >= 0 );
 				}
 				status = Status.Succeeded;
 			}
