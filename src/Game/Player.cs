@@ -381,13 +381,13 @@ namespace Game
 		}
 		
 		/// <summary>
-		/// Skin-tone variants are told apart by name suffix. Non-matching variants lose their
-		/// renderer and are deactivated for good, so a later call cannot switch the skin tone back
+		/// Skin-tone variants are told apart by name suffix. Non-matching variants have their
+		/// renderer disabled and are deactivated, so a later call can switch the skin tone back
 		/// on this body.
 		/// </summary>
 		protected void UpdateHeadSkinTone(UniformTextRenderer.FacialHairInfo Info)
 		{
-			var transforms = _playerFullLOD.GetComponentsInChildren<Transform>();
+			var transforms = _playerFullLOD.GetComponentsInChildren<Transform>(true);
 			bool existingSkinToneFound = false;
 			
 			for (int i = 0, size = transforms.Length; i < size; i++)
@@ -397,11 +397,12 @@ namespace Game
 					if(!transforms[i].name.EndsWith(PlayerData.SkinTone.ToString()))
 					{
 						transforms[i].gameObject.renderer.enabled = false;
-						UnityEngine.Object.Destroy(transforms[i].gameObject.renderer);
 						transforms[i].gameObject.SetActive(false);
 					}
 					else
 					{
+						transforms[i].gameObject.SetActive(true);
+						transforms[i].gameObject.renderer.enabled = true;
 						transforms[i].gameObject.renderer.material.SetTexture("_DecalTex", Info.Texture);
 						transforms[i].gameObject.renderer.material.SetColor("_DecalColor", Info.Color);
 						existingSkinToneFound = true;
@@ -418,6 +419,7 @@ namespace Game
 					if (transforms[i].name.EndsWith(eSkinTone.Caucasian.ToString()))
 					{
 						transforms[i].gameObject.SetActive(true);
+						transforms[i].gameObject.renderer.enabled = true;
 					}
 				}
 			}
