@@ -62,7 +62,7 @@ namespace Game {
 		public void SetPlayerReady(bool isReady) {
 			// A coroutine can only run on an active object, so when inactive the visuals are
 			// applied at once; when active they are deferred to the end of the current frame.
-			if (gameObject.activeSelf) {
+			if (gameObject.activeInHierarchy) {
 				StartCoroutine(WaitUntilEndofFrameThenRender(isReady));
 			}
 			else {
