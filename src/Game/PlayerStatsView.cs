@@ -516,6 +516,7 @@ namespace Game
 
 			// After every rebuild, focus returns to the top row, and the side panels show that
 			// player.
+			_statVariables.SelectedPlayerRank = 0;
 			SetPlayerStatsFocus(0);
 		}
         
