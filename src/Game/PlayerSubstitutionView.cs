@@ -705,15 +705,15 @@ namespace Game
 		}
 
         /// <summary>
-        /// The value passed in is used as a list index, not a player Id.
-        /// SetFriendlyOpponentSelection also passes a received player Id down this path as an
-        /// index.
+        /// The player Id passed in is mapped to its index in the list, as
+        /// SetFriendlyOpponentSelection does.
         /// </summary>
         public void SetPlayerSelection(Device device, int playerId)
         {
             UIScrollList<PlayerSubstitutionData> list = _substitutionCollection[device];
-            list.SetSelectedIndex(playerId);
-            OnScrollListEvent(eScrollListEvents.ItemSelected, list, device, playerId);
+            int index = list.Data.FindIndex(data => data.Id == playerId);
+            list.SetSelectedIndex(index);
+            OnScrollListEvent(eScrollListEvents.ItemSelected, list, device, index);
         }
 
         protected void OnScrollListEvent(eScrollListEvents scrollListEvent, UIScrollList<PlayerSubstitutionData> scrollList, Device device, object obj)
@@ -723,10 +723,9 @@ namespace Game
                 case eScrollListEvents.ItemSelected:
                     int playerIndex = (int)obj;
                     selectedPlayer = _substitutionCollection[device].Renderers[(int)obj] as UIPlayerSubstitutionRenderer;
-                    // Selection is always reported as coming from Device.Ai, whatever device
-                    // raised the event. Friendly-mode RPCs therefore check Ai, not the original
-                    // device.
-                    PlayerSelected(Device.Ai);
+                    // Selection is reported with the device that raised the event, so a selection
+                    // received from the remote side is not sent back to it.
+                    PlayerSelected(device);
                     break;
 
                 case eScrollListEvents.ItemFocused:
@@ -873,7 +872,15 @@ namespace Game
 
         public void SetFriendlyOpponentSelection(Device device, int playerId)
         {
-            OnScrollListEvent(eScrollListEvents.ItemSelected, _substitutionCollection[device], device, playerId);
+            UIScrollList<PlayerSubstitutionData> list = _substitutionCollection[device];
+            for (int i = 0; i < list.Data.Count; ++i)
+            {
+                if (list.Data[i].Id == playerId)
+                {
+                    OnScrollListEvent(eScrollListEvents.ItemSelected, list, device, i);
+                    return;
+                }
+            }
         }
 
         private void UpdateSelectedHighlight(bool showHighlight)
