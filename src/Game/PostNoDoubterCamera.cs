@@ -45,9 +45,9 @@ namespace Game
 
 			float angle = Quaternion.Angle( transform.rotation, targetRotation );
 			// Turning speed scales with the angle raised to Elasticity, then is divided by the
-			// angle to give a Slerp fraction; an angle of zero divides by zero.
+			// angle to give a Slerp fraction; an angle of zero is already on target.
 			float preNormalizedSpeed = Mathf.Pow( angle, _noDoubterCameraConstants.Elasticity ) * Time.deltaTime;
-			float speed = preNormalizedSpeed / angle;
+			float speed = angle > 0f ? preNormalizedSpeed / angle : 1f;
 			transform.rotation = Quaternion.Slerp( transform.rotation, targetRotation, speed );
 		}
 
