@@ -230,6 +230,9 @@ namespace Game
 		public void Clear()
 		{
 			_gamesPlayed = 0;
+			_winPitcherIds.Clear();
+			_losePitcherIds.Clear();
+			_savePitcherIds.Clear();
 			HomeFieldAdvantageTeam = eTeam.None;
 			OtherTeam = eTeam.None;
 
