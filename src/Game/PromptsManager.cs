@@ -207,6 +207,9 @@ namespace Game
             if( Status == PromptsBarStatus.Shown && _activePrompts != null ) {
                 for(int i = 0; i < _promptsContainer.transform.childCount; ++i) { 
                     UnityEngine.GameObject go = _promptsContainer.transform.GetChild(i).gameObject;
+                    if (!_activePrompts.Contains(go)) {
+                        continue;
+                    }
                     ButtonPrompt buttonPrompt = go.GetComponent<ButtonPrompt>();
                     if( buttonPrompt != null && buttonPrompt.Type == type) {
                         _buttonPromptsBar.GetComponent<UIPanel>().Refresh();
