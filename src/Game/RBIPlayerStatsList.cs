@@ -164,10 +164,15 @@ namespace Game
         }
 
         /// <summary>
-        /// Throws KeyNotFoundException for an unknown id; the position argument is not used here.
+        /// A pitcher with no entry gets the generic pitcher batting entry; otherwise throws
+        /// KeyNotFoundException for an unknown id.
         /// </summary>
         public BattingStats GetBattingStats(int playerId, eRBITeamPosition position)
         {
+            if (position.IsPitcher() && !_battingStatsDict.ContainsKey(playerId))
+            {
+                return _battingStatsDict[kGenericPitcherBattingStatsId];
+            }
             return _battingStatsDict[playerId];
         }
 
