@@ -996,8 +996,9 @@ namespace Game
             char[] delimiterChars = { ',' };
             string[] rotationStrings = pitcherList.Split(delimiterChars);
             List<PitcherInfo> parsedPitchers = new List<PitcherInfo>(rotationStrings.Length);
-            // Rotation slots are assigned from list order starting at 0. For example, "11,7,30"
-            // gives slots 0, 1 and 2.
+            // Rotation slots are assigned from list order starting at 1. The pitcher after the
+            // rotation becomes the closer, and any later pitcher gets -1.
+            int rotationCount = pitchers == ClassicPitcherList ? GameSetup._kNumPitchersInClassicRotation : GameSetup._kNumPitchersInFullRotation;
             int rotationPosition = 0;
             foreach (var rotation in rotationStrings)
             {
@@ -1007,7 +1008,8 @@ namespace Game
                     Log.Network("Pitcher data ignored: entry " + rotationPosition + " is not a number");
                     return;
                 }
-                parsedPitchers.Add(new PitcherInfo(playerId, rotationPosition));
+                int slot = rotationPosition < rotationCount ? rotationPosition + 1 : (rotationPosition == rotationCount ? kCloserPitcherRotationPosition : -1);
+                parsedPitchers.Add(new PitcherInfo(playerId, slot));
                 ++rotationPosition;
             }
             pitchers.Clear();
