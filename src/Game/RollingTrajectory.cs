@@ -77,7 +77,7 @@ namespace Game
 
 		public bool GetZPositionForAGivenX( float xPos, out float zPos )
 		{
-			float time = GetTimeForReachingDistanceX( xPos );
+			float time = GetTimeForReachingDistanceX( xPos - _startPosition.x );
 			if ( time >= 0.0f )
 			{
 				Vector3 position = GetPosition( time );
@@ -90,7 +90,7 @@ namespace Game
 
 		public bool GetXPositionForAGivenZ( float zPos, out float xPos )
 		{
-			float time = GetTimeForReachingDistanceZ( zPos );
+			float time = GetTimeForReachingDistanceZ( zPos - _startPosition.z );
 			if ( time >= 0.0f )
 			{
 				Vector3 position = GetPosition( time );
