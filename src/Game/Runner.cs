@@ -2020,10 +2020,9 @@ namespace Game
 			{
 				int forcedOutPlayersBehind = GetForcedOutPlayersBehind( this );
 				// A runner is forced when more non-skipped runners are behind it than the index of
-				// its base, or when it is at home plate on anything but a foul tip or pickoff. For
-				// example, a runner on first base (index 1) with the batter-runner behind it has
-				// one runner behind and is not forced by this count alone, while two runners
-				// behind would force it.
+				// its base (first base is 0), or when it is at home plate on anything but a foul tip
+				// or pickoff. For example, a runner on first base with the batter-runner behind it
+				// is forced; a runner on second needs two runners behind.
 				forced = CurrentBase != null && ((forcedOutPlayersBehind > (int)CurrentBase.Type)
 												 || (CurrentBase.Type == eThrowLocation.ke_HomePlate
 													 && !ManagerSingleton<BallGameModel>.Instance.IsFoulTip
@@ -2047,7 +2046,7 @@ namespace Game
 
 			eBaseType bt2 = theBase.BaseType;
 			// A trip counts as forward when the target index is higher, or when either end is home
-			// plate, since home has the lowest index but is also where a lap ends.
+			// plate, since home has the highest index but is also where a lap starts.
 			bool forward = theBase.Type > CurrentBase.Type || theBase.Type == eThrowLocation.ke_HomePlate || CurrentBase.Type == eThrowLocation.ke_HomePlate;
 			int offset = forward ? 1 : -1;
 			bt1 = forward ? NextBase.BaseType : CurrentBase.BaseType;
@@ -2236,8 +2235,8 @@ namespace Game
 					
 					if (IsInRunDown)
 					{
-						runDownCoverInfo = null;
 						ManagerSingleton<BallGameModel>.Instance.DispatchRunDownEnded(this);
+						runDownCoverInfo = null;
 					}
 					
 					CurrentBase = touchedBase;
