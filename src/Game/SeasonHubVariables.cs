@@ -245,8 +245,8 @@ namespace Game
 			{
 				GameObject navItemInstance = NGUITools.AddChild(_divisionPanelRowRoot, _divisionPanelRow);
 				// Each row sits lower than the one before by the offset, e.g. offset 40 puts row 3
-				// at -120 in world units.
-				navItemInstance.transform.position += new Vector3(0, -_divisionPanelRowOffset * i, 0);
+				// at -120 in local units.
+				navItemInstance.transform.localPosition += new Vector3(0, -_divisionPanelRowOffset * i, 0);
 				// Adds null if the row prefab has no DivisionPanelRow.
 				_divisionPanelRows.Add(navItemInstance.GetComponent<DivisionPanelRow>());
 			}
