@@ -58,7 +58,7 @@ namespace Game {
     /// home and away scores.
     /// </summary>
     public LWGameScore SimulateAiGame(eTeam homeTeam, eTeam awayTeam, eRosterType rosterType) {
-      System.Diagnostics.Stopwatch simEngineGameWatch = null;
+      System.Diagnostics.Stopwatch simEngineGameWatch = System.Diagnostics.Stopwatch.StartNew();
 
       SimLog = String.Empty;
 
@@ -75,9 +75,8 @@ namespace Game {
         SimLog += "@@@ Home: " + ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(homeTeam).Abbreviation +
           " Away: " + ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(awayTeam).Abbreviation + "\n";
 
-        // The stopwatch only exists when ShowDebugSimInfo is on, but it is stopped under
-        // DisplaySimGameResults. Turning on the second flag without the first throws a null
-        // reference at the end of the game.
+        // The stopwatch is restarted here so its timing starts with the simulation log. It is
+        // stopped under DisplaySimGameResults.
         simEngineGameWatch = new System.Diagnostics.Stopwatch();
         simEngineGameWatch.Start();
       }
@@ -189,6 +188,7 @@ namespace Game {
 
         //-------------- Determine the batter result -----------------
         HitResultType hitResult = HitResultType.Invalid;
+        bool hitCheckPlayed = false;
         // Once the inning's hit cap is reached, the at-bat becomes a plain out without consulting
         // the hit table. Steals and weight modifiers are skipped for it.
         if (_scoreboard.HitsThisInning >= _simData.MaxHitsPerInning) {
@@ -256,6 +256,7 @@ namespace Game {
             }
 
             hitResult = _hitTable.GetHitResult(batterHitCheckNum, pitcherHitCheckNum, _scoreboard.AreRunnersOnBase());
+            hitCheckPlayed = true;
             // This clears the per-at-bat modifiers, the batter power and speed boosts, right after
             // use. The inning-long pitcher modifiers are left in place.
             _hitTable.ClearWeightModifiers(true, false);
@@ -467,7 +468,7 @@ namespace Game {
           _scoreboard.PrintCurrentGameState();
 
           //Advance runners if the batter won the check and put the ball in play
-          if (_hitTable.BatterWonLastCheck && hitResult != HitResultType.StrikeOut && hitResult != HitResultType.Walk) {
+          if (hitCheckPlayed && _hitTable.BatterWonLastCheck && hitResult != HitResultType.StrikeOut && hitResult != HitResultType.Walk) {
             _scoreboard.RunnerAdvanceCheck(!isHitAnError);
           }
           
@@ -769,9 +770,9 @@ namespace Game {
       };
       for (int i = 0; i < 2; ++i) {
         RBITeam team = ManagerSingleton<SimulationDataManager>.Instance.GetRBITeam(teams[i], ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.RosterType);
-        // The roster depends on which hand the opposing starter throws with. Here pitchers[i] is
-        // the team's own starter, used as the index.
-        RBITeam.RosterData teamRosterData = team.GetRosterData(usesDH, pitchers[i].ThrowSide, ManagerSingleton<GlobalData>.Instance.RosterSize);
+        // The roster depends on which hand the opposing starter throws with. Here pitchers[1 - i]
+        // is the opposing team's starter.
+        RBITeam.RosterData teamRosterData = team.GetRosterData(usesDH, pitchers[1 - i].ThrowSide, ManagerSingleton<GlobalData>.Instance.RosterSize);
 
         _scoreboard.LineupCards[i] = new LineupCard(usesDH, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.RosterType, teamRosterData, (TeamSide)i);
         _scoreboard.LineupCards[i].ReplacePitcher(pitchers[i], teams[i]);
