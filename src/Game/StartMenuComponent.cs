@@ -95,7 +95,10 @@ namespace Game
             base.Run(aDeltaTime);
             if (this.SessionLoaded)
             {
-                this._showStartButton = true;
+                if (!this._continuePopupShown)
+                {
+                    this._showStartButton = true;
+                }
                 this._sessionLoading = false;
                 // _startButtonDisplayed keeps SetStartButtonActive from being called every frame;
                 // ResetDisplaySetup clears it on each Enter.

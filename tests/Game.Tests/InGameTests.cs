@@ -341,6 +341,8 @@ namespace Game.Tests
             Assert.Equal("eStartMenuContext + eGenericPopupContext", Program.CurrentContexts());
             Assert.Contains("Game in Progress", Program.Labels());
             Assert.Contains(Program.Labels(), label => label.EndsWith("Bottom 1st"));
+            // The start button stays hidden under the popup.
+            Assert.False((bool)typeof(StartMenuView).GetField("_isStartButtonActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UIScreenFactory.StartMenuViewInstance));
 
             // Continue Game, then OK to play ball: the game goes on from there.
             BallGameModel restored = EnterGame("Select");
