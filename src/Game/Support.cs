@@ -50,7 +50,7 @@ namespace Game
                 }
                 else
                 {
-                    Vector2 fielderToSupportPosition = _catchInfo.CatchPosition.ToVector2XZ();
+                    Vector2 fielderToSupportPosition = _fielderToSupport.Catch.CatchPosition.ToVector2XZ();
 
                     // The flight direction is measured up to the fence if the ball reaches it
                     // first.
