@@ -125,7 +125,7 @@ namespace Game
 			Vector2 fielderSeekTargetPos = tagPos - fielderPos;
 			// Shortens the fielder's path so that he stops one tag radius short of the tag point.
 			// For a path of 5 m and a radius of 1 m, the path is scaled by 0.8.
-			Vector2 fielderActualTargetPos = fielderSeekTargetPos * (1.0f-(GetTagRadius(fielder, runner)/fielderSeekTargetPos.magnitude));
+			Vector2 fielderActualTargetPos = fielderPos + fielderSeekTargetPos * (1.0f-(GetTagRadius(fielder, runner)/fielderSeekTargetPos.magnitude));
 
 			return new TagInfo(seekTagTime, type, runner, tagPos, fielderActualTargetPos);
 		}
