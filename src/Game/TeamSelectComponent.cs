@@ -260,6 +260,7 @@ namespace Game
                         if (this.GlobalData.DisconnectionStatus == GlobalData.eDisconnectionStatus.None)
                         {
                             GFLog.Network("HandleFriendlyDisconnection 3");
+                            HandleFriendlyDisconnection();
                         }
                     }
                 } 
