@@ -305,9 +305,10 @@ namespace Game
 								
 				Debug.Log(promptType + " with index " + (int)promptType);
 
-				if (setInFocus != null)
+				int promptActionIndex = (int)Math.Log((Int64)promptType,2);
+				if (setInFocus != null && promptActionIndex < _promptActions.Length)
 				{
-					setInFocus.InputsToFake[0] = _promptActions[(int)promptType];  // for steal 2nd/steal 3rd switch
+					setInFocus.InputsToFake[0] = _promptActions[promptActionIndex];  // for steal 2nd/steal 3rd switch
 				}
 				
 				UILabel newPromptToAddLabel = newPromptToAdd.GetComponentInChildren<UILabel>();
@@ -397,7 +398,7 @@ namespace Game
 				newPromptToAddSprite.atlas = (UIAtlas)_promptAtlas;
 				if (newPromptToAddSprite != null)
 				{
-					newPromptToAddSprite.spriteName = _promptTextures[(int)promptType]; 
+					newPromptToAddSprite.spriteName = _promptTextures[(int)Math.Log((Int64)promptType,2)]; 
 					if (makePixelPerfect)
 					{
 						newPromptToAddSprite.MakePixelPerfect();
