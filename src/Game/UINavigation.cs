@@ -244,14 +244,19 @@ namespace Game {
           if (go != GetCurrentFocusItem()) {
             _currentColFocus = col;
           } else {
-            // Stopping at column 0 without wrapping means a disabled left edge blocks the move.
-            // Only a start below 0 wraps.
+            // Column 0 wraps here directly, since passing -1 would restart from the focus.
             if (col > 0)
               NavigateLeft(col - 1);
+            else if ((_loopType == eLoopType.Horizontal || _loopType == eLoopType.HorizontalAndVertical) &&
+                     _maxCol > 1 && GetNumberOfActiveItemsOnRow(_currentRowFocus) > 1)
+              NavigateLeft(_maxCol - 1);
           }
         } else {
           if (col > 0)
             NavigateLeft(col - 1);
+          else if ((_loopType == eLoopType.Horizontal || _loopType == eLoopType.HorizontalAndVertical) &&
+                   _maxCol > 1 && GetNumberOfActiveItemsOnRow(_currentRowFocus) > 1)
+            NavigateLeft(_maxCol - 1);
         }
       } else {
         if (_loopType == eLoopType.Horizontal || _loopType == eLoopType.HorizontalAndVertical) {
