@@ -207,7 +207,7 @@ namespace Game
 					string averageNum, homeRunNum, stolenBaseNum;
 					
 					// this overrides what the player data initially has, so you can override stats
-					bool ForceOverrideInitialStats = false;
+					bool ForceOverrideInitialStats = true;
 					
 					int playerId = Data.Data.Id;
 					
