@@ -88,9 +88,9 @@ namespace Game
 
 				// Law of cosines: finds the angle at the circle centre between the fielder and the
 				// point on the circle that lies the stop distance from the fielder. If no such
-				// point exists the Acos argument leaves -1..1 and the result is NaN.
-				float rotationAngle = Mathf.Acos((subVector.sqrMagnitude + movementSquaredRadius - stopDistSquared) /
-												(2 * subVectorMag * movementCircleRadius)) * Mathf.Rad2Deg;
+				// point exists the Acos argument is clamped to -1..1, giving the closest angle.
+				float rotationAngle = Mathf.Acos(Mathf.Clamp((subVector.sqrMagnitude + movementSquaredRadius - stopDistSquared) /
+												(2 * subVectorMag * movementCircleRadius), -1.0f, 1.0f)) * Mathf.Rad2Deg;
 				
 				// Rotates toward the umpire's side of the fielder so the escape does not cross the
 				// fielder's path.
