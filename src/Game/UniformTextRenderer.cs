@@ -110,18 +110,27 @@ namespace Game
 			label.fontSize = fontSize;
 			label.height = fontSize;
 			label.spacingX = spacing;
+			label.transform.localPosition = new Vector3( offset.x, offset.y, label.transform.localPosition.z );
 		}
 
+		static readonly Vector2[] OutlineDirections =
+		{
+			new Vector2( 1, 1 ), new Vector2( 1, 0 ), new Vector2( 1, -1 ), new Vector2( 0, -1 ),
+			new Vector2( -1, -1 ), new Vector2( -1, 0 ), new Vector2( -1, 1 ), new Vector2( 0, 1 )
+		};
+
 		/// <summary>
-		/// Only the first label of an outline list is set; the rest keep what they last held. The
-		/// list must hold at least one label.
+		/// Every label of an outline list is set, each pushed out in one of eight directions.
 		/// </summary>
 		void SetOutline( List< CurvedUILabel > labels, CYVERAUniformLabelInfo info, Font font, string text,
 			Color color,
 			float tickness )
 		{
-			int index = 0;
-			SetLabel( labels[ index ], font, text, color, info.fontSize, info.offset + new Vector2( tickness, tickness ), info.HSpacing );
+			for( int index = 0; index < labels.Count; index++ )
+			{
+				var direction = OutlineDirections[ index % OutlineDirections.Length ];
+				SetLabel( labels[ index ], font, text, color, info.fontSize, info.offset + direction * tickness, info.HSpacing );
+			}
 		}
 
 		void SetShadow( CurvedUILabel label, CYVERAUniformLabelInfo info, Font font, string text,
@@ -352,6 +361,10 @@ namespace Game
 				var uniformTextTexture = new UniformTextTexture( key, texture );
 				cache = new RefCounted< UniformTextTexture >( uniformTextTexture );
 				_textures.Add( key, cache );
+			}
+			else
+			{
+				cache.Acquire();
 			}
 
 			return cache.Object;
