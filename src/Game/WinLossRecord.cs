@@ -144,8 +144,8 @@ namespace Game
         /// </summary>
         public int CompareTo(WinLossRecord otherRecord, WinLossRecord leaderRecord)
         {
-            float myGamesBehind = GetGamesBehind(this, leaderRecord);
-            float otherGamesBehind = GetGamesBehind(otherRecord, leaderRecord);
+            float myGamesBehind = GetGamesBehind(leaderRecord, this);
+            float otherGamesBehind = GetGamesBehind(leaderRecord, otherRecord);
 
             return myGamesBehind.CompareTo(otherGamesBehind);
         }
