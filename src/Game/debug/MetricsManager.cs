@@ -242,6 +242,7 @@ public class MetricsManager: ManagerSingleton<MetricsManager>
 	{
 		FSCC = !FSCC;
 		
+		mainCam = Camera.main;
 		var fscc = mainCam.GetComponent<ColorCorrectionEffect>();
 		
 		fscc.enabled = FSCC;
