@@ -1,18 +1,19 @@
 namespace GameFramework
 {
     /// <summary>
-    /// Fetches the file with WWW on a BackgroundWorker thread. DoExecute, on the main thread, only
-    /// polls for the result.
+    /// Fetches the file with WWW started on the main thread. DoExecute, on the main thread, polls
+    /// the WWW and publishes the result once it is done.
     /// </summary>
     public class FileLoaderTask : BaseFileLoaderTask
     {
         private System.ComponentModel.BackgroundWorker _backgroundWorker = null;
+        private UnityEngine.WWW _unpackerWWW = null;
 
         public FileLoaderTask(FileLoaderRequest request)
             : base(request)
         {
-            // A null result means the load is still running. DoExecute reports Running until the
-            // worker assigns it.
+            // A null result means the load is still running. DoExecute reports Running until
+            // it is assigned.
             _result = null;
         }
 
@@ -22,7 +23,7 @@ namespace GameFramework
 
             _backgroundWorker = new System.ComponentModel.BackgroundWorker();
             _backgroundWorker.DoWork += DoWorkAsync;
-            _backgroundWorker.RunWorkerAsync();
+            _unpackerWWW = new UnityEngine.WWW(Request.File);
         }
 
 
@@ -32,7 +33,12 @@ namespace GameFramework
 
             Status taskStatus = Status.Running;
 
-            // The worker assigns _result as its last step, so a non-null value means the load is
+            if (_result == null && _unpackerWWW != null && _unpackerWWW.isDone)
+            {
+                DoWorkAsync(this, null);
+            }
+
+            // _result is assigned as the last step, so a non-null value means the load is
             // finished.
             if (_result != null)
             {
@@ -44,17 +50,13 @@ namespace GameFramework
 
 
         /// <summary>
-        /// Runs on the worker thread. Waits in a loop until the WWW is done, then publishes the
+        /// Runs on the main thread once the WWW is done, then publishes the
         /// outcome in a single assignment.
         /// </summary>
         void DoWorkAsync(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             byte[] data = null;
             FileLoaderResult.ErrorCode errorCode = FileLoaderResult.ErrorCode.Failure;
-
-            UnityEngine.WWW _unpackerWWW = new UnityEngine.WWW(Request.File);
-
-            while (_unpackerWWW.isDone == false);
             
             
             // On error, data stays null and the result stays Failure.
