@@ -91,7 +91,7 @@ namespace GameFramework
                 }
                 // For a full read, the hash bytes are subtracted from the size. Example: a
                 // 100-byte file at offset 0 with validate gives 96 content bytes.
-                int contentSize = (lenght == FileReader.kReadCompleteFileLenght ? _unpackerWWW.bytes.Length - readBytesOffset : lenght);
+                int contentSize = (lenght == FileReader.kReadCompleteFileLenght ? _unpackerWWW.bytes.Length - offset - readBytesOffset : lenght);
                 content = new byte[contentSize];
                 byte[] fileBytesArray = _unpackerWWW.bytes;
                 int totalBytesToReadCount = contentSize + readBytesOffset;
