@@ -17,7 +17,7 @@ namespace GameFramework
         private Quaternion _rot;
         private StopMotionAnimation _pendingAnimation;
         private StopMotionAnimation _transition;
-        private float _delay;
+        private float _delay = float.PositiveInfinity;
         private int _currentFrame;
         private float _currentFrameTime;
         /// <summary>
