@@ -24,9 +24,9 @@ namespace GameFramework
 
         public int GetRandomFrameIndex()
         {
-            // Range with ints excludes the max, so the last frame is never chosen; one frame gives
+            // Range with ints excludes the max, so any frame can be chosen; one frame gives
             // 0.
-            return UnityEngine.Random.Range(0, _frames.Count - 1);
+            return UnityEngine.Random.Range(0, _frames.Count);
         }
     }
 }
