@@ -612,6 +612,9 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
 		LoadingIcon loadingIcon = mv.SavingIcon.GetComponentInChildren<LoadingIcon>();
 		loadingIcon.ShowLoadingLabel = true;
 		
+		hasUpdatedRoster = false;
+		doneWithRosterChecks = false;
+		
 		RosterUpdateTask t = new RosterUpdateTask(this, true);
 		
 		Task.Status status = Task.Status.Running;
