@@ -64,9 +64,10 @@ public class RBI15LogoAnim : MonoBehaviour
 
 			if (loop && _currentFrame > numberOfFrames)
 			{
-				// Resetting the counter does not reset time, so the next update recomputes the
-				// frame from elapsed time.
+				// Reset the counter and the start time so the next update counts frames from the
+				// start of the animation again.
 				_currentFrame = 1;
+				_startTime = Time.time - waitTime;
 			}
 		}
 	}//end_Update
