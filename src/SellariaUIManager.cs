@@ -183,8 +183,8 @@ public class SellariaUIManager : ManagerSingleton<SellariaUIManager>
 		{	
 			// Half the box size on each side of the centre; the edges are strict, so points
 			// exactly on the border miss.
-			min -= ((BoxCollider)widgetCollider).size / 2;
-			max += ((BoxCollider)widgetCollider).size / 2;
+			min += ((BoxCollider)widgetCollider).center - ((BoxCollider)widgetCollider).size / 2;
+			max += ((BoxCollider)widgetCollider).center + ((BoxCollider)widgetCollider).size / 2;
 			
 			if (input.x > min.x && input.y > min.y &&
 			    input.x < max.x && input.y < max.y)
