@@ -158,7 +158,7 @@ public class Sellaria_GameObject : MonoBehaviour
         Vector3 v3_Up = Transform.up;
         v3_Up.x = v3_DirectionToTarget.x;
         v3_Up.z = v3_DirectionToTarget.z;
-        Transform.forward = v3_Up;
+        Transform.up = v3_Up;
     }
     
     public void FaceDirection (Vector3 av3_Direction)
