@@ -99,9 +99,9 @@ public class SetInFocusAndActivate : MonoBehaviour
     }
 
 
-    private void OnPress()
+    private void OnPress(bool isPressed)
     {
-        if (IsOnPressInput)
+        if (IsOnPressInput && isPressed)
         {
             pressed = true;
             ActivateInput();
