@@ -269,6 +269,7 @@ public class UIFocusController : MonoBehaviour {
 
       GameObject go;
       if (_currentFocus.TryGetValue(deviceMapping, out go)) {
+        UICamera.Notify(go, OnPressMethod, false);
         OnReleaseEvent(go, device);
       }
     }
