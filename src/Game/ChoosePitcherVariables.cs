@@ -182,9 +182,7 @@ namespace Game
 			_rankedTimerValue -= 1f;
 			if(_rankedTimerValue <= 0)
 			{
-				// The countdown GameObject reference is dropped here, so later calls to
-				// SetRankedTimerVisibility on this instance would hit a null reference.
-				_rankedTimer = null;
+				_timerTask = null;
 				_rankedTimerValue = 0f;
 
 				SetRankedTimerValue(0);
