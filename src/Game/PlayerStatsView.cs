@@ -342,7 +342,7 @@ namespace Game
                         case UIFocusController.GenericInputs.RightTrigger:
                             _statVariables.RtPrompt.transform.localScale = new Vector3(kBumperPressScale, kBumperPressScale, kBumperPressScale);
                             break;
-                        case UIFocusController.GenericInputs.InputsCountEnd:
+                        case UIFocusController.GenericInputs.LeftTrigger:
                             _statVariables.LtPrompt.transform.localScale = new Vector3(kBumperPressScale, kBumperPressScale, kBumperPressScale);
                             break;
                         case UIFocusController.GenericInputs.RightBumper:	// hide for playoffs

@@ -35,7 +35,7 @@ namespace Game
             UIFocusController.GenericInputs.LeftBumper,
             UIFocusController.GenericInputs.RightBumper,
             UIFocusController.GenericInputs.Start,
-            UIFocusController.GenericInputs.InputsCountEnd,
+            UIFocusController.GenericInputs.LeftTrigger,
             UIFocusController.GenericInputs.RightTrigger,
         };
 

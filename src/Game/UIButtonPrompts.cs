@@ -61,7 +61,7 @@ namespace Game
 				UIFocusController.GenericInputs.LeftBumper,       // action for "button_L1" is to fake an "LeftBumper" on the focused item
 				UIFocusController.GenericInputs.RightBumper,      // action for "button_R1" is to fake an "RightBumper" on the focused item
 				UIFocusController.GenericInputs.Start,            // action for "button_Start" is to fake an "Start" on the focused item
-				UIFocusController.GenericInputs.InputsCountEnd,
+				UIFocusController.GenericInputs.LeftTrigger,
 				UIFocusController.GenericInputs.RightTrigger      // fakes a "RightTrigger" on the focused item
 				};
 
