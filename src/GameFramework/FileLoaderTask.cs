@@ -6,7 +6,6 @@ namespace GameFramework
     /// </summary>
     public class FileLoaderTask : BaseFileLoaderTask
     {
-        private System.ComponentModel.BackgroundWorker _backgroundWorker = null;
         private UnityEngine.WWW _unpackerWWW = null;
 
         public FileLoaderTask(FileLoaderRequest request)
@@ -21,8 +20,6 @@ namespace GameFramework
         {
             base.DoStart();
 
-            _backgroundWorker = new System.ComponentModel.BackgroundWorker();
-            _backgroundWorker.DoWork += DoWorkAsync;
             _unpackerWWW = new UnityEngine.WWW(Request.File);
         }
 
