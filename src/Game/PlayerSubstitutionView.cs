@@ -873,13 +873,10 @@ namespace Game
         public void SetFriendlyOpponentSelection(Device device, int playerId)
         {
             UIScrollList<PlayerSubstitutionData> list = _substitutionCollection[device];
-            for (int i = 0; i < list.Data.Count; ++i)
+            int index = list.Data.FindIndex(data => data.Id == playerId);
+            if (index >= 0)
             {
-                if (list.Data[i].Id == playerId)
-                {
-                    OnScrollListEvent(eScrollListEvents.ItemSelected, list, device, i);
-                    return;
-                }
+                OnScrollListEvent(eScrollListEvents.ItemSelected, list, device, index);
             }
         }
 
