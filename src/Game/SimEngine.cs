@@ -77,8 +77,7 @@ namespace Game {
 
         // The stopwatch is restarted here so its timing starts with the simulation log. It is
         // stopped under DisplaySimGameResults.
-        simEngineGameWatch = new System.Diagnostics.Stopwatch();
-        simEngineGameWatch.Start();
+        simEngineGameWatch.Restart();
       }
 
       {
