@@ -494,7 +494,7 @@ namespace Game
         {
             get
             {
-                return (StateCatchBallStatus == null || StateCatchBallStatus.CurrentStateStatus == eStateStatus.None || StateCatchBallStatus.CurrentStateStatus == eStateStatus.Exiting || (StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.Finished || StateThrowBallStatus.CurrentAnimationStatus == eAnimationStatus.None));
+                return (StateCatchBallStatus == null || StateCatchBallStatus.CurrentStateStatus == eStateStatus.None || StateCatchBallStatus.CurrentStateStatus == eStateStatus.Exiting || (StateCatchBallStatus.CurrentAnimationStatus == eAnimationStatus.Finished || StateCatchBallStatus.CurrentAnimationStatus == eAnimationStatus.None));
             }
         }
 
@@ -511,7 +511,7 @@ namespace Game
         {
             get
             {
-                var currentState = _stateMachine.GetCurrentState() as FielderStateThrowBall;
+                var currentState = _stateMachine.GetCurrentState() as FielderStateCatchBall;
                 return currentState != null && StateCatchBallStatus != null && !StateCatchBallStatus.CanChangeAction;
             }
         }
@@ -1620,10 +1620,10 @@ namespace Game
         {
             float constantSpeedMaxFielding = GetFieldingSpeed(backup);
 
-            float catchTime = 0.0f;
+            float catchTime = catchInfo.CatchTime;
             Vector3 catchLocation = trajectory.GetPosition(catchTime);
             float distanceToBall = VectorTools.DistanceBetween_XZ(catchLocation, GetPosition());
-            float catchInSeconds = catchTime;
+            float catchInSeconds = catchTime - ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime;
 
             float fastestTime = catchInSeconds; // This player won't be able to get to the ball faster than this
             if(catchInfo.CatchType == eCatchType.Chasing && (backup || _fielderController.UserIsAI))
