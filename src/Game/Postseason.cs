@@ -404,11 +404,11 @@ namespace Game
 			// Clear comes before InitStats, which fills in the stats objects that Clear has just
 			// created.
 			Clear();
+			RosterSize = rosterSize;
 			InitStats(rosterType);
 
 			_userTeam = (int)userTeam;
 			_allStarGameWinner = (int)allStarGameWinner;
-			RosterSize = rosterSize;
 			_wildCardTeams.Clear();
 			for (eLeague i = eLeague.American; i < eLeague.Count; ++i)
 			{
@@ -481,7 +481,7 @@ namespace Game
 			RosterType = rosterType;
 			// Stats are set up for every club (not the All-Star teams, which have no slot), not just
 			// the ones that qualified. RosterSize must already be set, which the second Setup does
-			// only after this call.
+			// just before this call.
 			for (eTeam i = eTeam.Arizona; i < eTeam.NormalTeamCount; ++i)
 			{
 				RBITeam team = ManagerSingleton<SimulationDataManager>.Instance.GetRBITeam(i, RosterType);

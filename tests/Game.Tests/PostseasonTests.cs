@@ -69,6 +69,16 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AClassicRosterPostseasonKeepsPlayoffStatsForItsSixteenMen()
+        {
+            Harness.Boot();
+            Postseason postseason = Harness.MainUser.GameProgress.StandalonePostseason;
+            postseason.Setup(eTeam.Detroit, GlobalData.kClassicRosterSize, eRosterType.Original);
+
+            Assert.Equal(GlobalData.kClassicRosterSize, postseason.GetPlayoffTeamPlayerStatsForTeam(eTeam.Detroit).RosterSize);
+        }
+
         [Theory]
         [InlineData(ePostseasonLevel.WildCardSeries, new[] { true })]
         [InlineData(ePostseasonLevel.DivisionSeries, new[] { true, true, false, false, true })]
