@@ -37,11 +37,11 @@ namespace Game
 		{
 			QualitySettings.shadowDistance = _shadowDistance;
 
-			// Initialized before the target ray so the starting ground point is taken from the
+			// The target ray comes before Initialize so the starting ground point is taken from the
 			// camera as it was before the handler moved it.
-			_transitionHandler.Initialize(_sharedFieldingCameraConstants);
-
 			VectorTools.RayPlaneIntersect(transform.position, transform.forward, Vector3.zero, Vector3.up, out _startingTargetPosition);
+
+			_transitionHandler.Initialize(_sharedFieldingCameraConstants);
 
 			// Example: ratio 0.6 weights the ball 0.6 and the player 0.4.
 			WeightedMeanCameraTarget mean = new WeightedMeanCameraTarget();
