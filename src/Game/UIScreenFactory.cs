@@ -47,6 +47,8 @@ namespace Game
                 { UIScreenID.eControls, "ControlsPrefab" },
                 { UIScreenID.eMobileControlsChoice, "MobileControlsChoicePrefab" },
                 { UIScreenID.eMobileControlsDetails,"MobileControlsDetailsPrefab" },
+                { UIScreenID.eMobileTeamSelectionPart1, "MobileTeamSelectionPart1Prefab" },
+                { UIScreenID.eMobileTeamSelectionPart2, "MobileTeamSelectionPart2Prefab" },
                 { UIScreenID.eCredits, "CreditsPrefab" },
                 { UIScreenID.eGenericPopup, "GenericPopupPrefab" },
                 { UIScreenID.eTrc, "TrcPrefab" },
