@@ -294,7 +294,7 @@ namespace Game
                         {
                             Fielder.EnableHaloWedge(true);
 
-                            float fAngle = 0.0f;
+                            float fAngle = 180.0f;
                             float fUp = 0.0f;
                             int wedgeSide = 0;
 
@@ -313,9 +313,10 @@ namespace Game
                                     break;
                             }
 
-                            // Each base turns the wedge a further 90 degrees clockwise from
-                            // straight ahead, e.g. third base gives -270 degrees; the result is
-                            // rotated into camera space.
+                            // Home plate points straight back and each base along the base path
+                            // turns the wedge a further -90 degrees, so first base points right,
+                            // second ahead and third left, as the stick quadrants do; the result
+                            // is rotated into camera space.
                             fAngle += wedgeSide * -90.0f;
 
                             float x = Mathf.Sin(fAngle * Mathf.Deg2Rad);
@@ -333,7 +334,10 @@ namespace Game
                         }
                     }
                 }
-                else if (Fielder.Throw.Type == eThrowType.OutAttempt)
+
+                // A throw still waiting to be dispatched becomes a fast one when the flick comes
+                // after the press.
+                if (Fielder.Throw.Type == eThrowType.OutAttempt)
                 {
                     if (IsFastThrowPossible(Fielder.Throw.LocationType))
                     {
