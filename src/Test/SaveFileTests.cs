@@ -100,6 +100,7 @@ namespace Test
         {
             this._saveGame = new SaveFile(_gameIdentifier, this._profiles[0]);
             this._saveOperation = new SaveOperation(_gameIdentifier, this._profiles[0], _kFilename, "title", "description", 0, OnSaveOperationCompleted);
+            this._saveOperation.InBuffer = GetBytes(_kTestSavedString);
             this._loadOperation = new LoadOperation(_gameIdentifier, this._profiles[0], _kFilename, 0, OnLoadOperationCompleted);
 
             this.Test();
