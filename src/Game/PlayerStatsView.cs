@@ -194,6 +194,7 @@ namespace Game
 		{
 			RemoveInputBackListener();
 			RemoveInputSelectListener();
+			RemoveInputGenericListener();
 
 			_statVariables.TeamSwipeMonitor.OnSwipeStarted -= OnSwipeStarted;
 			_statVariables.TeamSwipeMonitor.OnSwipeEnded -= OnSwipeEnded;
