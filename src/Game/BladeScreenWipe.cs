@@ -104,7 +104,10 @@ namespace Game
 			//If we are currently not in the state we want to transition to.
 			if(_currentState != toState )
 			{
-				
+				// The callback is stored before PlayAnim. With no delay and no animator, PlayAnim
+				// reaches the end state at once, and the new callback must already be there.
+				OnScreenWipeFinished = ScreenWipeCallback;
+
 				if( delay > 0 )
 				{
 					//Execute our animations in order.  First we'll wait for our delay before we setup our end state animations.
@@ -122,10 +125,6 @@ namespace Game
 					_delayTask = null;
 					PlayAnim( toState );
 				}
-
-				// The callback is stored after PlayAnim. With no delay and no animator, PlayAnim
-				// reaches the end state at once, which is before the new callback is stored.
-				OnScreenWipeFinished = ScreenWipeCallback;
 			}
 		}
 
