@@ -524,8 +524,9 @@ namespace Game
 	            else
 	            {
 	                _subMenuNav.Add(new List<GameObject> { _subScrollList.Renderers[index].gameObject });
-	                _subMenuInfos.Add(_subScrollList.Renderers[index].gameObject, subMenuData[index]);
 	            }
+	            // Locked sub items stay in the info map, so selecting one plays the error sound.
+	            _subMenuInfos.Add(_subScrollList.Renderers[index].gameObject, subMenuData[index]);
 	        }
 
 	        // By putting this here, the user can't navigate subMenus where every item is disabled.
@@ -623,7 +624,7 @@ namespace Game
 	            case eScrollListEvents.ItemSelected:
 	            {
 	                // obj carries the data index of the selected item. A reverse lookup by value
-	                // finds its renderer. The key is null if the item is locked or the value isn't
+	                // finds its renderer. The key is null if a main item is locked or the value isn't
 	                // found.
 	                CommonButtonData buttonData = scrollList.Data[(int)obj];
 	                
