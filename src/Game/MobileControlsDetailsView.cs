@@ -142,14 +142,14 @@ namespace Game
             {
                 switch (input)
                 {
-                    // The left bumper sends the next-page event and the right bumper sends the
-                    // previous-page event.
+                    // The left bumper sends the previous-page event and the right bumper sends
+                    // the next-page event.
                     case UIFocusController.GenericInputs.LeftBumper:
-                        DispatchEvent(UIEventID.eNextPage, device);
+                        DispatchEvent(UIEventID.ePreviousPage, device);
                         break;
 
                     case UIFocusController.GenericInputs.RightBumper:
-                        DispatchEvent(UIEventID.ePreviousPage, device);
+                        DispatchEvent(UIEventID.eNextPage, device);
                         break;
                 }
             }
