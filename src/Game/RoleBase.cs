@@ -18,6 +18,10 @@ namespace Game
 			get {return _currentAction;}
 			protected set
 			{
+				// PreviousActionType is read before the outgoing action is cleared below, and is
+				// Undefined when there was none.
+				PreviousActionType = (_currentAction == null) ? eActionType.Undefined : _currentAction.ActionType;
+				
 				// The outgoing action is stopped before the swap, but setting the same action
 				// again does not stop it.
 				if (_currentAction != null && _currentAction != value)
@@ -25,10 +29,6 @@ namespace Game
 					_currentAction.Stop();
 					_currentAction = null;
 				}
-				
-				// PreviousActionType becomes ActionNone whenever the old action was stopped above,
-				// so it keeps the previous type only when the same action is set again.
-				PreviousActionType = (_currentAction == null) ? eActionType.Undefined : _currentAction.ActionType;
 				
 				_currentAction = value;
 
