@@ -69,13 +69,14 @@ namespace Game
 
     public void SetPromptUsable( PromptType type, bool usable )
     {
-      // This finds the first prompt of the given type among the container's children, which may
-      // include children not yet destroyed. Duplicates after the first are left unchanged.
+      // This finds the first prompt of the given type among the prompts of the last Set, not the
+      // container's older children that wait to be destroyed. Duplicates after the first are left
+      // unchanged.
       if(_activePrompts != null)
       {
-        for (int i = 0; i < _promptsContainer.transform.childCount; i++)
+        for (int i = 0; i < _activePrompts.Count; i++)
         {
-          var prompt = _promptsContainer.transform.GetChild( i ).gameObject.GetComponent<ButtonPrompt>();
+          var prompt = _activePrompts[i].GetComponent<ButtonPrompt>();
           if(prompt != null && prompt.Type == type)
           {
             prompt.SetUsable(usable);
