@@ -1106,7 +1106,7 @@ namespace Game
 			// Clamp the result to yMax
 			var result = slope * xCurrent + yInt;
 
-			// The result is never returned below yMax.
+			// A falling line is never returned below yMax, and a rising one never above it.
 			if(yMin > yMax)
 			{
 				if(result < yMax)
@@ -1114,7 +1114,7 @@ namespace Game
 					result = yMax;
 				}				
 			}
-			else if(result < yMax)
+			else if(result > yMax)
 			{
 				result = yMax;
 			}
