@@ -87,6 +87,7 @@ namespace Game
 		{
 		    this._optionsMenuOpen = false;
 		    this.TransferingToLeaderboards = false;
+		    this._introAnimFinished = false;
 		    base.Show();
 
 		    ManagerSingleton<SimulationDataManager>.Instance.LoadAndSetActiveRoster();
